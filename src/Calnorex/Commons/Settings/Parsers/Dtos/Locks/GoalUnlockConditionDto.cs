@@ -1,0 +1,16 @@
+using Calnorex.Commons.Xml.Attributes;
+
+namespace Calnorex.Commons.Settings.Parsers.Dtos.Locks
+{
+    /// <summary>
+    /// Matches a goal by Code with the given State.
+    /// </summary>
+    public class GoalUnlockConditionDto : IUnlockConditionDto
+    {
+        [XmlAttribute(AttributeName = "code", Type = typeof(long))]
+        public int Code { get; set; }
+        
+        [XmlAttribute(AttributeName = "state", Type = typeof(string))]
+        public string State { get; set; }
+    }
+}

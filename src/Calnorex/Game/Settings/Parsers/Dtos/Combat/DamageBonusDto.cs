@@ -1,0 +1,17 @@
+using Calnorex.Commons.Xml.Attributes;
+using Calnorex.Game.Combat.Domain.StatsManagement;
+
+namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
+{
+	/// <summary>
+	/// Damage bonus range given as a pair of ints; the code does not check that Min is at most Max.
+	/// </summary>
+	public class DamageBonusDto : IUnitStatDto
+	{
+		[XmlAttribute(AttributeName = "min", Type = typeof(int))]
+		public int Min { get; set; }
+
+		[XmlAttribute(AttributeName = "max", Type = typeof(int))]
+		public int Max { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using Calnorex.Commons.Xml.Attributes;
+using Calnorex.Game.Combat.Domain.StatsManagement;
+
+namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
+{
+	/// <summary>
+	/// Evasion is stored as a float, unlike most single-value stats, which are ints.
+	/// </summary>
+	public class EvasionDto : IUnitStatDto
+	{
+		[XmlAttribute(AttributeName = "value", Type = typeof(float))]
+		public float Value { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using Calnorex.Commons.Xml.Attributes;
+using Calnorex.Game.Combat.Domain.StatsManagement;
+
+namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
+{
+	/// <summary>
+	/// Initiative adjustment, read as an int from "value".
+	/// </summary>
+	public class InitiativeModifierDto : IUnitStatDto
+	{
+		[XmlAttribute(AttributeName = "value", Type = typeof(int))]
+		public int Value { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using Calnorex.Commons.Xml.Attributes;
+using Calnorex.Game.Combat.Domain.StatsManagement;
+
+namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
+{
+	/// <summary>
+	/// Hero XP multiplier, stored as a float.
+	/// </summary>
+	public class RewardBonusDto : IUnitStatDto
+	{
+		[XmlAttribute(AttributeName = "heroXpFactor", Type = typeof(float))]
+		public float HeroXpFactor { get; set; }
+	}
+}

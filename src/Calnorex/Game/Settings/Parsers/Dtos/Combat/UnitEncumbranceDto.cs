@@ -1,0 +1,11 @@
+using Calnorex.Commons.Xml.Attributes;
+using Calnorex.Game.Combat.Domain.StatsManagement;
+
+namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
+{
+	public class UnitEncumbranceDto : IUnitStatDto
+	{
+		[XmlAttribute(AttributeName = "value", Type = typeof(int))]
+		public int Value { get; set; }
+	}
+}

@@ -1,0 +1,13 @@
+using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Game.Models.Slots;
+
+namespace Calnorex.Game.Settings.Parsers {
+   /// <summary>
+   /// Task settings are read from the fixed resource path given to the base parser.
+   /// </summary>
+   public class GameTaskSettingsParser : TaskSettingsParser {
+      public GameTaskSettingsParser() : base("Data/task-config") {
+         
+      }
+   }
+}

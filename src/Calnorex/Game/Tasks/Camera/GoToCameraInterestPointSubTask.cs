@@ -1,0 +1,54 @@
+using System.Collections;
+using System.Collections.Generic;
+
+using Calnorex.Commons.Tasks;
+using Calnorex.Commons.Tasks.Parameter;
+
+namespace Calnorex.Game.Tasks.Camera
+{
+    /// <summary>
+    /// Sends the camera to an interest point and waits for the move to end; the camera is held
+    /// kinematic meanwhile.
+    /// </summary>
+    public class GoToCameraInterestPointSubTask : AbstractSubTask
+    {
+        private ICameraController3D cameraController;
+        private bool previousKinematicState = false;
+
+        public GoToCameraInterestPointSubTask(Dictionary<string, ITaskParameter> parameters) : base(parameters) { }
+
+        public override void Cancel()
+        {
+            base.Cancel();
+            cameraController.IsKinematic = previousKinematicState;
+        }
+
+        public override IEnumerator Update()
+        {
+            // Waits a frame each time until a 3D controller is available.
+            do
+            {
+                cameraController = CameraControllerProxy.Instance.GetController() as ICameraController3D;
+                yield return null;
+            } while(cameraController == null);
+
+            // The previous state is saved only after the controller is found; before that, Cancel
+            // restores false.
+            previousKinematicState = cameraController.IsKinematic;
+            cameraController.IsKinematic = true;
+
+            string interestPointKey = GetParameterValue<string>("interestPointKey");
+            float duration = TryGetParameterValue<float>("duration", 0.0f);
+            bool isItemId = TryGetParameterValue<bool>("isItemId", false);
+            bool useOffset = TryGetParameterValue<bool>("useOffset", false);
+       
+            cameraController.GoToInterestPoint(interestPointKey, duration, isItemId, useOffset);
+            while (cameraController.AnimatingInterestPoint)
+            {
+                yield return null;
+            }
+
+            cameraController.IsKinematic = previousKinematicState;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections;
+using System.Collections.Generic;
+using Calnorex.Commons.Tasks;
+using UnityEngine;
+using Calnorex.Commons.Utils.Unity;
+using Calnorex.Commons.Injection;
+using Calnorex.Game.Managers.Linkers;
+
+namespace Calnorex.Game.Tasks.Combat
+{
+    /// <summary>
+    /// Sets the combat speed back through the combat manager, in one step.
+    /// </summary>
+    public class ResetCombatSpeedSubTask : AbstractSubTask
+    {
+        public ResetCombatSpeedSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+            : base(parameters)
+        {
+        }
+        
+        public override bool AtOnce()
+        {
+            return true;
+        }
+        
+        public override IEnumerator Update()
+        {
+		    CombatManager combatManager = Context.Instance.GetObject<CombatManager>("combatManager");
+            combatManager.ResetCombatSpeed();
+
+            yield return null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds one boolean flag.
+/// </summary>
+public class FlagTrigger
+{
+
+	public bool Flag;
+
+}

@@ -1,0 +1,10 @@
+namespace Org.BouncyCastle.Utilities.IO.Pem
+{
+    public interface PemObjectGenerator
+    {
+        /// <summary>
+        /// Produces one PEM object for writing.
+        /// </summary>
+        PemObject Generate();
+    }
+}

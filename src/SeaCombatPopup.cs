@@ -1,0 +1,25 @@
+using UnityEngine;
+using Calnorex.Commons.Tasks;
+using Calnorex.Game.States.Game;
+using Calnorex.Commons.Events.UIs;
+using Calnorex.Commons.Injection;
+
+public class SeaCombatPopup : CardsPopup
+{
+	public SeaCombatPopup()
+	{
+		Is3D = true;
+		BlockScreen = true;
+		BlockScreenTask = "DojoScreenBlocker";
+		CloseOnBackgroundClick = false;
+	}
+
+	/// <summary>
+	/// Cached portraits are hidden only after the base close has run.
+	/// </summary>
+	protected override void AfterClose()
+	{
+		base.AfterClose();
+		PortraitsManager.Instance.HideCachedPortraits();
+	}
+}

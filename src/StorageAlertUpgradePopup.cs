@@ -1,0 +1,13 @@
+using UnityEngine;
+using Calnorex.Game.Facades.Items;
+using Calnorex.Commons.Injection;
+using Calnorex.Game.Models.Data.Capabilities;
+using Calnorex.Commons.Models.Capabilities.Items;
+
+/// <summary>
+/// Reuses StorageAlertPopup behaviour as it stands.
+/// </summary>
+public class StorageAlertUpgradePopup : StorageAlertPopup 
+{		
+	
+}

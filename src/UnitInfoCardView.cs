@@ -1,0 +1,34 @@
+using UnityEngine;
+using Calnorex.Commons.ModelViewAdapters.Units;
+using Calnorex.Commons.ModelViewAdapters.Items;
+using Calnorex.Commons.UI.Inventory;
+using Calnorex.Commons.Services.Achievements;
+using Calnorex.Commons.Events;
+using Calnorex.Commons.Model.Achievement;
+using Calnorex.Commons.Display.Sound;
+using Calnorex.Commons.Configurations;
+using Calnorex.Commons.Services.Game;
+using Calnorex.Commons.Model.Units;
+using Calnorex.Commons.Services.Inventory;
+using Calnorex.Commons.FX;
+using Calnorex.Commons.Profiles.Units;
+
+public class UnitInfoCardView : StockableCardView {
+    public Transform categoryIcon;
+
+    public TransformTargetable CategoryFocus { get; private set; }
+
+    protected override void Init() {
+        base.Init();
+
+        // The category icon is projected through the NGUI 2D camera, unlike the filters, which use
+        // the 3D camera.
+        this.CategoryFocus = new TransformTargetable(this.categoryIcon, CameraControllerProxy.Instance.GetNGUI2DCamera());
+        this.FlipToFace(this.FrontFace, false, true);
+    }
+
+    /// <summary>
+    /// Left empty, so this view never turns to its back.
+    /// </summary>
+    public override void FlipToBack() { }
+}
