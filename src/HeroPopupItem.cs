@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Commons.Facades.Hero;
 using Calnorex.Commons.Services.IdleMonitor;
 using Calnorex.Commons.UI.Parts;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Game.Facades;
 using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Facades.Items;
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Native;
 using Calnorex.Commons.Profiles;

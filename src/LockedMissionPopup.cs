@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Models.Views.Definitions;

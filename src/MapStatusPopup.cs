@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Cards;
 using Calnorex.Commons.Facades.Hero;

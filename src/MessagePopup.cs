@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Injection.Attributes;
 using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Models.Views.Definitions;

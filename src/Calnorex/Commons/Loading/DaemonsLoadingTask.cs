@@ -2,8 +2,6 @@ using System.Collections;
 
 using Calnorex.Commons.Applications;
 using Calnorex.Commons.Daemons;
-using Calnorex.Commons.Unity.Injection.Attributes;
-using Calnorex.Commons.Unity.Injection.Environment;
 
 namespace Calnorex.Commons.Loading {
     

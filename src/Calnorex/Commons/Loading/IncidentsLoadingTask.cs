@@ -7,8 +7,6 @@ using Calnorex.Commons.Models.Incidents;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Services.Incidents;
-using Calnorex.Commons.Unity.Injection.Attributes;
-using Calnorex.Commons.Unity.Injection.Environment;
 using Calnorex.Commons.Utils.Collections;
 
 namespace Calnorex.Commons.Loading {

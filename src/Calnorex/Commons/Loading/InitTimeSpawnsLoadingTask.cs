@@ -12,8 +12,6 @@ using Calnorex.Commons.Services.Locks;
 using Calnorex.Commons.Services.Timers;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Items;
-using Calnorex.Commons.Unity.Injection.Attributes;
-using Calnorex.Commons.Unity.Injection.Environment;
 using Calnorex.Commons.Utils;
 
 namespace Calnorex.Commons.Loading {

@@ -1,8 +1,6 @@
 using System.Collections;
 using Calnorex.Commons.Daemons.Backend;
 using Calnorex.Commons.Services.Locks;
-using Calnorex.Commons.Unity.Injection.Attributes;
-using Calnorex.Commons.Unity.Injection.Environment;
 
 namespace Calnorex.Commons.Loading {
     public class MessageBrokerLoadingTask : BaseLoadingTask {

@@ -3,8 +3,6 @@ using System.IO;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Services.Incidents;
-using Calnorex.Commons.Unity.Injection.Attributes;
-using Calnorex.Commons.Unity.Injection.Environment;
 
 namespace Calnorex.Commons.Loading {
 

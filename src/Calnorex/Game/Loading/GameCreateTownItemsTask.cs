@@ -12,7 +12,6 @@ using Calnorex.Commons.Services.Grids;
 using Calnorex.Commons.Services.Racks;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Utils.IoC;
 using Calnorex.Game.Events;
 
 namespace Calnorex.Game.Loading

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Utils.IoC;
 using Calnorex.Commons.Utils.Web;
 
 namespace Calnorex.Game.Loading

@@ -10,7 +10,6 @@ using Calnorex.Commons.Loading;
 using Calnorex.Commons.Models.Flags;
 using Calnorex.Commons.Models.Notices;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Utils.IoC;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Services.Backend.Handlers;
 using Calnorex.Game.Services.Commands;

@@ -3,7 +3,6 @@ using System.Collections;
 using Calnorex.Commons.Actors;
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Services.Billing;
-using Calnorex.Commons.Utils.IoC;
 
 namespace Calnorex.Game.Loading
 {

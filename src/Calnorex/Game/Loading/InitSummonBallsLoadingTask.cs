@@ -2,7 +2,6 @@ using System.Collections;
 
 using Calnorex.Commons.Actors;
 using Calnorex.Commons.Loading;
-using Calnorex.Commons.Utils.IoC;
 using Calnorex.Game.Facades.SummonBalls;
 
 namespace Calnorex.Game.Loading

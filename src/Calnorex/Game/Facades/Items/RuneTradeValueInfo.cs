@@ -1,5 +1,4 @@
 using Calnorex.Commons.Facades.Items;
-using Calnorex.Commons.Injection.Frameworks;
 using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Commons.Models.Trades;
 
