@@ -1,0 +1,94 @@
+// Stands in for the Unity engine: EngineHost (not a Unity type), the one class through which the player
+// program and the tests drive the engine stand-in.
+//
+//   ResourcesPath       folder that Resources.Load reads (default: "Resources" beside the running assembly)
+//   PersistentDataPath  Application.persistentDataPath, where PlayerPrefs keeps its file
+//   SceneBuilder        called with the scene name that SceneManager.LoadScene(Async) asked for; it builds
+//                       the scene's root objects (MakePlaceholder) after a Single load cleared the old ones
+//   Reset()             destroys every object and asset, sets the clock to 0, forgets prefs held in memory
+//   Frame(), Run(s)     runs one frame, or frames for s seconds of game time (FrameTime each)
+//   MakePlaceholder     a root object in the scene with the given components, made as from a prefab
+//   Tap(go)             next frame: a touch and left mouse press at the object's screen point, raycasts hit
+//                       its collider, and Tapped is raised with it (NGUI's UICamera delivers OnPress/OnClick);
+//                       the touch ends the frame after
+//   GuiButtons          texts of the GUI buttons drawn in the last frame's OnGUI
+//   TapGuiButton(text)  that GUI.Button returns true in the next frame's OnGUI
+//   Roots()             the root objects of the loaded scene(s), in order, for printing
+//
+// Frame order: Start for new scripts, FixedUpdate and physics steps, Update, coroutines, LateUpdate, scene loads, OnGUI, end-of-frame
+// coroutines, destroys. Instantiate copies public and [SerializeField] fields, as Unity does.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine {
+	public static class EngineHost {
+		static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+
+		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static string PersistentDataPath {
+			get { return persistentDataPath; }
+			set {
+				persistentDataPath = value;
+				PlayerPrefs.Forget();
+			}
+		}
+
+		public static Action<string> SceneBuilder { get; set; }
+
+		/// <summary>Raised at the start of the frame in which a tap begins, with the tapped object.</summary>
+		public static event Action<GameObject> Tapped;
+
+		/// <summary>Game time of one frame at timeScale 1.</summary>
+		public static float FrameTime {
+			get { return Time.FrameStep; }
+		}
+
+		public static void Reset() {
+			World.Reset();
+			SceneManagement.SceneManager.Reset();
+			Resources.Reset();
+			Input.Reset();
+			GUI.Reset();
+			Time.Reset();
+			PlayerPrefs.Forget();
+		}
+
+		public static void Frame() {
+			World.Frame();
+		}
+
+		public static void Run(float seconds) {
+			for (float t = 0f; t < seconds - 1E-4f; t += Time.FrameStep) {
+				World.Frame();
+			}
+		}
+
+		public static GameObject MakePlaceholder(string name, params Type[] components) {
+			return Resources.Placeholder(name, components, false);
+		}
+
+		public static void Tap(GameObject target) {
+			Input.pendingTap = target;
+		}
+
+		public static IList<string> GuiButtons {
+			get { return GUI.LastButtons; }
+		}
+
+		public static void TapGuiButton(string text) {
+			GUI.pendingButton = text;
+		}
+
+		public static IList<GameObject> Roots() {
+			return World.Roots();
+		}
+
+		internal static void RaiseTapped(GameObject target) {
+			if (Tapped != null) {
+				Tapped(target);
+			}
+		}
+	}
+}

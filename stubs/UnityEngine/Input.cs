@@ -1,0 +1,119 @@
+// Stands in for the Unity engine: UnityEngine.Input, touches and the mouse, fed by the player's taps.
+namespace UnityEngine {
+	public enum TouchPhase {
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public enum KeyCode {
+		None = 0,
+		C = 99,
+		X = 120,
+		Z = 122
+	}
+
+	public struct Touch {
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	/// <summary>A tap from the player is a touch and a left mouse press: it begins in the frame after
+	/// EngineHost.Tap and ends in the frame after that.</summary>
+	public static class Input {
+		static Touch? touch;
+		static Vector3 mouse;
+
+		internal static GameObject pendingTap;
+
+		/// <summary>The object under the current touch: raycasts hit its collider.</summary>
+		internal static GameObject tapped;
+
+		public static Vector3 mousePosition {
+			get { return mouse; }
+		}
+
+		public static int touchCount {
+			get { return touch.HasValue ? 1 : 0; }
+		}
+
+		public static Touch[] touches {
+			get { return touch.HasValue ? new[] { touch.Value } : new Touch[0]; }
+		}
+
+		public static bool touchSupported {
+			get { return true; }
+		}
+
+		public static bool multiTouchEnabled { get; set; } = true;
+
+		public static Touch GetTouch(int index) {
+			if (!touch.HasValue || index != 0) {
+				throw new System.ArgumentException("Index out of bounds.");
+			}
+			return touch.Value;
+		}
+
+		public static bool GetMouseButtonDown(int button) {
+			return button == 0 && touch.HasValue && touch.Value.phase == TouchPhase.Began;
+		}
+
+		public static bool GetMouseButtonUp(int button) {
+			return button == 0 && touch.HasValue && touch.Value.phase == TouchPhase.Ended;
+		}
+
+		public static bool GetMouseButton(int button) {
+			return button == 0 && touch.HasValue && touch.Value.phase != TouchPhase.Ended;
+		}
+
+		/// <summary>The player has no keyboard.</summary>
+		public static bool GetKey(KeyCode key) {
+			return false;
+		}
+
+		public static bool GetKeyDown(KeyCode key) {
+			return false;
+		}
+
+		public static bool GetKeyUp(KeyCode key) {
+			return false;
+		}
+
+		public static float GetAxis(string axisName) {
+			return 0f;
+		}
+
+		/// <summary>Moves a touch on: a pending tap begins, a begun one ends, an ended one is gone.</summary>
+		internal static void BeginFrame() {
+			if (touch.HasValue && touch.Value.phase == TouchPhase.Began) {
+				Touch t = touch.Value;
+				t.phase = TouchPhase.Ended;
+				t.deltaPosition = Vector2.zero;
+				touch = t;
+				return;
+			}
+			touch = null;
+			tapped = null;
+			if (pendingTap != null) {
+				tapped = pendingTap;
+				pendingTap = null;
+				mouse = Camera.ScreenPointOf(tapped);
+				touch = new Touch { fingerId = 0, position = mouse, deltaTime = Time.deltaTime, tapCount = 1, phase = TouchPhase.Began };
+				EngineHost.RaiseTapped(tapped);
+			}
+		}
+
+		internal static void Reset() {
+			touch = null;
+			tapped = null;
+			pendingTap = null;
+			mouse = Vector3.zero;
+		}
+	}
+}

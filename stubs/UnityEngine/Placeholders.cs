@@ -1,0 +1,88 @@
+// Stands in for the Unity engine: blank parts made on first use on objects built from prefab files or the player's scene table.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine {
+	internal static class Placeholders {
+		/// <summary>How deep blank children made for serialized fields may nest under one another.</summary>
+		const int MaxFieldDepth = 3;
+
+		/// <summary>A blank component of that type on a placeholder; null on other objects or for types that can't be made.</summary>
+		internal static Component MakeComponent(GameObject go, Type type) {
+			if (!go.isPlaceholder || go.destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) {
+				return null;
+			}
+			return go.AddComponent(type);
+		}
+
+		/// <summary>A blank child of that name under a placeholder; null under other objects.</summary>
+		internal static Transform MakeChild(Transform parent, string name) {
+			if (!parent.gameObject.isPlaceholder || parent.gameObject.destroyed) {
+				return null;
+			}
+			GameObject child = new GameObject(name, true);
+			child.isPlaceholder = true;
+			child.transform.SetParent(parent, false);
+			return child.transform;
+		}
+
+		/// <summary>Fills the null serialized fields of a component on a placeholder as Unity's loader would leave them:
+		/// a blank child for a GameObject or Component, an empty array or list, an empty string.</summary>
+		internal static void FillFields(Component component) {
+			GameObject go = component.gameObject;
+			int depth = DepthOf(go);
+			foreach (FieldInfo field in Cloner.SerializedFields(component.GetType())) {
+				if (field.GetValue(component) != null) {
+					continue;
+				}
+				Type type = field.FieldType;
+				object value = null;
+				if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)) {
+					if (depth < MaxFieldDepth) {
+						value = BlankChild(go, field.Name, type, depth + 1);
+					}
+				} else if (type == typeof(string)) {
+					value = "";
+				} else if (type.IsArray && type.GetArrayRank() == 1) {
+					value = Array.CreateInstance(type.GetElementType(), 0);
+				} else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+					value = Activator.CreateInstance(type);
+				}
+				if (value != null) {
+					field.SetValue(component, value);
+				}
+			}
+		}
+
+		static object BlankChild(GameObject go, string name, Type type, int depth) {
+			Transform existing = null;
+			foreach (Transform child in go.transform.children) {
+				if (child.name == name) {
+					existing = child;
+					break;
+				}
+			}
+			if (existing == null) {
+				GameObject made = new GameObject(name, true);
+				made.isPlaceholder = true;
+				made.fieldDepth = depth;
+				made.transform.SetParent(go.transform, false);
+				existing = made.transform;
+			}
+			if (type == typeof(GameObject)) {
+				return existing.gameObject;
+			}
+			return existing.gameObject.GetComponent(type);
+		}
+
+		static int DepthOf(GameObject go) {
+			for (Transform t = go.transform; t != null; t = t.parent) {
+				if (t.gameObject.fieldDepth > 0) {
+					return t.gameObject.fieldDepth;
+				}
+			}
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,250 @@
+// Stands in for the Unity engine: UnityEngine.Resources, loading from the Resources folder beside the build output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine {
+	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
+	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line; art (textures, sprites,
+	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
+	public static class Resources {
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		public static T Load<T>(string path) where T : Object {
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path) {
+			return Load(path, typeof(Object));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance) {
+			path = path.Replace('\\', '/').Trim('/');
+			bool wantsPrefab = systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
+			if (wantsPrefab || systemTypeInstance == typeof(Object)) {
+				GameObject prefab = Prefab(path);
+				if (prefab != null) {
+					return systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object) ? prefab : prefab.GetComponent(systemTypeInstance);
+				}
+				if (wantsPrefab) {
+					return null;
+				}
+			}
+			if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object)) {
+				return Text(path);
+			}
+			return Art(path, systemTypeInstance);
+		}
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object {
+			ResourceRequest request = new ResourceRequest(Load(path, typeof(T)));
+			request.Complete();
+			return request;
+		}
+
+		/// <summary>Every loaded asset and every scene object (inactive ones included) of that type.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object {
+			List<T> found = new List<T>();
+			foreach (Object asset in loaded.Values) {
+				if (asset is T t && asset != null) {
+					found.Add(t);
+				}
+			}
+			foreach (GameObject go in World.SceneObjects()) {
+				if (go is T t) {
+					found.Add(t);
+				}
+				foreach (Component c in go.components) {
+					if (c is T tc) {
+						found.Add(tc);
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() {
+			AsyncOperation operation = new AsyncOperation();
+			operation.Complete();
+			return operation;
+		}
+
+		#region Files
+
+		static GameObject Prefab(string path) {
+			string key = path + "|prefab";
+			if (loaded.TryGetValue(key, out Object cached) && cached != null) {
+				return (GameObject)cached;
+			}
+			string file = FindFile(path, ".prefab");
+			if (file == null) {
+				return null;
+			}
+			List<Type> components = new List<Type>();
+			foreach (string line in File.ReadAllLines(file)) {
+				string name = line.Trim();
+				if (name.Length == 0 || name.StartsWith("#")) {
+					continue;
+				}
+				Type type = FindType(name);
+				if (type == null) {
+					Debug.LogError("Prefab " + path + " names an unknown class: " + name);
+				} else {
+					components.Add(type);
+				}
+			}
+			GameObject prefab = Placeholder(Path.GetFileName(path), components, true);
+			loaded[key] = prefab;
+			return prefab;
+		}
+
+		static TextAsset Text(string path) {
+			string key = path + "|text";
+			if (loaded.TryGetValue(key, out Object cached) && cached != null) {
+				return (TextAsset)cached;
+			}
+			string file = FindFile(path, null);
+			if (file == null) {
+				return null;
+			}
+			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			asset.name = Path.GetFileName(path);
+			loaded[key] = asset;
+			return asset;
+		}
+
+		static Object Art(string path, Type type) {
+			string key = path + "|" + type.FullName;
+			if (loaded.TryGetValue(key, out Object cached) && cached != null) {
+				return cached;
+			}
+			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) {
+				return null;
+			}
+			Object art = (Object)Activator.CreateInstance(type, true);
+			art.name = Path.GetFileName(path);
+			loaded[key] = art;
+			return art;
+		}
+
+		/// <summary>The file <c>&lt;path&gt;.&lt;ext&gt;</c> under the Resources folder, names matched without regard to case;
+		/// with no extension given, any extension but <c>.prefab</c>.</summary>
+		static string FindFile(string path, string extension) {
+			string dir = EngineHost.ResourcesPath;
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length - 1; i++) {
+				if (!Directory.Exists(dir)) {
+					return null;
+				}
+				string next = null;
+				foreach (string d in Directory.GetDirectories(dir)) {
+					if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) {
+						next = d;
+						break;
+					}
+				}
+				if (next == null) {
+					return null;
+				}
+				dir = next;
+			}
+			if (!Directory.Exists(dir)) {
+				return null;
+			}
+			string last = parts[parts.Length - 1];
+			foreach (string f in Directory.GetFiles(dir)) {
+				string ext = Path.GetExtension(f);
+				if (string.Equals(Path.GetFileNameWithoutExtension(f), last, StringComparison.OrdinalIgnoreCase)
+					&& (extension == null ? !string.Equals(ext, ".prefab", StringComparison.OrdinalIgnoreCase) : string.Equals(ext, extension, StringComparison.OrdinalIgnoreCase))) {
+					return f;
+				}
+			}
+			return null;
+		}
+
+		#endregion
+
+		/// <summary>A placeholder root with those components: a prefab asset outside the scene, or an object in it
+		/// whose scripts wake at once.</summary>
+		internal static GameObject Placeholder(string name, IEnumerable<Type> components, bool asset) {
+			GameObject go = new GameObject(name, true);
+			go.isPlaceholder = true;
+			foreach (Type type in components) {
+				go.AddComponent(type);
+			}
+			if (!asset) {
+				World.SetAsset(go, false);
+				World.ActivationChanged(go, false);
+			}
+			return go;
+		}
+
+		/// <summary>A component class by full or plain name in the loaded assemblies.</summary>
+		internal static Type FindType(string name) {
+			if (types.TryGetValue(name, out Type found)) {
+				return found;
+			}
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
+				Type[] all;
+				try {
+					all = assembly.GetTypes();
+				} catch (ReflectionTypeLoadException e) {
+					all = e.Types;
+				}
+				foreach (Type t in all) {
+					if (t != null && (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t)) {
+						found = t;
+						break;
+					}
+				}
+				if (found != null) {
+					break;
+				}
+			}
+			types[name] = found;
+			return found;
+		}
+
+		internal static void Reset() {
+			loaded.Clear();
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation {
+		readonly Object loadedAsset;
+
+		internal ResourceRequest(Object asset) {
+			loadedAsset = asset;
+		}
+
+		public Object asset {
+			get { return loadedAsset; }
+		}
+	}
+
+	public class TextAsset : Object {
+		readonly byte[] data;
+
+		public TextAsset() : this(new byte[0]) {
+		}
+
+		internal TextAsset(byte[] data) {
+			this.data = data;
+		}
+
+		public string text {
+			get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
+		}
+
+		public byte[] bytes {
+			get { return data; }
+		}
+
+		public override string ToString() {
+			return text;
+		}
+	}
+}
