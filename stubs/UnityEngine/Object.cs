@@ -12,9 +12,16 @@ namespace UnityEngine {
 		/// <summary>True once the object is destroyed: from then on it compares equal to null.</summary>
 		internal bool destroyed;
 
+		/// <summary>A component's name is its object's name.</summary>
 		public string name {
-			get { return objectName; }
-			set { objectName = value ?? ""; }
+			get { return this is Component c && c.owner != null ? c.owner.name : objectName; }
+			set {
+				if (this is Component c && c.owner != null) {
+					c.owner.name = value;
+				} else {
+					objectName = value ?? "";
+				}
+			}
 		}
 
 		public int GetInstanceID() {

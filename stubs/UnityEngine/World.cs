@@ -85,7 +85,6 @@ namespace UnityEngine {
 				constructingFor = outer;
 			}
 			component.owner = go;
-			component.name = go.name;
 			go.components.Add(component);
 			if (component is MonoBehaviour mb) {
 				behaviours.Add(mb);
@@ -120,10 +119,8 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Wakes or disables the scripts of the object and of its children that are active themselves.</summary>
 		static void Propagate(GameObject go, bool active) {
-			if (!go.activeSelfValue) {
-				return;
-			}
 			foreach (Component c in go.components.ToArray()) {
 				if (c is MonoBehaviour mb && !mb.destroyed) {
 					if (active) {
@@ -137,7 +134,9 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Transform child in go.transform.children.ToArray()) {
-				Propagate(child.gameObject, active);
+				if (child.gameObject.activeSelfValue) {
+					Propagate(child.gameObject, active);
+				}
 			}
 		}
 
