@@ -23,6 +23,7 @@ using Calnorex.Game.UI.Parts.Cards.Decorators;
 using Calnorex.Game.UI.Parts.ModularCharacters;
 using Calnorex.Game.Utils;
 using Calnorex.Commons.Views.Text;
+using UnityEngine;
 
 public class HeroEquipmentInfoPopup : GamePopup
     {

@@ -12,6 +12,7 @@ using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Billing;
+using UnityEngine;
 
 /// <summary>
 /// Timed promotion that shows the coin product with the highest current price and closes when the

@@ -40,7 +40,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 
 		public virtual bool LoggedIn
 		{
-			get { return Social.Active.localUser.authenticated; }
+			get { return UnityEngine.Social.Active.localUser.authenticated; }
 		}
 
 		/// <summary>
@@ -57,7 +57,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 			}
 			else
 			{
-				Social.Active.localUser.Authenticate((bool success) =>
+				UnityEngine.Social.Active.localUser.Authenticate((bool success) =>
 				{
 					if (success)
 					{
@@ -90,7 +90,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 				// Goals with no entry under this network's name are skipped.
 				if (goal.Achievements.TryGetValue (GamingNetwork.Name, out achievementDefinition))
 				{
-					var achievement = Social.Active.CreateAchievement ();
+					var achievement = UnityEngine.Social.Active.CreateAchievement ();
 					achievement.id = achievementDefinition.Id;
 					achievement.percentCompleted = 0;
 
@@ -143,7 +143,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 		{
 			AsyncResult<bool> result = new AsyncResult<bool> ();
 
-			Social.Active.ReportScore(score, leaderboardId, success =>
+			UnityEngine.Social.Active.ReportScore(score, leaderboardId, success =>
 			{
 				result.FillData(success);
 			});
@@ -161,7 +161,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 
 		public void ShowAchievements()
 		{
-			Social.Active.ShowAchievementsUI ();
+			UnityEngine.Social.Active.ShowAchievementsUI ();
 		}
 
 		/// <summary>
@@ -169,7 +169,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 		/// </summary>
 		public virtual void ShowLeaderboard(string leaderboardId = null)
 		{
-			Social.Active.ShowLeaderboardUI ();
+			UnityEngine.Social.Active.ShowLeaderboardUI ();
 		}
 
 		#endregion

@@ -84,7 +84,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
                 }
             };
             // This cast works only after Activate has made Play Games the active social platform.
-            PlayGamesLocalUser user = (PlayGamesLocalUser)Social.localUser;
+            PlayGamesLocalUser user = (PlayGamesLocalUser)UnityEngine.Social.localUser;
             user.GetStats(cb);
             return result;
         }

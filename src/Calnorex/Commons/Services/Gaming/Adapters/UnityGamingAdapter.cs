@@ -33,7 +33,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 
         public bool IsLoggedIn()
         {
-            return Social.Active.localUser.authenticated;
+            return UnityEngine.Social.Active.localUser.authenticated;
         }
 
         public virtual AsyncResult<bool> Login(bool silent)
@@ -62,12 +62,12 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
             {
                 // A new achievement is stored before reporting, so a failed report leaves a stored
                 // achievement with no progress recorded.
-                achievement = Social.Active.CreateAchievement();
+                achievement = UnityEngine.Social.Active.CreateAchievement();
                 achievement.id = id;
                 AchievementDao.Insert(achievement);
             }
             var result = new AsyncResult<bool>();
-            Social.Active.ReportProgress(id, progress, success => {
+            UnityEngine.Social.Active.ReportProgress(id, progress, success => {
                 if (success)
                 {
                     // The cached progress changes only on success, so a failed report is sent
@@ -82,18 +82,18 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
         public virtual AsyncResult<bool> UpdateLeaderboard(string id, long score)
         {
             var result = new AsyncResult<bool>();
-            Social.Active.ReportScore(score, id, success => result.FillData(success));
+            UnityEngine.Social.Active.ReportScore(score, id, success => result.FillData(success));
             return result;
         }
 
         public virtual void ShowAchievements()
         {
-            Social.Active.ShowAchievementsUI();
+            UnityEngine.Social.Active.ShowAchievementsUI();
         }
 
         public virtual void ShowLeaderboards()
         {
-            Social.Active.ShowLeaderboardUI();
+            UnityEngine.Social.Active.ShowLeaderboardUI();
         }
 
     }

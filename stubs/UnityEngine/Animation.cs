@@ -1,0 +1,206 @@
+// Stands in for the Unity engine: Animator, AnimatorStateInfo, AnimationCurve and ParticleSystem. They keep the
+// state the code sets and let it run its course in game time; nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class RuntimeAnimatorController : Object {
+	}
+
+	public struct AnimatorStateInfo {
+		readonly string state;
+
+		internal AnimatorStateInfo(string state, float length, float normalizedTime) {
+			this.state = state;
+			this.length = length;
+			this.normalizedTime = normalizedTime;
+		}
+
+		public float length { get; }
+		public float normalizedTime { get; }
+
+		/// <summary>True for the state's name, alone or after its layer's ("Base Layer.Idle").</summary>
+		public bool IsName(string name) {
+			return state != null && (name == state || name.EndsWith("." + state));
+		}
+	}
+
+	/// <summary>A state played lasts <see cref="StateLength"/> seconds of game time at speed 1, then the animator
+	/// goes back to its entry state (no name).</summary>
+	public class Animator : Behaviour {
+		internal const float StateLength = 1f;
+
+		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		string state;
+		float stateStart;
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public bool applyRootMotion { get; set; }
+		public float speed { get; set; } = 1f;
+
+		public void Play(string stateName) {
+			Play(stateName, -1, 0f);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime) {
+			PlayInFixedTime(stateName, layer, (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength);
+		}
+
+		public void PlayInFixedTime(string stateName, int layer, float fixedTime) {
+			state = stateName;
+			stateStart = Time.time - (float.IsInfinity(fixedTime) ? 0f : fixedTime) / Mathf.Max(speed, 1E-4f);
+		}
+
+		public void CrossFade(string stateName, float normalizedTransitionDuration) {
+			Play(stateName);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
+			float elapsed = (Time.time - stateStart) * speed;
+			if (state != null && elapsed >= StateLength && speed > 0f) {
+				state = null;
+			}
+			return new AnimatorStateInfo(state, StateLength, state == null ? 0f : elapsed / StateLength);
+		}
+
+		public void SetInteger(string name, int value) {
+			integers[name] = value;
+		}
+
+		public int GetInteger(string name) {
+			return integers.TryGetValue(name, out int value) ? value : 0;
+		}
+	}
+
+	[Serializable]
+	public struct Keyframe {
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) {
+		}
+
+		public Keyframe(float time, float value, float inTangent, float outTangent) {
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
+	}
+
+	[Serializable]
+	public class AnimationCurve {
+		public Keyframe[] keys;
+
+		public AnimationCurve() : this(new Keyframe[0]) {
+		}
+
+		public AnimationCurve(params Keyframe[] keys) {
+			this.keys = keys;
+		}
+
+		/// <summary>The value at that time: Hermite between the keys around it, the end keys' values outside them.</summary>
+		public float Evaluate(float time) {
+			if (keys == null || keys.Length == 0) {
+				return 0f;
+			}
+			if (time <= keys[0].time) {
+				return keys[0].value;
+			}
+			for (int i = 1; i < keys.Length; i++) {
+				Keyframe a = keys[i - 1], b = keys[i];
+				if (time <= b.time) {
+					float dt = b.time - a.time;
+					if (dt <= 0f) {
+						return b.value;
+					}
+					float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+					return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * dt * a.outTangent
+						+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+				}
+			}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	public enum ParticleSystemSimulationSpace {
+		Local,
+		World,
+		Custom
+	}
+
+	/// <summary>Plays on creation: it emits for <c>duration</c> seconds and its particles live <c>startLifetime</c>
+	/// more; Stop ends the emission.</summary>
+	public class ParticleSystem : Component {
+		float playedAt;
+		float stoppedAt = float.PositiveInfinity;
+		float simulated;
+
+		public ParticleSystem() {
+			playedAt = Time.time;
+		}
+
+		public float duration { get; set; } = 1f;
+		public float startLifetime { get; set; } = 1f;
+		public bool loop { get; set; }
+		public ParticleSystemSimulationSpace simulationSpace { get; set; }
+
+		float Now {
+			get { return Time.time + simulated; }
+		}
+
+		public bool isPlaying {
+			get { return Now >= playedAt && Now < stoppedAt && (loop || Now < playedAt + duration); }
+		}
+
+		public void Play() {
+			Play(true);
+		}
+
+		public void Play(bool withChildren) {
+			ForEach(withChildren, ps => {
+				ps.playedAt = ps.Now;
+				ps.stoppedAt = float.PositiveInfinity;
+			});
+		}
+
+		public void Stop() {
+			Stop(true);
+		}
+
+		public void Stop(bool withChildren) {
+			ForEach(withChildren, ps => ps.stoppedAt = Mathf.Min(ps.stoppedAt, ps.Now));
+		}
+
+		public void Simulate(float t, bool withChildren, bool restart) {
+			ForEach(withChildren, ps => {
+				if (restart) {
+					ps.playedAt = ps.Now;
+				}
+				ps.simulated += t;
+			});
+		}
+
+		/// <summary>True while it emits or its last particles live.</summary>
+		public bool IsAlive(bool withChildren) {
+			bool alive = false;
+			ForEach(withChildren, ps => {
+				float end = ps.loop ? ps.stoppedAt : Mathf.Min(ps.stoppedAt, ps.playedAt + ps.duration);
+				alive |= ps.Now < end + ps.startLifetime;
+			});
+			return alive;
+		}
+
+		void ForEach(bool withChildren, Action<ParticleSystem> action) {
+			if (withChildren) {
+				foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) {
+					action(ps);
+				}
+			} else {
+				action(this);
+			}
+		}
+	}
+}
