@@ -35,6 +35,11 @@ namespace UnityEngine {
 			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
 		}
 
+		/// <summary>The player opens no browser: the address is logged.</summary>
+		public static void OpenURL(string url) {
+			Debug.Log("OpenURL: " + url);
+		}
+
 		/// <summary>Every scene is at hand: the player builds it.</summary>
 		public static bool CanStreamedLevelBeLoaded(string levelName) {
 			return true;

@@ -23,6 +23,10 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>A post: as a get, the data and headers going nowhere.</summary>
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) {
+		}
+
 		WWW(string url, AssetBundle bundle) {
 			this.url = url;
 			this.bundle = bundle;

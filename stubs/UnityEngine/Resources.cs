@@ -96,7 +96,7 @@ namespace UnityEngine {
 					components.Add(type);
 				}
 			}
-			GameObject prefab = Placeholder(Path.GetFileName(path), components, true);
+			GameObject prefab = Placeholder(Path.GetFileNameWithoutExtension(file), components, true);
 			loaded[key] = prefab;
 			return prefab;
 		}
@@ -111,7 +111,7 @@ namespace UnityEngine {
 				return null;
 			}
 			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
-			asset.name = Path.GetFileName(path);
+			asset.name = Path.GetFileNameWithoutExtension(file);
 			loaded[key] = asset;
 			return asset;
 		}
