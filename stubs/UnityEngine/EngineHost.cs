@@ -16,7 +16,9 @@
 //   Roots()             the root objects of the loaded scene(s), in order, for printing
 //
 // Frame order: Start for new scripts, FixedUpdate and physics steps, Update, coroutines, LateUpdate, scene loads, OnGUI, end-of-frame
-// coroutines, destroys. Instantiate copies public and [SerializeField] fields, as Unity does.
+// coroutines, destroys. Instantiate copies public and [SerializeField] fields, as Unity does (and, for the
+// engine's own components, the state behind their properties). On a placeholder, Transform.Find and
+// GetComponent(InChildren) make what they miss; GetComponents looks without making.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -27,13 +27,14 @@ namespace UnityEngine {
 			return child.transform;
 		}
 
-		/// <summary>Fills the null serialized fields of a component on a placeholder as Unity's loader would leave them:
-		/// a blank child for a GameObject or Component, an empty array or list, an empty string.</summary>
+		/// <summary>Fills the null serialized fields of a game component on a placeholder (those hidden from the editor
+		/// aside, as only code sets them) as Unity's loader would leave them wired:
+		/// a blank child for a GameObject or Component, an empty array or list, an empty string, a new [Serializable] object.</summary>
 		internal static void FillFields(Component component) {
 			GameObject go = component.gameObject;
 			int depth = DepthOf(go);
 			foreach (FieldInfo field in Cloner.SerializedFields(component.GetType())) {
-				if (field.GetValue(component) != null) {
+				if (field.GetValue(component) != null || field.IsDefined(typeof(HideInInspector), true) || StandIn(field.DeclaringType)) {
 					continue;
 				}
 				Type type = field.FieldType;
@@ -48,11 +49,20 @@ namespace UnityEngine {
 					value = Array.CreateInstance(type.GetElementType(), 0);
 				} else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 					value = Activator.CreateInstance(type);
+				} else if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
+					&& !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null) {
+					value = Activator.CreateInstance(type);
 				}
 				if (value != null) {
 					field.SetValue(component, value);
 				}
 			}
+		}
+
+		/// <summary>The engine's and the plugins' stand-ins: their fields are their own state, not wiring made in the editor.</summary>
+		static bool StandIn(Type type) {
+			string assembly = type.Assembly.GetName().Name;
+			return assembly == "UnityEngine" || assembly == "Plugins";
 		}
 
 		static object BlankChild(GameObject go, string name, Type type, int depth) {
