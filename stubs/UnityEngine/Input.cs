@@ -25,7 +25,8 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A tap from the player is a touch and a left mouse press: it begins in the frame after
-	/// EngineHost.Tap and ends in the frame after that.</summary>
+	/// EngineHost.Tap and ends in the frame after that (OnMouseDown, then OnMouseUp and OnMouseUpAsButton,
+	/// go to the scripts on its collider).</summary>
 	public static class Input {
 		static Touch? touch;
 		static Vector3 mouse;
@@ -96,6 +97,8 @@ namespace UnityEngine {
 				t.phase = TouchPhase.Ended;
 				t.deltaPosition = Vector2.zero;
 				touch = t;
+				MouseMessage("OnMouseUp");
+				MouseMessage("OnMouseUpAsButton");
 				return;
 			}
 			touch = null;
@@ -106,6 +109,15 @@ namespace UnityEngine {
 				mouse = Camera.ScreenPointOf(tapped);
 				touch = new Touch { fingerId = 0, position = mouse, deltaTime = Time.deltaTime, tapCount = 1, phase = TouchPhase.Began };
 				EngineHost.RaiseTapped(tapped);
+				MouseMessage("OnMouseDown");
+			}
+		}
+
+		/// <summary>The mouse messages Unity sends to the scripts on a collider under the mouse.</summary>
+		static void MouseMessage(string message) {
+			Collider collider = Physics.TappedCollider(Physics.DefaultRaycastLayers);
+			if (collider != null) {
+				collider.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

@@ -199,7 +199,7 @@ namespace UnityEngine {
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) {
 		}
 
-		static Collider TappedCollider(int layerMask) {
+		internal static Collider TappedCollider(int layerMask) {
 			GameObject tapped = Input.tapped;
 			if (tapped == null || !tapped.activeInHierarchy) {
 				return null;

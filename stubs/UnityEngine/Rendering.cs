@@ -51,10 +51,23 @@ namespace UnityEngine {
 		}
 	}
 
+	public class Mesh : Object {
+	}
+
+	public class MeshFilter : Component {
+		public Mesh sharedMesh { get; set; }
+
+		public Mesh mesh {
+			get { return sharedMesh; }
+			set { sharedMesh = value; }
+		}
+	}
+
 	public class MeshRenderer : Renderer {
 	}
 
 	public class SkinnedMeshRenderer : Renderer {
+		public Mesh sharedMesh { get; set; }
 		public bool updateWhenOffscreen { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
 	}
