@@ -11,7 +11,6 @@ using Calnorex.Game.Facades.Combat;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.View;
 
-using UnityEngine.Assertions;
 using UnityEngine;
 
 /// <summary>

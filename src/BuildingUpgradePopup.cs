@@ -1,5 +1,4 @@
 using Calnorex.Commons.Facades.Items;
-using Paq.MetaBuilding.Commons.Game.Popups;
 using UnityEngine;
 using Calnorex.Commons.Rules;
 using Calnorex.Commons.Unity;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons;
-using P31.Logging;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Injection;

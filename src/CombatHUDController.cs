@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using LayerManagerExtension;
 using UnityEngine;
 using Calnorex.Game;
 using Calnorex.Game.Combat;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RTLib.Extensions;
 using UnityEngine;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Ships;
 using UnityEngine;
 using Calnorex.Commons.FSM;
 using Calnorex.Commons.Injection;

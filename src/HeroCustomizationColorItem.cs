@@ -1,4 +1,3 @@
-using UI.Prefabs;
 using UnityEngine;
 using Calnorex.Game.Models.HeroCustomization;
 

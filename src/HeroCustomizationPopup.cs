@@ -1,8 +1,6 @@
-using Valteren.Commons.Utils.Animation;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UI.Prefabs;
 using UnityEngine;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Injection;

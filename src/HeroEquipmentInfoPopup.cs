@@ -1,4 +1,3 @@
-using Valteren.Commons.Utils.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Animation;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Visiorator;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Settings;

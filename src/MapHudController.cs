@@ -19,7 +19,6 @@ using Calnorex.Commons.Models.Stocks;
 using Calnorex.Commons.Events.States;
 using Calnorex.Game.Fabricators;
 using Calnorex.Game.Facades.Producers;
-using with_the_chosen_ones.normal.Scripts.Game.Actor.Sites.Side_Bar.Sidebar.Status;
 using Calnorex.Commons.Utils.Unity.Tween;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Facades.Changes;

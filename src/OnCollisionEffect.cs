@@ -1,5 +1,3 @@
-using Assets.Scripts.Injection;
-using Assets.Scripts.Ships;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;

@@ -21,7 +21,6 @@ using Calnorex.Commons.Utils.Math;
 using Calnorex.Commons.Models.Notifications;
 using Calnorex.Game.Facades.Producers;
 using Calnorex.Commons.Services.Notifications;
-using UnityEngine.Assertions;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Commons.Utils.Rendering;
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Ships;
 using UnityEngine;
 using Calnorex.Commons.FSM;
 using Calnorex.Commons.Injection;

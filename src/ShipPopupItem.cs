@@ -1,4 +1,3 @@
-using GuiDebugger;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;

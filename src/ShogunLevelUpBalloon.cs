@@ -1,4 +1,3 @@
-using UIAnimations;
 using UnityEngine;
 using Calnorex.Commons.Event;
 using Calnorex.Commons.Facades.Message;

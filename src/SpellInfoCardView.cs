@@ -6,7 +6,6 @@ using Calnorex.Game.Models.Definitions;
 using Calnorex.Game.Models.Views.Definitions;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Character.GameController;
-using Mix.Services.Work.Behaviors.Abilities;
 using Calnorex.Game.Components.Abilities.Def.DTO;
 using Calnorex.Game.Characters.Abilities.Parsers;
 using Calnorex.Game.Loaders;

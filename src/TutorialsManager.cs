@@ -3,7 +3,6 @@ using Calnorex.Commons.Factories.Models;
 using Calnorex.Commons.Services.Tutorials;
 using Calnorex.Commons.UI.Tutorials;
 using Calnorex.Commons.Facades.Tutorials;
-using SimpleJSON;
 using Calnorex.Commons.Model.Game.Activity;
 
 public class TutorialsManager : Actor {

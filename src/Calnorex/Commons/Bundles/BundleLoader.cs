@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net;
-using Log4Net;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Log4NetUnity;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades;

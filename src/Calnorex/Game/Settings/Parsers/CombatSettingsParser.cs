@@ -1,4 +1,3 @@
-using Libs.DZLib.DataStructures;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Models.Capabilities.Items;

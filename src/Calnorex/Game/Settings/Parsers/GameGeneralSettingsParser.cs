@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Log4Net;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Stats.Definitions;
 using Calnorex.Commons.Models.Timers.Definitions;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Log4Net;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Game.Models.HeroCustomization;
 using Calnorex.Game.Settings.Parsers.Dtos.HeroCustomization;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Log4Net;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Items;
 using Calnorex.Game.Models.Items;

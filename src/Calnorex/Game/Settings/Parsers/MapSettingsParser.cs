@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using RTLTMPro;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Settings.Items;
 using Calnorex.Commons.Settings.Parsers;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using RTLTMPro;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Maps;
