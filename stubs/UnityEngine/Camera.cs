@@ -15,11 +15,18 @@ namespace UnityEngine {
 			get { return (float)Screen.width / Screen.height; }
 		}
 
-		/// <summary>The first enabled camera tagged "MainCamera".</summary>
+		/// <summary>The first enabled camera tagged "MainCamera"; failing one, the first on a placeholder, whose tag,
+		/// set in the editor, is unknown.</summary>
 		public static Camera main {
 			get {
-				foreach (Camera camera in allCameras) {
+				Camera[] cameras = allCameras;
+				foreach (Camera camera in cameras) {
 					if (camera.CompareTag("MainCamera")) {
+						return camera;
+					}
+				}
+				foreach (Camera camera in cameras) {
+					if (camera.gameObject.isPlaceholder) {
 						return camera;
 					}
 				}

@@ -171,7 +171,8 @@ namespace UnityEngine {
 			return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
-		/// <summary>Hits the collider of the object the player taps (while the touch lasts) when its layer is in the mask.</summary>
+		/// <summary>Hits the collider of the object the player taps (or of its nearest parent with one) while the touch
+		/// lasts, when its layer is in the mask.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = new RaycastHit();
 			Collider collider = TappedCollider(layerMask);
@@ -207,14 +208,19 @@ namespace UnityEngine {
 			for (Transform t = tapped.transform; t != null; t = t.parent) {
 				foreach (Component c in t.gameObject.components) {
 					if (c is Collider collider && collider.enabled) {
-						return (layerMask & (1 << t.gameObject.layer)) != 0 ? collider : null;
+						return InMask(t.gameObject, layerMask) ? collider : null;
 					}
 				}
 			}
-			if (tapped.isPlaceholder && (layerMask & (1 << tapped.layer)) != 0) {
+			if (tapped.isPlaceholder) {
 				return tapped.AddComponent<BoxCollider>();
 			}
 			return null;
+		}
+
+		/// <summary>A placeholder's layer, set in the editor, is unknown: it is in every mask.</summary>
+		static bool InMask(GameObject go, int layerMask) {
+			return go.isPlaceholder || (layerMask & (1 << go.layer)) != 0;
 		}
 
 		/// <summary>Moves every body in the scene one fixed step.</summary>
