@@ -1,4 +1,3 @@
-using Valteren.Commons.Utils.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Animation;
@@ -23,6 +22,7 @@ using Calnorex.Game.UI.Parts.Cards.Decorators;
 using Calnorex.Game.UI.Parts.ModularCharacters;
 using Calnorex.Game.Utils;
 using Calnorex.Commons.Views.Text;
+using UnityEngine;
 
 public class HeroEquipmentInfoPopup : GamePopup
     {
