@@ -85,6 +85,7 @@ namespace Calnorex.Commons.Loading
 			{
 				foreach (ISettings settings in GetGobalSettings())
 				{
+					SettingsModel.Instance.AddSettings(settings);
 					yield return settings.ReadFromPrefs;
 				}
 				

@@ -1,6 +1,13 @@
 namespace Calnorex.Commons.Settings.Parsers.Mappers
 {
 	/// <summary>
+	/// What every mapper is, whatever it maps; MapperFactory keeps mappers by this.
+	/// </summary>
+	public interface IMapper
+	{
+	}
+
+	/// <summary>
 	/// One interface per arity, up to four extra arguments; all share the non-generic IMapper base.
 	/// </summary>
 	public interface IMapper<out T, in S> : IMapper

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Xml.Attributes;
 using Calnorex.Commons.Xml.Serialization.Xsd;
-using Assets.Implementation.Calnorex.Commons.Settings.Parsers.Modules;
 
 
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Xml.Attributes;
 using Calnorex.Commons.Xml.Serialization.Xsd;
-using Assets.Implementation.Calnorex.Commons.Settings.Parsers.Modules;
 
 namespace Calnorex.Commons.Settings.Parsers.Dtos.Views
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Xml.Attributes;
-using Assets.Implementation.Calnorex.Commons.Settings.Parsers.Modules;
+using Calnorex.Commons.Xml.Serialization.Xsd;
 
 namespace Calnorex.Commons.Settings.Parsers.Dtos.Views
 {

@@ -1,5 +1,4 @@
 using Calnorex.Commons.Xml.Attributes;
-using Calnorex.Game.Combat.Domain.StatsManagement;
 
 namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
 {

@@ -1,5 +1,4 @@
 using Calnorex.Commons.Xml.Attributes;
-using Calnorex.Commons.Settings.Parsers.Dtos.Images;
 using Calnorex.Game.Settings.Parsers.Dtos.Items;
 
 
