@@ -1,4 +1,4 @@
-using Calnorex.Commons.Utils.View.Easing.Float;
+using EaseFloat = Calnorex.Commons.Utils.View.Easing.Float;
 using UnityEngine;
 using System;
 using System.Collections;

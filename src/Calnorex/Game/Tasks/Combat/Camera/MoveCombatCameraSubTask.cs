@@ -6,7 +6,7 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Commons.Utils;
-using Calnorex.Commons.Utils.View.Easing;
+using static Calnorex.Commons.Utils.View.Easing;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Settings.Combat;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System;
-using Calnorex.Commons.Utils.View.Easing;
+using static Calnorex.Commons.Utils.View.Easing;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 
 namespace Calnorex.Commons.Settings.Parsers.Mappers.Tasks.Resolver
