@@ -16,8 +16,8 @@ namespace Calnorex.Commons.Managers.Sounds
         private float volume = 1f;
         private bool muted;
         private int repeatsLeft;
-        private float startTime;
-        private float pauseTime;
+        private float startAt;
+        private bool started;
 
         public event SoundHandler OnComplete;
 
@@ -46,34 +46,34 @@ namespace Calnorex.Commons.Managers.Sounds
         }
 
         /// <summary>
-        /// Starts the clip from its beginning, after the definition's delay; a paused sound goes on
-        /// from where it was.
+        /// Starts the clip after the definition's delay; a paused sound starts its clip again at
+        /// once.
         /// </summary>
         public void Play()
         {
             StopAllCoroutines();
             if (state == SoundState.Pausing)
             {
-                startTime += Time.time - pauseTime;
-                AudioSource.UnPause();
+                AudioSource.Play();
             }
             else
             {
                 repeatsLeft = Definition.Repeat ?? 0;
-                startTime = Time.time + (Definition.Delay ?? 0f);
+                startAt = Time.time + (Definition.Delay ?? 0f);
+                started = false;
                 AudioSource.loop = Definition.Loop;
-                AudioSource.Play();
+                AudioSource.Stop();
             }
             ApplyVolume();
             state = SoundState.Playing;
+            Update();
         }
 
         public void Pause()
         {
             if (state == SoundState.Playing)
             {
-                pauseTime = Time.time;
-                AudioSource.Pause();
+                AudioSource.Stop();
                 state = SoundState.Pausing;
             }
         }
@@ -153,6 +153,10 @@ namespace Calnorex.Commons.Managers.Sounds
             return state == SoundState.Completed;
         }
 
+        /// <summary>
+        /// Starts the clip once the delay is over; when a clip that does not loop has ended, plays
+        /// it again while repeats are left, else completes.
+        /// </summary>
         private void Update()
         {
             if (state != SoundState.Playing)
@@ -161,20 +165,25 @@ namespace Calnorex.Commons.Managers.Sounds
             }
             float pitch = Definition.Pitch ?? 1f;
             AudioSource.pitch = Definition.AdjustSpeed ? pitch * Time.timeScale : pitch;
-            if (Definition.Loop || AudioSource.clip == null || Time.time - startTime < AudioSource.clip.length / Mathf.Abs(pitch))
+            if (!started)
             {
-                return;
+                if (Time.time >= startAt)
+                {
+                    started = true;
+                    AudioSource.Play();
+                }
             }
-            if (repeatsLeft > 0)
+            else if (!AudioSource.isPlaying)
             {
-                repeatsLeft--;
-                startTime = Time.time;
-                AudioSource.Play();
-            }
-            else
-            {
-                AudioSource.Stop();
-                Complete();
+                if (repeatsLeft > 0)
+                {
+                    repeatsLeft--;
+                    AudioSource.Play();
+                }
+                else
+                {
+                    Complete();
+                }
             }
         }
 
@@ -188,7 +197,7 @@ namespace Calnorex.Commons.Managers.Sounds
                 yield return null;
             }
             Stop();
-            volume = from;
+            ApplyVolume();
         }
 
         private void ApplyVolume()
