@@ -58,7 +58,7 @@ namespace Calnorex.Game.Loading
                 log.InfoFormat("CheckBasicPermissionsLoadingTask: RequestStoragePermission > success= {0}", requestResult.Status);
 
                 // Once the permission is granted, no further popups are shown.
-                if (requestResult.Status == RequestStatus.Success) {
+                if (requestResult.Status == RequestStatus.Granted) {
                     yield break;
                 }
 
