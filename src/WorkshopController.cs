@@ -71,7 +71,7 @@ public class WorkshopController : UnitsProducerController
 		// Restarts the ready icon task if it was never created or has stopped, so only one icon
 		// task runs at a time.
 		if (readyIcon == null || !readyIcon.Running) {
-			readyIcon = TaskManager.Execute (GetReadyTask (), Calnorex.Commons.Contexts.TaskExecutionOption.None, Calnorex.Commons.Models.TaskExecutionLoop.LateUpdate, worldSwitcher.CurrentWorldId);
+			readyIcon = TaskManager.Execute (GetReadyTask (), Calnorex.Commons.Tasks.TaskExecutionOption.None, Calnorex.Commons.Tasks.TaskExecutionLoop.LateUpdate, worldSwitcher.CurrentWorldId);
 		}
 		if (fsm.FirstTimeInState ()) {
 			viewController.SetAnchorVisible (SPAWN_FX, false);

@@ -60,9 +60,9 @@ namespace Calnorex.Commons.Tasks
 			this.OnCanceled = OnCanceled;
 			this.OnSkipped = OnSkipped;
 
-			// A task that is no longer Waiting keeps its state; Start then only stores the
+			// A task that is no longer NotStarted keeps its state; Start then only stores the
 			// callbacks.
-			if (status.State == TaskState.Waiting) {
+			if (status.State == TaskState.NotStarted) {
 				status.State = TaskState.Running;
 			}
 		}

@@ -448,9 +448,14 @@ namespace Calnorex.Commons.Tasks.Parse
                 throw new TaskParseException(tokenizer.LastTokenLine, tokenizer.LastTokenCol, "';' was expected");
             }
             
-            // The name is resolved through aliases and then Type.GetType; an unknown name gives a
-            // null type here, not a parse error.
-            def = new SubTaskDefinition(System.Type.GetType(GetFullTaskName(subTaskName)), paramRefs);          
+            // The name is resolved through aliases and then Type.GetType; an unknown name is a
+            // parse error, as for typedef.
+            Type subTaskType = System.Type.GetType(GetFullTaskName(subTaskName));
+            if (subTaskType == null)
+            {
+                throw new TaskParseException(tokenizer.LastTokenLine, tokenizer.LastTokenCol, tokenizer.LastTokenFileName, "class not found: " + subTaskName);
+            }
+            def = new SubTaskDefinition(subTaskType, paramRefs);          
             return def;
         }
         

@@ -30,7 +30,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class MultiLookAtUnitTask : AbstractSubTask
 	{
-		public MultiLookAtUnitTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public MultiLookAtUnitTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

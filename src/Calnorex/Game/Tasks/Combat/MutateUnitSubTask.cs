@@ -27,7 +27,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class MutateUnitSubTask : AbstractSubTask
 	{
-		public MutateUnitSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public MutateUnitSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

@@ -26,7 +26,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class PlayRoomAnimationSubTask : AbstractSubTask
 	{
-		public PlayRoomAnimationSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public PlayRoomAnimationSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

@@ -26,7 +26,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class PlayVoiceSubTask : AbstractSubTask
 	{
-		public PlayVoiceSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public PlayVoiceSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

@@ -22,7 +22,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class RemoveCombatUnitController : AbstractSubTask
     {
-        public RemoveCombatUnitController(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public RemoveCombatUnitController(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

@@ -23,7 +23,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class RemoveRoomSubTask : AbstractSubTask
     {
-        public RemoveRoomSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public RemoveRoomSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

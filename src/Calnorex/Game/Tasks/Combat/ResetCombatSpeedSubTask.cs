@@ -13,7 +13,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class ResetCombatSpeedSubTask : AbstractSubTask
     {
-        public ResetCombatSpeedSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public ResetCombatSpeedSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

@@ -14,7 +14,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class SetAutoCombatStateSubTask : AbstractSubTask
     {
-        public SetAutoCombatStateSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public SetAutoCombatStateSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

@@ -13,7 +13,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class SetHealthBalloonsVisibleSubTask : AbstractSubTask
     {
-        public SetHealthBalloonsVisibleSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public SetHealthBalloonsVisibleSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

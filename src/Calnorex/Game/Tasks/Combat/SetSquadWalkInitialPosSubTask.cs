@@ -14,7 +14,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class SetSquadWalkInitialPosSubTask : AbstractSubTask
     {
-        public SetSquadWalkInitialPosSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+        public SetSquadWalkInitialPosSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
             : base(parameters)
         {
         }

@@ -14,7 +14,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class SetWeaponTrailEmitSubTask : AbstractSubTask
     {
-        public SetWeaponTrailEmitSubTask (Dictionary<string, Parameter.ITaskParameter> parameters) 
+        public SetWeaponTrailEmitSubTask (Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters) 
             : base(parameters)
         {
         }

@@ -14,7 +14,7 @@ namespace Calnorex.Game.Tasks.Combat
     /// </summary>
     public class SetWeaponTrailInfoSubTask : AbstractSubTask
     {
-        public SetWeaponTrailInfoSubTask (Dictionary<string, Parameter.ITaskParameter> parameters) 
+        public SetWeaponTrailInfoSubTask (Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters) 
             : base(parameters)
         {
         }

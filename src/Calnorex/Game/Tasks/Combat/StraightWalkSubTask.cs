@@ -31,7 +31,7 @@ namespace Calnorex.Game.Tasks.Combat
 		private ActorViewController viewController;
 		private Transform transform;
 
-		public StraightWalkSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public StraightWalkSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

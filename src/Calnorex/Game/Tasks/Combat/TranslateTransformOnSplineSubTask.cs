@@ -23,7 +23,7 @@ namespace Calnorex.Game.Tasks.Combat
 
         private Vector3 currentNode;
 
-        public TranslateTransformOnSplineSubTask (Dictionary<string, Parameter.ITaskParameter> parameters) 
+        public TranslateTransformOnSplineSubTask (Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters) 
             : base(parameters)
         {
         }

@@ -17,7 +17,7 @@ namespace Calnorex.Game.Tasks.Combat
         private Transform source;
         private bool local;
 
-        public TranslateTransformSubTask (Dictionary<string, Parameter.ITaskParameter> parameters) 
+        public TranslateTransformSubTask (Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters) 
             : base(parameters)
         {
         }

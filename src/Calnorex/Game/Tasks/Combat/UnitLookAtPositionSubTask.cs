@@ -13,7 +13,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class UnitLookAtPositionSubTask : AbstractSubTask
 	{
-		public UnitLookAtPositionSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public UnitLookAtPositionSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

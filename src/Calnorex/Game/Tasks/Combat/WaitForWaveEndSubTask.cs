@@ -12,7 +12,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class WaitForWaveEndSubTask : AbstractSubTask
 	{
-		public WaitForWaveEndSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public WaitForWaveEndSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

@@ -13,7 +13,7 @@ namespace Calnorex.Game.Tasks.Combat
 	/// </summary>
 	public class WaitToEnterCombatSubTask : AbstractSubTask
 	{
-		public WaitToEnterCombatSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public WaitToEnterCombatSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

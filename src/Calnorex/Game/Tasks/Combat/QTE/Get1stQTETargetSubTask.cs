@@ -16,7 +16,7 @@ namespace Calnorex.Game.Tasks.Combat.QTE
     /// </summary>
     public class Get1stQTETargetSubTask : AbstractSubTask
     {
-        public Get1stQTETargetSubTask (Dictionary<string, Parameter.ITaskParameter> parameters) 
+        public Get1stQTETargetSubTask (Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters) 
             : base(parameters)
         {
         }

@@ -16,7 +16,7 @@ namespace Calnorex.Game.Tasks.Combat.QTE
 	/// </summary>
 	public class SetQTEInfoSubTask : AbstractSubTask
 	{
-		public SetQTEInfoSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public SetQTEInfoSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}

@@ -16,7 +16,7 @@ namespace Calnorex.Game.Tasks.Combat.QTE
 	/// </summary>
 	public class WaitQTECompletedSubTask : AbstractSubTask
 	{
-		public WaitQTECompletedSubTask(Dictionary<string, Parameter.ITaskParameter> parameters)
+		public WaitQTECompletedSubTask(Dictionary<string, Calnorex.Commons.Tasks.Parameter.ITaskParameter> parameters)
 			: base(parameters)
 		{
 		}
