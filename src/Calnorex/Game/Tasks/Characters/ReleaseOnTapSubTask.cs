@@ -86,7 +86,7 @@ namespace Calnorex.Game.Tasks.Characters
 		private void SetupParameterObject()
 		{
 			taskParameterList = new TaskParameterList();
-			foreach (var param in Parameters)
+			foreach (var param in Parameters.Values)
 			{
 				var parameter = new TaskParameter(param.Name, param.Value);
 				taskParameterList.AddParameter(parameter);
