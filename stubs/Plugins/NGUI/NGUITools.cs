@@ -20,17 +20,6 @@ public static class NGUITools
 		Object.Destroy(obj);
 	}
 
-	/// <summary>
-	/// Destroys every child of the transform.
-	/// </summary>
-	public static void DestroyChildren(this Transform t)
-	{
-		while (t.childCount > 0)
-		{
-			Destroy(t.GetChild(0).gameObject);
-		}
-	}
-
 	public static void SetActive(GameObject go, bool state)
 	{
 		if (go != null)
