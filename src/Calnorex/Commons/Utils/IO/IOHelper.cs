@@ -13,24 +13,29 @@ namespace Calnorex.Commons.Utils.IO
     /// </summary>
     public static class IOHelper
     {
+        /// <summary>
+        /// Key under which an array is written, since a string read back must hold an object.
+        /// </summary>
+        private const string ARRAY = "a";
+
         public static void Write(IList<OperationFlag> flags, BinaryWriter writer)
         {
-            writer.Write(JSONHelper.GetJSON(flags).ToString());
+            WriteArray(JSONHelper.GetJSON(flags), writer);
         }
 
         public static OperationFlag[] ReadFlags(BinaryReader reader)
         {
-            return new List<OperationFlag>(JSONHelper.MapFlags(JSONArray.Parse(reader.ReadString()))).ToArray();
+            return new List<OperationFlag>(JSONHelper.MapFlags(ReadArray(reader))).ToArray();
         }
 
         public static void Write(UserArmy army, BinaryWriter writer)
         {
-            writer.Write(JSONHelper.GetJSON(army).ToString());
+            WriteArray(JSONHelper.GetJSON(army), writer);
         }
 
         public static UserArmy ReadUserArmy(BinaryReader reader)
         {
-            return JSONHelper.MapUserArmy(JSONArray.Parse(reader.ReadString()));
+            return JSONHelper.MapUserArmy(ReadArray(reader));
         }
 
         /// <summary>
@@ -65,6 +70,18 @@ namespace Calnorex.Commons.Utils.IO
                 default:
                     throw new IOException("Unknown combat event " + json.GetString("e"));
             }
+        }
+
+        private static void WriteArray(JSONArray array, BinaryWriter writer)
+        {
+            var json = new JSONObject();
+            json.Add(ARRAY, array);
+            writer.Write(json.ToString());
+        }
+
+        private static JSONArray ReadArray(BinaryReader reader)
+        {
+            return JSONObject.Parse(reader.ReadString()).GetArray(ARRAY);
         }
     }
 }
