@@ -35,12 +35,13 @@ namespace UnityEngine {
 			if (original == null) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			if (original is GameObject go) {
-				return CloneGameObject(go);
+				return CloneGameObject(go, map);
 			}
 			if (original is Component component) {
-				GameObject clone = CloneGameObject(component.gameObject);
-				return clone.components[component.gameObject.components.IndexOf(component)];
+				CloneGameObject(component.gameObject, map);
+				return map[component];
 			}
 			Object copy = original.Copy();
 			copy.name = original.name + "(Clone)";
@@ -49,8 +50,7 @@ namespace UnityEngine {
 
 		/// <summary>Builds the copy outside the scene, copies the fields (references inside the copy point at the copy),
 		/// then puts it in the scene, where its scripts wake.</summary>
-		static GameObject CloneGameObject(GameObject original) {
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+		static GameObject CloneGameObject(GameObject original, Dictionary<Object, Object> map) {
 			GameObject root = Structure(original, map);
 			foreach (KeyValuePair<Object, Object> pair in map) {
 				if (pair.Key is Component) {

@@ -46,7 +46,7 @@ namespace UnityEngine {
 
 		internal override void OnDestroyed() {
 			if (owner != null) {
-				owner.components.Remove(this);
+				World.RemoveExact(owner.components, this);
 			}
 		}
 	}

@@ -161,7 +161,7 @@ namespace UnityEngine {
 			Vector3 worldScale = lossyScale;
 			bool wasActive = gameObject.activeInHierarchy;
 			if (parentTransform != null) {
-				parentTransform.children.Remove(this);
+				World.RemoveExact(parentTransform.children, this);
 			}
 			parentTransform = parent;
 			if (parent != null) {
@@ -184,12 +184,12 @@ namespace UnityEngine {
 		}
 
 		public int GetSiblingIndex() {
-			return parentTransform == null ? World.Roots().IndexOf(gameObject) : parentTransform.children.IndexOf(this);
+			return parentTransform == null ? World.IndexOfExact(World.Roots(), gameObject) : World.IndexOfExact(parentTransform.children, this);
 		}
 
 		public void SetSiblingIndex(int index) {
 			if (parentTransform != null) {
-				parentTransform.children.Remove(this);
+				World.RemoveExact(parentTransform.children, this);
 				parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
 			}
 		}

@@ -22,7 +22,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Unregister(GameObject go) {
-			objects.Remove(go);
+			RemoveExact(objects, go);
 		}
 
 		/// <summary>The live objects of the scene (prefab assets aside).</summary>
@@ -32,6 +32,18 @@ namespace UnityEngine {
 
 		internal static List<GameObject> Roots() {
 			return objects.FindAll(go => !go.isAsset && !go.destroyed && go.transform.parent == null);
+		}
+
+		/// <summary>By reference: two destroyed objects compare equal, as in Unity, so list look-ups can't use Equals.</summary>
+		internal static int IndexOfExact<T>(List<T> list, T item) where T : Object {
+			return list.FindIndex(x => ReferenceEquals(x, item));
+		}
+
+		internal static void RemoveExact<T>(List<T> list, T item) where T : Object {
+			int index = IndexOfExact(list, item);
+			if (index >= 0) {
+				list.RemoveAt(index);
+			}
 		}
 
 		internal static void SetAsset(GameObject go, bool asset) {
@@ -161,7 +173,7 @@ namespace UnityEngine {
 		internal static void ScheduleDestroy(Object obj, float delay) {
 			if (delay > 0f) {
 				destroyLater.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
-			} else if (!destroyAtEndOfFrame.Contains(obj)) {
+			} else if (IndexOfExact(destroyAtEndOfFrame, obj) < 0) {
 				destroyAtEndOfFrame.Add(obj);
 			}
 		}
@@ -178,7 +190,7 @@ namespace UnityEngine {
 				}
 				Tear(go);
 				if (go.transform.parent != null) {
-					go.transform.parent.children.Remove(go.transform);
+					RemoveExact(go.transform.parent.children, go.transform);
 				}
 			} else if (obj is Transform) {
 				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
@@ -216,7 +228,7 @@ namespace UnityEngine {
 		}
 
 		static void Gone(MonoBehaviour mb) {
-			behaviours.Remove(mb);
+			RemoveExact(behaviours, mb);
 			if (mb.awoken) {
 				Messages.Call(mb, "OnDestroy");
 			}
