@@ -73,6 +73,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken;
+		internal bool onEnabled;
 		internal bool started;
 
 		public bool useGUILayout { get; set; } = true;

@@ -109,8 +109,17 @@ namespace UnityEngine {
 				mb.awoken = true;
 				Messages.Call(mb, "Awake");
 			}
-			if (mb.enabledValue && !mb.destroyed && mb.gameObject.activeInHierarchy) {
+			if (mb.enabledValue && !mb.destroyed && !mb.onEnabled && mb.gameObject.activeInHierarchy) {
+				mb.onEnabled = true;
 				Messages.Call(mb, "OnEnable");
+			}
+		}
+
+		/// <summary>OnDisable, for a script whose OnEnable ran.</summary>
+		static void Disable(MonoBehaviour mb) {
+			if (mb.onEnabled) {
+				mb.onEnabled = false;
+				Messages.Call(mb, "OnDisable");
 			}
 		}
 
@@ -139,9 +148,7 @@ namespace UnityEngine {
 						Wake(mb);
 					} else {
 						Coroutines.Stop(mb, r => true);
-						if (mb.enabledValue && mb.awoken) {
-							Messages.Call(mb, "OnDisable");
-						}
+						Disable(mb);
 					}
 				}
 			}
@@ -161,7 +168,7 @@ namespace UnityEngine {
 				if (value) {
 					Wake(mb);
 				} else {
-					Messages.Call(mb, "OnDisable");
+					Disable(mb);
 				}
 			}
 		}
@@ -197,9 +204,7 @@ namespace UnityEngine {
 			} else if (obj is Component c) {
 				if (c is MonoBehaviour mb) {
 					Coroutines.Stop(mb, r => true);
-					if (mb.isActiveAndEnabled && mb.awoken) {
-						Messages.Call(mb, "OnDisable");
-					}
+					Disable(mb);
 					Gone(mb);
 				}
 				c.destroyed = true;
