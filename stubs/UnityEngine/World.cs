@@ -22,7 +22,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Unregister(GameObject go) {
-			objects.Remove(go);
+			RemoveExact(objects, go);
 		}
 
 		/// <summary>The live objects of the scene (prefab assets aside).</summary>
@@ -32,6 +32,18 @@ namespace UnityEngine {
 
 		internal static List<GameObject> Roots() {
 			return objects.FindAll(go => !go.isAsset && !go.destroyed && go.transform.parent == null);
+		}
+
+		/// <summary>By reference: two destroyed objects compare equal, as in Unity, so list look-ups can't use Equals.</summary>
+		internal static int IndexOfExact<T>(List<T> list, T item) where T : Object {
+			return list.FindIndex(x => ReferenceEquals(x, item));
+		}
+
+		internal static void RemoveExact<T>(List<T> list, T item) where T : Object {
+			int index = IndexOfExact(list, item);
+			if (index >= 0) {
+				list.RemoveAt(index);
+			}
 		}
 
 		internal static void SetAsset(GameObject go, bool asset) {
@@ -97,8 +109,17 @@ namespace UnityEngine {
 				mb.awoken = true;
 				Messages.Call(mb, "Awake");
 			}
-			if (mb.enabledValue && !mb.destroyed && mb.gameObject.activeInHierarchy) {
+			if (mb.enabledValue && !mb.destroyed && !mb.onEnabled && mb.gameObject.activeInHierarchy) {
+				mb.onEnabled = true;
 				Messages.Call(mb, "OnEnable");
+			}
+		}
+
+		/// <summary>OnDisable, for a script whose OnEnable ran.</summary>
+		static void Disable(MonoBehaviour mb) {
+			if (mb.onEnabled) {
+				mb.onEnabled = false;
+				Messages.Call(mb, "OnDisable");
 			}
 		}
 
@@ -127,9 +148,7 @@ namespace UnityEngine {
 						Wake(mb);
 					} else {
 						Coroutines.Stop(mb, r => true);
-						if (mb.enabledValue && mb.awoken) {
-							Messages.Call(mb, "OnDisable");
-						}
+						Disable(mb);
 					}
 				}
 			}
@@ -149,7 +168,7 @@ namespace UnityEngine {
 				if (value) {
 					Wake(mb);
 				} else {
-					Messages.Call(mb, "OnDisable");
+					Disable(mb);
 				}
 			}
 		}
@@ -161,7 +180,7 @@ namespace UnityEngine {
 		internal static void ScheduleDestroy(Object obj, float delay) {
 			if (delay > 0f) {
 				destroyLater.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
-			} else if (!destroyAtEndOfFrame.Contains(obj)) {
+			} else if (IndexOfExact(destroyAtEndOfFrame, obj) < 0) {
 				destroyAtEndOfFrame.Add(obj);
 			}
 		}
@@ -178,16 +197,14 @@ namespace UnityEngine {
 				}
 				Tear(go);
 				if (go.transform.parent != null) {
-					go.transform.parent.children.Remove(go.transform);
+					RemoveExact(go.transform.parent.children, go.transform);
 				}
 			} else if (obj is Transform) {
 				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			} else if (obj is Component c) {
 				if (c is MonoBehaviour mb) {
 					Coroutines.Stop(mb, r => true);
-					if (mb.isActiveAndEnabled && mb.awoken) {
-						Messages.Call(mb, "OnDisable");
-					}
+					Disable(mb);
 					Gone(mb);
 				}
 				c.destroyed = true;
@@ -216,7 +233,7 @@ namespace UnityEngine {
 		}
 
 		static void Gone(MonoBehaviour mb) {
-			behaviours.Remove(mb);
+			RemoveExact(behaviours, mb);
 			if (mb.awoken) {
 				Messages.Call(mb, "OnDestroy");
 			}
