@@ -16,9 +16,9 @@ public class ApplicationManager : MonoBehaviour, IApplicationManager
     protected static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
     /// <summary>
-    /// Build index of the first scene, where a reload starts the game again.
+    /// The first scene (the bundles download), where a reload starts the game again.
     /// </summary>
-    public const int FirstScene = 0;
+    public const string FirstScene = "Resources/Scenes/Downloading";
 
     private readonly List<IEnumerator> reloadHooks = new List<IEnumerator>();
     private readonly List<IEnumerator> shutdownHooks = new List<IEnumerator>();
