@@ -64,11 +64,19 @@ namespace Calnorex.Commons.Injection
             Initialized = true;
             log.InfoFormat("Context initialized with {0} definitions", definitions.Count);
 
+            // A queued action that fails is its owner's fault, not the context's: the others still run.
             List<Action> actions = new List<Action>(afterInit);
             afterInit.Clear();
             foreach (Action action in actions)
             {
-                action();
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    log.Error("An action queued until the context initialized failed", e);
+                }
             }
         }
 
@@ -600,7 +608,8 @@ namespace Calnorex.Commons.Injection
 
             /// <summary>
             /// The members marked [Inject], and the fields and auto-properties of class or
-            /// interface types, declared by the game's classes of the type's hierarchy.
+            /// interface types, declared by the classes of the type's hierarchy above the engine's
+            /// and the framework's.
             /// </summary>
             public static List<InjectionPoint> GetAll(Type type)
             {
@@ -611,7 +620,7 @@ namespace Calnorex.Commons.Injection
                 }
                 points = new List<InjectionPoint>();
                 HashSet<string> names = new HashSet<string>();
-                for (Type t = type; t != null && t.Assembly == typeof(Context).Assembly; t = t.BaseType)
+                for (Type t = type; IsOwnClass(t); t = t.BaseType)
                 {
                     const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                     foreach (PropertyInfo property in t.GetProperties(flags))
@@ -636,6 +645,11 @@ namespace Calnorex.Commons.Injection
                 }
                 cache[type] = points;
                 return points;
+            }
+
+            private static bool IsOwnClass(Type type)
+            {
+                return type != null && type != typeof(object) && type.Assembly != typeof(UnityEngine.Object).Assembly && type.Assembly != typeof(object).Assembly;
             }
 
             private static bool IsInjectable(Type type)
