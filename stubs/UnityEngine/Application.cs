@@ -40,6 +40,11 @@ namespace UnityEngine {
 			Debug.Log("OpenURL: " + url);
 		}
 
+		/// <summary>Asks the player to stop after this frame (EngineHost.QuitRequested).</summary>
+		public static void Quit() {
+			EngineHost.QuitRequested = true;
+		}
+
 		/// <summary>Every scene is at hand: the player builds it.</summary>
 		public static bool CanStreamedLevelBeLoaded(string levelName) {
 			return true;

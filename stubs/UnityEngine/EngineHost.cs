@@ -14,6 +14,7 @@
 //   GuiButtons          texts of the GUI buttons drawn in the last frame's OnGUI
 //   TapGuiButton(text)  that GUI.Button returns true in the next frame's OnGUI
 //   Roots()             the root objects of the loaded scene(s), in order, for printing
+//   QuitRequested       set once the game called Application.Quit
 //
 // Frame order: Start for new scripts, FixedUpdate and physics steps, Update, coroutines, LateUpdate, scene loads, OnGUI, end-of-frame
 // coroutines, destroys. Instantiate copies public and [SerializeField] fields, as Unity does (and, for the
@@ -39,6 +40,8 @@ namespace UnityEngine {
 
 		public static Action<string> SceneBuilder { get; set; }
 
+		public static bool QuitRequested { get; internal set; }
+
 		/// <summary>Raised at the start of the frame in which a tap begins, with the tapped object.</summary>
 		public static event Action<GameObject> Tapped;
 
@@ -55,6 +58,7 @@ namespace UnityEngine {
 			GUI.Reset();
 			Time.Reset();
 			PlayerPrefs.Forget();
+			QuitRequested = false;
 		}
 
 		public static void Frame() {
