@@ -46,7 +46,7 @@ namespace UnityEngine {
 
 		internal override void OnDestroyed() {
 			if (owner != null) {
-				owner.components.Remove(this);
+				World.RemoveExact(owner.components, this);
 			}
 		}
 	}
@@ -73,6 +73,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken;
+		internal bool onEnabled;
 		internal bool started;
 
 		public bool useGUILayout { get; set; } = true;
