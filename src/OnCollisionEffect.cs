@@ -1,7 +1,6 @@
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
-using CommonsTask = Calnorex.Commons.Tasks.Task;
 
 /// <summary>
 /// Plays the task named by ImpactEffectName at the struck object's position whenever the collision

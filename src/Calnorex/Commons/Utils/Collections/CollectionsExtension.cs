@@ -12,9 +12,14 @@ namespace Calnorex.Commons.Utils.Collections
 		/// <summary>
 		/// Writes the elements as "[a, b, c]"; a null collection gives "null".
 		/// </summary>
-		public static string ToString<T>(IEnumerable<T> collection)
+		public static string ToString<T>(this IEnumerable<T> collection)
 		{
 			return ToString((IEnumerable)collection);
+		}
+
+		public static string ToString<K, V>(this IDictionary<K, V> dictionary)
+		{
+			return ToString((IEnumerable)dictionary);
 		}
 
 		public static string ToString(IEnumerable collection)
