@@ -36,10 +36,15 @@ namespace Calnorex.Commons.Locale
 
         /// <summary>
         /// Setting it loads the texts of that language and keeps the choice for the next start.
+        /// Until it is set, the first use takes the initial language.
         /// </summary>
         public string Language
         {
-            get { return language; }
+            get
+            {
+                StartLanguage();
+                return language;
+            }
             set
             {
                 texts = Load(value);
@@ -54,6 +59,28 @@ namespace Calnorex.Commons.Locale
         /// </summary>
         protected abstract Dictionary<string, string> Load(string language);
 
+        /// <summary>
+        /// The language to start with.
+        /// </summary>
+        protected abstract string GetInitialLanguage();
+
+        private Dictionary<string, string> Texts
+        {
+            get
+            {
+                StartLanguage();
+                return texts;
+            }
+        }
+
+        private void StartLanguage()
+        {
+            if (language == null)
+            {
+                Language = GetInitialLanguage();
+            }
+        }
+
         public string this[string key]
         {
             get { return GetText(key); }
@@ -61,7 +88,7 @@ namespace Calnorex.Commons.Locale
 
         public bool ContainKey(string key)
         {
-            return texts.ContainsKey(key);
+            return Texts.ContainsKey(key);
         }
 
         public string GetText(string key, int limit)
@@ -76,7 +103,7 @@ namespace Calnorex.Commons.Locale
         public string GetText(string key, Dictionary<string, object> replaceObjs = null, int limit = DEFAULT_LIMIT)
         {
             string text;
-            if (!texts.TryGetValue(key, out text))
+            if (!Texts.TryGetValue(key, out text))
             {
                 text = key;
             }
@@ -113,7 +140,7 @@ namespace Calnorex.Commons.Locale
         public Font GetFont(string fontId)
         {
             string fontName;
-            if (texts.TryGetValue(FONT_PREFIX + fontId, out fontName))
+            if (Texts.TryGetValue(FONT_PREFIX + fontId, out fontName))
             {
                 Font font = Resources.Load<Font>("Fonts/" + fontName);
                 if (font != null)
@@ -141,7 +168,7 @@ namespace Calnorex.Commons.Locale
                 object replaceObj;
                 if (name.StartsWith("#"))
                 {
-                    texts.TryGetValue(name.Substring(1), out value);
+                    Texts.TryGetValue(name.Substring(1), out value);
                 }
                 else if (replaceObjs != null && replaceObjs.TryGetValue(name, out replaceObj) && replaceObj != null)
                 {

@@ -17,12 +17,11 @@ namespace Calnorex.Game.Locale
         public static readonly string[] LANGS = { "en", "es", "pt", "ja" };
 
         /// <summary>
-        /// The language chosen before, else English.
+        /// Loads the texts of the initial language.
         /// </summary>
         public void Init()
         {
-            string lang = AppPrefs.Language;
-            Language = IsValidLang(lang) ? lang : DEFAULT_LANG;
+            Language = GetInitialLanguage();
         }
 
         /// <summary>
@@ -50,6 +49,15 @@ namespace Calnorex.Game.Locale
         protected override Dictionary<string, string> Load(string language)
         {
             return LoadFromResources(language);
+        }
+
+        /// <summary>
+        /// The language chosen before, else English.
+        /// </summary>
+        protected override string GetInitialLanguage()
+        {
+            string lang = AppPrefs.Language;
+            return IsValidLang(lang) ? lang : DEFAULT_LANG;
         }
 
         private static string GetPath(string lang)
