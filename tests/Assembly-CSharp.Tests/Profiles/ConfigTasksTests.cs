@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using Calnorex.Commons.Logging.Appenders;
+using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Settings;
+using Calnorex.Game.Loading;
+using log4net;
+using log4net.Core;
+using log4net.Repository.Hierarchy;
+using UnityEngine;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Profiles
+{
+	public class ConfigTasksTests : IDisposable
+	{
+		private readonly string prefsFolder = Path.Combine(Path.GetTempPath(), "config-tasks-" + Guid.NewGuid().ToString("N"));
+		private readonly string shippedPrefs = EngineHost.PersistentDataPath;
+
+		public ConfigTasksTests()
+		{
+			EngineHost.PersistentDataPath = prefsFolder;
+			EngineHost.Reset();
+		}
+
+		public void Dispose()
+		{
+			EngineHost.PersistentDataPath = shippedPrefs;
+			EngineHost.Reset();
+			if (Directory.Exists(prefsFolder))
+			{
+				Directory.Delete(prefsFolder, true);
+			}
+		}
+
+		[Fact]
+		public void TheFirstScenesConfigTasksCompleteOnTheShippedFiles()
+		{
+			LocalProperties.LoadFromResources("Data/local.properties", ".txt");
+			bool completed = false;
+			var loader = new GameLoadingTaskContainer(() => completed = true);
+			loader.AddTask("profile", new GameProfileLoadingTask());
+			loader.AddTask("configLog", new GameConfigLogLoadingTask()).AddDependencies("profile");
+
+			loader.Start();
+			for (int frame = 0; frame < 100 && !completed; frame++)
+			{
+				EngineHost.Frame();
+			}
+
+			Assert.True(completed);
+			Assert.Same(Profile.Sandbox, ProfileSettings.CurrentProfile);
+			Assert.Equal(new[] { "test.skipServer" }, ProfileSettings.Switches);
+			var logs = (Hierarchy)LogManager.GetRepository();
+			Assert.Equal(Level.Info, logs.Root.Level);
+			Assert.Contains(logs.GetAppenders(), appender => appender is NativeAppender);
+		}
+	}
+}
