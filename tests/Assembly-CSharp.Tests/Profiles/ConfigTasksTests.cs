@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using Calnorex.Commons.Logging.Appenders;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
@@ -13,27 +10,8 @@ using Xunit;
 
 namespace AssemblyCSharp.Tests.Profiles
 {
-	public class ConfigTasksTests : IDisposable
+	public class ConfigTasksTests : EngineTest
 	{
-		private readonly string prefsFolder = Path.Combine(Path.GetTempPath(), "config-tasks-" + Guid.NewGuid().ToString("N"));
-		private readonly string shippedPrefs = EngineHost.PersistentDataPath;
-
-		public ConfigTasksTests()
-		{
-			EngineHost.PersistentDataPath = prefsFolder;
-			EngineHost.Reset();
-		}
-
-		public void Dispose()
-		{
-			EngineHost.PersistentDataPath = shippedPrefs;
-			EngineHost.Reset();
-			if (Directory.Exists(prefsFolder))
-			{
-				Directory.Delete(prefsFolder, true);
-			}
-		}
-
 		[Fact]
 		public void TheFirstScenesConfigTasksCompleteOnTheShippedFiles()
 		{

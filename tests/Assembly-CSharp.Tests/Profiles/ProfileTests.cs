@@ -12,22 +12,8 @@ using Xunit;
 
 namespace AssemblyCSharp.Tests.Profiles
 {
-	public class ProfileTests : IDisposable
+	public class ProfileTests : EngineTest
 	{
-		private static readonly string ShippedResources = Path.Combine(AppContext.BaseDirectory, "Resources");
-
-		public ProfileTests()
-		{
-			EngineHost.ResourcesPath = ShippedResources;
-			EngineHost.Reset();
-		}
-
-		public void Dispose()
-		{
-			EngineHost.ResourcesPath = ShippedResources;
-			EngineHost.Reset();
-		}
-
 		private static void Run(IEnumerator steps)
 		{
 			while (steps.MoveNext())
