@@ -43,10 +43,10 @@ namespace Calnorex.Commons.Settings.Parsers
         {
             foreach (SoundsGroupDto group in soundsGroupDto)
             {
-                string tmpPath = assetPath + group.Path + "/";
-                if (group.Group != null)
+                string tmpPath = assetPath + group.Name + "/";
+                if (group.SoundsGroup != null)
                 {
-                    IEnumerator traverseEnumerator = ParseSoundsGroup(soundsGroupMap, soundsById, tmpPath, group.Group);
+                    IEnumerator traverseEnumerator = ParseSoundsGroup(soundsGroupMap, soundsById, tmpPath, group.SoundsGroup);
                     while (traverseEnumerator.MoveNext()) 
                         yield return traverseEnumerator.Current;
                 }

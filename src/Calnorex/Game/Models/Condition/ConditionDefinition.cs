@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Calnorex.Commons.Models.Conditions.Definitions;
 using Calnorex.Commons.Models.Tasks.Definitions;
 
 namespace Calnorex.Game.Models.Condition

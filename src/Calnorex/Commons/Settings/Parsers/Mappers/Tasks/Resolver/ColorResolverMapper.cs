@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Settings.Parsers.Mappers.Attributes;
 using Calnorex.Commons.Utils.Csv;
 using Calnorex.Commons.Utils.Reflection;
 using Calnorex.Commons.Utils.View;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Calnorex.Commons.Settings.Parsers.Mappers.Attributes;
 using Calnorex.Commons.Utils.Csv;
 using Calnorex.Commons.Utils.Reflection;
 
