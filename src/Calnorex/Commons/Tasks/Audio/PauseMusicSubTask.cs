@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Calnorex.Commons.Utils.Sounds;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks.Parameter;
 

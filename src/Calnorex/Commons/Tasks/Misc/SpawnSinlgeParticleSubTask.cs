@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Calnorex.Commons.Analytics;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Commons.Utils.Unity;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Calnorex.Commons.Utils.Listing;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Commons.Tasks.Parameter;
 using System.Collections;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Tasks.Parameter;
 using UnityEngine;
 using log4net;
-using Calnorex.Commons.Utils.Factory;
 using Calnorex.Commons.Utils.Unity;
 
 namespace Calnorex.Commons.Tasks.Unity

@@ -1,5 +1,4 @@
 using Calnorex.Commons.Settings.Parsers;
-using Calnorex.Game.Models.Slots;
 
 namespace Calnorex.Game.Settings.Parsers {
    /// <summary>
