@@ -149,6 +149,7 @@ namespace AssemblyCSharp.Tests.Core
 			Assert.True(Context.Instance.Initialized);
 			Assert.NotNull(Context.Instance.GetObject<BasicEventManager>("basicEventManager"));
 			Assert.NotNull(Context.Instance.GetObject<CoroutineRunner>("coroutineRunner"));
+			Assert.NotNull(Context.Instance.GetObject<Calnorex.Commons.Applications.IApplicationManager>());
 			// The context outlives a reload: a second loading task has nothing to do.
 			Assert.Equal(0f, new GameContextLoadingTask().Weight);
 		}

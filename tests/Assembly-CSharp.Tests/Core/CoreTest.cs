@@ -19,6 +19,7 @@ namespace AssemblyCSharp.Tests.Core
 		public void Dispose()
 		{
 			Context.Instance = null;
+			EngineHost.SceneBuilder = null;
 			EngineHost.Reset();
 		}
 
