@@ -1,9 +1,5 @@
-using Calnorex.Commons.Definitions;
-using Calnorex.Commons.Models.Categories;
 using System;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Models.Purchases;
-using Calnorex.Game.Models.Territories;
 
 namespace Calnorex.Game.Models.Items {
 

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.Assets;
+using Calnorex.Game.Settings.Assets;
 using Calnorex.Game.Settings.Parsers.Assets;
 using Calnorex.Game.Settings.Parsers.Dtos.Assets;
 
@@ -18,19 +20,13 @@ namespace Calnorex.Game.Settings.Parsers
         {
             // List order follows the configuration order. Duplicates are kept.
             var assets = new List<AssetDefinition>();
-            var mapper = new AssetDefinitionMapper(assets);
-            context.mappers.Push(mapper);
+            var mapper = MapperFactory.Get<AssetDefinitionMapper>();
+            foreach (AssetDefinitionDto asset in config.Assets)
             {
-                yield return mapper.MapList(config.Assets, context);
-                foreach (AssetDefinitionDto asset in config.Assets)
-                {
-                    AssetDefinition assetDefinition = mapper.Get(asset) as AssetDefinition;
-                    assets.Add(assetDefinition);
-                }
+                assets.Add(mapper.Map(asset));
             }
-            // Published before the mapper is popped, whereas the other parsers pop first.
-            context.definitions.Assets = assets;
-            context.mappers.Pop();
+            yield return null;
+            context.Settings = new AssetsSettings(assets);
         }
     }
 }

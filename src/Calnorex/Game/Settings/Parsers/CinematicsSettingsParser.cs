@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.Cinematics;
+using Calnorex.Game.Settings.Cinematics;
 using Calnorex.Game.Settings.Parsers.Cinematics;
 using Calnorex.Game.Settings.Parsers.Dtos.Cinematics;
 
@@ -17,20 +19,14 @@ namespace Calnorex.Game.Settings.Parsers
         protected override IEnumerator Map(CinematicsConfigDto config, ParserContext context)
         {
             // Cinematics are collected in file order with no keying, so duplicate entries remain.
-            var mapper = new CinematicDefinitionMapper();
+            var mapper = MapperFactory.Get<CinematicDefinitionMapper>();
             var cinematics = new List<CinematicDefinition>();
-            context.mappers.Push(mapper);
+            foreach (CinematicConfigDto cinematic in config.Cinematics)
             {
-                yield return mapper.MapList(config.Cinematics, context);
-                foreach (CinematicConfigDto cinematic in config.Cinematics)
-                {
-                    CinematicDefinition cinematicDefinition = mapper.Get(cinematic) as CinematicDefinition;
-                    cinematics.Add(cinematicDefinition);
-                }
+                cinematics.Add(mapper.Map(cinematic));
             }
-            // Replaces any cinematics list already present in the context.
-            context.definitions.Cinematics = cinematics;
-            context.mappers.Pop();
+            yield return null;
+            context.Settings = new CinematicsSettings(cinematics);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
-using Calnorex.Game.Settings.Parsers.Mappers.Units;
+using Calnorex.Game.Settings.Units;
 using TeamDefinition = Calnorex.Game.Models.Units.Definitions.TeamDefinition;
 
 namespace Calnorex.Game.Settings.Parsers
@@ -26,50 +26,27 @@ namespace Calnorex.Game.Settings.Parsers
             {
                 var waves = new Dictionary<int, TeamWaveDefinition>();
 
-                foreach (TeamWaveDto wave in team.Wave)
+                // Waves are indexed 0, 1, 2… in file order.
+                foreach (TeamWaveDto wave in team.Waves)
                 {
                     var units = new List<TeamUnitDefinition>();
 
                     foreach (TeamUnitDto unit in wave.Units)
                     {
-                        var unitDefinition = new TeamUnitDefinition()
-                        {
-                            UnitCode = unit.UnitCode,
-                            Pos = unit.Pos,
-                            Modifier = unit.ModifierCode
-                        };
-
-                        units.Add(unitDefinition);
+                        units.Add(new TeamUnitDefinition(unit.Slot, unit.Code, unit.Level));
                     }
 
-                    var waveDefinition = new TeamWaveDefinition()
-                    {
-                        Units = units
-                    };
-
-                    // Waves are keyed by WaveIndex; a repeated index keeps the last wave. Gaps are
-                    // allowed, since this is a dictionary and not a list.
-                    waves[wave.WaveIndex] = waveDefinition;
+                    waves[waves.Count] = new TeamWaveDefinition(waves.Count, units);
                 }
 
-                var teamDefinition = new TeamDefinition()
-                {
-                    Code = team.Code,
-                    TeamDataCode = team.TeamDataCode,
-                    Waves = waves,
-                    ItemCode = team.ItemCode,
-                    TriggerCode = team.TriggerCode,
-                    Color = team.Color
-                };
-
-                teams.Add(teamDefinition);
+                teams.Add(new TeamDefinition(team.Name, waves));
 
                 // Yields once per team, which spreads a large team file across frames.
                 yield return null;
             }
 
             // Assigned only after every team has been built.
-            context.definitions.Teams = teams;
+            context.Settings = new TeamSettings(teams);
         }
     }
 }

@@ -7,9 +7,11 @@ using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Parsers.Dtos;
 using Calnorex.Commons.Settings.Parsers.Dtos.Stats;
 using Calnorex.Commons.Settings.Parsers.Dtos.Timers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Stats;
 using Calnorex.Commons.Settings.Parsers.Mappers.Timers;
 using Calnorex.Game.Models.DailyBonuses.Definitions;
+using Calnorex.Game.Settings.DailyBonuses;
 using Calnorex.Game.Settings.Parsers.Dtos.DailyBonuses;
 using Calnorex.Game.Settings.Parsers.Mappers.DailyBonuses;
 
@@ -34,11 +36,11 @@ namespace Calnorex.Game.Settings.Parsers
         {
             var speedUps = new Dictionary<string, SpeedUpDefinition>();
             var speedUpMapper = new SpeedUpMapper(context.Log);
-            foreach (var speedUp in config.SpeedUps)
+            foreach (var speedUp in config.SpeedUpCosts)
             {
                 yield return speedUpMapper.Map(speedUp);
-                // Add throws on a duplicate reference, so each speed-up reference must be unique.
-                speedUps.Add(speedUp.Reference, (SpeedUpDefinition)context.Pop());
+                // Add throws on a duplicate code, so each speed-up code must be unique.
+                speedUps.Add(speedUp.Code, (SpeedUpDefinition)context.Pop());
             }
             context.Push(speedUps);
 
@@ -46,7 +48,7 @@ namespace Calnorex.Game.Settings.Parsers
             // throws.
             var stats = new Dictionary<IStatUnit, IStatDefinition>();
             var simpleStatMapper = new SimpleStatMapper(context.Log);
-            foreach (var stat in config.SimpleStats)
+            foreach (var stat in config.Stats.SimpleStats)
             {
                 yield return simpleStatMapper.Map(stat);
                 var statDefinition = (SimpleStatDefinition)context.Pop();
@@ -54,7 +56,7 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var leveledStatMapper = new LeveledStatMapper(context.Log);
-            foreach (var stat in config.LeveledStats)
+            foreach (var stat in config.Stats.LeveledStats)
             {
                 yield return leveledStatMapper.Map(stat);
                 var statDefinition = (LeveledStatDefinition)context.Pop();
@@ -62,7 +64,7 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var timeBaseStatMapper = new TimeBasedStatMapper(context.Log);
-            foreach (var stat in config.TimeBasedStats)
+            foreach (var stat in config.Stats.TimeBasedStats)
             {
                 yield return timeBaseStatMapper.Map(stat);
                 var statDefinition = (TimeBasedStatDefinition)context.Pop();
@@ -70,7 +72,7 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var dailyBonusStatMapper = new DailyBonusStatMapper(context.Log);
-            foreach (var stat in config.DailyBonusStats)
+            foreach (var stat in config.Stats.DailyBonusStats)
             {
                 yield return dailyBonusStatMapper.Map(stat);
                 var statDefinition = (DailyBonusStatDefinition)context.Pop();
@@ -80,17 +82,17 @@ namespace Calnorex.Game.Settings.Parsers
             context.Push(stats);
 
             var dailyBonusGrids = new Dictionary<int, DailyBonusGridDefinition>();
-            var dailyBonusGridDefinitionMapper = new DailyBonusGridDefinitionMapper(context.Log);
+            var dailyBonusGridDefinitionMapper = MapperFactory.Get<DailyBonusGridDefinitionMapper>();
 
-            // Throws if the daily bonus config is missing; grids are keyed by Id, which must be
+            // Throws if the daily bonus grids are missing; grids are keyed by Id, which must be
             // unique.
-            foreach (var gridDto in config.DailyBonusConfig.DailyBonusGrids)
+            foreach (var gridDto in config.DailyBonusGrids)
             {
                 yield return dailyBonusGridDefinitionMapper.Map(gridDto);
                 var mapGridDefinition = (DailyBonusGridDefinition)context.Pop();
                 dailyBonusGrids.Add(mapGridDefinition.Id, mapGridDefinition);
             }
-            context.Push(dailyBonusGrids);
+            context.Settings = new DailyBonusSettings(dailyBonusGrids);
         }
     }
 }

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.HeroCustomization;
+using Calnorex.Game.Settings.HeroCustomization;
 using Calnorex.Game.Settings.Parsers.Dtos.HeroCustomization;
 using Calnorex.Game.Settings.Parsers.HeroCustomization;
 
@@ -22,26 +24,22 @@ namespace Calnorex.Game.Settings.Parsers
         /// </summary>
         protected override IEnumerator Map(HeroCustomizationConfigDto config, ParserContext context)
         {
-            var mapper = new HeroCustomizationColorDefinitionMapper(context.Log);
+            var mapper = MapperFactory.Get<HeroCustomizationColorDefinitionMapper>();
             var heroCustomizationColorDefinitionsHair = new Dictionary<int, HeroCustomizationColorDefinition>();
 
             foreach (var color in config.HairColors)
             {
-                yield return mapper.Map(color);
-                var colorDefinition = (HeroCustomizationColorDefinition)context.Pop();
                 // Keyed by the DTO's id, not the mapped definition, and a duplicate id throws.
-                heroCustomizationColorDefinitionsHair.Add(color.Id, colorDefinition);
+                heroCustomizationColorDefinitionsHair.Add(color.Id, mapper.Map(color, HeroCustomizationColorType.Hair));
             }
-            context.Push(heroCustomizationColorDefinitionsHair);
+            yield return null;
 
             var heroCustomizationColorDefinitionsSkin = new Dictionary<int, HeroCustomizationColorDefinition>();
             foreach (var color in config.SkinColors)
             {
-                yield return mapper.Map(color);
-                var colorDefinition = (HeroCustomizationColorDefinition)context.Pop();
-                heroCustomizationColorDefinitionsSkin.Add(color.Id, colorDefinition);
+                heroCustomizationColorDefinitionsSkin.Add(color.Id, mapper.Map(color, HeroCustomizationColorType.Skin));
             }
-            context.Push(heroCustomizationColorDefinitionsSkin);
+            context.Settings = new HeroCustomizationSettings(heroCustomizationColorDefinitionsSkin, heroCustomizationColorDefinitionsHair);
         }
     }
 }

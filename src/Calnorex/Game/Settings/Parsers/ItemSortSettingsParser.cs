@@ -1,8 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Items;
 using Calnorex.Game.Models.Items;
+using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Settings.Parsers.Dtos.Items;
 
 namespace Calnorex.Game.Settings.Parsers
@@ -20,15 +22,15 @@ namespace Calnorex.Game.Settings.Parsers
         protected override IEnumerator Map(ItemSortConfigDto config, ParserContext context)
         {
             var itemSortDefinitions = new Dictionary<int, ItemSortDefinition>();
-            var mapper = new ItemSortDefinitionMapper(context.Log);
-            foreach (var itemSort in config.ItemSortDefinitions)
+            var mapper = MapperFactory.Get<ItemSortDefinitionMapper>();
+            foreach (var itemSort in config.Items)
             {
-                yield return mapper.Map(itemSort);
-                var defn = (ItemSortDefinition)context.Pop();
-                // A duplicate sort id throws.
-                itemSortDefinitions.Add(defn.Id, defn);
+                var defn = mapper.Map(itemSort);
+                // A duplicate item code throws.
+                itemSortDefinitions.Add(defn.Code, defn);
             }
-            context.Push(itemSortDefinitions);
+            yield return null;
+            context.Settings = new ItemSortSettings(itemSortDefinitions);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Game.Settings.Maps;
 using Calnorex.Game.Settings.Parsers.Dtos.Maps;
 using Calnorex.Game.Settings.Parsers.Mappers.Maps;
 
@@ -22,11 +23,12 @@ namespace Calnorex.Game.Settings.Parsers
 
             MissionViewDefinitionMapper mapper = new MissionViewDefinitionMapper();
 
-            foreach (MissionViewDefinitionDto missionViewDto in config.Views)
+            foreach (MissionViewDefinitionDto missionViewDto in config.Missions)
             {
                 missionViews.Add(mapper.Map(missionViewDto));
                 yield return null;
             }
+            context.Settings = new MapViewSettings(missionViews);
         }
     }
 }

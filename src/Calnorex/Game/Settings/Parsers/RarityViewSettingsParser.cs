@@ -5,6 +5,7 @@ using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Game.Models.Rarities;
 using Calnorex.Game.Settings.Parsers.Dtos.Rarities;
 using Calnorex.Game.Settings.Parsers.Rarities;
+using Calnorex.Game.Settings.Views;
 
 namespace Calnorex.Game.Settings.Parsers
 {
@@ -20,7 +21,7 @@ namespace Calnorex.Game.Settings.Parsers
         {
             var definitionsDic = new System.Collections.Generic.Dictionary<RarityCategory, RarityViewDefinition>();
             var mapper = MapperFactory.Get<RarityViewMapper>();
-            foreach (var dto in config.Definitions)
+            foreach (var dto in config.Rarities)
             {
                 var definition = mapper.Map(dto);
                 // A later entry with the same category overwrites an earlier one.
@@ -29,8 +30,7 @@ namespace Calnorex.Game.Settings.Parsers
                 yield return null;
             }
 
-            // The dictionary is not stored or returned here, so it is lost once the method ends.
-            yield return null;
+            context.Settings = new RarityViewSettings(definitionsDic);
         }
     }
 }

@@ -4,6 +4,7 @@ using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.Ships.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.SeaCombat;
 using Calnorex.Game.Settings.Parsers.Mappers.Ships;
+using Calnorex.Game.Settings.Ships;
 using System.Collections.Generic;
 
 namespace Calnorex.Game.Settings.Parsers
@@ -23,10 +24,10 @@ namespace Calnorex.Game.Settings.Parsers
             foreach (var d in config.Ships)
             {
                 ShipViewDefinition shipViewDefinition = shipViewDefinitionMapper.Map(d);
-                // The list is not stored or returned here, so it is lost once the method ends.
                 shipsViewDefinitions.Add(shipViewDefinition);
                 yield return null;
             }
+            context.Settings = new ShipViewSettings(shipsViewDefinitions);
         }
     }
 }

@@ -1,7 +1,4 @@
-using Calnorex.Commons.Models.Items;
-using Calnorex.Commons.Settings.Parsers.Dtos.Items;
 using Calnorex.Commons.Settings.Parsers.Mappers;
-using Calnorex.Commons.Settings.Parsers.Mappers.Items;
 using Calnorex.Game.Models.Assets;
 using Calnorex.Game.Settings.Parsers.Dtos.Assets;
 

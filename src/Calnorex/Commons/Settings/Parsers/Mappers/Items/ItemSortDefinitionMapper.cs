@@ -1,8 +1,3 @@
-using Calnorex.Commons.Models.Grids;
-using Calnorex.Commons.Models.Items.Definitions;
-using Calnorex.Commons.Settings.Parsers.Dtos.Items;
-using Calnorex.Commons.Settings.Parsers.Mappers.Items;
-using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Game.Models.Items;
 using Calnorex.Game.Settings.Parsers.Dtos.Items;
 
