@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Tasks;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parse;
+using Calnorex.Game.Settings.Parsers;
 using UnityEngine;
 using Xunit;
 
@@ -36,14 +38,19 @@ namespace AssemblyCSharp.Tests.Tasks
 			Directory.Delete(resources, true);
 		}
 
-		private TaskConfiguredManager Load(string script)
+		private static void Parse(TaskSettingsParser parser)
 		{
-			File.WriteAllText(Path.Combine(resources, "Tests", "tasks.txt"), Aliases + script);
 			SettingsModel.Instance = new SettingsModel();
-			var steps = new TaskSettingsParser("Tests/tasks").Parse(new ParserContext());
+			var steps = parser.Parse(new ParserContext());
 			while (steps.MoveNext())
 			{
 			}
+		}
+
+		private TaskConfiguredManager Load(string script)
+		{
+			File.WriteAllText(Path.Combine(resources, "Tests", "tasks.txt"), Aliases + script);
+			Parse(new TaskSettingsParser("Tests/tasks"));
 			return new TaskConfiguredManager { TaskManager = new GameObject("taskManager").AddComponent<TaskManager>() };
 		}
 
@@ -135,6 +142,16 @@ namespace AssemblyCSharp.Tests.Tasks
 
 			Assert.True(status.Cancelled);
 			Assert.Null(Log(status));
+		}
+
+		[Fact]
+		public void TheShippedScriptsLoadThroughTheGamesParser()
+		{
+			EngineHost.ResourcesPath = ShippedResources;
+
+			Parse(new GameTaskSettingsParser());
+
+			Assert.NotNull(SettingsModel.Instance.GetSettings<TaskSettings>());
 		}
 
 		[Fact]

@@ -20,7 +20,7 @@ namespace Calnorex.Commons.Utils.Reflection
 		/// The type of that full name ("UnityEngine.Vector3") in any loaded assembly; failing that,
 		/// the first type of that simple name. Null when there is none.
 		/// </summary>
-		public static Type GetCustomType(string name)
+		public static Type GetCustomType(this string name)
 		{
 			if (string.IsNullOrEmpty(name))
 			{
@@ -113,7 +113,7 @@ namespace Calnorex.Commons.Utils.Reflection
 		/// <summary>
 		/// Sets a property or field of that name; text is converted to the member's type.
 		/// </summary>
-		public static void SetProperty(object target, string name, object value)
+		public static void SetProperty(this object target, string name, object value)
 		{
 			MemberInfo member = FindMember(target, name);
 			Type type = member is PropertyInfo ? ((PropertyInfo)member).PropertyType : ((FieldInfo)member).FieldType;

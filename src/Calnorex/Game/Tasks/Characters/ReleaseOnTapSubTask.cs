@@ -8,7 +8,6 @@ using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Facades.Characters;
-using Calnorex.Game.Service.Data;
 
 namespace Calnorex.Game.Tasks.Characters
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Calnorex.Commons.Managers.Cache;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 

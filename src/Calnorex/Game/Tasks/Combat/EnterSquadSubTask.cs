@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Calnorex.Common.Extensions;
-using Calnorex.Commons.CacheSystem;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models;
 using Calnorex.Commons.Tasks;
@@ -11,14 +9,7 @@ using Calnorex.Commons.Transactions;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Game.Facades.Named;
-using Calnorex.Game.Facades.ViewsDefinitions;
-using Calnorex.Game.Models.Names;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Services.Communication.Services;
-using Calnorex.Game.Settings.Providers;
-using Calnorex.Game.States.Game.DataLoaders;
-using Calnorex.Game.States.Game.Managers;
 
 namespace Calnorex.Game.Tasks.Combat
 {

@@ -8,19 +8,13 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Managers.Linkers;
 using Calnorex.Game.Facades.Units;
-using Calnorex.Game.Managers.Linkers;
 
 using Calnorex.Game.Settings.Units;
 using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Game.Models.Combat;
-using Calnorex.Game.Models.Combats.Abilities.Types;
-using Calnorex.Game.Settings.Combats.Supers;
-using Calnorex.Commons.Models.Effects;
 using Calnorex.Commons.Managers.Sounds;
 using Calnorex.Commons.Settings.Sounds;
-using Calnorex.Commons.Models.Effects.Factories;
 
 namespace Calnorex.Game.Tasks.Combat
 {

@@ -9,12 +9,10 @@ using Calnorex.Game.Models.Units;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 
-using Calnorex.Game.Managers.Linkers;
 
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Commons.Models.Views.Loaders;
 
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Users;

@@ -12,10 +12,8 @@ using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Managers.Sounds;
-using Calnorex.Game.Managers.Linkers;
 
 using Calnorex.Commons.Models.Items.Factories;
-using Calnorex.Game.Settings.Combats.Supers;
 using Calnorex.Game.Models.Combat;
 
 namespace Calnorex.Game.Tasks.Combat

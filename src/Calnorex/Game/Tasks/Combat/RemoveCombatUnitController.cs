@@ -5,15 +5,11 @@ using UnityEngine;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Models.Views.Animation;
 
-using Calnorex.Commons.Managers.Linkers;
 using Calnorex.Commons.Injection;
 
-using Calnorex.Game.Managers.Linkers;
 
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Maps;
 
 namespace Calnorex.Game.Tasks.Combat
 {

@@ -4,7 +4,6 @@ using Calnorex.Commons.Tasks;
 using UnityEngine;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.Managers.Linkers;
 
 namespace Calnorex.Game.Tasks.Combat
 {

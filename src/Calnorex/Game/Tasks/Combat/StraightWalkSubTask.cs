@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Managers.Linkers;
 using Calnorex.Commons.Managers.Sounds;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Unity.Extensions;

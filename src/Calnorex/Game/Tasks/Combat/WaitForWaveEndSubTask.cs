@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Tasks;
 using UnityEngine;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Managers.Linkers;
 
 namespace Calnorex.Game.Tasks.Combat
 {

@@ -5,7 +5,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Maps;
 
 namespace Calnorex.Game.Tasks.Combat
 {

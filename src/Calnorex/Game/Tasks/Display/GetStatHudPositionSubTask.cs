@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Game.Facades.Quests;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Tasks;

@@ -5,7 +5,6 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Maps;
 
 namespace Calnorex.Game.Tasks.Items
 {

@@ -5,7 +5,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Effects;
-using Calnorex.Commons.Managers.Engine;
 
 namespace Calnorex.Game.Tasks.Misc
 {

@@ -1,13 +1,10 @@
 using System;
 using Calnorex.Commons.Models.Stats;
-using Calnorex.Commons.Services.Language.Providers;
-using Calnorex.Commons.Services.Language.Translators;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Misc;
 using Calnorex.Commons.Tasks.Tween;
 using Calnorex.Commons.Unity;
 using UnityEngine;
-using Calnorex.Game.StatsManager;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Models.Views.Definitions;

@@ -1,19 +1,15 @@
 using System;
 using Calnorex.Commons.Models.Stats;
-using Calnorex.Commons.Services.Language.Providers;
-using Calnorex.Commons.Services.Language.Translators;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Misc;
 using Calnorex.Commons.Tasks.Tween;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Tasks.Misc;
 using UnityEngine;
-using Calnorex.Game.StatsManager;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.HudMenu;
 
 namespace Calnorex.Game.Tasks.Misc
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Unity.WorldSwitcher.Focus;
 using UnityEngine;
-using Calnorex.Commons.Unity.WorldSwitcher;
 
 namespace Calnorex.Game.Tasks.Tutorials
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Logger;
 
 namespace Calnorex.Game.Tasks.Units
 {

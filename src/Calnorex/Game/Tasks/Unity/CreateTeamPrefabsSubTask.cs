@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Logger;
 using Calnorex.Commons.Tasks.Unity;
 using Calnorex.Commons.Utils.Resolver;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Logger;
 
 namespace Calnorex.Game.Tasks.Unity
 {

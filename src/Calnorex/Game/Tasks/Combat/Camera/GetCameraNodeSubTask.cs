@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Managers.Cache;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Unity.WorldSwitcher;
 
 namespace Calnorex.Game.Tasks.Tutorials.Misc
 {

@@ -7,7 +7,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Unity.WorldSwitcher.Focus;
 
 namespace Calnorex.Game.Tasks.Tutorials.Popups
 {

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Player;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Logger;
 using Calnorex.Game.Items;
 using Calnorex.Game.Tasks.Tutorials;
 

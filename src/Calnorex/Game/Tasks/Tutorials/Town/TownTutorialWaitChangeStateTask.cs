@@ -6,7 +6,6 @@ using Calnorex.Commons.Models.Capabilities.States;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Logger;
 using Calnorex.Commons.Events.States;
 using Calnorex.Commons.Facades.Items;
 
