@@ -1,4 +1,5 @@
 using System;
+using AssemblyCSharp.Tests.Profiles;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Injection.Parsers;
 using UnityEngine;
@@ -6,21 +7,20 @@ using UnityEngine;
 namespace AssemblyCSharp.Tests.Core
 {
 	/// <summary>
-	/// Each test starts with an empty engine world and a context that is not initialized.
+	/// Each test starts on a fresh engine world with a context that is not initialized.
 	/// </summary>
-	public abstract class CoreTest : IDisposable
+	public abstract class CoreTest : EngineTest, IDisposable
 	{
 		protected CoreTest()
 		{
-			EngineHost.Reset();
 			Context.Instance = null;
 		}
 
-		public void Dispose()
+		public new void Dispose()
 		{
 			Context.Instance = null;
 			EngineHost.SceneBuilder = null;
-			EngineHost.Reset();
+			base.Dispose();
 		}
 
 		/// <summary>
