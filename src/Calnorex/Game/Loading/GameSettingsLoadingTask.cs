@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+using Calnorex.Commons.Loading;
+using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Game.Settings.Parsers;
+
+namespace Calnorex.Game.Loading
+{
+	/// <summary>
+	/// Loads the game's settings files from "Data/", in the order their mappers need them.
+	/// </summary>
+	public class GameSettingsLoadingTask : SettingsLoadingTask
+	{
+		#region Constructors
+		public GameSettingsLoadingTask(float weight = 1f)
+			: base(weight)
+		{ }
+		#endregion
+
+		#region Methods overrides
+		protected override IEnumerable<ISettingsParser> GetParsers()
+		{
+			yield return new GameTaskSettingsParser();
+			yield return new SoundSettingsParser("Data/sound-config");
+			yield return new AssetsSettingsParser("Data/assets-config");
+			yield return new CharacterSettingsParser("Data/character-config");
+		}
+
+		/// <summary>
+		/// The game's mappers that stand in for common ones (MapperFactory.Override) go here.
+		/// </summary>
+		protected override void OverrideMappers()
+		{
+		}
+		#endregion
+	}
+}
