@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Tasks;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parse;
+using Calnorex.Game.Injection.Parsers;
 using Calnorex.Game.Settings.Parsers;
 using UnityEngine;
 using Xunit;
@@ -12,8 +14,8 @@ using Xunit;
 namespace AssemblyCSharp.Tests.Tasks
 {
 	/// <summary>
-	/// Task scripts read by the game's task settings parser and run by name on the task manager,
-	/// over the engine stand-in's frames.
+	/// Task scripts read by the game's task settings parser and run by name through the managers
+	/// the context joins, over the engine stand-in's frames.
 	/// </summary>
 	public class TaskScriptTests : IDisposable
 	{
@@ -29,10 +31,12 @@ namespace AssemblyCSharp.Tests.Tasks
 			Directory.CreateDirectory(Path.Combine(resources, "Tests"));
 			EngineHost.ResourcesPath = resources;
 			EngineHost.Reset();
+			Context.Instance = null;
 		}
 
 		public void Dispose()
 		{
+			Context.Instance = null;
 			EngineHost.ResourcesPath = ShippedResources;
 			EngineHost.Reset();
 			Directory.Delete(resources, true);
@@ -51,7 +55,11 @@ namespace AssemblyCSharp.Tests.Tasks
 		{
 			File.WriteAllText(Path.Combine(resources, "Tests", "tasks.txt"), Aliases + script);
 			Parse(new TaskSettingsParser("Tests/tasks"));
-			return new TaskConfiguredManager { TaskManager = new GameObject("taskManager").AddComponent<TaskManager>() };
+			var context = new GameContextParser();
+			context.Parse("<context><object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
+				"<object id='taskConfiguredManager' class='Calnorex.Commons.Tasks.TaskConfiguredManager'/></context>");
+			Context.Instance.Init(context.Definitions, context.Listeners);
+			return Context.Instance.GetObject<TaskConfiguredManager>("taskConfiguredManager");
 		}
 
 		private static string Log(TaskStatus status)
