@@ -1,44 +1,33 @@
-// Stands in for the Play Games plugin's PlayerStats: the player's statistics; each may be missing.
+// Stands in for the Play Games plugin's PlayerStats: the player's statistics, of which a player who is not signed in has none.
 namespace GooglePlayGames
 {
 	public class PlayerStats
 	{
-		private int? numberOfPurchases;
-		private int? daysSinceLastPlayed;
-		private int? numberOfSessions;
-		private float? avgSessonLength;
-		private float? sessPercentile;
-		private float? spendPercentile;
-		private float? spendProbability;
-		private float? churnProbability;
-		private float? highSpenderProbability;
-		private float? totalSpendNext28Days;
-
 		/// <summary>
 		/// Whether the service answered with statistics at all.
 		/// </summary>
-		public bool Valid { get; private set; }
+		public bool Valid { get { return false; } }
 
-		public int NumberOfPurchases { get { return numberOfPurchases ?? 0; } }
-		public int DaysSinceLastPlayed { get { return daysSinceLastPlayed ?? 0; } }
-		public int NumberOfSessions { get { return numberOfSessions ?? 0; } }
-		public float AvgSessonLength { get { return avgSessonLength ?? 0f; } }
-		public float SessPercentile { get { return sessPercentile ?? 0f; } }
-		public float SpendPercentile { get { return spendPercentile ?? 0f; } }
-		public float SpendProbability { get { return spendProbability ?? 0f; } }
-		public float ChurnProbability { get { return churnProbability ?? 0f; } }
-		public float HighSpenderProbability { get { return highSpenderProbability ?? 0f; } }
-		public float TotalSpendNext28Days { get { return totalSpendNext28Days ?? 0f; } }
+		public int NumberOfPurchases { get { return 0; } }
+		public int DaysSinceLastPlayed { get { return 0; } }
+		public int NumberOfSessions { get { return 0; } }
+		public float AvgSessonLength { get { return 0f; } }
+		public float SessPercentile { get { return 0f; } }
+		public float SpendPercentile { get { return 0f; } }
+		public float SpendProbability { get { return 0f; } }
+		public float ChurnProbability { get { return 0f; } }
+		public float HighSpenderProbability { get { return 0f; } }
+		public float TotalSpendNext28Days { get { return 0f; } }
 
-		public bool HasNumberOfPurchases() { return numberOfPurchases.HasValue; }
-		public bool HasDaysSinceLastPlayed() { return daysSinceLastPlayed.HasValue; }
-		public bool HasNumberOfSessions() { return numberOfSessions.HasValue; }
-		public bool HasAvgSessonLength() { return avgSessonLength.HasValue; }
-		public bool HasSessPercentile() { return sessPercentile.HasValue; }
-		public bool HasSpendPercentile() { return spendPercentile.HasValue; }
-		public bool HasSpendProbability() { return spendProbability.HasValue; }
-		public bool HasChurnProbability() { return churnProbability.HasValue; }
-		public bool HasHighSpenderProbability() { return highSpenderProbability.HasValue; }
-		public bool HasTotalSpendNext28Days() { return totalSpendNext28Days.HasValue; }
+		public bool HasNumberOfPurchases() { return false; }
+		public bool HasDaysSinceLastPlayed() { return false; }
+		public bool HasNumberOfSessions() { return false; }
+		public bool HasAvgSessonLength() { return false; }
+		public bool HasSessPercentile() { return false; }
+		public bool HasSpendPercentile() { return false; }
+		public bool HasSpendProbability() { return false; }
+		public bool HasChurnProbability() { return false; }
+		public bool HasHighSpenderProbability() { return false; }
+		public bool HasTotalSpendNext28Days() { return false; }
 	}
 }
