@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Utils.Json;
-using Calnorex.Commons.Utils.Objects;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using Calnorex.Commons.Models.Capabilities.MarketProducts;
 using Calnorex.Commons.Models.Locks;
 using Calnorex.Commons.Models.Trades;
 

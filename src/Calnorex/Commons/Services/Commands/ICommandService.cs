@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Models.Grids;
-using Calnorex.Commons.Models.Notices;
 
 namespace Calnorex.Commons.Services.Commands
 {

@@ -3,7 +3,6 @@ using Calnorex.Commons.Functions;
 using Calnorex.Commons.Models.Locks.Conditions;
 using Calnorex.Commons.Settings.Parsers.Dtos.Functions;
 using Calnorex.Commons.Settings.Parsers.Dtos.Locks;
-using Calnorex.Commons.Exceptions;
 
 namespace Calnorex.Commons.Settings.Parsers.Mappers.Locks
 {

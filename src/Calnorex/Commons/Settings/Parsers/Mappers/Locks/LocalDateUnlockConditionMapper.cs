@@ -2,7 +2,6 @@ using System;
 using Calnorex.Commons.Models.Locks.Conditions;
 using Calnorex.Commons.Utils.Csv;
 using Calnorex.Commons.Settings.Parsers.Dtos.Locks;
-using Calnorex.Commons.Exceptions;
 
 namespace Calnorex.Commons.Settings.Parsers.Mappers.Locks
 {
