@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers.Dtos.Sounds;
 using Calnorex.Commons.Settings.Parsers.Dtos.Tasks;
 using Calnorex.Commons.Xml;
+using Calnorex.Commons.Xml.Attributes;
+using XmlAttribute = Calnorex.Commons.Xml.Attributes.XmlAttribute;
 using Calnorex.Commons.Xml.Serialization.Xsd;
 using Calnorex.Game.Settings.Parsers.Dtos.Character;
 using Xunit;
@@ -86,6 +89,39 @@ namespace AssemblyCSharp.Tests.Data
 			Assert.Equal("Characters/Farmer", farmer.ViewPath);
 			Assert.Equal(501, farmer.ItemCode);
 			Assert.Null(config.ManagerDefinitions);
+		}
+
+		// The shapes of the arena's fortune wheel (two lists in one wrapper) and of a state's
+		// counters (attributes that no member names).
+		[XmlRoot(ElementName = "config")]
+		public class WheelDto
+		{
+			[XmlAttribute(AttributeName = "id", Type = typeof(int))]
+			public int Id { get; set; }
+
+			[XmlAnyAttribute]
+			public List<Calnorex.Commons.Xml.XmlAttribute> Others { get; set; }
+
+			[XmlArray(ElementName = "wheel"), XmlArrayItem(ElementName = "slot")]
+			public List<WheelDto> Slots;
+
+			[XmlArray(ElementName = "wheel"), XmlArrayItem(ElementName = "default")]
+			public List<WheelDto> Defaults;
+		}
+
+		[Fact]
+		public void ListsSharingAWrapperTakeTheirOwnItemsAndUnboundAttributesAreCollected()
+		{
+			const string xml = "<config id=\"1\" xsi:gold=\"3\" xmlns:xsi=\"x\"><wheel><slot id=\"2\"/><default id=\"3\"/><slot id=\"4\"/></wheel></config>";
+
+			WheelDto wheel = GameSerializer.Deserialize<WheelDto>(xml);
+
+			Assert.Equal(new[] { 2, 4 }, wheel.Slots.ConvertAll(slot => slot.Id));
+			Assert.Equal(3, Assert.Single(wheel.Defaults).Id);
+			var gold = Assert.Single(wheel.Others);
+			Assert.Equal("gold", gold.Name);
+			Assert.Equal("3", gold.Value);
+			Assert.Null(wheel.Slots[0].Others);
 		}
 
 		[Theory]

@@ -4,6 +4,7 @@ namespace Calnorex.Commons.Settings.Parsers
     using System.Collections.Generic;
     using Calnorex.Commons.Models.Views.Definitions;
     using Calnorex.Commons.Settings.Parsers.Dtos.Views;
+    using Calnorex.Commons.Settings.Parsers.Mappers;
     using Calnorex.Commons.Settings.Parsers.Mappers.Views;
     using Calnorex.Commons.Settings.Views;
 
@@ -23,36 +24,29 @@ namespace Calnorex.Commons.Settings.Parsers
             var statMapper = new ViewStatDefinitionMapper();
             var stats = new Dictionary<string, ViewStatDefinition>();
 
-            foreach (var stat in config.viewStatDefinitions)
+            foreach (var stat in config.Stats)
             {
-                // A duplicate stat code throws here. Duplicate type codes and view codes also
+                // A duplicate stat name throws here. Duplicate type names and view codes also
                 // throw.
-                stats.Add(stat.code, statMapper.Map(stat));
+                stats.Add(stat.Name, statMapper.Map(stat));
                 // Yielding once per item spreads parsing over several frames.
                 yield return null;
             }
 
             var typeMapper = new ViewTypeDefinitionMapper();
             var viewTypes = new Dictionary<string, ViewTypeDefinition>();
-            foreach (var type in config.viewTypeDefinitions)
+            foreach (var type in config.Types)
             {
-                viewTypes.Add(type.code, typeMapper.Map(type));
+                viewTypes.Add(type.Name, typeMapper.Map(type));
                 yield return null;
             }
-            // This needs both the type and stat dictionaries to be complete. It must run before
-            // the view mapper maps any view.
-            ViewDefinitionMapper.LoadBaseProperties(viewTypes, stats);
-
-            var viewMapper = new ViewDefinitionMapper(viewTypes, stats);
+            var viewMapper = MapperFactory.Get<ViewDefinitionMapper>();
             var viewDefinitions = new Dictionary<int, ViewDefinition>();
-            foreach (var view in config.viewDefinitions)
+            foreach (var view in config.Views)
             {
                 if(MustInclude(view))
                 {
-                    var def = viewMapper.Map(view);
-                    // This reads DefConfigIndex from results already in the context, so the parser
-                    // that fills it has to run earlier.
-                    def.ApplyDefConfigIfAny(view, context.Results.DefConfigIndex);
+                    var def = viewMapper.Map(view, viewTypes);
                     viewDefinitions.Add(def.Code, def);
                     yield return null;
                 }

@@ -64,7 +64,7 @@ namespace Calnorex.Commons.Utils.Reflection
 			return type.IsValueType ? Activator.CreateInstance(type) : null;
 		}
 
-		public static T ConvertTo<T>(string value)
+		public static T ConvertTo<T>(this string value)
 		{
 			return (T)ConvertToType(typeof(T), value);
 		}

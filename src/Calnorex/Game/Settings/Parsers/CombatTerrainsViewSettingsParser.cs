@@ -2,13 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Settings.Parsers;
-using Calnorex.Commons.Settings.Views;
+using Calnorex.Commons.Settings.Parsers.Mappers;
+using Calnorex.Commons.Utils.Csv;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
 using Calnorex.Game.Settings.Parsers.Mappers.Combat;
 using Calnorex.Game.Settings.Parsers.Mappers.Units;
-using Calnorex.Game.Settings.Views;
+using Calnorex.Game.Settings.Combat;
 
 namespace Calnorex.Game.Settings.Parsers
 {
@@ -19,141 +20,89 @@ namespace Calnorex.Game.Settings.Parsers
         }
 
         /// <summary>
-        /// Runs as a coroutine. Each mapper's Map is yielded so the parser resumes only after that
-        /// entry finishes, and the built definition is registered in the context once at the end.
+        /// Runs as a coroutine: rooms, continents and camera nodes first, as the terrains refer to
+        /// the rooms; the terrain views and the custom combats are added to the model at the end.
         /// </summary>
         protected override IEnumerator Map(CombatTerrainsViewConfigDto config, ParserContext context)
         {
-            // Custom combats are keyed by Name. Dictionary.Add throws on a duplicate name, which
-            // stops the parse, so names must be unique in the config.
+            // Custom combats are keyed by name; a duplicate name throws on Add.
             var customCombats = new Dictionary<string, CustomCombatDefinition>();
-            var customCombatDefinitionMapper = new CustomCombatMapper();
-            foreach (var combatDto in config.Combats)
+            var customCombatMapper = MapperFactory.Get<CustomCombatMapper>();
+            foreach (CustomCombatDto combatDto in config.CustomCombats)
             {
-                var customCombat = new CustomCombatDefinition();
-                // The definition is filled in place during the yield, so its Name can be read only
-                // after this line.
-                yield return customCombatDefinitionMapper.Map(combatDto, customCombat, context, this._path);
+                var customCombat = customCombatMapper.Map(combatDto);
                 customCombats.Add(customCombat.Name, customCombat);
             }
 
-            var combatRooms = new List<CombatRoomDefinition>();
-            var combatRoomDefinitionMapper = new CombatRoomMapper();
-            // Starts at float.MaxValue so the first non-aviary room always lowers x and z. The y
-            // component is never touched and stays at float.MaxValue.
-            var minRoomBounds = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-            var maxRoomBounds = Vector3.zero;
-            foreach (var room in config.CombatRooms)
+            // A room without its own position or size takes the default one.
+            Vector3 defaultPosition = string.IsNullOrEmpty(config.Rooms.DefaultPosition) ? Vector3.zero : CsvHelper.GetVector3(config.Rooms.DefaultPosition);
+            Vector3 defaultSize = string.IsNullOrEmpty(config.Rooms.DefaultSize) ? Vector3.zero : CsvHelper.GetVector3(config.Rooms.DefaultSize);
+            var rooms = new List<CombatRoomDefinition>();
+            var roomMapper = MapperFactory.Get<CombatRoomMapper>();
+            foreach (CombatRoomDto roomDto in config.Rooms.Rooms)
             {
-                var combatRoom = new CombatRoomDefinition();
-                yield return combatRoomDefinitionMapper.Map(room, combatRoom, context, this._path);
-                combatRooms.Add(combatRoom);
+                rooms.Add(roomMapper.Map(roomDto, config.Rooms.PrefabsPath, defaultPosition, defaultSize));
+            }
+            var roomsDefinition = new CombatRoomsDefinition(config.Rooms.PrefabsPath, defaultPosition, defaultSize, rooms);
 
-                // Aviary rooms are left out of the bounds. If every room is aviary, or there are
-                // no rooms, the bounds keep their starting values.
-                if (!combatRoom.IsAviaryRoom)
+            var continents = new List<CombatContinentDefinition>();
+            var continentMapper = MapperFactory.Get<CombatContinentMapper>();
+            foreach (CombatContinentDto continentDto in config.Continents.Continents)
+            {
+                continents.Add(continentMapper.Map(continentDto, config.Continents.LockedIconName));
+            }
+            var continentsDefinition = new CombatContinentsDefinition(config.Continents.LockedIconName, continents);
+
+            // Camera nodes are keyed by name; a duplicate name throws on Add.
+            var nodes = new Dictionary<string, CombatCameraNodeDefinition>();
+            var nodeMapper = MapperFactory.Get<CombatCameraNodeMapper>();
+            foreach (CombatCameraNodeDto nodeDto in config.CameraNodes.Nodes)
+            {
+                var node = nodeMapper.Map(nodeDto);
+                nodes.Add(node.Name, node);
+            }
+            var nodesDefinition = new CombatCameraNodesDefinition(new List<string>(CsvHelper.GetStrings(config.CameraNodes.DefaultCenters)), nodes);
+            yield return null;
+
+            var terrains = new List<CombatTerrainDefinition>();
+            foreach (CombatTerrainDto terrainDto in config.Terrains.Terrains)
+            {
+                terrains.Add(MapTerrain(terrainDto, roomsDefinition));
+            }
+            CombatTerrainsDto terrainsDto = config.Terrains;
+            var terrainsDefinition = new CombatTerrainsDefinition(terrainsDto.Width, terrainsDto.Height, terrainsDto.PrefabsPath,
+                new List<string>(CsvHelper.GetStrings(terrainsDto.DefaultMusics)), terrainsDto.DefaultWalkSquadInTask, terrainsDto.DefaultWalkSquadOutTask,
+                terrainsDto.DefaultWavePresentationTask, terrainsDto.DefaultPresentBattlefieldTask, terrainsDto.NoPresentationTask, terrains);
+
+            context.Settings = new CombatTerrainsViewSettings(roomsDefinition, continentsDefinition, nodesDefinition, terrainsDefinition);
+            context.Settings = new CustomCombatSettings(customCombats);
+        }
+
+        /// <summary>
+        /// The rooms that the waves name are looked up in the rooms read before; a terrain without
+        /// waves has none.
+        /// </summary>
+        private static CombatTerrainDefinition MapTerrain(CombatTerrainDto source, CombatRoomsDefinition roomsDefinition)
+        {
+            CombatTerrainWavesDefinition waves = null;
+            CombatTerrainWavesDto wavesDto = source.Waves;
+            if (wavesDto != null)
+            {
+                waves = new CombatTerrainWavesDefinition(wavesDto.UnitsPlaceholders, wavesDto.BossUnitsPlaceholders,
+                    wavesDto.RoomPresentationTask, wavesDto.BossRoomPresentationTask,
+                    CombatTerrainWaveMapper.ParseRooms(wavesDto.Rooms, roomsDefinition), CombatTerrainWaveMapper.ParseRooms(wavesDto.RoomExits, roomsDefinition),
+                    CombatTerrainWaveMapper.ParseRooms(wavesDto.LastRooms, roomsDefinition), CombatTerrainWaveMapper.ParseRooms(wavesDto.LastRoomExits, roomsDefinition),
+                    CombatTerrainWaveMapper.ParseRooms(wavesDto.BossRooms, roomsDefinition));
+                var waveMapper = MapperFactory.Get<CombatTerrainWaveMapper>();
+                foreach (CombatTerrainWaveDto waveDto in wavesDto.Waves ?? new List<CombatTerrainWaveDto>())
                 {
-                    // Only the x and z of each room Center are tracked, which gives a flat
-                    // ground-plane box. For example, centers (2,0,5) and (-3,0,1) give a min x/z
-                    // of -3/1.
-                    if (combatRoom.Center.x < minRoomBounds.x)
-                    {
-                        minRoomBounds.x = combatRoom.Center.x;
-                    }
-
-                    if (combatRoom.Center.z < minRoomBounds.z)
-                    {
-                        minRoomBounds.z = combatRoom.Center.z;
-                    }
-
-                    if (combatRoom.Center.x > maxRoomBounds.x)
-                    {
-                        maxRoomBounds.x = combatRoom.Center.x;
-                    }
-
-                    if (combatRoom.Center.z > maxRoomBounds.z)
-                    {
-                        maxRoomBounds.z = combatRoom.Center.z;
-                    }
+                    waves.AddWave(waveMapper.Map(waveDto, roomsDefinition));
                 }
             }
-
-            var combatRoomsDefinition = new CombatRoomsDefinition()
-            {
-                Rooms = combatRooms
-            };
-
-            var combatContinents = new List<CombatContinentDefinition>();
-            var combatContinentMapper = new CombatContinentMapper();
-            foreach (var combatContinentDto in config.CombatContinents)
-            {
-                var combatContinent = new CombatContinentDefinition();
-                yield return combatContinentMapper.Map(combatContinentDto, combatContinent, context, this._path);
-                combatContinents.Add(combatContinent);
-            }
-
-            var combatContinentsDefinition = new CombatContinentsDefinition()
-            {
-                CombatContinents = combatContinents
-            };
-
-            var combatCameraNodes = new Dictionary<string, CombatCameraNodeDefinition>();
-            var combatCameraNodeDefinitionMapper = new CombatCameraNodeMapper();
-            foreach (var combatCameraNodeDto in config.CameraNodes)
-            {
-                var combatCameraNode = new CombatCameraNodeDefinition();
-                yield return combatCameraNodeDefinitionMapper.Map(combatCameraNodeDto, combatCameraNode, context, this._path);
-                // Camera nodes are keyed by Id, and Add throws on a duplicate Id.
-                combatCameraNodes.Add(combatCameraNode.Id, combatCameraNode);
-            }
-
-            List<string> cameraNodesIds = new List<string>();
-            // Only the Id string is kept from each finish camera entry. Order follows the config,
-            // and duplicates are kept.
-            foreach (var cameraNodeId in config.FinishCameraIds)
-            {
-                cameraNodesIds.Add(cameraNodeId.Id);
-            }
-
-            var combatCameraNodesDefinition = new CombatCameraNodesDefinition()
-            {
-                CameraNodes = combatCameraNodes,
-                FinishCameraIds = cameraNodesIds
-            };
-
-            var combatTerrains = new List<CombatTerrainDefinition>();
-            var combatTerrainMapper = new CombatTerrainMapper();
-            foreach (CombatTerrainDto combatTerrainDto in config.CombatTerrains)
-            {
-                var combatTerrain = new CombatTerrainDefinition();
-                yield return combatTerrainMapper.Map(combatTerrainDto, combatTerrain, context, this._path);
-                combatTerrains.Add(combatTerrain);
-            }
-
-            List<string> blockCourseIds = new List<string>();
-            // Only CourseId is copied from each entry, in config order.
-            foreach (var courseBlockId in config.BlockCourseIds)
-            {
-                blockCourseIds.Add(courseBlockId.CourseId);
-            }
-
-            var combatTerrainsDefinition = new CombatTerrainsDefinition()
-            {
-                CombatTerrains = combatTerrains,
-                CustomCombats = customCombats,
-                CombatRooms = combatRoomsDefinition,
-                CombatContinents = combatContinentsDefinition,
-                CombatCameraNodes = combatCameraNodesDefinition,
-                HideCombatUnitControlShipping = config.HideCombatUnitControlShipping,
-                HideCombatUnitControlCanEvolution = config.HideCombatUnitControlCanEvolution,
-                BlockCourseIds = blockCourseIds,
-                MinRoomBounds = minRoomBounds,
-                MaxRoomBounds = maxRoomBounds
-            };
-
-            // Registered under its own type so later lookups by that type find this instance. A
-            // second registration under the same key depends on ParserContext.Add.
-            context.Add(typeof(CombatTerrainsDefinition), combatTerrainsDefinition);
+            return new CombatTerrainDefinition(source.ContinentCode, source.TerrainCode, source.MissionCode, source.MissionType, source.Prefab,
+                source.Objective, source.CenterNode, source.PresentBattlefield, source.WalkInTask, source.WalkOutTask, source.WavePresentationTask,
+                source.PresentBattlefieldTask, source.PreVictoryTask, source.VictoryTask, source.Music, source.AmbienceSound, source.VictorySound,
+                source.DefeatSound, source.CriticalHitSound, source.HitSound, waves);
         }
     }
 }

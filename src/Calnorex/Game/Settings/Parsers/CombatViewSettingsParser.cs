@@ -1,13 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
-using Calnorex.Commons.Settings.Views;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
 using Calnorex.Game.Settings.Parsers.Mappers.Combat;
 using Calnorex.Game.Settings.Parsers.Mappers.Units;
-using Calnorex.Game.Settings.Views;
+using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.Settings.Parsers
 {
@@ -18,127 +18,96 @@ namespace Calnorex.Game.Settings.Parsers
         }
 
         /// <summary>
-        /// Coroutine like the terrain parser: each mapper is yielded, and the finished settings are
-        /// added to the context under the ViewSettings type.
+        /// Coroutine like the terrain parser: each group of views is mapped in turn, and the
+        /// finished settings are added to the model.
         /// </summary>
         protected override IEnumerator Map(CombatViewConfigDto config, ParserContext context)
         {
-            // Animation state names and times are copied straight from the config, with no
-            // conversion or validation here.
-            var combatAnimationsDefinition = new CombatAnimationsDefinition
+            // Relation types are keyed by their lower-case name, and a duplicate name throws on
+            // Add. A relation without a distance takes the default one.
+            float defaultDistance = config.RelationTypes.DefaultDistance;
+            var relationTypes = new Dictionary<string, CombatViewRelationTypeDefinition>();
+            var relationTypeMapper = MapperFactory.Get<CombatViewRelationTypeMapper>();
+            foreach (CombatViewRelationTypeDto relationTypeDto in config.RelationTypes.Types)
             {
-                StandAnimationState = config.StandAnimationState,
-                MovingAnimationState = config.MovingAnimationState,
-                AttackReadyAnimationState = config.AttackReadyAnimationState,
-                TakeHitAnimationState = config.TakeHitAnimationState,
-                MeleeAttackAnimationState = config.MeleeAttackAnimationState,
-                MissedMeleeAttackAnimationState = config.MissedMeleeAttackAnimationState,
-                RangedAttackAnimationState = config.RangedAttackAnimationState,
-                MissedRangedAttackAnimationState = config.MissedRangedAttackAnimationState,
-                DeadAnimationState = config.DeadAnimationState,
-                WinnerAnimationState = config.WinnerAnimationState,
-                StandAnimationTime = config.StandAnimationTime,
-                MovingAnimationTime = config.MovingAnimationTime,
-                AttackReadyAnimationTime = config.AttackReadyAnimationTime,
-                TakeHitAnimationTime = config.TakeHitAnimationTime,
-                MeleeAttackAnimationTime = config.MeleeAttackAnimationTime,
-                MissedMeleeAttackAnimationTime = config.MissedMeleeAttackAnimationTime,
-                RangedAttackAnimationTime = config.RangedAttackAnimationTime,
-                MissedRangedAttackAnimationTime = config.MissedRangedAttackAnimationTime,
-                DeadAnimationTime = config.DeadAnimationTime,
-                WinnerAnimationTime = config.WinnerAnimationTime
-            };
+                var relationType = relationTypeMapper.Map(relationTypeDto, defaultDistance);
+                relationTypes.Add(relationType.Name, relationType);
+            }
 
-            // Status type views are keyed by Type, and a duplicate Type makes Dictionary.Add
-            // throw.
-            var statusTypeViewDefinitions = new Dictionary<string, StatusTypeViewDefinition>();
-            var statusTypeViewDefinitionMapper = new StatusTypeViewDefinitionMapper();
+            // Status type views are keyed by their lower-case name, and a duplicate name makes
+            // Dictionary.Add throw.
+            var statusTypes = new Dictionary<string, StatusTypeViewDefinition>();
+            var statusTypeMapper = MapperFactory.Get<StatusTypeViewDefinitionMapper>();
             foreach (StatusTypeViewDto statusDto in config.StatusTypes)
             {
-                var statusType = new StatusTypeViewDefinition();
-                yield return statusTypeViewDefinitionMapper.Map(statusDto, statusType, context, this._path);
-                // Type is read after the yield, because the mapper fills the definition in place.
-                statusTypeViewDefinitions.Add(statusType.Type, statusType);
+                var statusType = statusTypeMapper.Map(statusDto);
+                statusTypes.Add(statusType.Name, statusType);
             }
 
             // Status views go into a list, so duplicates are kept in config order.
             var statuses = new List<StatusViewDefinition>();
-            var statusViewDefinitionMapper = new StatusViewDefinitionMapper();
+            var statusMapper = MapperFactory.Get<StatusViewDefinitionMapper>();
             foreach (StatusViewDto statusDto in config.Statuses)
             {
-                var statusView = new StatusViewDefinition();
-                yield return statusViewDefinitionMapper.Map(statusDto, statusView, context, this._path);
-                statuses.Add(statusView);
+                statuses.Add(statusMapper.Map(statusDto));
             }
+            yield return null;
 
-            // Relation types are keyed by Type, and a duplicate Type throws on Add.
-            var combatViewRelationTypeDefinitions = new Dictionary<string, CombatViewRelationTypeDefinition>();
-            var combatViewRelationTypeMapper = new CombatViewRelationTypeMapper();
-            foreach (CombatViewRelationTypeDto combatViewRelationTypeDto in config.CombatViewRelationTypes)
-            {
-                var combatViewRelationType = new CombatViewRelationTypeDefinition();
-                yield return combatViewRelationTypeMapper.Map(combatViewRelationTypeDto, combatViewRelationType, context, this._path);
-                // The key is read from the mapped definition, not from the DTO.
-                combatViewRelationTypeDefinitions.Add(combatViewRelationType.Type, combatViewRelationType);
-            }
-
-            var combatViewSettings = new Commons.Settings.Views.ViewSettings();
             var unitViews = new List<UnitViewDefinition>();
-            var unitViewDefinitionMapper = new UnitViewDefinitionMapper();
-            foreach (UnitViewDefinitionDto unitViewDto in config.UnitViews)
+            var unitViewMapper = MapperFactory.Get<UnitViewDefinitionMapper>();
+            foreach (UnitViewDefinitionDto unitViewDto in config.Units.Units)
             {
-                var unitViewDefinition = new UnitViewDefinition();
-                yield return unitViewDefinitionMapper.Map(unitViewDto, unitViewDefinition, context, this._path);
-                unitViews.Add(unitViewDefinition);
+                unitViews.Add(unitViewMapper.Map(unitViewDto, relationTypes));
             }
+            yield return null;
 
             var spellViews = new List<SpellViewDefinition>();
-            var spellViewDefinitionMapper = new SpellViewDefinitionMapper();
-            foreach (SpellViewDefinitionDto spellViewDefinitionDto in config.SpellViews)
+            var spellViewMapper = MapperFactory.Get<SpellViewDefinitionMapper>();
+            foreach (SpellViewDefinitionDto spellViewDto in config.Spells)
             {
-                var spellViewDefinition = new SpellViewDefinition();
-                yield return spellViewDefinitionMapper.Map(spellViewDefinitionDto, spellViewDefinition, context, this._path);
-                spellViews.Add(spellViewDefinition);
+                spellViews.Add(spellViewMapper.Map(spellViewDto));
             }
 
             var equipmentViews = new List<EquipmentViewDefinition>();
-            var equipmentViewDefinitionMapper = new EquipmentViewDefinitionMapper();
-            foreach (EquipmentViewDefinitionDto equipmentViewDefinitionDto in config.EquipmentViews)
+            foreach (EquipmentViewDefinitionDto equipmentViewDto in config.Equipments)
             {
-                var equipmentViewDefinition = new EquipmentViewDefinition();
-                yield return equipmentViewDefinitionMapper.Map(equipmentViewDefinitionDto, equipmentViewDefinition, context, this._path);
-                equipmentViews.Add(equipmentViewDefinition);
+                equipmentViews.Add(MapEquipmentView(equipmentViewDto, relationTypes));
             }
 
             var weatherViews = new List<WeatherViewDefinition>();
-            var weatherViewDefinitionMapper = new WeatherViewDefinitionMapper();
-            foreach (WeatherViewDefinitionDto weatherViewDefinitionDto in config.WeatherViews)
+            var weatherViewMapper = MapperFactory.Get<WeatherViewDefinitionMapper>();
+            foreach (WeatherViewDefinitionDto weatherViewDto in config.Weathers)
             {
-                var weatherViewDefinition = new WeatherViewDefinition();
-                yield return weatherViewDefinitionMapper.Map(weatherViewDefinitionDto, weatherViewDefinition, context, this._path);
-                weatherViews.Add(weatherViewDefinition);
+                weatherViews.Add(weatherViewMapper.Map(weatherViewDto));
             }
 
-            // The collections built above are handed over by reference, not copied.
-            combatViewSettings = new CombatViewSettings
-            {
-                StatusTypeViews = statusTypeViewDefinitions,
-                StatusViews = statuses,
-                CombatViewRelationTypes = combatViewRelationTypeDefinitions,
-                Pool = config.Pool,
-                UnitViews = unitViews,
-                SpellViews = spellViews,
-                EquipmentViews = equipmentViews,
-                WeatherViews = weatherViews,
-                Animations = combatAnimationsDefinition,
-                AnimationMessagesAvailability = config.AnimationMessagesAvailability,
-                DamageHealingMessageTransition = config.DamageHealingMessageTransition,
-                ChainAttackMessagesAvailability = config.ChainAttackMessagesAvailability
-            };
+            var animations = new CombatAnimationsDefinition(config.Animations.DefaultGetHitAnimation, config.Animations.DefaultDeathAnimation);
+            context.Settings = new CombatViewSettings(defaultDistance, unitViews, spellViews, equipmentViews, weatherViews, statusTypes, statuses, animations);
+        }
 
-            // Registered under the base ViewSettings type, so consumers look it up by that type
-            // rather than by CombatViewSettings.
-            context.Add(typeof(Commons.Settings.Views.ViewSettings), combatViewSettings);
+        /// <summary>
+        /// Like a unit view: the relation type is the one of the equipment's name, and the stats
+        /// are keyed by level, which must not repeat.
+        /// </summary>
+        private static EquipmentViewDefinition MapEquipmentView(EquipmentViewDefinitionDto source, Dictionary<string, CombatViewRelationTypeDefinition> relationTypes)
+        {
+            CombatViewRelationTypeDefinition relationType = null;
+            if (!string.IsNullOrEmpty(source.Name) && !relationTypes.TryGetValue(source.Name.ToLower(), out relationType))
+            {
+                relationType = new CombatViewRelationTypeDefinition(source.Name.ToLower());
+            }
+            SortedDictionary<int, CombatStatsViewDefinition> levels = null;
+            if (source.Stats != null && source.Stats.Count > 0)
+            {
+                var statsMapper = MapperFactory.Get<CombatStatsViewMapper>();
+                levels = new SortedDictionary<int, CombatStatsViewDefinition>();
+                foreach (CombatStatsViewDto stats in source.Stats)
+                {
+                    levels.Add(stats.Level, statsMapper.Map(stats));
+                }
+            }
+            return new EquipmentViewDefinition(source.Code, source.Name, relationType, source.ParentAnchor, source.HitSoundId, source.EquipSoundId,
+                source.ShowInfo ?? true, source.ShowView ?? true, levels);
         }
     }
 }

@@ -1,17 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using Calnorex.Commons.Models.Items.Definitions;
-using Calnorex.Commons.Settings.Items;
 using Calnorex.Commons.Settings.Parsers;
-using Calnorex.Commons.Settings.Parsers.Dtos.Chances;
-using Calnorex.Commons.Settings.Parsers.Dtos.Items;
-using Calnorex.Commons.Settings.Parsers.Mappers.Items;
-using Calnorex.Commons.Settings.Parsers.Mappers.States;
-using Calnorex.Commons.Utils.Math;
+using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Game.Models.Units.Definitions;
+using Calnorex.Game.Settings.Maps;
 using Calnorex.Game.Settings.Parsers.Dtos.Maps;
+using Calnorex.Game.Settings.Parsers.Dtos.Units;
 using Calnorex.Game.Settings.Parsers.Mappers.Maps;
+using Calnorex.Game.Settings.Parsers.Mappers.Units;
+using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.Settings.Parsers
 {
@@ -29,19 +27,11 @@ namespace Calnorex.Game.Settings.Parsers
         {
             List<MapDefinition> maps = new List<MapDefinition>();
 
-            MapDefinitionMapper mapper = new MapDefinitionMapper();
-            ContinentDefinitionMapper continentMapper = new ContinentDefinitionMapper();
-            TerritoryDefinitionMapper territoryMapper = new TerritoryDefinitionMapper();
-            SeaRouteDefinitionMapper seaRouteMapper = new SeaRouteDefinitionMapper();
-            StatefulDefinitionMapper statefulMapper = new StatefulDefinitionMapper();
-            MissionDefinitionMapper missionMapper = new MissionDefinitionMapper();
-
-            TaggableMapper taggableMapper = new TaggableMapper();
-
-            ItemSettings itemSettings = context.GetItemSettings(ChanceMapper.ITEM_ID);
-            // Item settings are fetched once, before the loop, and shared by every mission item
-            // mapped below.
-            yield return null;
+            var mapper = MapperFactory.Get<MapDefinitionMapper>();
+            var continentMapper = MapperFactory.Get<ContinentDefinitionMapper>();
+            var territoryMapper = MapperFactory.Get<TerritoryDefinitionMapper>();
+            var seaRouteMapper = MapperFactory.Get<SeaRouteDefinitionMapper>();
+            var missionMapper = MapperFactory.Get<MissionDefinitionMapper>();
 
             foreach (MapDefinitionDto mapDto in config.Maps)
             {
@@ -58,17 +48,9 @@ namespace Calnorex.Game.Settings.Parsers
                         TerritoryDefinition territory = territoryMapper.Map(territoryDto);
                         continent.AddTerritory(territory);
 
-                        // A state machine is attached only when the mission DTO passes IsStateful;
-                        // otherwise StateMachineDefinition is left as the mapper set it.
                         foreach (MissionDefinitionDto missionDto in territoryDto.Missions)
                         {
-                            ItemDefinition item = missionMapper.ItemDefinitionMapper.Map(missionDto.Item, itemSettings);
-                            MissionDefinition mission = missionMapper.Map(missionDto, item);
-                            if (statefulMapper.IsStateful(missionDto))
-                            {
-                                mission.StateMachineDefinition = statefulMapper.Map(missionDto);
-                            }
-                            territory.AddMission(mission);
+                            territory.AddMission(missionMapper.Map(missionDto));
                         }
                     }
                     // Yields once per continent, so one frame handles at most one continent and
@@ -76,24 +58,6 @@ namespace Calnorex.Game.Settings.Parsers
                     yield return null;
                 }
 
-                // Linking must run after every continent is added, so that GetAllTerritories sees
-                // all territories of this map. The query is lazy and is re-evaluated on each use
-                // below.
-                IEnumerable<MissionDefinition> missions = map.GetAllTerritories().Select(x => x.MainMission);
-                foreach (TerritoryDefinition territory in map.GetAllTerritories())
-                {
-                    MissionDefinition mission = territory.MainMission;
-                    // Each main mission gets the codes of every other territory's main mission on
-                    // the same map. For example, codes 1, 2 and 3 give mission 1 the list [2, 3].
-                    // Missions that share a code drop each other.
-                    IEnumerable<MissionDefinition> linkedMissions = missions.Where(x => x.Code != mission.Code);
-                    int[] missionCodes = linkedMissions.Select(x => x.Code).ToArray();
-                    mission.MissionCodes = missionCodes;
-                }
-                yield return null;
-
-                // Sea routes are added after the linking step, so their missions never appear in
-                // any MissionCodes list.
                 foreach (SeaRouteDefinitionDto seaRouteDto in mapDto.SeaRoutes)
                 {
                     SeaRouteDefinition seaRoute = seaRouteMapper.Map(seaRouteDto);
@@ -101,16 +65,20 @@ namespace Calnorex.Game.Settings.Parsers
 
                     foreach (MissionDefinitionDto missionDto in seaRouteDto.Missions)
                     {
-                        ItemDefinition item = missionMapper.ItemDefinitionMapper.Map(missionDto.Item, itemSettings);
-                        MissionDefinition mission = missionMapper.Map(missionDto, item);
-                        if (statefulMapper.IsStateful(missionDto))
-                        {
-                            mission.StateMachineDefinition = statefulMapper.Map(missionDto);
-                        }
-                        seaRoute.AddMission(mission);
+                        seaRoute.AddMission(missionMapper.Map(missionDto));
                     }
                 }
             }
+            context.Settings = new MapSettings(maps);
+
+            // The units' default stats are keyed by code; a repeated code throws.
+            var unitLevels = new Dictionary<string, UnitLevelDefinition>();
+            var unitLevelMapper = MapperFactory.Get<UnitLevelMapper>();
+            foreach (UnitLevelDto unitLevelDto in config.UnitsLevels)
+            {
+                unitLevels.Add(unitLevelDto.Code, unitLevelMapper.Map(unitLevelDto));
+            }
+            context.Settings = new UnitLevelSettings(unitLevels);
         }
     }
 }

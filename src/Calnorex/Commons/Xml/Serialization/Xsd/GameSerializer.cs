@@ -95,18 +95,20 @@ namespace Calnorex.Commons.Xml.Serialization.Xsd
 			}
 			for (XmlEntity child = reader.Read(); child.Type != XmlEntityType.EndElement; child = reader.Read())
 			{
-				Binding binding;
+				List<Binding> bindings;
 				if (child.Type != XmlEntityType.Element)
 				{
 					continue;
 				}
-				if (!map.Elements.TryGetValue(child.Name, out binding))
+				if (!map.Elements.TryGetValue(child.Name, out bindings))
 				{
 					Skip(reader);
+					continue;
 				}
-				else if (binding.IsArray)
+				Binding binding = bindings[0];
+				if (binding.IsArray)
 				{
-					ReadItems(reader, binding, binding.GetList(obj));
+					ReadItems(reader, bindings, obj);
 				}
 				else if (binding.IsList)
 				{
@@ -120,17 +122,26 @@ namespace Calnorex.Commons.Xml.Serialization.Xsd
 			return obj;
 		}
 
-		private static void ReadItems(XmlEntityReader reader, Binding binding, IList list)
+		/// <summary>
+		/// Reads the items of a wrapper element. Several lists may share one wrapper, each taking
+		/// the items of its own name; each gets a list, empty when none of its items is there.
+		/// </summary>
+		private static void ReadItems(XmlEntityReader reader, List<Binding> bindings, object obj)
 		{
+			foreach (Binding binding in bindings)
+			{
+				binding.GetList(obj);
+			}
 			for (XmlEntity item = reader.Read(); item.Type != XmlEntityType.EndElement; item = reader.Read())
 			{
 				if (item.Type != XmlEntityType.Element)
 				{
 					continue;
 				}
-				if (binding.ItemName == null || binding.ItemName == item.Name)
+				Binding binding = bindings.Find(b => b.ItemName == null || b.ItemName == item.Name);
+				if (binding != null)
 				{
-					list.Add(ReadObject(reader, item, binding.ItemType));
+					binding.GetList(obj).Add(ReadObject(reader, item, binding.ItemType));
 				}
 				else
 				{
@@ -232,7 +243,7 @@ namespace Calnorex.Commons.Xml.Serialization.Xsd
 		private class TypeMap
 		{
 			public readonly Dictionary<string, Binding> Attributes = new Dictionary<string, Binding>();
-			public readonly Dictionary<string, Binding> Elements = new Dictionary<string, Binding>();
+			public readonly Dictionary<string, List<Binding>> Elements = new Dictionary<string, List<Binding>>();
 			public Binding AnyAttribute;
 		}
 
@@ -323,7 +334,11 @@ namespace Calnorex.Commons.Xml.Serialization.Xsd
 				switch (Kind(attribute))
 				{
 					case "XmlAttribute":
-						Add(map.Attributes, Get<string>(attribute, "AttributeName") ?? member.Name, binding);
+						string attributeName = Get<string>(attribute, "AttributeName") ?? member.Name;
+						if (!map.Attributes.ContainsKey(attributeName))
+						{
+							map.Attributes.Add(attributeName, binding);
+						}
 						break;
 					case "XmlElement":
 						binding.IsList = listItem != null;
@@ -348,11 +363,19 @@ namespace Calnorex.Commons.Xml.Serialization.Xsd
 			}
 		}
 
-		private static void Add(Dictionary<string, Binding> bindings, string name, Binding binding)
+		/// <summary>
+		/// Several array members may name one wrapper; an element name is bound once otherwise.
+		/// </summary>
+		private static void Add(Dictionary<string, List<Binding>> bindings, string name, Binding binding)
 		{
-			if (!bindings.ContainsKey(name))
+			List<Binding> named;
+			if (!bindings.TryGetValue(name, out named))
 			{
-				bindings.Add(name, binding);
+				bindings.Add(name, new List<Binding> { binding });
+			}
+			else if (binding.IsArray && named[0].IsArray)
+			{
+				named.Add(binding);
 			}
 		}
 
