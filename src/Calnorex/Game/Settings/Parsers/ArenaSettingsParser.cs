@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Settings.Parsers;
@@ -29,42 +30,14 @@ namespace Calnorex.Game.Settings.Parsers
         /// </summary>
         protected override IEnumerator Map(ArenaConfigDto config, ParserContext context)
         {
-            var tournaments = new Dictionary<int, TournamentDefinition>();
-            var tournamentMapper = MapperFactory.Get<TournamentDefinitionMapper>();
-            foreach (TournamentDefinitionDto tournament in config.Tournaments)
-            {
-                tournaments.Add(tournament.Id, tournamentMapper.Map(tournament));
-            }
-
-            var rankings = new Dictionary<int, RankingDefinition>();
-            var rankingMapper = MapperFactory.Get<RankingDefinitionMapper>();
-            foreach (RankingDefinitionDto ranking in config.Rankings)
-            {
-                rankings.Add(ranking.Id, rankingMapper.Map(ranking));
-            }
+            var tournaments = MapAll(config.Tournaments, MapperFactory.Get<TournamentDefinitionMapper>(), tournament => tournament.Id);
+            var rankings = MapAll(config.Rankings, MapperFactory.Get<RankingDefinitionMapper>(), ranking => ranking.Id);
             yield return null;
 
             // Slots and defaults share the wheelOfFortune element.
-            var slots = new Dictionary<int, WheelSlotDefinition>();
-            var slotMapper = MapperFactory.Get<WheelSlotDefinitionMapper>();
-            foreach (WheelSlotDefinitionDto slot in config.WheelSlots)
-            {
-                slots.Add(slot.Id, slotMapper.Map(slot));
-            }
-
-            var defaults = new Dictionary<int, WheelDefaultDefinition>();
-            var defaultMapper = MapperFactory.Get<WheelDefaultDefinitionMapper>();
-            foreach (WheelDefaultDefinitionDto wheelDefault in config.WheelDefaults)
-            {
-                defaults.Add(wheelDefault.Id, defaultMapper.Map(wheelDefault));
-            }
-
-            var categories = new Dictionary<int, CategoryDefinition>();
-            var categoryMapper = MapperFactory.Get<CategoryDefinitionMapper>();
-            foreach (CategoryDefinitionDto category in config.Categories)
-            {
-                categories.Add(category.Code, categoryMapper.Map(category));
-            }
+            var slots = MapAll(config.WheelSlots, MapperFactory.Get<WheelSlotDefinitionMapper>(), slot => slot.Id);
+            var defaults = MapAll(config.WheelDefaults, MapperFactory.Get<WheelDefaultDefinitionMapper>(), wheelDefault => wheelDefault.Id);
+            var categories = MapAll(config.Categories, MapperFactory.Get<CategoryDefinitionMapper>(), category => category.Code);
 
             ArenaDefinition arena = MapperFactory.Get<ArenaDefinitionMapper>().Map(config.ArenaDefinition);
 
@@ -72,6 +45,16 @@ namespace Calnorex.Game.Settings.Parsers
             context.Settings = new RankingSettings(rankings);
             context.Settings = new WheelSettings(slots, defaults);
             context.Settings = new ArenaSettings(arena, categories);
+        }
+
+        private static Dictionary<int, T> MapAll<T, S>(List<S> sources, IMapper<T, S> mapper, Func<S, int> key)
+        {
+            var definitions = new Dictionary<int, T>();
+            foreach (S source in sources)
+            {
+                definitions.Add(key(source), mapper.Map(source));
+            }
+            return definitions;
         }
     }
 }
