@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: art assets (textures, materials, shaders, sounds). They keep what the code sets; nothing is drawn or heard.
+// Stands in for the Unity engine: art assets (textures, materials, shaders, fonts, sounds). They keep what the code sets; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -191,6 +191,9 @@ namespace UnityEngine {
 		public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+	}
+
+	public class Font : Object {
 	}
 
 	public class AudioClip : Object {
