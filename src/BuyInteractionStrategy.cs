@@ -2,6 +2,7 @@ using Calnorex.Commons.Tasks.Cam;
 using UnityEngine;
 using Calnorex.Commons.FSM;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Anim;
 using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Interaction;

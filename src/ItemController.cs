@@ -19,6 +19,7 @@ using Calnorex.Commons.Sounds;
 using Calnorex.Game.Items;
 using Calnorex.Game.Models.Users;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Utils.Geom;
 using Calnorex.Commons.Utils.Reflection;

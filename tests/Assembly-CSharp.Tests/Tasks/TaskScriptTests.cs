@@ -53,7 +53,8 @@ namespace AssemblyCSharp.Tests.Tasks
 
 		private TaskConfiguredManager Load(string script)
 		{
-			File.WriteAllText(Path.Combine(resources, "Tests", "tasks.txt"), Aliases + script);
+			File.WriteAllText(Path.Combine(resources, "Tests", "steps.txt"), Aliases);
+			File.WriteAllText(Path.Combine(resources, "Tests", "tasks.txt"), "include \"Tests/steps\"\n" + script);
 			Parse(new TaskSettingsParser("Tests/tasks"));
 			var context = new GameContextParser();
 			context.Parse("<context><object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
