@@ -6,7 +6,7 @@ namespace Calnorex.Commons.Tasks
 {
 	/// <summary>
 	/// Base for multi-frame steps: the runner drives Update as a coroutine, and the status moves
-	/// Waiting, Running, then Succeeded, Cancelled or Skipped, with Paused in between.
+	/// NotStarted, Running, then Succeeded, Cancelled or Skipped, with Paused in between.
 	/// </summary>
 	public abstract class AbstractTask : ITask
 	{
