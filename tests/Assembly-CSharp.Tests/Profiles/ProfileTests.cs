@@ -35,7 +35,7 @@ namespace AssemblyCSharp.Tests.Profiles
 
 			Assert.Equal("1.0.0", ProfileSettings.FullVersion);
 			Assert.Equal(new[] { "main" }, ProfileSettings.BundleNames);
-			Assert.Equal(20f, ProfileSettings.TapSensitivity);
+			Assert.Equal(0.3f, ProfileSettings.TapSensitivity);
 			Assert.Equal(0.5f, ProfileSettings.doubleRewardWinProbability);
 			Assert.False(string.IsNullOrEmpty(ProfileSettings.BackendBaseUrl));
 
