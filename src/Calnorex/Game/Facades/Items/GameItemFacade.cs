@@ -15,7 +15,6 @@ using Calnorex.Commons.Settings.Views;
 using Calnorex.Game.Items;
 using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Game.Services.Units;
-using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.Facades.Items
 {
@@ -93,22 +92,7 @@ namespace Calnorex.Game.Facades.Items
 
 		#endregion
 
-		#region Kinds, rarity and levels
-
-		public bool IsUnit (int code)
-		{
-			return SettingsModel.Instance.GetSettings<UnitSettings> ().HasUnitDefinition (code);
-		}
-
-		public bool IsSpell (int code)
-		{
-			return SettingsModel.Instance.GetSettings<UnitSettings> ().HasSpellDefinition (code);
-		}
-
-		public bool IsEquipment (int code)
-		{
-			return SettingsModel.Instance.GetSettings<UnitSettings> ().HasEquipmentDefinition (code);
-		}
+		#region Rarity and levels
 
 		/// <summary>
 		/// Null when the item has no rarity.
@@ -140,20 +124,6 @@ namespace Calnorex.Game.Facades.Items
 		public int GetUnitMaxLevel (int code)
 		{
 			return UnitService.GetMaxLevel (code);
-		}
-
-		/// <summary>
-		/// The first view level the unit's combat view sets; -1 when none does.
-		/// </summary>
-		public int GetUnitViewLevel (int code)
-		{
-			var viewDefinition = SettingsModel.Instance.GetSettings<CombatViewSettings> ().GetUnitViewDefinition (code);
-			foreach (var level in viewDefinition.Levels.Values) {
-				if (level.ViewLevel != null) {
-					return level.ViewLevel.Value;
-				}
-			}
-			return -1;
 		}
 
 		/// <summary>

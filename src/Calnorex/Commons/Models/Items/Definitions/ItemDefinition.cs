@@ -1,6 +1,7 @@
 #region
 
 using Calnorex.Commons.Models.Capabilities;
+using Calnorex.Commons.Models.Locks;
 
 #endregion
 
@@ -23,6 +24,11 @@ namespace Calnorex.Commons.Models.Items.Definitions
         public int Code { get; private set; }
 
         public string Name { get; private set; }
+
+        /// <summary>
+        /// What must hold before an item of this code may be had; null when nothing.
+        /// </summary>
+        public Lock Lock { get; set; }
 
         /// <summary>
         /// A capability that wants to know its definition (ICapableAware) is told when added.
