@@ -24,6 +24,10 @@ namespace Calnorex.Game.Loading
 			yield return new SoundSettingsParser("Data/sound-config");
 			yield return new AssetsSettingsParser("Data/assets-config");
 			yield return new CharacterSettingsParser("Data/character-config");
+			yield return new CounterSettingsParser("Data/counter-config");
+			yield return new GridSettingsParser("Data/grid-config");
+			yield return new ViewSettingsParser("Data/view-config");
+			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
 		}
 
 		/// <summary>

@@ -140,13 +140,15 @@ namespace Calnorex.Commons.Settings.Parsers.Dtos.Views
 		public List<ViewPrefabDefinitionDto> PrefabsById;
 
 		/// <summary>
-		/// A view with no enterable attribute is enterable, and one with no prefab attribute has a
-		/// null Prefab.
+		/// A view with no enterable attribute is enterable, one with no prefab attribute has a
+		/// null Prefab, and one with no anchors or prefabs by id has empty lists of them.
 		/// </summary>
 		public ViewDefinitionDto()
 		{
 			Prefab = null;	
 			Enterable = true;
+			Anchors = new List<ViewAnchorDefinitionDto>();
+			PrefabsById = new List<ViewPrefabDefinitionDto>();
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Locks
 		protected override IUnlockCondition Map (StateUnlockConditionDto dto)
 		{
 			return new StateUnlockCondition (ItemScope.GetByName (dto.Scope), dto.GridCode, CsvHelper.GetIntegers (dto.ItemCodes),
-				CsvHelper.GetLowerStringsSet (dto.Tags), Quantification.GetByName (dto.Quantification), dto.StateId, MapOperator (dto.Operator));
+				CsvHelper.GetStringsSet (dto.Tags), Quantification.GetByName (dto.Quantification), dto.StateId, MapOperator (dto.Operator));
 		}
 
 		internal static IRelationalOperator<int> MapOperator (string name)
@@ -34,7 +34,7 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Locks
 		protected override IUnlockCondition Map (StateCounterUnlockConditionDto dto)
 		{
 			return new StateCounterUnlockCondition (ItemScope.GetByName (dto.Scope), dto.GridCode, CsvHelper.GetIntegers (dto.ItemCodes),
-				CsvHelper.GetLowerStringsSet (dto.Tags), Quantification.GetByName (dto.Quantification), dto.Counter, dto.Quantity,
+				CsvHelper.GetStringsSet (dto.Tags), Quantification.GetByName (dto.Quantification), dto.Counter, dto.Quantity,
 				MapperFactory.Get<FunctionMapper> ().Map (dto.Function), StateUnlockConditionMapper.MapOperator (dto.Operator));
 		}
 	}
