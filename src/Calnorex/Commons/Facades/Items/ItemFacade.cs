@@ -27,7 +27,7 @@ namespace Calnorex.Commons.Facades.Items
 	/// interaction is an action of the item's current state: it can be done when the state has
 	/// it, its lock is open and its cost can be paid; it is done through the command service.
 	/// </summary>
-	public class ItemFacade : BaseFacade
+	public partial class ItemFacade : BaseFacade
 	{
 		protected IItemService ItemService { get; set; }
 

@@ -4,8 +4,6 @@ using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Settings.Parsers.Dtos.Items;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Items;
-using Calnorex.Game.Models.Arenas.Capabilities.ItemsSelectables;
-using Calnorex.Game.Models.Rarities.Capabilities;
 using Calnorex.Game.Settings.Parsers.Mappers.Arena;
 using Calnorex.Game.Settings.Parsers.Mappers.Producers;
 using Calnorex.Game.Settings.Parsers.Rarities;
