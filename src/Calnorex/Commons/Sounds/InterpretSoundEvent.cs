@@ -3,7 +3,6 @@ namespace Calnorex.Commons.Sounds
     using System.Collections.Generic;
     using Calnorex.Commons.Managers.Sounds;
     using Calnorex.Commons.Models.Sounds.Definitions;
-    using Calnorex.Commons.Utils.System;
     using Calnorex.Commons.Settings;
     using Calnorex.Commons.Settings.Sounds;
 
