@@ -71,9 +71,9 @@ namespace Calnorex.Commons.Services.Commands
         OperationResult SetCounter(int code, int value);
 
         /// <summary>
-        /// accepted records whether the user accepted the notice.
+        /// claimRewards records whether the user accepted the notice and takes its rewards.
         /// </summary>
-        OperationResult ReadNotice(long id, bool accepted);
+        OperationResult ReadNotice(long id, bool claimRewards = false);
 
         OperationResult SetAttribute(int itemId, string key, string value);
 

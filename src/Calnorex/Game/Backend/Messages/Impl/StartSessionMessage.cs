@@ -9,8 +9,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
   using Calnorex.Commons.Utils;
   using Calnorex.Commons.Utils.Json;
 
-  using Calnorex.Game.Backend.Messages.Controllers;
-
   /// <summary>
   /// Deferred request sent when a play session starts, carrying the starting and current UTC
   /// offsets of the device.

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Calnorex.Commons.Utils.Json;
+using Calnorex.Commons.Utils.Web.Mocks;
+
+namespace Calnorex.Game.Utils.Web.Mocks
+{
+    /// <summary>
+    /// The game's offline server: answers each message of a request to the game's backend by the
+    /// name of its remote command, from the starting world. Init gets the starting world (with its
+    /// versioning), GetConfig the versioning, and every other command the plainest success, an
+    /// answer with empty data.
+    /// </summary>
+    public class BackendHttpMockFactory : HttpMockFactory
+    {
+        /// <summary>
+        /// The starting world, as Init answers it, under Resources.
+        /// </summary>
+        public const string WorldPath = "Data/world";
+
+        private readonly Dictionary<string, Func<JSONObject, JSONObject>> answers = new Dictionary<string, Func<JSONObject, JSONObject>>();
+
+        public BackendHttpMockFactory()
+        {
+            answers["com.calnorex.game.flex.command.InitRemoteCommand"] = message => LoadWorld();
+            answers["com.calnorex.game.flex.command.config.GetConfigCommand"] = message =>
+            {
+                JSONObject data = new JSONObject();
+                data.Add("versioning", LoadWorld().GetObject("versioning"));
+                return data;
+            };
+        }
+
+        /// <summary>
+        /// A new copy of the starting world.
+        /// </summary>
+        public static JSONObject LoadWorld()
+        {
+            return JSONObject.Parse(Resources.Load<TextAsset>(WorldPath).text);
+        }
+
+        /// <summary>
+        /// The request's field "request" holds {"messages": [...]}; each message names its remote
+        /// command under "class".
+        /// </summary>
+        protected override string Answer(string url, Dictionary<string, string> form)
+        {
+            JSONArray responses = new JSONArray();
+            foreach (JSONValue message in JSONObject.Parse(form["request"]).GetArray("messages"))
+            {
+                Func<JSONObject, JSONObject> answer;
+                JSONObject response = new JSONObject();
+                response.Add("data", answers.TryGetValue(message.Obj.GetString("class"), out answer) ? answer(message.Obj) : new JSONObject());
+                responses.Add(response);
+            }
+            JSONObject json = new JSONObject();
+            json.Add("responses", responses);
+            return json.ToString();
+        }
+    }
+}
