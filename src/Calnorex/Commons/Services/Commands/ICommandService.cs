@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Models.Grids;
-using Calnorex.Commons.Models.Notices;
 
 namespace Calnorex.Commons.Services.Commands
 {
@@ -72,9 +71,9 @@ namespace Calnorex.Commons.Services.Commands
         OperationResult SetCounter(int code, int value);
 
         /// <summary>
-        /// accepted records whether the user accepted the notice.
+        /// claimRewards records whether the user accepted the notice and takes its rewards.
         /// </summary>
-        OperationResult ReadNotice(long id, bool accepted);
+        OperationResult ReadNotice(long id, bool claimRewards = false);
 
         OperationResult SetAttribute(int itemId, string key, string value);
 
