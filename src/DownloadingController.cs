@@ -9,11 +9,8 @@ using Calnorex.Commons.Bundles;
 using Calnorex.Commons.Settings;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Calnorex.Commons.Models.Hud;
 using Calnorex.Commons.Models.Preferences;
-using Calnorex.Game.Ads;
 using Calnorex.Game.Loading;
-using Calnorex.Game.Settings.Hud;
 
 /// <summary>
 /// Drives the startup screen. It loads config, checks permissions, resolves the bundle list,

@@ -1,0 +1,162 @@
+// Stands in for the engine's player: builds the first scene (or the one named), runs frames, and reads commands
+// from standard input: tap PATH-OR-NAME, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player {
+	public static class Program {
+		/// <summary>Where PlayerPrefs and the game's files are kept: beside the player, not in the home folder.</summary>
+		public static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+
+		public static int Main(string[] args) {
+			EngineHost.PersistentDataPath = DataPath;
+			Directory.CreateDirectory(DataPath);
+			EngineHost.SceneBuilder = Scenes.Build;
+			SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
+			EngineHost.Frame();
+			EngineHost.Frame();
+
+			string line;
+			while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
+				string[] words = line.Trim().Split(new[] { ' ' }, 2);
+				string argument = words.Length > 1 ? words[1].Trim() : null;
+				switch (words[0]) {
+					case "":
+						break;
+					case "tap":
+						Tap(argument);
+						break;
+					case "show":
+						Console.Write(Show(argument));
+						break;
+					case "wait":
+						EngineHost.Run(float.Parse(argument ?? "1", CultureInfo.InvariantCulture));
+						break;
+					case "quit":
+						return 0;
+					default:
+						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, show [PATH], wait SECONDS, quit)");
+						break;
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>A tap on the active object of that path or name, else on the GUI button of that text; the frames that
+		/// deliver it run.</summary>
+		static void Tap(string target) {
+			GameObject go = target == null ? null : Find(target);
+			if (go != null) {
+				EngineHost.Tap(go);
+			} else if (target != null && EngineHost.GuiButtons.Contains(target)) {
+				EngineHost.TapGuiButton(target);
+			} else {
+				Console.WriteLine("tap: nothing active called " + target);
+				return;
+			}
+			EngineHost.Frame();
+			EngineHost.Frame();
+		}
+
+		/// <summary>An active object by path from a root ("UI Root/MainMenu"), or the first by name, searching the scene
+		/// breadth first. Looks without making: a lookup on a placeholder must not add to it.</summary>
+		static GameObject Find(string target) {
+			string[] parts = target.Trim('/').Split('/');
+			foreach (GameObject root in EngineHost.Roots()) {
+				GameObject found = root.name == parts[0] ? Descend(root.transform, parts, 1) : null;
+				if (found != null) {
+					return found;
+				}
+			}
+			if (parts.Length > 1) {
+				return null;
+			}
+			var queue = new System.Collections.Generic.Queue<Transform>();
+			foreach (GameObject root in EngineHost.Roots()) {
+				queue.Enqueue(root.transform);
+			}
+			while (queue.Count > 0) {
+				Transform t = queue.Dequeue();
+				if (!t.gameObject.activeInHierarchy) {
+					continue;
+				}
+				if (t.name == target) {
+					return t.gameObject;
+				}
+				for (int i = 0; i < t.childCount; i++) {
+					queue.Enqueue(t.GetChild(i));
+				}
+			}
+			return null;
+		}
+
+		static GameObject Descend(Transform t, string[] parts, int index) {
+			if (!t.gameObject.activeInHierarchy) {
+				return null;
+			}
+			if (index == parts.Length) {
+				return t.gameObject;
+			}
+			for (int i = 0; i < t.childCount; i++) {
+				if (t.GetChild(i).name == parts[index]) {
+					GameObject found = Descend(t.GetChild(i), parts, index + 1);
+					if (found != null) {
+						return found;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The screen: active objects indented by depth with their labels' text and sprites' names, then the
+		/// open popups and the GUI buttons.</summary>
+		public static string Show(string path) {
+			StringBuilder text = new StringBuilder();
+			StringBuilder popups = new StringBuilder();
+			if (path != null) {
+				GameObject go = Find(path);
+				if (go == null) {
+					return "show: nothing active called " + path + Environment.NewLine;
+				}
+				Write(go.transform, 0, text, popups);
+			} else {
+				foreach (GameObject root in EngineHost.Roots()) {
+					Write(root.transform, 0, text, popups);
+				}
+			}
+			text.Append("popups:").Append(popups.Length == 0 ? " none" : popups.ToString()).AppendLine();
+			text.Append("buttons:").Append(EngineHost.GuiButtons.Count == 0 ? " none" : " " + string.Join(" | ", EngineHost.GuiButtons)).AppendLine();
+			return text.ToString();
+		}
+
+		static void Write(Transform t, int depth, StringBuilder text, StringBuilder popups) {
+			if (!t.gameObject.activeInHierarchy) {
+				return;
+			}
+			text.Append(' ', depth * 2).Append(t.name);
+			foreach (Component component in t.GetComponents<Component>()) {
+				UILabel label = component as UILabel;
+				UISprite sprite = component as UISprite;
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) {
+					text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+				} else if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) {
+					text.Append(" [").Append(sprite.spriteName).Append(']');
+				}
+				for (Type type = component.GetType(); type != null; type = type.BaseType) {
+					if (type.Name == "Popup") {
+						popups.Append(' ').Append(t.name);
+						break;
+					}
+				}
+			}
+			text.AppendLine();
+			for (int i = 0; i < t.childCount; i++) {
+				Write(t.GetChild(i), depth + 1, text, popups);
+			}
+		}
+	}
+}

@@ -1,0 +1,143 @@
+// Stands in for the engine's player: the scenes the game loads by name, as the editor saved them. A scene is
+// its objects and their components, named by class, no more; prefabs and placeholders do the rest.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player {
+	public static class Scenes {
+		/// <summary>The scene the player starts with: the one ApplicationManager.ReloadApplication goes back to.</summary>
+		public const string First = "Resources/Scenes/Downloading";
+
+		/// <summary>
+		/// Each scene's objects, one a line: "Path/Of/Object: Component Component #tag". An object under
+		/// another is made under it, or taken when the components of the one above already made it.
+		/// </summary>
+		static readonly Dictionary<string, string[]> table = new Dictionary<string, string[]> {
+			[First] = new[] {
+				"Downloading: DownloadingController",
+				"Downloading/uiCamera: Camera UICamera",
+				"DefaultListener: DefaultListener",
+				"CurveManager: CurveManager",
+				"AssetsPool: AssetsPool",
+			},
+			["Resources/Scenes/MainLoading"] = new[] {
+				"UI Root: UIRoot LayerManager",
+				"UI Root/Camera: Camera UICamera #NGUI2D",
+				"UI Root/Camera3D: Camera UICamera #NGUI3D",
+				"UI Root/MainMenu: MainMenuController LocaleFiller",
+				"UI Root/MainMenu/btnPlay: UISprite UILabel UIButton BoxCollider",
+				"MainMenuPreLoading: MainMenuPreLoadingController",
+				"MainLoading: MainLoadingController",
+			},
+			["Resources/Scenes/Fortress"] = new[] {
+				"Town: TownWorld LoadTownScope",
+				"Town/CameraController: Camera SphereCameraController #MainCamera",
+				"Town/Waypoints: WaypointsManager",
+				"ItemsRoot: ItemsRootController",
+			},
+			["Resources/Scenes/Combat"] = new[] {
+				"Combat: CombatWorld",
+				"CombatManager: CombatManager",
+				"LoadCombatScope: LoadCombatScope",
+			},
+			["Resources/Scenes/SeaCombat"] = new[] {
+				"SeaCombat: SeaCombatWorld",
+				"SeaCombatManager: SeaCombatManager",
+				"LoadSeaCombatScope: LoadSeaCombatScope",
+			},
+			["Resources/Scenes/Map"] = new[] {
+				"Map: TerritoriesMapWorld",
+			},
+			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera" },
+			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera" },
+			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera" },
+			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
+		};
+
+		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu.</summary>
+		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
+			["Resources/Scenes/MainLoading"] = () => {
+				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
+				play.GetComponent<UILabel>().text = "Play";
+				GameObject menu = play.transform.parent.gameObject;
+				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
+			},
+		};
+
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		public static IEnumerable<string> Names {
+			get { return table.Keys; }
+		}
+
+		/// <summary>The scene builder: the scene of that name, or of that short name ("MainLoading").</summary>
+		public static void Build(string name) {
+			string key = table.ContainsKey(name) ? name : "Resources/Scenes/" + name;
+			string[] objects;
+			if (!table.TryGetValue(key, out objects)) {
+				Debug.LogError("Scene '" + name + "' couldn't be loaded: the player has no such scene.");
+				return;
+			}
+			foreach (string line in objects) {
+				Make(line);
+			}
+			Action wire;
+			if (wiring.TryGetValue(key, out wire)) {
+				wire();
+			}
+		}
+
+		static void Make(string line) {
+			int colon = line.IndexOf(':');
+			string path = line.Substring(0, colon);
+			List<Type> components = new List<Type>();
+			string tag = null;
+			foreach (string word in line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+				if (word.StartsWith("#")) {
+					tag = word.Substring(1);
+				} else if (TypeNamed(word) != null) {
+					components.Add(TypeNamed(word));
+				} else {
+					Debug.LogError("The scene names an unknown class: " + word);
+				}
+			}
+			GameObject go;
+			if (!path.Contains("/")) {
+				go = EngineHost.MakePlaceholder(path, components.ToArray());
+			} else {
+				// Placeholders make the children they are asked for.
+				go = GameObject.Find(path);
+				List<Type> present = new List<Type>();
+				foreach (Component component in go.GetComponents<Component>()) {
+					present.Add(component.GetType());
+				}
+				foreach (Type type in components) {
+					if (!present.Contains(type)) {
+						go.AddComponent(type);
+					}
+				}
+			}
+			if (tag != null) {
+				go.tag = tag;
+			}
+		}
+
+		static Type TypeNamed(string name) {
+			Type type;
+			if (!types.TryGetValue(name, out type)) {
+				Assembly[] assemblies = { typeof(Actor).Assembly, typeof(GameObject).Assembly, typeof(UIButton).Assembly };
+				foreach (Assembly assembly in assemblies) {
+					foreach (Type candidate in assembly.GetTypes()) {
+						if (candidate.Name == name && typeof(Component).IsAssignableFrom(candidate)) {
+							type = candidate;
+						}
+					}
+				}
+				types[name] = type;
+			}
+			return type;
+		}
+	}
+}
