@@ -22,7 +22,7 @@ namespace AssemblyCSharp.Tests.Profiles
 			EngineHost.Reset();
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			EngineHost.ResourcesPath = ShippedResources;
 			EngineHost.PersistentDataPath = shippedPrefs;
