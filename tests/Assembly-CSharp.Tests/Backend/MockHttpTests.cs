@@ -1,0 +1,109 @@
+using System.Collections;
+using System.Collections.Generic;
+using Calnorex.Commons.Daos.Backend;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Backend;
+using Calnorex.Commons.Models.Preferences;
+using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Profiles.Parsers;
+using Calnorex.Commons.Services.Backend;
+using Calnorex.Commons.Utils.Json;
+using Calnorex.Commons.Utils.Web;
+using Calnorex.Game.Loading;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Backend
+{
+	public class MockHttpTests : OfflineServerTest
+	{
+		private const string Definitions = @"<context>
+  <object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>
+  <object id='versioningDao' class='AssemblyCSharp.Tests.Backend.MockHttpTests+Versions'/>
+  <object id='backendService' class='AssemblyCSharp.Tests.Backend.MockHttpTests+World'/>
+</context>";
+
+		/// <summary>
+		/// The mock task runs once a process; each test runs it anew.
+		/// </summary>
+		private class Mocks : MockHttpLoadingTask
+		{
+			public Mocks()
+			{
+				done = false;
+			}
+		}
+
+		public class Versions : IVersioningDao
+		{
+			private VersioningData data;
+
+			public VersioningData Get()
+			{
+				return data;
+			}
+
+			public void Set(VersioningData versioningData)
+			{
+				data = versioningData;
+			}
+		}
+
+		/// <summary>
+		/// Keeps the world it is given in place of the game's data.
+		/// </summary>
+		public class World : BackendService
+		{
+			public JSONObject Populated;
+
+			protected override void CleanDatabase()
+			{
+				Populated = null;
+			}
+
+			protected override void PopulateDatabase(JSONObject worldJson)
+			{
+				Populated = worldJson;
+			}
+		}
+
+		/// <summary>
+		/// Under the sandbox profile the mock task answers the backend and the account server
+		/// offline and leaves other addresses alone; the game's Init is answered with the starting
+		/// world, which the backend service takes with its versioning.
+		/// </summary>
+		[Fact]
+		public void UnderTheSandboxProfileInitIsAnsweredOfflineWithTheStartingWorld()
+		{
+			var profile = new ProfileParser(new[] { "Data/env/project-common", "Data/env/project-sandbox" });
+			for (IEnumerator parse = profile.Parse(); parse.MoveNext();)
+			{
+			}
+			profile.Data.Fill(typeof(ProfileSettings));
+			Context context = Load(Definitions);
+			var mocks = new Mocks();
+			context.InitObject(mocks);
+			for (IEnumerator update = mocks.Update(); update.MoveNext();)
+			{
+			}
+
+			Assert.True(HttpFactory.MockFactory.AppliesTo(ProfileSettings.BackendBaseUrl + "/messages"));
+			Assert.True(HttpFactory.MockFactory.AppliesTo(ProfileSettings.VgnBaseUrl + "/login"));
+			Assert.False(HttpFactory.MockFactory.AppliesTo(ProfileSettings.RateUrl));
+
+			IHttp http = HttpFactory.CreatePost(ProfileSettings.BackendBaseUrl + "/messages", new Dictionary<string, string>
+			{
+				{ "request", "{\"messages\": [{\"class\": \"com.calnorex.game.flex.command.InitRemoteCommand\", \"header\": {}, \"body\": {\"force\": true}}]}" }
+			}, 30000);
+			http.Send();
+			Assert.True(http.isDone);
+			JSONObject data = JSONObject.Parse(http.text).GetArray("responses")[0].Obj.GetObject("data");
+
+			World world = context.GetObject<World>("backendService");
+			Assert.True(world.Synchronize(data));
+			Assert.Equal(1, world.Populated.GetObject("user").GetLong("id"));
+			Assert.Equal(13, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
+			Assert.False(world.GetVersioningData().HasNewBundleVersion);
+			Assert.True(UserPrefs.Synchronized);
+		}
+	}
+}
