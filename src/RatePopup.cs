@@ -1,10 +1,7 @@
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Ads;
 using Calnorex.Commons.Locale;
-using Calnorex.Commons.AppResources.Definitions;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Models.AppSettings;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Facades.Counters;

@@ -5,7 +5,6 @@ using UnityEngine;
 using Calnorex.Commons.Facades.Authentication;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Loading;
-using Calnorex.Commons.Models.Tracking;
 using Calnorex.Commons.Utils.Threading;
 
 namespace Calnorex.Game.Loading

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Daos;
-using Calnorex.Commons.Daos.Caches;
 using Calnorex.Commons.Models.Socials;
 
 namespace Calnorex.Commons.Daos.Socials

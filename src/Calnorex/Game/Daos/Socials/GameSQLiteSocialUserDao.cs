@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Daos.Socials;
-using Calnorex.Commons.Social;
 
 namespace Calnorex.Game.Daos.Socials
 {

@@ -2,21 +2,12 @@ using System;
 using Calnorex.Commons.Backend.Communication.Login;
 using Calnorex.Commons.Facades.Authentication;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Integrations.Analytics;
-using Calnorex.Commons.Integrations.Authentication;
-using Calnorex.Commons.Integrations.Authentication.PlayerIO;
-using Calnorex.Commons.Integrations.Authentication.SiteIO;
 using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Server;
-using Calnorex.Commons.Services.DataRequests;
-using Calnorex.Commons.Services.Login;
 using Calnorex.Commons.Services.Socials;
 using Calnorex.Commons.Services.Tracking;
-using Calnorex.Commons.Utils.Encryption;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Threading;
-using Calnorex.Commons.Utils.Time;
 using Calnorex.Game.Backend.Communication.Login;
 namespace Calnorex.Game.Facades.Authentication {
   /// <summary>
