@@ -16,8 +16,9 @@ namespace Calnorex.Commons.Services.Authentication
     /// <summary>
     /// Keeps the sessions of the users signed in on this device and signs users in on the
     /// account server. A login posts to VgnBaseUrl/login the form {action, network (alias),
-    /// socialId, token, request (the action's JSON)} and reads {userId, vgnId, token}, or
-    /// {users: [...]} when the credentials belong to another user than the one the request names.
+    /// socialId, token, request (the action's JSON)} and reads the data {userId, vgnId, token},
+    /// or {users: [...]} when the credentials belong to another user than the one the request
+    /// names.
     /// </summary>
     public class AuthenticationService : IAuthenticationService
     {

@@ -9,14 +9,14 @@ namespace Calnorex.Commons.Services.Authentication
 {
     /// <summary>
     /// A call to the account server (ProfileSettings.VgnBaseUrl): a form posted to
-    /// VgnBaseUrl/method, answered with a JSON object, or with {"errorCode", "errorMessage"}
-    /// when the server refuses it.
+    /// VgnBaseUrl/method, answered as the game's server answers, {"data": {...}}, or
+    /// {"error": {"code": ..., "message": ...}} when it refuses the call.
     /// </summary>
     public static class VgnRequest
     {
         /// <summary>
-        /// Fills result with the answer; a failed request is the error "conn", an answer that is
-        /// not JSON the error "json".
+        /// Fills result with the answer's data; a failed request is the error "conn", an answer
+        /// without data the error "json".
         /// </summary>
         public static IEnumerator Post(string method, Dictionary<string, string> form, AsyncResult<JSONObject> result)
         {
@@ -33,17 +33,18 @@ namespace Calnorex.Commons.Services.Authentication
                 yield break;
             }
             JSONObject json = JSONObject.Parse(http.text);
-            if (json == null)
+            JSONObject error = json == null ? null : json.GetObject("error");
+            if (error != null)
+            {
+                result.SetError(error.GetString("code"), error.GetString("message"));
+            }
+            else if (json == null || json.GetObject("data") == null)
             {
                 result.SetError("json", "Unreadable answer to " + method + ": " + http.text);
             }
-            else if (json.ContainsKey("errorCode"))
-            {
-                result.SetError(json.GetString("errorCode"), json.GetString("errorMessage"));
-            }
             else
             {
-                result.FillData(json);
+                result.FillData(json.GetObject("data"));
             }
         }
     }
