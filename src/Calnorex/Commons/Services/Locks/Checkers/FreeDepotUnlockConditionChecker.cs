@@ -18,7 +18,7 @@ namespace Calnorex.Commons.Services.Locks.Checkers
 			
 			// Free room is capacity minus stored count, e.g. capacity 10 holding 7 gives 3, and it
 			// is the left operand of the operator.
-			int freeCount = depot.Capacity - depot.Content.TotalCount;
+			int freeCount = depot.TotalCapacity - depot.Content.TotalCount;
 			return condition.Operator.Operate(freeCount, condition.Quantity);
 		}
 
