@@ -30,7 +30,6 @@ using Calnorex.Game.Models.Stats;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Town;
 
-using Launcher = Calnorex.Commons.Unity.Application.CalnorexApplicationLauncher;
 
 /// <summary>
 /// Base controller for town buildings: drives the upgrade, production and ready states, fences,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Calnorex.Commons.Extensions;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
 using System.Collections.Generic;
@@ -18,15 +17,10 @@ using System.Linq;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Authentication;
 using Calnorex.Game.Facades.Socials;
-using Calnorex.Commons.Locale.Resources;
-using Calnorex.Commons.Rtl;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Applications;
-using Calnorex.Commons.Debugs;
-using Calnorex.Game.Fabricators;
 using Calnorex.Game.Facades.Fortress;
 using Calnorex.Commons.Services.Switches;
-using Calnorex.Commons.Models.Fortress;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Facades.Parental;
 

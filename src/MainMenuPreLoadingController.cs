@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Extensions;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Facades.Authentication;
@@ -10,15 +9,10 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Utils.Web;
-using Calnorex.Game.Facades.Maps;
 using Calnorex.Commons.Profiles;
-using Calnorex.Commons.Debugs;
-using Calnorex.Game.Fabricators;
 using Calnorex.Game.Facades.Fortress;
 using Calnorex.Commons.Services.Switches;
-using Calnorex.Commons.Models.Fortress;
 using Calnorex.Game.Popups;
-using Calnorex.Commons.Locale.Resources;
 
 /// <summary>
 /// Pre-loading placeholder for the main menu; it only stops its coroutines when removed.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Commons.Central;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Injection;

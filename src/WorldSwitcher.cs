@@ -6,7 +6,6 @@ using Calnorex.Commons;
 using Calnorex.Commons.World;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Messages;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Events;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Text;
 using UnityEngine;
-using Calnorex.Commons.Models.Applications;
 using Calnorex.Commons.Models.Billing;
 using Calnorex.Commons.Models.Incidents;
 using Calnorex.Commons.Models.Preferences;

@@ -25,7 +25,7 @@ namespace Calnorex.Game.Tasks.Display
 			WorldSwitcher worldSwitcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 			// The cast yields null if the current HUD is another type, and the next line then
 			// throws.
-			HUDController hud = worldSwitcher.CurrentHud as HUDController;
+			TownHUDController hud = worldSwitcher.CurrentHud as TownHUDController;
 
 			Vector3 position = hud.GetStatUnitPosition(stat.Name);
 			SetParameterValue("position", position);

@@ -31,8 +31,8 @@ namespace Calnorex.Game.Tasks.Misc
 			// the HUD that is current at this moment.
 			var worldSwitcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 
-			// If the HUD isn't a HUDController, hud is null and the next line throws.
-			var hud = worldSwitcher.CurrentHud as HUDController;
+			// If the HUD isn't a TownHUDController, hud is null and the next line throws.
+			var hud = worldSwitcher.CurrentHud as TownHUDController;
 
 			to = hud.GetStatUnitPosition (stat.Name);
 			var settings = SettingsModel.Instance.GetSettings<ViewSettings>();

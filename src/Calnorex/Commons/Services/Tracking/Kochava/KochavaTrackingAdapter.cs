@@ -7,18 +7,11 @@ using log4net;
 
 using KochavaUnity;
 
-using Calnorex.Commons.Activities.Scores;
-using Calnorex.Commons.Attributes;
-using Calnorex.Commons.Extensions;
 using Calnorex.Commons.Models.Actions.Definitions;
-using Calnorex.Commons.Models.Activities.Contexts;
-using Calnorex.Commons.Models.Activities.Scores;
 using Calnorex.Commons.Models.Billing.Orders;
 using Calnorex.Commons.Models.Billing.Products;
 using Calnorex.Commons.Models.Preferences;
-using Calnorex.Commons.Models.Statuses;
 using Calnorex.Commons.Profiles;
-using Calnorex.Commons.Requests;
 using Calnorex.Commons.Facades.Authentication;
 
 namespace Calnorex.Commons.Services.Tracking.Kochava

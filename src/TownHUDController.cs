@@ -21,24 +21,32 @@ using Calnorex.Commons.Events;
 using Calnorex.Commons.Events.Grids;
 using Calnorex.Commons.Events.Stats;
 using Calnorex.Commons.Events.Counters;
+using Calnorex.Commons.Events.Stocks;
+using Calnorex.Commons.Models.Views.Game;
+using Calnorex.Game.Events.Builders;
+using Calnorex.Game.Facades.Characters;
+using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.HUD;
 
 using Calnorex.Game.Facades.Stats;
 
 /// <summary>
-/// Drives the HUD: slide tweens that hide and show the anchors, the sidebar popups, the map and
-/// promo alerts, and the XP bar.
+/// Drives the town's HUD: slide tweens that hide and show the anchors, the sidebar popups, the map
+/// and promo alerts, the hero button, the builders and the XP bar. The map's HUD derives from it.
 /// </summary>
-public class HUDController : Actor, IHUDController, IMetersController, ISwitchSidebarSign {
+public class TownHUDController : Actor, IHUDController, IMetersController, ISwitchSidebarSign {
 
 	#region Service Dependencies
 
 	ISwitchService SwitchService { get; set; }
 	GameStockFacade StockFacade { get; set; }
-	BasicEventManager EventManager { get; set; }
-	MapFacade MapFacade { get; set; }
-	public SidebarFacade SidebarFacade { private get; set; }
-	public ProducerFacade ProducerFacade { private get; set; }
+	KeyController KeyController { get; set; }
+	CharacterFacade CharacterFacade { get; set; }
+	protected BasicEventManager EventManager { get; set; }
+	protected MapFacade MapFacade { get; set; }
+	protected HeroFacade HeroFacade { get; set; }
+	public SidebarFacade SidebarFacade { protected get; set; }
+	public ProducerFacade ProducerFacade { protected get; set; }
 	public GameBillingFacade BillingFacade { private get; set; }
 
 	#endregion
@@ -47,12 +55,12 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	private GameObject mapAlertGO;
 
-	private PopupManager popupManager;
+	protected PopupManager popupManager;
 
 	public Transform xpContainer;
 	XPResourceView xp;
 
-	ApplicationManager ApplicationManager;
+	protected ApplicationManager ApplicationManager;
 
 	const float TWEEN_DURATION = 0.6f;
 	const float HIDE_DISTANCE = 600f;
@@ -66,6 +74,7 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 	public GameObject topCenterAnchor;
 	public GameObject bottomRightAnchor;
 	public GameObject bottomLeftAnchor;
+	public GameObject bottomCenterAnchor;
 	public GameObject centerAnchor;
 	public GameObject LeftCenterAnchor;
 	public GameObject RightCenterAnchor;
@@ -89,6 +98,16 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	bool disableCombat = false;
 
+	/// <summary>
+	/// The sidebar button's sign, under the left center anchor.
+	/// </summary>
+	protected virtual string SidebarIconPath { get { return "btnSideLeft/sign"; } }
+
+	/// <summary>
+	/// The collect sidebar button's sign, under the right center anchor.
+	/// </summary>
+	protected virtual string ProducerSignIconPath { get { return "btnSideRight/sign"; } }
+
 	protected override void Init() {
 
 		base.Init();
@@ -106,10 +125,16 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		EventManager.AddHandler<PlaceItemEventArgs>(HandleItemPlaced);
 		EventManager.AddHandler<ChangeMissionEventArgs>(OnMissionChange);
 		EventManager.AddHandler<AchievementCompleteEventArgs>(OnAchivementComplete);
+		EventManager.AddHandler<StockItemEventArgs>(OnAddStockItem);
+		EventManager.AddHandler<RemoveStockedItemEventArgs>(OnRemoveStockItem);
+		EventManager.AddHandler<NewBuilderEventArgs>(OnUpdateBuilders);
+		EventManager.AddHandler<BuilderAvailableEventArgs>(OnUpdateBuilders);
+		EventManager.AddHandler<BuilderNotAvailableEventArgs>(OnUpdateBuilders);
+		KeyController.OnEscapePressed.AddHandler(EscapePressed);
 
 		LayerManager layerManager = CameraControllerProxy.Instance.GetLayerManager();
 		// The path is relative to the HUD root and points to the sign child of the map button.
-		mapAlertGO = UnityUtils.GetGameObjectByName(CameraControllerProxy.Instance.GetHUDController<HUDController>().gameObject, "BottomRightAnchor/btnMap/sign");
+		mapAlertGO = UnityUtils.GetGameObjectByName(CameraControllerProxy.Instance.GetHUDController<TownHUDController>().gameObject, "BottomRightAnchor/btnMap/sign");
 
 		if (MapFacade.HasTowersInDanger()) {
 
@@ -127,6 +152,9 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		CreateCollectSidebar();
 
 		xp = new XPResourceView(this, xpContainer, new HUDXPResource());
+
+		RefreshHeroButton();
+		UpdateConstructors();
 
 		SetupPromoButton(BillingFacade.GetPromotion());
 	}
@@ -161,7 +189,7 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		mapAlertGO.SetActive(false);
 	}
 
-	private void OnMissionChange(object sender, ChangeMissionEventArgs evt) {
+	protected virtual void OnMissionChange(object sender, ChangeMissionEventArgs evt) {
 
 		ValidateSidebarIcon();
 
@@ -237,7 +265,13 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	}
 
-	public void EscapePressed() {
+	public GameObject GetGameObject() {
+
+		return gameObject;
+
+	}
+
+	public virtual void EscapePressed(object sender, EventArgs evt) {
 
 		WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 
@@ -382,7 +416,7 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		Hide();
 	}
 
-	public void EnableHud() {
+	public virtual void EnableHud() {
 
 		Show();
 		LayerManager layerManager = CameraControllerProxy.Instance.GetLayerManager();
@@ -391,7 +425,7 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		NGUITools.SetActive(layerManager.tooltipsPanel.gameObject, true);
 		NGUITools.SetActive(layerManager.popups3DPanel.gameObject, true);
 
-		UnityUtils.GetGameObjectByName(CameraControllerProxy.Instance.GetHUDController<HUDController>().gameObject, "BottomRightAnchor/btnMap").SetActive(true);
+		UnityUtils.GetGameObjectByName(CameraControllerProxy.Instance.GetHUDController<TownHUDController>().gameObject, "BottomRightAnchor/btnMap").SetActive(true);
 
 		UIWidget widget;
 
@@ -441,7 +475,7 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	#region Sidebar
 
-	public void CreateSidebar() {
+	protected virtual void CreateSidebar() {
 
 		popupManager = Context.Instance.GetObject<PopupManager>("popupManager");
 
@@ -451,11 +485,11 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 		UpdateProducerSignIcon();
 
-		UnityUtils.GetGameObjectByName(LeftCenterAnchor.gameObject, "btnSideLeft/sign").SetActive(sign);
+		UnityUtils.GetGameObjectByName(LeftCenterAnchor.gameObject, SidebarIconPath).SetActive(sign);
 	}
 
 	public void UpdateProducerSignIcon() {
-		producerSignIcon = UnityUtils.GetGameObjectByName(RightCenterAnchor, "btnSideRight/sign");
+		producerSignIcon = UnityUtils.GetGameObjectByName(RightCenterAnchor, ProducerSignIconPath);
 
 		producerSignIcon.gameObject.SetActive(IsAnyProdcuerFull());
 	}
@@ -519,17 +553,17 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	}
 
-	private void OnAchivementComplete(object sender, AchievementCompleteEventArgs evt) {
+	protected virtual void OnAchivementComplete(object sender, AchievementCompleteEventArgs evt) {
 
 		ValidateSidebarIcon();
 
 	}
 
-	private void ValidateSidebarIcon() {
+	protected void ValidateSidebarIcon() {
 
 		bool sign = SidebarFacade.HasNotification();
 
-		UnityUtils.GetGameObjectByName(LeftCenterAnchor.gameObject, "btnSideLeft/sign").SetActive(sign);
+		UnityUtils.GetGameObjectByName(LeftCenterAnchor.gameObject, SidebarIconPath).SetActive(sign);
 	}
 
 	#endregion
@@ -580,11 +614,11 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 
 	#endregion
 
-	public void TownPressed() {
+	public virtual void TownPressed() {
 		
 		WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 		
-		switcher.SwitchTo("town");
+		switcher.SwitchTo(GameMode.Town.Name);
 		
 	}
 
@@ -603,6 +637,39 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		popupManager.Show(settings);
 
 	}
+
+	#region Hero and builders
+
+	/// <summary>
+	/// The hero button shows the hero's level once the hero is awake.
+	/// </summary>
+	public virtual void RefreshHeroButton() {
+
+		GameObject heroButton = UnityUtils.GetGameObjectByName(bottomLeftAnchor, "btnHero");
+		heroButton.SetActive(HeroFacade.IsHeroAwake());
+		UnityUtils.GetComponentByName<UILabel>(heroButton, "level").text = HeroFacade.GetCurrentLevel().ToString();
+
+	}
+
+	public virtual void OnAddStockItem(object sender, StockItemEventArgs evt) {
+
+		UpdateConstructors();
+
+	}
+
+	public virtual void OnRemoveStockItem(object sender, RemoveStockedItemEventArgs evt) {
+
+		UpdateConstructors();
+
+	}
+
+	protected virtual void OnUpdateBuilders(object sender, BasicEventArgs evt) {
+
+		UpdateConstructors();
+
+	}
+
+	#endregion
 
 	#region IObserver
 
@@ -623,11 +690,22 @@ public class HUDController : Actor, IHUDController, IMetersController, ISwitchSi
 		if (EventManager != null)
 			EventManager.RemoveHandlers(this);
 
+		if (KeyController != null)
+			KeyController.OnEscapePressed.RemoveHandler(EscapePressed);
+
 	}
 	#endregion
 	#region Private Functions
 
+	/// <summary>
+	/// The builders counter: free builders of all the user has.
+	/// </summary>
 	void UpdateConstructors() {
+
+		availableConstructors = CharacterFacade.GetFreeConstructors();
+		maxAvailableConstructors = CharacterFacade.GetTotalConstructors();
+
+		UnityUtils.GetComponentByName<UILabel>(topCenterAnchor, "builders/count").text = availableConstructors + "/" + maxAvailableConstructors;
 	}
 
 	#endregion
