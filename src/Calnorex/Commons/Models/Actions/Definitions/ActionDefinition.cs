@@ -1,36 +1,48 @@
+#region
+
 using System.Collections.Generic;
+
+#endregion
 
 namespace Calnorex.Commons.Models.Actions.Definitions
 {
-	/// <summary>
-	/// What the tracking adapters do with an event of a source: the kind of call they make (Name)
-	/// and its arguments, as templates that take "{Key}" from the event's values.
-	/// </summary>
-	public class ActionDefinition
-	{
-		/// <summary>
-		/// The source of the events this action answers ("loading", "item", "ads", ...).
-		/// </summary>
-		public string Source { get; set; }
+    /// <summary>
+    /// What is done when an event of the event settings happens (event "action"): an action of
+    /// a kind (Type, e.g. a tracking event), with its names, value and data, done for a Sample of
+    /// the players (1 for all).
+    /// </summary>
+    public class ActionDefinition
+    {
+        public ActionDefinition(string id, string type, string name, string category, string action, string label, string value,
+            float sample, Dictionary<string, string> data)
+        {
+            Id = id;
+            Type = type;
+            Name = name;
+            Category = category;
+            Action = action;
+            Label = label;
+            Value = value;
+            Sample = sample;
+            Data = data ?? new Dictionary<string, string>();
+        }
 
-		public string Name { get; set; }
+        public string Id { get; private set; }
 
-		public string Category { get; set; }
+        public string Type { get; private set; }
 
-		public string Action { get; set; }
+        public string Name { get; private set; }
 
-		public string Label { get; set; }
+        public string Category { get; private set; }
 
-		public string Value { get; set; }
+        public string Action { get; private set; }
 
-		/// <summary>
-		/// Further arguments by name; null when there are none.
-		/// </summary>
-		public Dictionary<string, string> Data { get; set; }
+        public string Label { get; private set; }
 
-		public override string ToString()
-		{
-			return string.Format("[ActionDefinition: Source={0}, Name={1}, Label={2}]", Source, Name, Label);
-		}
-	}
+        public string Value { get; private set; }
+
+        public float Sample { get; private set; }
+
+        public Dictionary<string, string> Data { get; private set; }
+    }
 }
