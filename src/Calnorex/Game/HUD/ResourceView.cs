@@ -14,7 +14,7 @@ namespace Calnorex.Game.HUD
 
         public abstract Vector3 GetPosition ();
 
-        public ResourceView (Actor parent, HUDResource resource, bool updateable)
+        public ResourceView (Actor parent, HUDResource resource, bool updateable = true)
         {
             Parent = parent;
 

@@ -19,7 +19,7 @@ using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Items;
-using Calnorex.Game.Services.Commands;
+using Calnorex.Commons.Services.Commands;
 
 namespace Calnorex.Game.Facades.Commands
 {
@@ -29,7 +29,7 @@ namespace Calnorex.Game.Facades.Commands
 	/// </summary>
 	public class GameCommandFacade : BaseFacade
 	{
-		protected IGameCommandService CommandService { get; set; }
+		protected ICommandService CommandService { get; set; }
 
 		protected ITradeService TradeService { get; set; }
 

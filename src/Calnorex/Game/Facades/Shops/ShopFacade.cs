@@ -17,7 +17,7 @@ using Calnorex.Commons.Services.Trades;
 using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Models.Shops;
-using Calnorex.Game.Services.Commands;
+using Calnorex.Commons.Services.Commands;
 
 namespace Calnorex.Game.Facades.Shops
 {
@@ -33,7 +33,7 @@ namespace Calnorex.Game.Facades.Shops
 
 		protected GameCommandFacade CommandFacade { get; set; }
 
-		protected IGameCommandService CommandService { get; set; }
+		protected ICommandService CommandService { get; set; }
 
 		protected ITradeService TradeService { get; set; }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Utils.Threading;
 using UnityEngine;
 using Calnorex.Commons.Services.Switches;
-using Calnorex.Commons.Services.Switches.Stupids;
 
 namespace Calnorex.Commons.Services.Ads.Adapters
 {
