@@ -28,6 +28,7 @@ namespace Calnorex.Game.Loading
 			yield return new GridSettingsParser("Data/grid-config");
 			yield return new ViewSettingsParser("Data/view-config");
 			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
+			yield return new EventSettingsParser("Data/event-config");
 		}
 
 		/// <summary>
