@@ -33,8 +33,11 @@ namespace Player {
 			},
 			["Resources/Scenes/Fortress"] = new[] {
 				"Town: TownWorld LoadTownScope",
-				"Town/CameraController: Camera SphereCameraController #MainCamera",
+				"Town/CameraController: SphereCameraController",
+				"Town/CameraController/mainCamera: Camera #MainCamera",
 				"Town/Waypoints: WaypointsManager",
+				"Town/Waypoints/waypoint1: WaypointView",
+				"Town/Waypoints/waypoint2: WaypointView",
 				"ItemsRoot: ItemsRootController",
 			},
 			["Resources/Scenes/Combat"] = new[] {
