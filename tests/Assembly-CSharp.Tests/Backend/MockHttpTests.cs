@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Calnorex.Commons.Daos.Backend;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Backend;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Profiles.Parsers;
@@ -18,7 +16,7 @@ namespace AssemblyCSharp.Tests.Backend
 	{
 		private const string Definitions = @"<context>
   <object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>
-  <object id='versioningDao' class='AssemblyCSharp.Tests.Backend.MockHttpTests+Versions'/>
+  <object id='versioningDao' class='Calnorex.Commons.Daos.Backend.CacheVersioningDao'/>
   <object id='backendService' class='AssemblyCSharp.Tests.Backend.MockHttpTests+World'/>
 </context>";
 
@@ -30,21 +28,6 @@ namespace AssemblyCSharp.Tests.Backend
 			public Mocks()
 			{
 				done = false;
-			}
-		}
-
-		public class Versions : IVersioningDao
-		{
-			private VersioningData data;
-
-			public VersioningData Get()
-			{
-				return data;
-			}
-
-			public void Set(VersioningData versioningData)
-			{
-				data = versioningData;
 			}
 		}
 
@@ -69,7 +52,8 @@ namespace AssemblyCSharp.Tests.Backend
 		/// <summary>
 		/// Under the sandbox profile the mock task answers the backend and the account server
 		/// offline and leaves other addresses alone; the game's Init is answered with the starting
-		/// world, which the backend service takes with its versioning.
+		/// world, which the backend service takes with its versioning, and a login signs in as its
+		/// user.
 		/// </summary>
 		[Fact]
 		public void UnderTheSandboxProfileInitIsAnsweredOfflineWithTheStartingWorld()
@@ -97,6 +81,10 @@ namespace AssemblyCSharp.Tests.Backend
 			http.Send();
 			Assert.True(http.isDone);
 			JSONObject data = JSONObject.Parse(http.text).GetArray("responses")[0].Obj.GetObject("data");
+
+			IHttp login = HttpFactory.CreatePost(ProfileSettings.VgnBaseUrl + "/login", new Dictionary<string, string>(), 30000);
+			login.Send();
+			Assert.Equal(1, JSONObject.Parse(login.text).GetObject("data").GetLong("userId"));
 
 			World world = context.GetObject<World>("backendService");
 			Assert.True(world.Synchronize(data));
