@@ -7,6 +7,7 @@ using Calnorex.Commons.Models.Counters.Definitions;
 using Calnorex.Commons.Services.Commands;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Counters;
+using Calnorex.Commons.Utils.Json;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Backend
@@ -47,42 +48,41 @@ namespace AssemblyCSharp.Tests.Backend
 			broker = context.GetObject<Broker>("messageBroker");
 			counters = context.GetObject<CounterFacade>("counterFacade");
 			commands = context.GetObject<ICommandService>("commandService");
-			broker.Start();
 		}
 
 		/// <summary>
-		/// A deferred command changes the player's data at once; its message waits until the broker
-		/// is enabled and then reaches the server with the others, in the order they ran, and what
-		/// waited for the broker to be idle runs after. An online command's answer reaches its
-		/// callback.
+		/// An online command goes out before the broker runs, as Init does at start, and its answer
+		/// reaches its callback. A deferred command changes the player's data at once; its message
+		/// waits until the broker runs and is enabled, and then reaches the server with the others,
+		/// in the order they ran; what waited for the broker to be idle runs after.
 		/// </summary>
 		[Fact]
 		public void DeferredCommandsRunAtOnceAndReachTheServerInOrderOnceTheBrokerIsEnabled()
 		{
 			Server server = Install();
-			bool idle = false;
+			OperationResult switches = null;
+			commands.GetSwitches(result => switches = result);
+			Frames(3);
+			Assert.True(switches.Success);
 
+			bool idle = false;
 			Assert.True(counters.IncrementCounter(Builders).Success);
 			Assert.True(counters.SetCounter(Builders, 5).Success);
 			Assert.True(counters.DecrementCounter(Builders).Success);
 			Assert.Equal(4, counters.GetValue(Builders));
 			broker.ExecuteWhenIdle(() => idle = true);
+			broker.Start();
 			Frames(3);
-			Assert.Empty(server.Received);
+			Assert.Single(server.Received);
 			Assert.Equal(3, broker.MessagesCount);
 
 			broker.Enabled = true;
 			Frames(3);
-			Assert.Equal(new[] { AddCounter, SetCounter, AddCounter }, server.Received.ConvertAll(message => message.GetString("class")));
-			Assert.Equal(new long[] { 1, 5, -1 }, server.Received.ConvertAll(message => message.GetObject("body").GetLong("value")));
+			List<JSONObject> sent = server.Received.GetRange(1, 3);
+			Assert.Equal(new[] { AddCounter, SetCounter, AddCounter }, sent.ConvertAll(message => message.GetString("class")));
+			Assert.Equal(new long[] { 1, 5, -1 }, sent.ConvertAll(message => message.GetObject("body").GetLong("value")));
 			Assert.Equal(0, broker.MessagesCount);
 			Assert.True(idle);
-
-			OperationResult switches = null;
-			commands.GetSwitches(result => switches = result);
-			Frames(3);
-			Assert.True(switches.Success);
-			Assert.Equal(4, server.Received.Count);
 		}
 
 		/// <summary>
@@ -92,6 +92,7 @@ namespace AssemblyCSharp.Tests.Backend
 		[Fact]
 		public void WithNoServerAnOnlineCommandFailsToItsCallerAndADeferredOneWaitsForARetry()
 		{
+			broker.Start();
 			broker.Enabled = true;
 			OperationResult switches = null;
 			commands.GetSwitches(result => switches = result);
@@ -124,6 +125,7 @@ namespace AssemblyCSharp.Tests.Backend
 			counters.SetCounter(Builders, 5);
 			counters.IncrementCounter(Builders);
 
+			broker.Start();
 			broker.Enabled = true;
 			Frames(3);
 			Assert.Equal(3, server.Received.Count);

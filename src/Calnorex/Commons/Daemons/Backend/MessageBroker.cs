@@ -19,7 +19,7 @@ namespace Calnorex.Commons.Daemons.Backend
     /// Sends the queued messages to the game's server while it runs, a batch at a time, and hands
     /// each answer on. Online messages are sent as soon as they are queued; deferred ones once the
     /// broker is enabled, and before the online ones then, so the server sees what the client did
-    /// in the order it did it.
+    /// in the order it did it. One request is out at a time.
     /// A request posts the field "request" to BackendBaseUrl/messages: {"sk": this run's session
     /// key, "uid": the user, "seq": the request's number, "messages": [their JSON]}. The answer is
     /// {"responses": [...]}, one a message in the same order: {"data": {...}} or
@@ -39,6 +39,8 @@ namespace Calnorex.Commons.Daemons.Backend
         private readonly List<Action> idleActions = new List<Action>();
 
         private bool sending;
+
+        private bool sendingAlone;
 
         private bool waitingConnection;
 
@@ -60,10 +62,28 @@ namespace Calnorex.Commons.Daemons.Backend
             get { return MessageQueue.Count; }
         }
 
+        /// <summary>
+        /// Before the daemon runs (at start, for the login and Init) an online message is sent on
+        /// its own.
+        /// </summary>
         public void Send(IMessage message)
         {
             log.DebugFormat("Queued {0}", message);
             MessageQueue.Add(message);
+            if (State != DaemonState.Running && !sendingAlone && message is IOnlineMessage)
+            {
+                sendingAlone = true;
+                CoroutineRunner.Execute(SendAlone());
+            }
+        }
+
+        private IEnumerator SendAlone()
+        {
+            while (State != DaemonState.Running && MessageQueue.HasNextOnlineMessages())
+            {
+                yield return Update();
+            }
+            sendingAlone = false;
         }
 
         public void DiscardMessages()
@@ -93,13 +113,19 @@ namespace Calnorex.Commons.Daemons.Backend
 
         protected override IEnumerator Update()
         {
-            if (!waitingConnection && Enabled && MessageQueue.HasNextDeferredMessages())
+            if (sending || waitingConnection)
             {
+                yield return null;
+            }
+            else if (Enabled && MessageQueue.HasNextDeferredMessages())
+            {
+                sending = true;
                 List<IMessage> messages = MessageQueue.NextDeferredMessages(BatchSize).Cast<IMessage>().ToList();
                 yield return Post(messages, DeferredAnswered, DeferredNotSent);
             }
-            else if (!waitingConnection && MessageQueue.HasNextOnlineMessages())
+            else if (MessageQueue.HasNextOnlineMessages())
             {
+                sending = true;
                 List<IMessage> messages = MessageQueue.NextOnlineMessages(BatchSize).Cast<IMessage>().ToList();
                 yield return Post(messages, OnlineAnswered, OnlineNotSent);
             }
@@ -132,7 +158,6 @@ namespace Calnorex.Commons.Daemons.Backend
             request.Add("uid", AppPrefs.UserId);
             request.Add("seq", ++UserPrefs.Sequence);
             request.Add("messages", json);
-            sending = true;
             IHttp http = HttpFactory.CreatePost(ProfileSettings.BackendBaseUrl + "/messages", new Dictionary<string, string> { { "request", request.ToString() } }, Timeout);
             http.Send();
             while (!http.isDone)
