@@ -63,8 +63,7 @@ namespace Calnorex.Commons.Daemons.Backend
         }
 
         /// <summary>
-        /// Before the daemon runs (at start, for the login and Init) an online message is sent on
-        /// its own.
+        /// Before the daemon runs (at start, for Init) an online message is sent on its own.
         /// </summary>
         public void Send(IMessage message)
         {
@@ -185,21 +184,15 @@ namespace Calnorex.Commons.Daemons.Backend
             for (int i = 0; i < messages.Count; i++)
             {
                 IOnlineMessage message = (IOnlineMessage)messages[i];
-                JSONObject error = responses[i].Obj.GetObject("error");
-                try
+                JSONValue response = responses[i];
+                JSONObject error = response.Obj.GetObject("error");
+                if (error == null)
                 {
-                    if (error == null)
-                    {
-                        message.OnSuccess(responses[i]);
-                    }
-                    else
-                    {
-                        message.OnError(error.GetString("code"), error.GetString("message"));
-                    }
+                    Deliver(message, () => message.OnSuccess(response));
                 }
-                catch (Exception e)
+                else
                 {
-                    log.Error("Error handling the answer of " + message, e);
+                    Deliver(message, () => message.OnError(error.GetString("code"), error.GetString("message")));
                 }
             }
         }
@@ -218,14 +211,22 @@ namespace Calnorex.Commons.Daemons.Backend
             MessageQueue.RemoveOnlineMessages(messages.Count);
             foreach (IOnlineMessage message in messages.Cast<IOnlineMessage>())
             {
-                try
-                {
-                    message.OnError(ConnectionErrorCode, error);
-                }
-                catch (Exception e)
-                {
-                    log.Error("Error handling the failure of " + message, e);
-                }
+                Deliver(message, () => message.OnError(ConnectionErrorCode, error));
+            }
+        }
+
+        /// <summary>
+        /// A sender's handler that fails stops neither the broker nor the other answers.
+        /// </summary>
+        private void Deliver(IOnlineMessage message, Action answer)
+        {
+            try
+            {
+                answer();
+            }
+            catch (Exception e)
+            {
+                log.Error("Error handling the answer of " + message, e);
             }
         }
 
