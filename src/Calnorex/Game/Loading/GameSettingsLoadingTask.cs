@@ -2,7 +2,10 @@ using System.Collections.Generic;
 
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Settings.Parsers.Mappers;
+using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Game.Settings.Parsers;
+using Calnorex.Game.Settings.Parsers.Mappers.Trades;
 
 namespace Calnorex.Game.Loading
 {
@@ -24,6 +27,7 @@ namespace Calnorex.Game.Loading
 			yield return new SoundSettingsParser("Data/sound-config");
 			yield return new AssetsSettingsParser("Data/assets-config");
 			yield return new CharacterSettingsParser("Data/character-config");
+			yield return new GameGeneralSettingsParser("Data/general-config");
 			yield return new CounterSettingsParser("Data/counter-config");
 			yield return new GridSettingsParser("Data/grid-config");
 			yield return new ViewSettingsParser("Data/view-config");
@@ -35,6 +39,8 @@ namespace Calnorex.Game.Loading
 		/// </summary>
 		protected override void OverrideMappers()
 		{
+			MapperFactory.Override<RewardMapper>(new GameRewardMapper());
+			MapperFactory.Override<UserStatTradeValueMapper>(new GameUserStatTradeValueMapper());
 		}
 		#endregion
 	}

@@ -10,6 +10,8 @@ using Calnorex.Commons.Settings.Parsers.Dtos.Timers;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Stats;
 using Calnorex.Commons.Settings.Parsers.Mappers.Timers;
+using Calnorex.Commons.Settings.Stats;
+using Calnorex.Commons.Settings.Timers;
 using Calnorex.Game.Models.DailyBonuses.Definitions;
 using Calnorex.Game.Settings.DailyBonuses;
 using Calnorex.Game.Settings.Parsers.Dtos.DailyBonuses;
@@ -18,7 +20,7 @@ using Calnorex.Game.Settings.Parsers.Mappers.DailyBonuses;
 namespace Calnorex.Game.Settings.Parsers
 {
     /// <summary>
-    /// Maps the general config into speed-up, stat and daily bonus grid tables, pushed in that
+    /// Maps the general config into the speed-up, stat and daily bonus grid settings, in that
     /// order.
     /// </summary>
     public class GameGeneralSettingsParser : GeneralSettingsParser
@@ -30,7 +32,7 @@ namespace Calnorex.Game.Settings.Parsers
 
         /// <summary>
         /// Each mapper leaves its result on the context stack, so every yield must be followed by a
-        /// Pop before the next Map call.
+        /// Pop before the next Map call. A kind of stat that the file has none of is left out.
         /// </summary>
         protected override IEnumerator Map(GeneralConfigDto config, ParserContext context)
         {
@@ -42,13 +44,13 @@ namespace Calnorex.Game.Settings.Parsers
                 // Add throws on a duplicate code, so each speed-up code must be unique.
                 speedUps.Add(speedUp.Code, (SpeedUpDefinition)context.Pop());
             }
-            context.Push(speedUps);
+            context.Settings = new SpeedUpSettings(speedUps);
 
             // All four stat kinds share one table keyed by unit, so a unit repeated across kinds
             // throws.
             var stats = new Dictionary<IStatUnit, IStatDefinition>();
             var simpleStatMapper = new SimpleStatMapper(context.Log);
-            foreach (var stat in config.Stats.SimpleStats)
+            foreach (var stat in config.Stats.SimpleStats ?? new List<SimpleStatDto>())
             {
                 yield return simpleStatMapper.Map(stat);
                 var statDefinition = (SimpleStatDefinition)context.Pop();
@@ -56,7 +58,7 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var leveledStatMapper = new LeveledStatMapper(context.Log);
-            foreach (var stat in config.Stats.LeveledStats)
+            foreach (var stat in config.Stats.LeveledStats ?? new List<LeveledStatDto>())
             {
                 yield return leveledStatMapper.Map(stat);
                 var statDefinition = (LeveledStatDefinition)context.Pop();
@@ -64,7 +66,7 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var timeBaseStatMapper = new TimeBasedStatMapper(context.Log);
-            foreach (var stat in config.Stats.TimeBasedStats)
+            foreach (var stat in config.Stats.TimeBasedStats ?? new List<TimeBasedStatDto>())
             {
                 yield return timeBaseStatMapper.Map(stat);
                 var statDefinition = (TimeBasedStatDefinition)context.Pop();
@@ -72,14 +74,14 @@ namespace Calnorex.Game.Settings.Parsers
             }
 
             var dailyBonusStatMapper = new DailyBonusStatMapper(context.Log);
-            foreach (var stat in config.Stats.DailyBonusStats)
+            foreach (var stat in config.Stats.DailyBonusStats ?? new List<DailyBonusStatDto>())
             {
                 yield return dailyBonusStatMapper.Map(stat);
                 var statDefinition = (DailyBonusStatDefinition)context.Pop();
                 stats.Add((IStatUnit)statDefinition.Unit, statDefinition);
             }
-            // The combined stat table is pushed only after all four stat kinds are mapped.
-            context.Push(stats);
+            // The stat settings are added only after all four stat kinds are mapped.
+            context.Settings = new StatSettings(stats);
 
             var dailyBonusGrids = new Dictionary<int, DailyBonusGridDefinition>();
             var dailyBonusGridDefinitionMapper = MapperFactory.Get<DailyBonusGridDefinitionMapper>();
