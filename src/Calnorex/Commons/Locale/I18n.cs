@@ -3,6 +3,9 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using log4net;
 using UnityEngine;
+using Calnorex.Commons.Events;
+using Calnorex.Commons.Events.Applications;
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
 
 namespace Calnorex.Commons.Locale
@@ -35,8 +38,9 @@ namespace Calnorex.Commons.Locale
         private string language;
 
         /// <summary>
-        /// Setting it loads the texts of that language and keeps the choice for the next start.
-        /// Until it is set, the first use takes the initial language.
+        /// Setting it loads the texts of that language and keeps the choice for the next start;
+        /// a change of language is sent to the listeners of LanguageChangedEventArgs. Until it is
+        /// set, the first use takes the initial language.
         /// </summary>
         public string Language
         {
@@ -47,10 +51,16 @@ namespace Calnorex.Commons.Locale
             }
             set
             {
+                bool changed = language != null && language != value;
                 texts = Load(value);
                 language = value;
                 AppPrefs.Language = value;
                 log.InfoFormat("Language {0}: {1} texts", value, texts.Count);
+                BasicEventManager eventManager = changed ? Context.Instance.GetObjectOrDefault<BasicEventManager>("basicEventManager") : null;
+                if (eventManager != null)
+                {
+                    eventManager.Dispatch(this, new LanguageChangedEventArgs(value));
+                }
             }
         }
 
