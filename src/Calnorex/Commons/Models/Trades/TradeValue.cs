@@ -8,7 +8,7 @@ namespace Calnorex.Commons.Models.Trades
 {
     /// <summary>
     /// Base of what a cost or a reward is made of. Name tells the kind of value; the category
-    /// and lock come from the settings.
+    /// comes from the settings.
     /// </summary>
     public abstract class TradeValue : ITradeValue
     {
@@ -16,6 +16,6 @@ namespace Calnorex.Commons.Models.Trades
 
         public string Category { get; set; }
 
-        public Lock Lock { get; set; }
+        public Lock Lock { get; protected set; }
     }
 }

@@ -23,6 +23,7 @@ using Calnorex.Commons.Settings.Locks;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Commons.Contexts;
 using System;
+using UnityEngine;
 using Calnorex.Game.Facades.Commerce;
 using Calnorex.Game.Services.Stock;
 
@@ -142,9 +143,9 @@ namespace Calnorex.Game.Facades.Stocks
 
             foreach (var itemCode in GetStorageItemCodes(storageName))
             {
-                if (ItemFacade.GetViewDefinition(itemCode).Level < minimumLevel)
+                if (GameItemFacade.GetViewDefinition(itemCode).Level < minimumLevel)
                 {
-                    minimumLevel = ItemFacade.GetViewDefinition(itemCode).Level;
+                    minimumLevel = GameItemFacade.GetViewDefinition(itemCode).Level;
                     firstItemCode = itemCode;
                 }
             }
@@ -254,7 +255,7 @@ namespace Calnorex.Game.Facades.Stocks
 			var cost = CostCalculator.CalculateCost(code, quantity, context);
 
             // Returns only the first cost entry, or null when there is none.
-            return ItemFacade.GetCostsItemInfos(cost, context).FirstOrDefault();
+            return ItemFacade.GetRewardsItemInfos(cost, context).FirstOrDefault();
 		}
 
         /// <summary>

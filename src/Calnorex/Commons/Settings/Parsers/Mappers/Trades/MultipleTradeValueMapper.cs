@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Settings.Parsers.Dtos.Trades;
-using Calnorex.Commons.Settings.Parsers.Mappers.Locks;
 
 namespace Calnorex.Commons.Settings.Parsers.Mappers.Trades
 {
@@ -19,11 +18,11 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Trades
 				return null;
 			}
 			List<ITradeValue> values = MapTradeValues(dto);
-			if (values.Count == 1 && dto.Category == null && dto.Lock == null)
+			if (values.Count == 1 && dto.Category == null)
 			{
 				return values[0];
 			}
-			var multiple = new MultipleTradeValue { Category = dto.Category, Lock = MapperFactory.Get<LockMapper>().Map(dto.Lock) };
+			var multiple = new MultipleTradeValue { Category = dto.Category };
 			foreach (ITradeValue value in values)
 			{
 				multiple.AddValue(value);
@@ -39,12 +38,7 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Trades
 				var statMapper = MapperFactory.Get<UserStatTradeValueMapper>();
 				foreach (UserStatTradeValueDto stats in dto.StatsTradeValues)
 				{
-					TradeValue multiple = statMapper.Map(stats);
-					foreach (ITradeValue value in ((MultipleTradeValue)multiple).Values)
-					{
-						((TradeValue)value).Lock = multiple.Lock;
-						values.Add(value);
-					}
+					values.AddRange(((MultipleTradeValue)statMapper.Map(stats)).Values);
 				}
 			}
 			AddAll(values, MapperFactory.Get<StockTradeValueMapper>(), dto.StockTradeValues);
