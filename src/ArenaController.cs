@@ -8,7 +8,6 @@ using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Commons.Models.Town;
 
 using Calnorex.Game.Facades.Arena;
-using Calnorex.Game.Misc;
 using Calnorex.Game.Models.Arena.Definitions;
 
 /// <summary>

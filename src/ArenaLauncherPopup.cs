@@ -11,56 +11,37 @@ using Calnorex.Commons.Facades.Socials;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Settings.Settlements;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.Pooling;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Services.Items;
-using Calnorex.Commons.Services.Caching;
 using Calnorex.Commons.Services.Users;
 using Calnorex.Commons.Models.Users;
 using Calnorex.Commons.Models.Views.Definitions;
 
-using Calnorex.Game.Facades.BuildingFacade;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Users;
-using Calnorex.Game.Facades.Trap;
 using Calnorex.Game.Facades.Arena;
 using Calnorex.Game.Facades.Rankings;
 using Calnorex.Game.Facades.Units;
 
-using Calnorex.Game.Models.Maps.Events;
-using Calnorex.Game.Models.Buildings.Definitions;
-using Calnorex.Game.Models.Upgrades;
-using Calnorex.Game.Models.Combats;
 using Calnorex.Game.Models.Armies;
 using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Models.Arena.Definitions;
 using Calnorex.Game.Models.Rankings;
-using Calnorex.Game.Models.Map.Settlements;
-using Calnorex.Game.Models.Map.Labyrinths;
 using Calnorex.Game.Models.Items;
-using Calnorex.Game.Models.Items.Parameters;
-using Calnorex.Game.Models.Items.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Models.World;
-using Calnorex.Game.Models.World.Regions;
 
 using Calnorex.Game.UI;
 using Calnorex.Game.UI.Parts.Cards;
 
-using Calnorex.Game.Visit;
-using Calnorex.Game.Settings.Hero;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Settings.Traps;
 
 using Calnorex.Game.Multiplayer;
 
-using Calnorex.Game.Sfs.Services;
 using Calnorex.Game.Settings.Arena;
 
 /// <summary>

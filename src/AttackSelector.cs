@@ -4,9 +4,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Models.Skills;
 using Calnorex.Game.Models.Units;
-using Calnorex.Game.Settings.Definitions;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
 
 public class AttackSelector : Actor

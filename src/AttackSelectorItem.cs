@@ -1,23 +1,16 @@
-using Commons.Extensions;
-using Commons.Utils.Unity;
 using UnityEngine;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Geometry;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Commons.Resolvers.Name;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Unity;
-using Calnorex.Commons.Utils.Math;
 using Calnorex.Commons.Utils.Resolver;
-using Calnorex.Commons.Utils.Sound;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.Utils.View;
 using System.Collections.Generic;
 using Calnorex.Game.Models.Units;
 

@@ -1,28 +1,21 @@
 using System;
 
 using UnityEngine;
-using Calnorex.Commons.Game.Models.Reports;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Locale;
 using Calnorex.Game;
-using Calnorex.Game.Lib;
 using Calnorex.Game.Models.Reports;
 
 
 using System.Collections.Generic;
 using Calnorex.Commons;
-using Calnorex.Commons.Game.Models.Cards;
 using Calnorex.Commons.Locale;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils;
-using Calnorex.Commons.Utils.Diagnostics;
-using Calnorex.Commons.Views;
-using Calnorex.Commons.Models.Accounts;
 using Calnorex.Commons.Models.Items;
-using Calnorex.Game.Settings.Sounds;
 
 public class AttackedTowerReportSlotView : AbstractReportSlotView
 {

@@ -1,13 +1,8 @@
-using Calnorex.Commons.Utils.Loggers;
-using Calnorex.Game.Strategy;
-using Calnorex.Commons.Core.Facilitators;
-using Calnorex.Commons.Views.Cameras;
 using Calnorex.Commons.Injection;
 using UnityEngine;
 
 using Calnorex.Commons.Utils.Unity;
 
-using Calnorex.Commons.Cameras;
 
 public class CinematicCharacterAnimationEventSound : Actor
 {

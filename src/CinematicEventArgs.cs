@@ -1,5 +1,4 @@
 using System;
-using Calnorex.Game.Cinematics;
 
 /// <summary>
 /// Event arguments carrying the cinematic that raised the event.

@@ -4,8 +4,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat.Cinematics;
-using Calnorex.Game.UI.Combat;
-using Calnorex.Game.Views.Managers;
 
 /// <summary>
 /// Temporary loader object. It shows the loading popup, spawns the cinematic, waits for it to

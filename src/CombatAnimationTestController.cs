@@ -4,8 +4,6 @@ using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Users;
 using System.Collections;
 using System.Collections.Generic;
-using Calnorex.V109.Models.Unlockables.Unit.Skins;
-using  Calnorex.Game.Hive.Models.Units.Skins;
 
 /// <summary>
 /// Test screen that places two fighters facing each other and loops attack and reaction animations,

@@ -13,7 +13,6 @@ using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Statuses;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Skills;
 using Calnorex.Game.Tutorial.Combat;
 using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Services.Switches;

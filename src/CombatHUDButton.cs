@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using Commons.Extensions;
-using Commons.Utils.Unity;
 using UnityEngine;
-using Calnorex.Commons.Systems;
 using Calnorex.Commons.Unity;
-using Calnorex.Commons.Utils.Geometry;
-using Calnorex.Commons.Utils.Math;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.View.Tween;
 
 /// <summary>
 /// HUD button that swaps to locked art when disabled and can show a forbidden marker.

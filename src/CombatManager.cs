@@ -26,19 +26,13 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Display;
-using Calnorex.Commons.UI.Containers;
-using Calnorex.Commons.UI.Helpers;
-using Calnorex.Commons.Units;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Combat.Cinematics;
-using Calnorex.Game.Combat.Managers;
-using Calnorex.Game.Combat.Patterns;
 using Calnorex.Game.Combat.Rule;
-using Calnorex.Game.Developers.Combat;
 using Calnorex.Game.Effects;
 using Calnorex.Game.Events;
 using Calnorex.Game.Facades.Ads;
@@ -52,7 +46,6 @@ using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Loading;
-using Calnorex.Game.Loggers;
 using Calnorex.Game.Models.Arena.Definitions;
 using Calnorex.Game.Models.Armies;
 using Calnorex.Game.Models.Assets;
@@ -68,7 +61,6 @@ using Calnorex.Game.Popups;
 using Calnorex.Game.Settings.Assets;
 using Calnorex.Game.Settings.Combat;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Tasks.Managers;
 using Calnorex.Game.Tutorial.Combat;
 using Calnorex.Game.UI.Parts.Cards;
 using Bag_1 = Calnorex.Commons.Utils.Collections.Bag<int>;
@@ -1192,12 +1184,12 @@ public class CombatManager : Actor
             if (unit.Definition.ViewDefinition.LinkDefinition != null)
             {
                 //Main part
-                if (unit.squad.UnitController is CombatLinkedUnitPartController)
+                if (unit.squad.UnitController is CombatYammaFinalFormPartController)
                 {
-                    CombatLinkedUnitPartController unitController = unit.squad.UnitController as CombatLinkedUnitPartController;
+                    CombatYammaFinalFormPartController unitController = unit.squad.UnitController as CombatYammaFinalFormPartController;
                     if (unitController.IsMain)
                     {
-                        ((CombatLinkedUnitPartController)unit.squad.UnitController).UpdateChildParts();
+                        ((CombatYammaFinalFormPartController)unit.squad.UnitController).UpdateChildParts();
                     }
                 }
 
@@ -3337,7 +3329,7 @@ public class CombatManager : Actor
         if (!IgnoreServer)
         {
             // An abandoned combat is always reported as canceled, whatever the state of the field.
-            combatResult = !abandoned ? GetCombatEndResult() : CombatResult.Canceled;
+            combatResult = !abandoned ? GetCombatEndResult() : CombatResult.LOST_BY_QUIT;
 
             List<int> playerSurvivors = GetSurvivorsIds(User);
             // When the battle is skipped, no opponent survivors are sent.
@@ -3386,7 +3378,7 @@ public class CombatManager : Actor
 
     private CombatResult GetCombatEndResult()
     {
-        return userWon ? CombatResult.Won : CombatResult.Lost;
+        return userWon ? CombatResult.WON : CombatResult.LOST_BY_ELIMINATION;
     }
 
     private List<int> GetSurvivorsIds(CombatPlayer player)

@@ -2,7 +2,6 @@ using System.Collections;
 
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
-using Calnorex.Game.Facades.MessageFeedback;
 
 using UnityEngine;
 

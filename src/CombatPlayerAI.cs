@@ -102,7 +102,7 @@ public class CombatPlayerAI : Actor
             {
                 // Targets are the other team's squads that are attackable and still alive.
                 List<CombatSquad> opponentSquads = CombatUtils.GetAliveSquads(CombatUtils.FilterNonAttackableSquads(
-                    CombatUtils.FilterSquadsByTeam(SquadsManager.Squads, team == UnitTeam.First ? UnitTeam.Second : UnitTeam.First))).ToList();
+                    CombatUtils.FilterSquadsByTeam(SquadsManager.Squads, team == UnitTeam.Attacker ? UnitTeam.Defender : UnitTeam.Attacker))).ToList();
 
                 // 1) Deck with Hero with DeadlyFirstStrike: 5505 & L3 
                 attacker = DeadlyFirstStrike(availableAttackers, opponentSquads, 5505, 3);

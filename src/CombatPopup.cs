@@ -2,16 +2,9 @@ using System.Collections.Generic;
 
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Models.Effects;
 using Calnorex.Game.Models.Maps;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Settings.Cards;
-using Calnorex.Game.Utils.View;
-using Calnorex.Game.View.Controllers;
-using Calnorex.Game.View.Hexes;
-using Calnorex.Game.View.HUD;
 using Calnorex.Game.View.Skin;
-using Calnorex.Game.View.Units;
 
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections;
 
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Combat.QTE;
-using Calnorex.Commons.View;
 using UnityEngine;
 
 public class CombatQTEMessagePopup : GamePopup

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Stocks;
-using Calnorex.Commons.View;
 
 public class CombatResultDungeonsItem : Actor
 {

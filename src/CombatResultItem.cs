@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.View;
 
 using UnityEngine;
 

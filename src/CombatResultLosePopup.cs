@@ -1,7 +1,5 @@
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Utils.Serialization;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Settings.Descriptions;
 using Calnorex.Commons.Services;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Services.Tracking;

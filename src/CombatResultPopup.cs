@@ -10,7 +10,6 @@ using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Sounds;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Unity;

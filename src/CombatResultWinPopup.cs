@@ -6,7 +6,6 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Sounds;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;

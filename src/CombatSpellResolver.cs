@@ -3,23 +3,18 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Pooling;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Actors;
-using Calnorex.Commons.Animations;
 using Calnorex.Game.Models.Combat;
 using Calnorex.Game.Combat;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Geometry;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Sounds.Events;
-using Calnorex.Game.Audio;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Sounds.Events;
 using Calnorex.Game.Tutorial.Combat;
 
 public class CombatSpellResolver : Actor 

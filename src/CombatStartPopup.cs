@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Utils.Logging;
 
 /// <summary>
 /// Start banner: it plays in, holds for "Fight", plays back out, then closes and removes itself.

@@ -10,17 +10,15 @@ using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
-using Calnorex.Game.Models.Gameplay.Types.Team;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Tasks.Shake;
 using Calnorex.Game.Tasks.Units;
 using UnityEngine;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Settings;
-using Calnorex.Game.Commons.Constants;
 using Calnorex.Game.Models.Units;
+using Calnorex.Game.Models.Users;
 using Calnorex.Game.Characters.Controller;
 
 /// <summary>

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Tasks;
-using Calnorex.Game.Audio.Services;
-using Calnorex.Game.Audio.Services.Impl;
-using Calnorex.Game.Combat.Paths;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Combat;
@@ -44,7 +41,7 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
         }
     }
 
-    private bool IsMain
+    public bool IsMain
     {
         get { return LinkDef.Main; }
     }
@@ -63,12 +60,12 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
         {
             partsKilled = new List<PartHitAnimationInfo>();
             partsHit = new List<PartHitAnimationInfo>();
-            InitChildParts();
+            UpdateChildParts();
             SetMainPart(this);
         }
     }
 
-    private void InitChildParts()
+    public void UpdateChildParts()
     {
         // Every other unit of the same team holding this controller type is linked as a child, so
         // all parts must exist before the main part runs Init.

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Calnorex.Gameplay.View;
-using Calnorex.Commons.Game.Facades.Rewards;
 using Calnorex.Game.Facades.Dungeons;
-using Calnorex.Game.Facades.Lists;
 using System.Collections.Generic;
 using Calnorex.Commons.Utils.Unity;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Calnorex.Game.Models.Arena;
-using Calnorex.Commons.Models.Players;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Arena;
 using System.Collections.Generic;

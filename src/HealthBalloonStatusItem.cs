@@ -1,5 +1,6 @@
 using UnityEngine;
 using Calnorex.Game.Models.Units.Statuses;
+using Calnorex.Game.Models.Units;
 using Definitions = Calnorex.Game.Models.Combat.Definitions;
 using Unity = Calnorex.Commons.Unity;
 using Utils = Calnorex.Commons.Utils;

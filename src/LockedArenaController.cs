@@ -3,7 +3,6 @@ using Calnorex.Game.Facades.Arena;
 
  using System.Collections.Generic;
  using Calnorex.Commons.Utils.Resolver;
- using Calnorex.Game.Tutorials;
  using Calnorex.Game.Alerts;
  public class LockedArenaController : UpComingItemController
 {

@@ -279,7 +279,7 @@ public class SeaCombatManager : UpdateableActor
         combatFacade.FinishMission(
             missionData.MissionCode.Value, userArmy, missionData.OpponentArmy,
             0,
-            won ? CombatResult.Win : CombatResult.Lose,
+            won ? CombatResult.WON : CombatResult.LOST_BY_ELIMINATION,
             new Calnorex.Commons.Utils.Collections.Bag<int>(),
             won ? new int[] { userShipId } : new int[0], won ? new int[0] : new int[] { enemyShipId },
             new int[] { }, new int[] { },

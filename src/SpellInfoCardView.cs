@@ -1,26 +1,9 @@
 using UnityEngine;
-using Calnorex.Commons.Models.Cards;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Models.Views.Holders;
-using Calnorex.Game.Models.Definitions;
-using Calnorex.Game.Models.Views.Definitions;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.Character.GameController;
-using Calnorex.Game.Components.Abilities.Def.DTO;
-using Calnorex.Game.Characters.Abilities.Parsers;
-using Calnorex.Game.Loaders;
-using Calnorex.Game.Facades.Definitions;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Commons.Models.Characters;
-using Calnorex.Game.Context;
-using Calnorex.Game.Facades.Character;
-using Calnorex.Commons.Utils.Extensions;
 using Calnorex.Game.Models;
-using Calnorex.Game.States.Tutorials;
 using Commons.Game.Models.Cards;
-using Calnorex.Game.Components.Abilities;
-using Calnorex.Game.Components.Abilities.Def;
-using Calnorex.Game.Actions.Character;
 
 /// <summary>
 /// Like SpellCardView, but the icon is found by name: "spellIcon" under "spellHolder" on the front

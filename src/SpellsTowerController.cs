@@ -2,8 +2,6 @@ using Calnorex.Commons.Contexts;
  using Calnorex.Commons.Facades.Results;
  using Calnorex.Commons.Facades.Items;
  using Calnorex.Commons.Sounds;
- using Calnorex.Commons.Utils.TimeLine;
- using Calnorex.Game.Facades.Alerts;
  using Calnorex.Game.Facades.Stocks;
  using Calnorex.Game.Items;
  using Calnorex.Game.Models.Cards;

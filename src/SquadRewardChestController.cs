@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Calnorex.Regions;
 using Calnorex.Commons.Actors;
 using Calnorex.Commons.Sounds;
 using Calnorex.Game.Items;
@@ -14,7 +13,6 @@ using Calnorex.Commons.Models.Grids;
 
 using Calnorex.Game.Combat;
 using Calnorex.Commons.Events;
-using Calnorex.Game.Events.MissionsEvents;
 using Calnorex.Commons.Geometry;
 
 /// <summary>

@@ -6,11 +6,8 @@ using Calnorex.Commons.FSM;
 
 
 
-using Calnorex.Game.FSM.Controllers;
 
-using Calnorex.Game.Models.Item;
 
-using Calnorex.Game.Models.Unit.TownSiege;
 
 
 

@@ -11,15 +11,10 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Models.Cards;
-using Calnorex.Game.Models.Resources;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Settings.Sounds;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Settings.WarGlobals;
-using Calnorex.Game.Models.WarBuildings;
-using Calnorex.Game.Models.Inventories;
 using Calnorex.Game.Items;
 
 /// <summary>

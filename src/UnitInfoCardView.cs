@@ -1,17 +1,5 @@
 using UnityEngine;
-using Calnorex.Commons.ModelViewAdapters.Units;
-using Calnorex.Commons.ModelViewAdapters.Items;
-using Calnorex.Commons.UI.Inventory;
-using Calnorex.Commons.Services.Achievements;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Model.Achievement;
-using Calnorex.Commons.Display.Sound;
-using Calnorex.Commons.Configurations;
-using Calnorex.Commons.Services.Game;
-using Calnorex.Commons.Model.Units;
-using Calnorex.Commons.Services.Inventory;
-using Calnorex.Commons.FX;
-using Calnorex.Commons.Profiles.Units;
 
 public class UnitInfoCardView : StockableCardView {
     public Transform categoryIcon;

@@ -1,12 +1,7 @@
 using UnityEngine;
-using Calnorex.Commons.Characters;
-using Calnorex.Commons.Characters.GameView;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Characters;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Utils.Unity.Resources;
 using Commons.Game.Models.Cards;
-using Calnorex.Game.Texturas;
 
 /// <summary>
 /// Shows a unit portrait rendered into the "charTexture" UITexture, plus an optional category icon.

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Calnorex.Game.Models.Players;
-using Calnorex.Game.Models.UnitBuilds;
-using Calnorex.Game.Tasks.Animations;
 using Calnorex.Commons.Unity;
 
 /// <summary>

@@ -6,8 +6,6 @@ using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Models.Players;
-using Calnorex.Game.Models.Players.Contexts.Effects.Characters;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Units;
-using Calnorex.Game.Combat.Paths;
 using System.Linq;
 
 namespace Game.Combat

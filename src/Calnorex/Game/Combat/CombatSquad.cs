@@ -13,20 +13,14 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Sounds;
-using Calnorex.Commons.Sounds.Events;
 using Calnorex.Commons.Tasks;
 
 using Calnorex.Game;
-using Calnorex.Game.Audio;
 using Calnorex.Game.Facades.Units;
-using Calnorex.Game.Models.Com;
-using Calnorex.Game.Sounds.Events;
 using Calnorex.Game.Models.Combat;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Models.Units.StatusFX;
-using Calnorex.Game.Messages.Players;
 using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.Combat

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Tasks;
@@ -11,11 +12,9 @@ using Calnorex.Game.Models.Units;
 using Calnorex.Game.Settings.Combat;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Combat;
-using Calnorex.Game.Models.Units.Attacks;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Tutorial.Combat;
 
-using Calnorex.Game.Reinforcement.Board.Level;
 
 namespace Calnorex.Game.Combat 
 {

@@ -104,7 +104,7 @@ namespace Calnorex.Game.Popups {
     }
 
     private void InitData() {
-      ArenaCategory category;
+      Calnorex.Game.Models.Arena.Definitions.CategoryDefinition category;
       UserFacade userFacade = Context.Instance.GetObject<UserFacade>("userFacade");
 
       int userPosition = this.arenaFacade.GetBattlePoints();

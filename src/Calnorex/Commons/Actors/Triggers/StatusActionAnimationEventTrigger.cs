@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Calnorex.Game.Models.Units.Statuses;
+using Calnorex.Game.Models.Units;
 
 namespace Calnorex.Commons.Actors.Triggers
 {

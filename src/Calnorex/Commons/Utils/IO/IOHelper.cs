@@ -33,7 +33,7 @@ namespace Calnorex.Commons.Utils.IO
             WriteArray(JSONHelper.GetJSON(army), writer);
         }
 
-        public static UserArmy ReadUserArmy(BinaryReader reader)
+        public static UserArmy ReadUserArmy(this BinaryReader reader)
         {
             return JSONHelper.MapUserArmy(ReadArray(reader));
         }

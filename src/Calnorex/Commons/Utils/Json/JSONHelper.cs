@@ -355,7 +355,7 @@ namespace Calnorex.Commons.Utils.Json {
                 enemyUnits.Add(new EnemyUnit(id, code, level, equipment, customization, null, target));
             }
             // All units are put into a single EnemyWave.
-            return new EnemyArmy(randomChance, new EnemyWave(enemyUnits));
+            return new EnemyArmy(randomChance, new[] { new EnemyWave(enemyUnits) });
         }
 
         public static JSONArray GetJSON(IList<ICombatEvent> combatEvents) {

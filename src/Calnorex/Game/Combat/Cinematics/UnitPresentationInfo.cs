@@ -6,14 +6,11 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Debug;
-using Calnorex.Game.Characters.Views.Controller;
 using Calnorex.Game.Facades.Units;
-using Calnorex.Game.Models.Facebook;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.UI.Screens.Decorators;
 
 namespace Calnorex.Game.Combat.Cinematics {
 	

@@ -12,7 +12,6 @@ using Calnorex.Commons.Utils.Reflection;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Combat.Rule;
 using Calnorex.Game.Characters;
-using Calnorex.Game.Events.GameEvents;
 
 namespace Calnorex.Game.Combat.Rule
 {

@@ -1,5 +1,4 @@
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Models.Tournaments;
 
 namespace Calnorex.Game.Events.Rankings
 {

@@ -8,7 +8,6 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Facades.Stats;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Integrations.Tracking;
 using Calnorex.Commons.Models.Locks;
 using Calnorex.Commons.Models.Locks.Conditions;
 using Calnorex.Commons.Models.Stats;
@@ -16,17 +15,14 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Services.Tracking;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Utils.Act1;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Threading;
-using Calnorex.Game.Backend.Communication.Combat;
 using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Grids;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Maps;
-using Calnorex.Commons.Facades.Resources;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Facades.Stocks;
@@ -37,7 +33,6 @@ using Calnorex.Game.Models.Armies;
 using Calnorex.Game.Models.Combat;
 using Calnorex.Game.Models.Combat.Events;
 using Calnorex.Game.Models.Reports;
-using Calnorex.Game.Models.Spells;
 using Calnorex.Game.Models.Tournaments.Definitions;
 using Calnorex.Game.Popups;
 using Calnorex.Game.Services.Arena;
@@ -49,7 +44,6 @@ using Calnorex.Commons.Models.Capabilities.Commerce;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Services.Switches;
 using Calnorex.Commons.Settings.Items;
-using Calnorex.Commons.Settings.Tutorials;
 using Calnorex.Commons.Utils.Collections;
 
 namespace Calnorex.Game.Facades.Arena {
@@ -713,7 +707,7 @@ namespace Calnorex.Game.Facades.Arena {
         TrackingService.Track("multiplayer", new Dictionary<string, object>() {
           {"Action", "finish"},
           {"Success", operationResult.Success},
-          {"Result", result != CombatResult.Win ? "lose" : "won"},
+          {"Result", result != CombatResult.WON ? "lose" : "won"},
           {"EnemyPower", UnitFacade.GetArmyPower(opponent.Army)},
           {"UserPower", userArmy == null ? 0 : UnitFacade.GetArmyPower(userArmy)}
         });

@@ -23,13 +23,11 @@ namespace Calnorex.Game.Facades.Dungeons
     using Calnorex.Commons.Services.Stocks;
     using Calnorex.Commons.Services.Switches;
     using Calnorex.Commons.Services.Trades;
-    using Calnorex.Commons.Services.Views;
     using Calnorex.Commons.Settings;
     using Calnorex.Game.Facades.Items;
     using Calnorex.Game.Facades.Maps;
     using Calnorex.Game.Models.Maps.Definitions;
     using Calnorex.Game.Popups;
-    using Calnorex.Game.Popups.Dungeon;
     using Calnorex.Game.Service.Grid;
     using Calnorex.Game.Settings.Maps;
 

@@ -1,6 +1,6 @@
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Contexts;
-using Calnorex.Commons.Exceptions;
+using Calnorex.Commons.Models.States.Definitions;
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
@@ -11,7 +11,6 @@ using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Services.Items;
-using Calnorex.Commons.Services.Models;
 using Calnorex.Commons.Services.Tracking;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Items;

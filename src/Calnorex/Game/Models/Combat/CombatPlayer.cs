@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Combat;
-using Calnorex.Game.Models.Skills;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;

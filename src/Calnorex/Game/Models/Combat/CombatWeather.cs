@@ -9,7 +9,6 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Units.Skills;
 using Calnorex.Commons.Utils.Reflection;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Isometric;
 using UnityEngine;
 using Calnorex.Game.Combat;
 

@@ -81,8 +81,8 @@ namespace Calnorex.Game.Models.Units {
 			var targets = new List<CombatSquad>();
 
 			if (this.Definition.TargetType == TargetType.Enemy) {
-				// Enemy team attacks neutral squads; every other team attacks enemy squads.
-				var targetsTeam = team == UnitTeam.ENEMY ? UnitTeam.NEUTRAL : UnitTeam.ENEMY;
+				// The defending team attacks the attackers; every other team attacks the defenders.
+				var targetsTeam = team == UnitTeam.Defender ? UnitTeam.Attacker : UnitTeam.Defender;
 
 				var squads = this.SquadsManager.GetSquads(targetsTeam, false, false).ToList();
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Game.Combat;
-using Calnorex.Game.Location;
+using Calnorex.Game.Models.Units.Skills;
 
 namespace Calnorex.Game.Models.Units
 {

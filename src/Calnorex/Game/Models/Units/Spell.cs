@@ -17,7 +17,7 @@ namespace Calnorex.Game.Models.Units {
 		public UnitTeam Team { get; private set; }
 		public UnitTeam OpponentTeam {
 			get {
-				return this.Team == UnitTeam.Home ? UnitTeam.Away : UnitTeam.Home;
+				return this.Team == UnitTeam.Attacker ? UnitTeam.Defender : UnitTeam.Attacker;
 			}
 		}
 		public UnitTeam TargetTeam {

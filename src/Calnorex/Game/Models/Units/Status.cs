@@ -6,15 +6,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Game.Models.Units.Statuses;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Services.Views;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.View;
 using UnityEngine;
-using Calnorex.Game.Settings.Settings;
-using Calnorex.Game.Models.TeambuildingScreen.Commands;
-using Calnorex.Game.Commands;
 
 namespace Calnorex.Game.Models.Units
 {

@@ -5,9 +5,7 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Units.Statuses;
 using Calnorex.Commons.Utils.Reflection;
 using Calnorex.Game.Combat;
-using Calnorex.GameEngine.Combat.Tasks;
 using Calnorex.Game.Models.Units.Skills;
-using Calnorex.GameEngine.Combat;
 using Calnorex.Commons.Tasks;
 
 namespace Calnorex.Game.Models.Units
@@ -99,7 +97,7 @@ namespace Calnorex.Game.Models.Units
 
 		public UnitTeam OpponentTeam
 		{
-			get { return Team == UnitTeam.User ? UnitTeam.Machine : UnitTeam.User; }
+			get { return Team == UnitTeam.Attacker ? UnitTeam.Defender : UnitTeam.Attacker; }
 		}
 
 		public IEnumerable<Equipment> Equipments

@@ -7,6 +7,7 @@ using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 
 using Calnorex.Game.Models.Units.Statuses;
+using Calnorex.Game.Models.Units;
 
 namespace Calnorex.Game.Tasks.Combat {
 	/// <summary>

@@ -4,7 +4,6 @@ using Calnorex.Commons.Tasks;
 using UnityEngine;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Combat;
-using Calnorex.Game.Managers.Combat;
 using Calnorex.Commons.Injection;
 
 namespace Calnorex.Game.Tasks.Combat

@@ -5,11 +5,14 @@ using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Game.Backend.Messages.Impl;
 using Calnorex.Game.Models.Arena;
+using Calnorex.Game.Services.Units;
 
 namespace Calnorex.Game.Backend.Commands.Impl
 {
 	public class GetArenaOpponentsCommand : OnlineCommand
 	{
+		private IUnitService UnitService { get; set; }
+
 		#region implemented abstract members of OnlineCommand
 
 		/// <summary>
@@ -33,7 +36,7 @@ namespace Calnorex.Game.Backend.Commands.Impl
 				
 				foreach (JSONValue opponent in arenaOpponents)
 				{
-					ArenaPlayer player = JSONHelper.MapArenaPlayer(opponent.Obj);
+					ArenaPlayer player = JSONHelper.MapArenaPlayer(opponent.Obj, UnitService.GetEnemyCustomization);
 					opponents.Add(player);
 				}
 			}

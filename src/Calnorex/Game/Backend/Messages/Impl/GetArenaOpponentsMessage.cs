@@ -1,5 +1,4 @@
 using Calnorex.Commons.Backend.Messages;
-using Calnorex.Commons.Models.Gameplay;
 using Calnorex.Commons.Utils.Json;
 
 namespace Calnorex.Game.Backend.Messages.Impl

@@ -8,7 +8,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
   using Calnorex.Commons.Utils.Json;
 
   using Calnorex.Game.Models.Armies;
-  using Calnorex.Game.Models.Multiplayer.Arena;
 
   /// <summary>
   /// Deferred request that starts an arena fight against one opponent with the chosen army; it can

@@ -10,10 +10,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
   using Calnorex.Commons.Utils.Json;
 
   using Calnorex.Game.Models.Armies;
-  using Calnorex.Game.Models.Multiplayer;
-  using Calnorex.Game.Models.Fight;
-  using Calnorex.Game.Models.Fight.Missions;
-  using Calnorex.Game.Models.Fight.Natures;
 
   /// <summary>
   /// Deferred request that starts a mission by its code with the chosen army, and can be persisted

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Utils.Xfl;
 
 namespace Calnorex.Game.Models.Combat.Definitions {
     /// <summary>

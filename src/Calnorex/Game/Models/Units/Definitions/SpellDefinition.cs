@@ -1,4 +1,3 @@
-using Calnorex.Game.Models.Combat.Presentations;
 
 
 namespace Calnorex.Game.Models.Units.Definitions

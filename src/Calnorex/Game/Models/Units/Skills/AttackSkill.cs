@@ -45,10 +45,10 @@ namespace Calnorex.Game.Models.Units.Skills
 
         protected virtual List<CombatSquad> GetTargetSquads(SkillTriggerData triggerData, Attack attack)
         {
-            // Both-sided attacks target by team; with no owning unit the team is Neutral.
+            // Both-sided attacks target by team; with no owning unit the team is None.
             if (attack.Definition.TargetType == TargetType.Both)
             {
-                return attack.GetTargetSquads(Unit != null ? Unit.squad.Team : UnitTeam.Neutral);
+                return attack.GetTargetSquads(Unit != null ? Unit.squad.Team : UnitTeam.None);
             }
             else
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.ExceptionHandling;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Combat.Definitions;

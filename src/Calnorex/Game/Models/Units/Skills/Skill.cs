@@ -4,6 +4,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Randoms;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Models.Combat.Definitions;
+using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Combat;
 
 namespace Calnorex.Game.Models.Units.Skills

@@ -5,7 +5,6 @@ using Calnorex.Commons.Services.Switches;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Models.Units.Requirers;
 
 namespace Calnorex.Game.Models.Units.Skills
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Commons.ExceptionHandling;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Randoms;
 using Calnorex.Commons.Tasks;

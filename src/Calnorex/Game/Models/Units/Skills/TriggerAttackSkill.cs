@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Calnorex.Commons.ExceptionHandling;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Combat.Definitions;

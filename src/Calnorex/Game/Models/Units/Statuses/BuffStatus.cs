@@ -1,4 +1,3 @@
-using Calnorex.Game.Facades.Notification;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Units.Skills;
 

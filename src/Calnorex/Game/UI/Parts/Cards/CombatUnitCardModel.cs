@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Facades.Items;
-using Calnorex.Commons.Mediators;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils.Collections;
-using Calnorex.Commons.Utils.Extensions;
-using Calnorex.Commons.View.Services;
 using Calnorex.Game.Facades;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Models.Cards;
@@ -17,8 +14,6 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.UI.Parts.Combat;
-using Calnorex.Game.View.Transformers;
 
 namespace Calnorex.Game.UI.Parts.Cards
 {

@@ -4,12 +4,10 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Game.Models.Combat.Definitions;
-using Calnorex.Game.Models.Resources.Definitions;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
 using Calnorex.Game.Settings.Parsers.Mappers.Units;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Commons.Utils.Math;
 
 namespace Calnorex.Game.Settings.Parsers.Mappers.Combat
 {

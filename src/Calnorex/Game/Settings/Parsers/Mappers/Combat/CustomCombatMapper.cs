@@ -1,5 +1,4 @@
 using Calnorex.Commons.Settings.Parsers.Mappers;
-using Calnorex.Commons.Settings.Parsers.Mappers.Teams;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
 

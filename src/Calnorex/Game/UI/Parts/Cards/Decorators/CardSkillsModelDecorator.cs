@@ -1,5 +1,4 @@
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Utils.Extensions;
 using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.UI.Parts.Cards.Decorators

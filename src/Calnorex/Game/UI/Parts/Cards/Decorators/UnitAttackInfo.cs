@@ -3,7 +3,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Settings.Spells;
 
 namespace Calnorex.Game.UI.Parts.Cards.Decorators
 {

@@ -1,0 +1,28 @@
+using Calnorex.Commons.Backend.Commands;
+using Calnorex.Commons.Backend.Messages;
+using Calnorex.Commons.Backend.Results;
+using Calnorex.Game.Backend.Messages.Impl;
+using Calnorex.Game.Models.Armies;
+using Calnorex.Game.Services.Arena;
+
+namespace Calnorex.Game.Backend.Commands.Impl
+{
+	public class SetArenaDefenseCommand : DeferredCommand
+	{
+		private IArenaService ArenaService { get; set; }
+
+		[Parameter]
+		public UserArmy Army { get; set; }
+
+		public override OperationResult Execute()
+		{
+			ArenaService.SetDefense(Army);
+			return new OperationResult();
+		}
+
+		protected override DeferredMessage CreateCustomMessage()
+		{
+			return new SetArenaDefenseMessage(Army);
+		}
+	}
+}
