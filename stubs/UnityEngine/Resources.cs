@@ -7,9 +7,23 @@ using System.Text;
 
 namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
-	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line; art (textures, sprites,
+	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
+	/// <c>child/path: Components &gt; Method</c> for its children and their clicks); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
+		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
+		/// of a button in a prefab file (not a Unity type).</summary>
+		internal sealed class ClickRelay : MonoBehaviour {
+			[SerializeField] internal GameObject target;
+			[SerializeField] internal string method;
+
+			void OnClick() {
+				if (target != null) {
+					target.SendMessage(method);
+				}
+			}
+		}
+
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
@@ -84,9 +98,14 @@ namespace UnityEngine {
 				return null;
 			}
 			List<Type> components = new List<Type>();
+			List<string> childLines = new List<string>();
 			foreach (string line in File.ReadAllLines(file)) {
 				string name = line.Trim();
 				if (name.Length == 0 || name.StartsWith("#")) {
+					continue;
+				}
+				if (name.IndexOf(':') >= 0 || name.IndexOf('>') >= 0) {
+					childLines.Add(name);
 					continue;
 				}
 				Type type = FindType(name);
@@ -97,8 +116,40 @@ namespace UnityEngine {
 				}
 			}
 			GameObject prefab = Placeholder(Path.GetFileNameWithoutExtension(file), components, true);
+			foreach (string line in childLines) {
+				Child(prefab, line, path);
+			}
 			loaded[key] = prefab;
 			return prefab;
+		}
+
+		/// <summary>A prefab line <c>child/path: Component, Component &gt; Method</c>: the child at that path with those
+		/// components, and a click on it (the OnClick message) sent on to <c>Method</c> of the root's scripts, as a
+		/// button wired in the inspector would; either part may be left out.</summary>
+		static void Child(GameObject root, string line, string path) {
+			string method = null;
+			int arrow = line.IndexOf('>');
+			if (arrow >= 0) {
+				method = line.Substring(arrow + 1).Trim();
+				line = line.Substring(0, arrow);
+			}
+			int colon = line.IndexOf(':');
+			GameObject child = root.transform.Find(line.Substring(0, colon >= 0 ? colon : line.Length).Trim()).gameObject;
+			if (colon >= 0) {
+				foreach (string part in line.Substring(colon + 1).Split(',')) {
+					Type type = FindType(part.Trim());
+					if (type == null) {
+						Debug.LogError("Prefab " + path + " names an unknown class: " + part.Trim());
+					} else if (child.GetComponent(type) == null) {
+						child.AddComponent(type);
+					}
+				}
+			}
+			if (!string.IsNullOrEmpty(method)) {
+				ClickRelay relay = child.AddComponent<ClickRelay>();
+				relay.target = root;
+				relay.method = method;
+			}
 		}
 
 		static TextAsset Text(string path) {
