@@ -7,7 +7,6 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Items;
-using Calnorex.Commons.Models.Items.Var;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Events.Stocks;
@@ -25,10 +24,7 @@ using Calnorex.Game.Facades.Commands;
 using Calnorex.Commons.Facades.Commands;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades.Results;
-using Calnorex.Commons.Controllers;
 using Calnorex.Commons.Models.Stats;
-using Calnorex.Commons.Services.Rules;
-using Calnorex.Game.Rules;
 
 namespace Calnorex.Game.Alerts
 {
