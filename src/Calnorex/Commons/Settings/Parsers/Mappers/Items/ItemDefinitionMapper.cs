@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
+using Calnorex.Commons.Models.Capabilities.Commerce;
 using Calnorex.Commons.Models.Capabilities.Depots;
 using Calnorex.Commons.Models.Capabilities.Grids;
 using Calnorex.Commons.Models.Capabilities.Links;
+using Calnorex.Commons.Models.Capabilities.Stocks;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Settings.Links;
 using Calnorex.Commons.Settings.Parsers.Dtos.Depots;
 using Calnorex.Commons.Settings.Parsers.Dtos.Items;
 using Calnorex.Commons.Settings.Parsers.Dtos.Links;
+using Calnorex.Commons.Settings.Parsers.Mappers.Commerce;
 using Calnorex.Commons.Settings.Parsers.Mappers.Locks;
 using Calnorex.Commons.Settings.Parsers.Mappers.States;
+using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Commons.Utils.Csv;
 
 namespace Calnorex.Commons.Settings.Parsers.Mappers.Items
@@ -18,7 +22,7 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Items
 	/// <summary>
 	/// Maps an item of the item settings to its definition, with a capability for each part it
 	/// has: tags, links (also kept in the link settings), lock, states, placement (with the
-	/// collision named, from the settings' collisions) and depot.
+	/// collision named, from the settings' collisions), depot, stock, use, purchase and sale.
 	/// </summary>
 	public class ItemDefinitionMapper : IMapper<ItemDefinition, ItemDefinitionDto, Dictionary<string, TileCollision>>
 	{
@@ -43,6 +47,18 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Items
 			}
 			if (dto.Depot != null) {
 				definition.AddCapability (MapDepot (dto.Depot));
+			}
+			if (dto.Stockable != null) {
+				definition.AddCapability (new Stockable (dto.Stockable.Storage, dto.Stockable.Weight));
+			}
+			if (dto.Consumable != null) {
+				definition.AddCapability (new Consumable (MapperFactory.Get<RewardMapper> ().Map (dto.Consumable.Reward)));
+			}
+			if (dto.Buyable != null) {
+				definition.AddCapability (MapperFactory.Get<BuyableMapper> ().Map (dto.Buyable));
+			}
+			if (dto.Sellable != null) {
+				definition.AddCapability (new Sellable (MapperFactory.Get<RewardMapper> ().Map (dto.Sellable.Reward), MapperFactory.Get<CostMapper> ().Map (dto.Sellable.Cost)));
 			}
 			return definition;
 		}
