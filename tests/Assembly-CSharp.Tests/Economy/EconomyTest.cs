@@ -108,7 +108,12 @@ namespace AssemblyCSharp.Tests.Economy
       </list>
     </property>
   </object>
+  <object id='userDao' class='Calnorex.Commons.Daos.Users.CacheUserDao'/>
+  <object id='userService' class='Calnorex.Commons.Services.Users.UserService'/>
+  <object id='credentialsDao' class='Calnorex.Commons.Daos.Socials.CacheCredentialsDao'/>
+  <object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>
   <object id='storeAdapter' class='Calnorex.Commons.Services.Billing.Adapters.FakeStoreAdapter'/>
+  <object id='calnorexPinAdapter' class='Calnorex.Game.Services.Billing.Adapters.GameCalnorexPinAdapter'/>
   <object id='billingService' class='Calnorex.Game.Services.Billing.GameBillingService'/>
   <object id='commandFacade' class='Calnorex.Game.Facades.Commands.GameCommandFacade'/>
   <object id='stockFacade' class='Calnorex.Game.Facades.Stocks.GameStockFacade'/>
@@ -139,6 +144,7 @@ namespace AssemblyCSharp.Tests.Economy
 				{ BigRicePack, Pack(BigRicePack, 200, 6) },
 				{ Hammer, new ItemDefinition(Hammer, "Hammer") },
 				{ RiceField, RiceFieldDefinition() },
+				{ ShopPack, ShopPackDefinition() },
 			}, new Dictionary<string, int> { { Granary, GranaryLimit } }));
 			SettingsModel.Instance.AddSettings(new CounterSettings(new Dictionary<int, CounterDefinition>
 			{
@@ -148,10 +154,12 @@ namespace AssemblyCSharp.Tests.Economy
 			{
 				{ 1, new GridDefinition(1, new Dimension(20, 20), Index2.Zero, null, null) }
 			}));
+			var resource = new ViewTypeDefinition("resource", "Resources/", null);
 			SettingsModel.Instance.AddSettings(new ViewSettings(new Dictionary<int, ViewDefinition>
 			{
-				{ Hammer, new ViewDefinition(Hammer, "Hammer", null, 0, null, "items", "hammer", null, false, 1, new HashSet<string> { "Tool" }, null) }
-			}, new Dictionary<string, ViewStatDefinition>()));
+				{ Rice, new ViewDefinition(Rice, "Rice", resource, 0, null, "items", "rice", null, false, 1, new HashSet<string>(), null) },
+				{ Hammer, new ViewDefinition(Hammer, "Hammer", resource, 0, null, "items", "hammer", null, false, 1, new HashSet<string> { "Tool" }, null) }
+			}, new Dictionary<string, ViewStatDefinition> { { "credits", new ViewStatDefinition("credits", "gem", "hud") } }));
 			context = Load(Definitions);
 			IGrid grid = context.GetObject<GridFactory>("gridFactory").CreateGrid(1, Index2.Zero, new[] { new Rectangle(0, 0, 20, 20) });
 			context.GetObject<IGridDao>("gridDao").Insert(grid);
@@ -217,6 +225,20 @@ namespace AssemblyCSharp.Tests.Economy
 			definition.AddCapability(new Consumable(new StockTradeValue(Rice, rice, StockStrategy.Exact)));
 			var buyable = new Buyable();
 			buyable.AddBuyMethod(new BuyMethod("resource") { Cost = new UserStatTradeValue(StatUnit.Credits, credits) });
+			definition.AddCapability(buyable);
+			return definition;
+		}
+
+		/// <summary>
+		/// A pack of the shop: 5 credits for 20 rice.
+		/// </summary>
+		private static ItemDefinition ShopPackDefinition()
+		{
+			var definition = new ItemDefinition(ShopPack, "RiceChest");
+			definition.AddCapability(new Taggable(new[] { "ShopPack" }));
+			definition.AddCapability(new Consumable(new StockTradeValue(Rice, 20, StockStrategy.Exact)));
+			var buyable = new Buyable();
+			buyable.AddBuyMethod(new BuyMethod() { Cost = new UserStatTradeValue(StatUnit.Credits, 5) });
 			definition.AddCapability(buyable);
 			return definition;
 		}

@@ -36,7 +36,7 @@ namespace Calnorex.Commons.Services.Billing.Adapters {
 		public override AsyncResult<IMarketOrder> BuyMarketProduct(IBillingProduct product) {
 			User user = UserService.GetUser();
 			SocialUser socialUser = SocialService.GetSocialUser();
-			IMarketOrder marketOrder = new CalnorexPinOrder(product.Id, user.Id, user.VgnId, socialUser.Email ?? string.Empty);
+			IMarketOrder marketOrder = new CalnorexPinOrder(product.Id, user.Id, user.VgnId, (socialUser != null ? socialUser.Email : null) ?? string.Empty);
 			return new AsyncResult<IMarketOrder>((IMarketOrder) marketOrder);
 		}
 
