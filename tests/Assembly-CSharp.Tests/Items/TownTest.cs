@@ -68,6 +68,7 @@ namespace AssemblyCSharp.Tests.Items
     </property>
   </object>
   <object id='tradeService' class='AssemblyCSharp.Tests.Items.TownTest+Gems'/>
+  <object id='commandFacade' class='Calnorex.Game.Facades.Commands.GameCommandFacade'/>
   <object id='itemFacade' class='Calnorex.Game.Facades.Items.GameItemFacade'/>
 </context>";
 
