@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Events.Rules;
+using Calnorex.Commons.Events.Stocks;
 using Calnorex.Commons.Facades.Billing;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades.Results;
@@ -18,6 +19,7 @@ using Calnorex.Commons.Services.Billing.Adapters;
 using Calnorex.Commons.Services.Items;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Threading;
+using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Shops;
 using Calnorex.Game.Facades.Tools;
@@ -114,6 +116,29 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Equal(0, RiceInStock);
 			Assert.Equal(6, Credits);
 			Assert.True(upgraded.Executed);
+		}
+
+		[Fact]
+		public void ABuilderIsBoughtIntoTheStockButNothingGoesIntoAFullStorage()
+		{
+			World(25, 90);
+			var waiting = new Postponed();
+			GameCommandFacade commands = context.GetObject<GameCommandFacade>("commandFacade");
+
+			// "Buy" on the builder alert, with the command that waits on the builder.
+			Assert.True(commands.TryBuyAndStockItem(Builder, 1, waiting).Success);
+			Assert.Equal(1, context.GetObject<IStockDao>("stockDao").GetStockedItem(Builder).Quantity);
+			Assert.Equal(22, Credits);
+
+			// Twenty rice do not fit in the granary: the storage alert is told, nothing is paid.
+			var full = new List<FullStockEventArgs>();
+			context.GetObject<BasicEventManager>("basicEventManager").AddHandler<FullStockEventArgs>((sender, e) => full.Add(e));
+			bool? bought = null;
+			commands.TryBuyAndStockItem(Rice, 20, callback: success => bought = success);
+			Assert.Equal(Granary, Assert.Single(full).Storage);
+			Assert.False(bought);
+			Assert.Equal(90, RiceInStock);
+			Assert.Equal(22, Credits);
 		}
 
 		[Fact]

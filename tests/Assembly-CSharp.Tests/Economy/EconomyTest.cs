@@ -53,6 +53,7 @@ namespace AssemblyCSharp.Tests.Economy
 		public const int RicePack = 3101;
 		public const int BigRicePack = 3102;
 		public const int Hammer = 5200;
+		public const int Builder = 5104;
 		public const int RiceField = 1101;
 		public const int ShopPack = 4001;
 		public const string Granary = "rice";
@@ -139,10 +140,11 @@ namespace AssemblyCSharp.Tests.Economy
 			SettingsModel.Instance.AddSettings(new SpeedUpSettings(new Dictionary<string, SpeedUpDefinition> { { "DEFAULT", speedUp } }));
 			SettingsModel.Instance.AddSettings(new ItemSettings(new Dictionary<int, ItemDefinition>
 			{
-				{ Rice, Stockable(Rice, "Rice") },
+				{ Rice, Bought(Stockable(Rice, "Rice"), 1) },
 				{ RicePack, Pack(RicePack, 50, 2) },
 				{ BigRicePack, Pack(BigRicePack, 200, 6) },
 				{ Hammer, new ItemDefinition(Hammer, "Hammer") },
+				{ Builder, Bought(new ItemDefinition(Builder, "Builder"), 3) },
 				{ RiceField, RiceFieldDefinition() },
 				{ ShopPack, ShopPackDefinition() },
 			}, new Dictionary<string, int> { { Granary, GranaryLimit } }));
@@ -215,6 +217,17 @@ namespace AssemblyCSharp.Tests.Economy
 		}
 
 		/// <summary>
+		/// Bought for so many credits by its default buy method.
+		/// </summary>
+		private static ItemDefinition Bought(ItemDefinition definition, int credits)
+		{
+			var buyable = new Buyable();
+			buyable.AddBuyMethod(new BuyMethod() { Cost = new UserStatTradeValue(StatUnit.Credits, credits) });
+			definition.AddCapability(buyable);
+			return definition;
+		}
+
+		/// <summary>
 		/// A pack of rice ("RiceResource"): bought for credits by the "resource" method, it gives
 		/// its rice when used up.
 		/// </summary>
@@ -237,10 +250,7 @@ namespace AssemblyCSharp.Tests.Economy
 			var definition = new ItemDefinition(ShopPack, "RiceChest");
 			definition.AddCapability(new Taggable(new[] { "ShopPack" }));
 			definition.AddCapability(new Consumable(new StockTradeValue(Rice, 20, StockStrategy.Exact)));
-			var buyable = new Buyable();
-			buyable.AddBuyMethod(new BuyMethod() { Cost = new UserStatTradeValue(StatUnit.Credits, 5) });
-			definition.AddCapability(buyable);
-			return definition;
+			return Bought(definition, 5);
 		}
 
 		/// <summary>
