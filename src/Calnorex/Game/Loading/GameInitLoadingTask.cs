@@ -11,7 +11,6 @@ using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Utils.Web.System;
 using UnityEngine;
 
 namespace Calnorex.Game.Loading

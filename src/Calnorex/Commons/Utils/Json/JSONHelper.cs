@@ -8,7 +8,6 @@ namespace Calnorex.Commons.Utils.Json {
     using Calnorex.Commons.Contexts;
     using Calnorex.Commons.Models.Gaming;
     using Calnorex.Commons.Models.Grids;
-    using Calnorex.Commons.Math;
     using Calnorex.Commons.Tracking;
     using Calnorex.Commons.Utils.Collections;
 
