@@ -11,6 +11,11 @@ public class UILabel : UIWidget
 	public Color effectColor = Color.black;
 
 	/// <summary>
+	/// The dynamic font the text is set in.
+	/// </summary>
+	public Font trueTypeFont;
+
+	/// <summary>
 	/// The text as it fits the label: all of it, since no font measures it.
 	/// </summary>
 	public string processedText
