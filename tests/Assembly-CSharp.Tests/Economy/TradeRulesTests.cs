@@ -64,6 +64,9 @@ namespace AssemblyCSharp.Tests.Economy
 			CostStatus short1 = Assert.Single(Assert.IsType<InsufficientStatsResult>(commands.FindRequirements(stock, paying)).StatsCostsStatus);
 			Assert.Equal(StatUnit.Credits, ((UserStatTradeValue)short1.TradeValue).Unit);
 			Assert.Equal(1, short1.MissingQuantity);
+
+			// Hammers come in no pack: they stay short of stock.
+			Assert.IsType<InsufficientStockResult>(commands.FindRequirements(new StockTradeValue(Hammer, 1, StockStrategy.Exact), paying));
 		}
 
 		[Fact]

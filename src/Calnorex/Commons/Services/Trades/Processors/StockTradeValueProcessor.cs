@@ -12,8 +12,8 @@ namespace Calnorex.Commons.Services.Trades.Processors
 {
 	/// <summary>
 	/// Pays from and gives to the player's stock. A cost the stock is short of may be paid with
-	/// what buying the missing part costs: always for a buyable stock cost, and for a stock cost
-	/// when the operation pays the bribe (PayBribe).
+	/// what buying the missing part costs, when it can be bought: always for a buyable stock
+	/// cost, and for a stock cost when the operation pays the bribe (PayBribe).
 	/// A reward goes into its storage: exactly, or as much as fits (Saturation), or past the
 	/// storage's limit (Overflow, also when the operation says so).
 	/// </summary>
@@ -34,8 +34,9 @@ namespace Calnorex.Commons.Services.Trades.Processors
 		{
 			var stockValue = (QuantityTradeValue)value;
 			int missing = Math.Max (0, GetQuantity (stockValue, context) * quantity - StockService.GetQuantity (stockValue.Code));
-			if (missing > 0 && CanBuyMissing (value, context)) {
-				return TradeService.GetCostsStatus (Multiple (CostCalculator.CalculateCost (stockValue.Code, missing, context)), context);
+			MultipleTradeValue price = missing > 0 ? GetPrice (value, missing, context) : null;
+			if (price != null) {
+				return TradeService.GetCostsStatus (price, context);
 			}
 			return new[] { new CostStatus (value, missing) };
 		}
@@ -45,9 +46,10 @@ namespace Calnorex.Commons.Services.Trades.Processors
 			var stockValue = (QuantityTradeValue)value;
 			int need = GetQuantity (stockValue, context);
 			int have = StockService.GetQuantity (stockValue.Code);
-			if (need > have && CanBuyMissing (value, context)) {
+			MultipleTradeValue price = need > have ? GetPrice (value, need - have, context) : null;
+			if (price != null) {
 				var values = new List<ITradeValue> { Stock (stockValue, have) };
-				values.AddRange (CostCalculator.CalculateCost (stockValue.Code, need - have, context));
+				values.AddRange (price.Values);
 				return values;
 			}
 			return new[] { Stock (stockValue, need) };
@@ -59,10 +61,12 @@ namespace Calnorex.Commons.Services.Trades.Processors
 			int need = GetQuantity (stockValue, context) * quantity;
 			int have = StockService.GetQuantity (stockValue.Code);
 			var paid = new List<ITradeValue> ();
-			if (need > have && (CanBuyMissing (value, context) || GetStrategy (value) == StockStrategy.Saturation)) {
-				if (GetStrategy (value) != StockStrategy.Saturation) {
-					paid.AddRange (TradeService.ProcessCost (Multiple (CostCalculator.CalculateCost (stockValue.Code, need - have, context)), context));
-				}
+			if (need > have && GetStrategy (value) == StockStrategy.Saturation) {
+				need = have;
+			}
+			MultipleTradeValue price = need > have ? GetPrice (value, need - have, context) : null;
+			if (price != null) {
+				paid.AddRange (TradeService.ProcessCost (price, context));
 				need = have;
 			}
 			StockService.RemoveItems (stockValue.Code, need);
@@ -91,6 +95,18 @@ namespace Calnorex.Commons.Services.Trades.Processors
 		protected virtual bool CanBuyMissing (ITradeValue value, IOperationContext context)
 		{
 			return CostCalculator != null && context.HasFlag (OperationFlag.PayBribe);
+		}
+
+		/// <summary>
+		/// What buying the missing part costs; null when it may not, or cannot, be bought.
+		/// </summary>
+		private MultipleTradeValue GetPrice (ITradeValue value, int missing, IOperationContext context)
+		{
+			if (!CanBuyMissing (value, context)) {
+				return null;
+			}
+			MultipleTradeValue price = Multiple (CostCalculator.CalculateCost (((QuantityTradeValue)value).Code, missing, context));
+			return price.Values.Count > 0 ? price : null;
 		}
 
 		private static StockStrategy GetStrategy (ITradeValue value)
