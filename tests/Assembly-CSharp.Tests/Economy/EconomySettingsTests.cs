@@ -70,6 +70,7 @@ namespace AssemblyCSharp.Tests.Economy
 			StockTradeValue stock = reward.Values.OfType<StockTradeValue>().Single();
 			Assert.Equal(StockStrategy.Saturation, stock.Strategy);
 			Assert.Equal(3, stock.Quantity);
+			Assert.Equal("first-time", stock.Category);
 			ProbabilityTradeValue chance = reward.Values.OfType<ProbabilityTradeValue>().Single();
 			Assert.Equal(75, chance.GetProbability(chance.GetValue(0)));
 			Assert.Equal(1, ((StockTradeValue)chance.GetValue(2)).Quantity);

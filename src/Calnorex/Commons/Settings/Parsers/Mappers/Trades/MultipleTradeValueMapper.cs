@@ -6,8 +6,8 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Trades
 {
 	/// <summary>
 	/// Base of the cost and reward mappers: the trade values the element holds, in the order of
-	/// their kinds. One value is the trade value itself; several, or none, a multiple one; no
-	/// element, null.
+	/// their kinds, each of the element's category unless it has its own. One value is the trade
+	/// value itself; several, or none, a multiple one; no element, null.
 	/// </summary>
 	public abstract class MultipleTradeValueMapper<T> : IMapper<ITradeValue, T> where T : MultipleTradeValueDto
 	{
@@ -18,7 +18,15 @@ namespace Calnorex.Commons.Settings.Parsers.Mappers.Trades
 				return null;
 			}
 			List<ITradeValue> values = MapTradeValues(dto);
-			if (values.Count == 1 && dto.Category == null)
+			foreach (ITradeValue value in values)
+			{
+				TradeValue categorized = value as TradeValue;
+				if (categorized != null && categorized.Category == null)
+				{
+					categorized.Category = dto.Category;
+				}
+			}
+			if (values.Count == 1)
 			{
 				return values[0];
 			}
