@@ -20,7 +20,7 @@ using Calnorex.Game.Items;
 using Calnorex.Game.Models.Users;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Facades.Items;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Utils.Geom;
 using Calnorex.Commons.Utils.Reflection;
 
@@ -28,7 +28,7 @@ using Calnorex.Commons.Utils.Reflection;
 /// Controller for one placed item: a fresh instance has Id -1 until SetId, and the item is only
 /// configured once both an Id of zero or more is set and Init has run, whichever comes last.
 /// </summary>
-public class ItemController<T> : ActorController, IItemController where T : ItemFacade
+public class ItemController<T> : ActorController, IItemController where T : GameItemFacade
 {
     public ItemController()
     {
