@@ -141,6 +141,18 @@ namespace Calnorex.Commons.Utils.Unity
 		}
 
 		/// <summary>
+		/// Puts the object and everything under it in the layer of that name.
+		/// </summary>
+		public static void SetLayerRecursively(this GameObject parent, string layerName)
+		{
+			int layer = LayerMask.NameToLayer(layerName);
+			foreach (Transform child in parent.GetComponentsInChildren<Transform>(true))
+			{
+				child.gameObject.layer = layer;
+			}
+		}
+
+		/// <summary>
 		/// A world position in the local space of target.
 		/// </summary>
 		public static Vector3 GlobalToLocal(Transform target, Vector3 position)
