@@ -338,6 +338,10 @@ namespace Calnorex.Commons.Injection
                 point.Set(obj, Resolve(property.Value, point.MemberType));
             }
             InitObject(obj, definition.Singleton);
+            if (definition.InitMethod != null)
+            {
+                definition.Type.GetMethod(definition.InitMethod, Type.EmptyTypes).Invoke(obj, null);
+            }
             return obj;
         }
 

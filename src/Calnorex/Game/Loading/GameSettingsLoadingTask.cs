@@ -28,6 +28,8 @@ namespace Calnorex.Game.Loading
 			yield return new GridSettingsParser("Data/grid-config");
 			yield return new ViewSettingsParser("Data/view-config");
 			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
+			yield return new GoalSettingsParser("Data/goal-config");
+			yield return new GamingSettingsParser("Data/gaming-config");
 		}
 
 		/// <summary>

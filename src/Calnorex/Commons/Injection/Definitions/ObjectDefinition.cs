@@ -42,6 +42,12 @@ namespace Calnorex.Commons.Injection.Definitions
         /// </summary>
         public bool FromScene { get; set; }
 
+        /// <summary>
+        /// The public method without parameters called once the object is built and injected;
+        /// null for none.
+        /// </summary>
+        public string InitMethod { get; set; }
+
         public List<ValueDefinition> ConstructorArgs { get; private set; }
 
         public List<KeyValuePair<string, ValueDefinition>> Properties { get; private set; }

@@ -95,6 +95,7 @@ namespace Calnorex.Commons.Injection.Parsers
             definition.Singleton = (bool?)element.Attribute("singleton") ?? true;
             definition.Lazy = (bool?)element.Attribute("lazy") ?? false;
             definition.FromScene = (bool?)element.Attribute("scene") ?? false;
+            definition.InitMethod = (string)element.Attribute("init-method");
             foreach (XElement child in element.Elements())
             {
                 switch (child.Name.LocalName)

@@ -1,7 +1,7 @@
-using Calnorex.Commons.Models.Goals.Definitions;
-
 namespace Calnorex.Commons.Services.Goals.Processors
 {
+    using Calnorex.Commons.Models.Goals.Definitions;
+
     /// <summary>
     /// Works out progress already made on a task before it starts.
     /// </summary>
