@@ -22,6 +22,11 @@ public class ActorController : Actor, IActorController
     protected const int STATE_OPEN = 1;
 
     /// <summary>
+    /// The anchor of the view shown while the actor is selected.
+    /// </summary>
+    protected const string SELECTED = "selected";
+
+    /// <summary>
     /// The view the controller shows.
     /// </summary>
     public ActorViewController viewController;

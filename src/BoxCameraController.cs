@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Utils.Devices;
 /// <summary>
 /// this class provide a boxified interval of movement to camera
 /// 

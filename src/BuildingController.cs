@@ -25,8 +25,6 @@ using Calnorex.Commons.Utils;
 
 using Calnorex.Game.Effects;
 using Calnorex.Game.Facades.Stats;
-using Calnorex.Game.Facades.Time;
-using Calnorex.Game.Models.Stats;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Town;
 
@@ -337,7 +335,7 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
 
     protected virtual void OnUpgrade()
     {
-        if (CanUpgrade())
+        if (CanUpgrade)
         {
             Facade.TryInteract(Id, Trigger.upgrade, HandleTryUpgradeResult);
         }

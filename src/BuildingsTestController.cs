@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Calnorex.Commons.Unity;
-using Calnorex.BiTu.Buildings.ControllerView;
 
 public class BuildingsTestController : MonoBehaviour
 {

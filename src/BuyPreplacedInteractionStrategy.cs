@@ -3,7 +3,6 @@ using UnityEngine;
 using Calnorex.Commons.FSM;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Tasks.Anim;
 using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Events;

@@ -2,16 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.UI.Parts;
-using Calnorex.Commons.UI.Popups;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Bundles.Assets;
-using Calnorex.Game.Facades.Inventory;
 using Calnorex.Game.Items;
-using Calnorex.Game.Models.Building;
-using Calnorex.Game.Models.Inventory;
-using Calnorex.Game.Models.Maps.Regions;
-using Calnorex.Game.Models.TileItems;
 using Calnorex.Commons.Utils.View;
 
 /// <summary>
@@ -26,6 +19,8 @@ public class ContextPopup : GamePopup
         Upgrade,
         Accelerate,
         Accelerate2,
+        Accelerate3,
+        Accelerate4,
         HeroAccelerate,
         HeroAccelerate2,
         ProgressOnly,

@@ -2,20 +2,14 @@ using System.Collections.Generic;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items.Factories;
-using Calnorex.Commons.Models.Type.Enums;
 using Calnorex.Commons.Sounds;
 using Calnorex.Game.Characters.Controller;
-using Calnorex.Game.Core.Configuration;
 using Calnorex.Game.Effects;
-using Calnorex.Game.Effects.ViewEffects.ParticleEffects;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Grids;
 using Calnorex.Game.Models.Units;
-using Calnorex.Game.Models.States.StateMachines;
-using Calnorex.Game.Models.Units.Instances;
-using Calnorex.Game.Providers;
 using UnityEngine;
 
 /// <summary>

@@ -1,18 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Contexts;
-using Calnorex.Commons.Entities.Rewards;
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Trades;
-using Calnorex.Commons.Render;
-using Calnorex.Commons.Resizes;
-using Calnorex.Commons.Resizes.All;
-using Calnorex.Commons.ScheduleServices.Scores;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Randoms;
-using Calnorex.Game.Controller;
-using Calnorex.Game.Controller.Domain;
 using UnityEngine;
 
 /// <summary>

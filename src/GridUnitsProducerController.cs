@@ -2,24 +2,18 @@ using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Events.States;
-using Calnorex.Commons.Facades.Countdown;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items;
-using Calnorex.Commons.Models.Items.Actions;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Items.Factories;
-using Calnorex.Commons.Models.Storages;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Models.Views;
-using Calnorex.Commons.Models.Views.Factories;
 using Calnorex.Game.Facades.Depots;
-using Calnorex.Game.Facades.TradeSystems;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Items;
-using Calnorex.Game.Managers.Townhalls;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Utils.Pooling;
 
 /// <summary>
 /// Grows the groove meshes found under its own container path.

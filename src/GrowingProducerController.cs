@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Utils.Pooling;
 
 /// <summary>
 /// Shows one of three plant meshes named state0 to state2 as production goes on.

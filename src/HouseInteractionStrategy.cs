@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Interaction;
 

@@ -1,7 +1,5 @@
 using Calnorex.Commons.FSM;
 using Calnorex.Commons.Interaction;
-using Calnorex.Commons.Services.InputManager;
-using Calnorex.Commons.Services.InteractionManager;
 
 public class NotAvailableInteractionStrategy : TownInteractionStrategy
 {

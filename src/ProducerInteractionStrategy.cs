@@ -1,6 +1,5 @@
 using UnityEngine;
 using Calnorex.Commons.Actors;
-using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.FSM;

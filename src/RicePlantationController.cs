@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Commons.Utils.Pooling;
 
 /// <summary>
 /// Uses the same container path as the base class, stated here explicitly.

@@ -6,7 +6,6 @@ using Calnorex.Game.Events.Stocks;
 using Calnorex.Game.Facades.Stocks;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.UI;
-using Calnorex.Game.UI.Parts.Base;
 using Calnorex.Game.UI.Parts.Cards;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using Calnorex.Commons.Contexts;
  using Calnorex.Commons.Facades.Results;
  using Calnorex.Commons.Facades.Items;
  using Calnorex.Commons.Sounds;
- using Calnorex.Commons.Utils.TimeLine;
- using Calnorex.Game.Facades.Alerts;
  using Calnorex.Game.Facades.Stocks;
  using Calnorex.Game.Items;
  using Calnorex.Game.Models.Cards;
@@ -227,7 +225,7 @@ public class SpellsTowerController : WorkshopController
         var readyState = ItemStates.GetState("Ready", stateSuffix);
         var productionType = int.Parse(stateSuffix);
         var definition = Facade.GetItemDefinitionById(Id);
-        var buildingValue = Facade.GetRewardByCode(definition, readyState, Constants.EVENT_KEY_PRESS, productionType);
+        var buildingValue = Facade.GetRewardByCode(definition, readyState, ItemActions.Press, productionType);
         string stockableName = string.Empty;
         // Stock and depot rewards both give a name; any other reward leaves the unit name empty.
         if (buildingValue is StockTradeValue)
@@ -290,7 +288,7 @@ public class SpellsTowerController : WorkshopController
     {
         ICardStockable model = (ICardStockable)card;
 
-        string action = ItemActions.GetAction(Constants.EVENT_KEY_BUILD, model.ItemCode.ToString());
+        string action = ItemActions.GetAction(ItemActions.Build, model.ItemCode.ToString());
 
         var parameterList = new TaskParameterList();
         parameterList.AddParameter(new TaskParameter("itemCode", model.ItemCode));

@@ -5,14 +5,13 @@ using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Game.Events.Stocks;
 using Calnorex.Game.Facades.Stocks;
-using Calnorex.Game.Tutorials;
 using Calnorex.Game.UI.Parts.Cards;
 using UnityEngine;
 using System.Collections.Generic;
 
 public class StorageBuildingController : BuildingController
 {
-    protected List<ItemDefinition> stockedItems;
+    protected IList<ItemDefinition> stockedItems;
     protected int storageCounter;
     protected string storageName;
         

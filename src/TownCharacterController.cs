@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Utils.Randoms;
-using Calnorex.Game.View.Worlds;
 
 public class TownCharacterController : TownWandererController
 {

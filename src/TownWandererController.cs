@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Calnorex.Game.Actors;
 using Calnorex.Commons.Models.Grids;
-using Calnorex.Game.Actors.TownObjects;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Characters.Controller;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Calnorex.Game.Actors;
 using Calnorex.Game.Tasks.Misc;
 using Calnorex.Commons.Tasks;
 

@@ -6,15 +6,12 @@ using Calnorex.Commons.Facades;
 using Calnorex.Commons.Settings;
 using Calnorex.Game;
 using Calnorex.Game.Facades;
-using Calnorex.Commons.Facades.Commands.Handler;
-using Calnorex.Commons.Models.Items.Data;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Misc;
 using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Game.Models.Cards;
-using Calnorex.Game.Settings.Effects;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Tasks.Parameter;
@@ -22,16 +19,12 @@ using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Models.States.Definitions;
-using Calnorex.Game.View.Controller;
-using Calnorex.Game.View.Cell;
-using Calnorex.Game.Characters.Controller.Action;
 using Calnorex.Game.UI.Parts.Cards;
 using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Facades.Dungeons;
 using Calnorex.Commons.Contexts;
-using Calnorex.Game.Services.Settings;
 
 /// <summary>
 /// Barracks base class: it lists the units that can be built, opens a card selector, starts

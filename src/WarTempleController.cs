@@ -7,30 +7,21 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.View.Tooltip;
 
 using Calnorex.Game;
 using Calnorex.Game.Items;
-using Calnorex.Game.Entities.Controller;
-using Calnorex.Game.Events.Alerts;
 using Calnorex.Game.Facades;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Game.Localization;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Items;
-using Calnorex.Game.Models.Players;
 using Calnorex.Game.Settings.Items;
-using Calnorex.Game.View.Converter;
 using Calnorex.Game.Facades.WarTemples;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Facades.Shop;
 using Calnorex.Game.Facades.Users;
-using Calnorex.Game.Models.Characters;
 using Calnorex.Game.View.Tooltips;
-using Calnorex.Game.View.Cell;
 
 /// <summary>
 /// Storage building that hands activation over to the war temple screen.

@@ -1,6 +1,5 @@
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Services.Models;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Units;

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Locale;
-using Calnorex.Commons.Models.Views.Mesh;
 using Calnorex.Commons.UI.Parts;
-using Calnorex.Commons.UI.Widgets;
 using Calnorex.Game.UI.Parts.Cards;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.UI.Parts.Combat.Portraits;
 
 namespace Calnorex.Game.UI.Parts.Cards
 {
