@@ -143,7 +143,7 @@ public class CombatAttackResolver : Actor
                 // The walk back and the statuses still run.
                 if (result != null)
                 {
-                    if (result.SelectedAttack.Definition.TargetType == TargetType.Enemy)
+                    if (result.SelectedAttack.Definition.TargetType == TargetType.Opponent)
                     {
                         if (attack.Definition.View.LookAtTarget)
                         {
@@ -166,7 +166,7 @@ public class CombatAttackResolver : Actor
 
                     yield return StartCoroutine(TestViewAttackEnd(result, attackTask));
 
-                    if (result.SelectedAttack.Definition.TargetType == TargetType.Enemy)
+                    if (result.SelectedAttack.Definition.TargetType == TargetType.Opponent)
                     {
                         if (isMeleeAttack)
                         {
@@ -344,7 +344,7 @@ public class CombatAttackResolver : Actor
     /// </summary>
     public IEnumerator CheckAttackSkillTriggers(AttackResult result)
     {
-        if (combatManager.RulesManager.SpecialRule != SpecialRule.Powerless && result.SelectedAttack.Definition.TargetType == TargetType.Enemy)
+        if (combatManager.RulesManager.SpecialRule != SpecialRule.Powerless && result.SelectedAttack.Definition.TargetType == TargetType.Opponent)
         {
             yield return StartCoroutine(combatManager.SkillsManager.TriggerOnHit(result));
             yield return StartCoroutine(CheckDamageSkillTriggers(result.Hit));

@@ -4,7 +4,6 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;

@@ -12,7 +12,6 @@ using Calnorex.Game.Facades.Screenshot;
 using Calnorex.Game.Helpers;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Settings.Units;
-using Debug = Calnorex.Commons.Utils.Debug.Debug;
 
 /// <summary>
 /// Hero level-up screen: it shows which stats went up, the equipment unlocked at the new level and

@@ -15,7 +15,6 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Debug = Calnorex.Commons.Utils.Debug.Debug;
 
 /// <summary>
 /// Screen showing a new or upgraded unit: stat arrows, any skill unlocked at this level, the 3D

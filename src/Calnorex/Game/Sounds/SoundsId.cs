@@ -1,6 +1,4 @@
-using Calnorex.Game.Models.Buildings;
 using Calnorex.Game.Models.Units;
-using Calnorex.Game.Models.Sounds;
 
 namespace Calnorex.Game.Sounds {
 

@@ -15,7 +15,6 @@ using Calnorex.Commons.Utils.Collections;
 
 
 
-using Calnorex.Commons.Utils.Logging;
 
 using Calnorex.Game.Messenger;
 

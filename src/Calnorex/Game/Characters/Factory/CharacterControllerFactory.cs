@@ -27,7 +27,6 @@ using Calnorex.Game.Characters.Controller;
 
 using Calnorex.Game.Condition;
 
-using Calnorex.Game.Models.Animations.Builders;
 
 using Calnorex.Game.Models.Character.Definition;
 
@@ -37,7 +36,6 @@ using Calnorex.Game.State.Transition;
 
 using Calnorex.Game.Tasks;
 
-using Calnorex.Game.Tasks.Character;
 
 
 

@@ -9,7 +9,6 @@ using Calnorex.Commons.Materials;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Models.Views.Game;
 using Calnorex.Commons.Unity;
-using Calnorex.Commons.Utils.Helpers;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Reflection;
 using Calnorex.Commons.Utils.Unity;
@@ -18,12 +17,9 @@ using Calnorex.Commons.Models.Views;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Views.Registrar;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Settings.Core;
-using Calnorex.Commons.Utils.Unity.UI;
 using Calnorex.Commons.Interaction;
 
 namespace Calnorex.Game.Characters.Factory

@@ -5,7 +5,6 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils;
-using Calnorex.Commons.Utils.Debug;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Users;

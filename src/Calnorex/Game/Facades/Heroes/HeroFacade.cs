@@ -35,7 +35,6 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Contexts;
-using Calnorex.Commons.Models.Trades.Definitions;
 
 namespace Calnorex.Game.Facades.Heroes
 {

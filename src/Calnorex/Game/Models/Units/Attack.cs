@@ -80,7 +80,7 @@ namespace Calnorex.Game.Models.Units {
 		public List<CombatSquad> GetTargetSquads(UnitTeam team) {
 			var targets = new List<CombatSquad>();
 
-			if (this.Definition.TargetType == TargetType.Enemy) {
+			if (this.Definition.TargetType == TargetType.Opponent) {
 				// The defending team attacks the attackers; every other team attacks the defenders.
 				var targetsTeam = team == UnitTeam.Defender ? UnitTeam.Attacker : UnitTeam.Defender;
 
