@@ -82,6 +82,7 @@ public class CombatAnimationTestController:Actor
 
 	private void StartCombatTest(){
 		if(attacker != null && defender != null){
+			StartCoroutine(WaitAndPlayAttack());
 		}
 	}
 	
@@ -319,11 +320,11 @@ public class CombatAnimationTestController:Actor
 	
 	private ActorViewController GetActorView( string prefabPath, string animatorPath )
 	{
-		GameObject go = (GameObject)GameObject.Instantiate( AssetsManager.Load<GameObject>( prefabPath) );
+		GameObject go = (GameObject)GameObject.Instantiate( AssetsManager.LoadPrefab<GameObject>( prefabPath) );
 		Animator originalAnimator = go.GetComponentInChildren<Animator>();
 		if( originalAnimator != null )
 		{
-			GameObject animatorPrefab = AssetsManager.Load<GameObject>( animatorPath );
+			GameObject animatorPrefab = AssetsManager.LoadPrefab<GameObject>( animatorPath );
 			if( animatorPrefab != null )
 			{
 				GameObject animatorGO = originalAnimator.gameObject;

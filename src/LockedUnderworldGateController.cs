@@ -308,7 +308,7 @@ public class LockedUnderworldGateController : BuildingController
 	
 	protected void CreateReadyToUpgradeSign()
 	{
-		GameObject prefab = Instantiate(AssetsManager.Load<GameObject>("GamePrefabs/Buildings/ConstructionSign")) as GameObject;
+		GameObject prefab = Instantiate(AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Buildings/ConstructionSign")) as GameObject;
 		prefab.transform.parent = viewController.GetAnchor(SIGN_ANCHOR);
 		prefab.transform.localPosition = Vector3.zero;
 		// Setting the parent can change scale, so it is reset after parenting.

@@ -133,7 +133,7 @@ public class UnitsAnimationTestController : MonoBehaviour
 						
 			try
 			{
-				animator = AssetsManager.Load<GameObject>(animatorPath);
+				animator = AssetsManager.LoadPrefab<GameObject>(animatorPath);
 			}
 			catch(Exception exception)
 			{

@@ -57,14 +57,19 @@ namespace Player {
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
 			},
-			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera" },
+			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera" },
 			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera" },
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
 
-		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu.</summary>
+		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu; the combat
+		/// animation test lists its fighters.</summary>
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
+			["CombatAnimationTest"] = () => {
+				Component test = GameObject.Find("CombatAnimationTest").GetComponent(TypeNamed("CombatAnimationTestController"));
+				test.GetType().GetField("unitsNames").SetValue(test, new List<string> { "Samurai", "Archer" });
+			},
 			["Resources/Scenes/MainLoading"] = () => {
 				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
 				play.GetComponent<UILabel>().text = "Play";
