@@ -2,13 +2,6 @@ using UnityEngine;
 
 namespace Calnorex.Commons.UI.Parts
 {
-    public interface IUIPartController
-    {
-        bool PartEnabled { get; set; }
-        void Init(IUIPartModel model);
-        void Clear();
-    }
-
     /// <summary>
     /// Base controller: Init and Clear do nothing, and enabling toggles its own GameObject.
     /// </summary>
