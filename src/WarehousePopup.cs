@@ -12,8 +12,8 @@ using Calnorex.Game.Models.Warehouses;
 /// </summary>
 public class WarehousePopup : GamePopup
 {
-    private const string ITEM_PREFAB = "Warehouse/WarehouseItem";
-    private const string LOCKED_ITEM_PREFAB = "Warehouse/WarehouseLockedItem";
+    private const string ITEM_PREFAB = "Popups/Warehouse/WarehouseItem";
+    private const string LOCKED_ITEM_PREFAB = "Popups/Warehouse/WarehouseLockedItem";
 
     public UIGrid ItemsGrid;
 

@@ -58,7 +58,7 @@ namespace Player {
 				"Map: TerritoriesMapWorld",
 			},
 			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera" },
-			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera" },
+			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera" },
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
@@ -70,6 +70,10 @@ namespace Player {
 				play.GetComponent<UILabel>().text = "Play";
 				GameObject menu = play.transform.parent.gameObject;
 				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
+			},
+			// The buildings whose levels the test scene shows (GamePrefabs/<name>_Lvl<level>).
+			["BuildingsTest"] = () => {
+				GameObject.Find("BuildingsTest").GetComponent<BuildingsTestController>().buildingNames = new List<string> { "Buildings/RiceField", "Buildings/Granary" };
 			},
 		};
 
