@@ -65,7 +65,9 @@ public class GameCardView : CardView
             var costItem = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>(COST_ITEM_PREFAB));
             costItem.transform.AttachToParent(grid.transform);
             costItem.name = cost.name;
-            NGUIUtils.ChangeSprite(UnityUtils.GetComponentByName<UISprite>(costItem, "icon"), cost.atlasName, cost.iconName);
+            UISprite icon = UnityUtils.GetComponentByName<UISprite>(costItem, "icon");
+            icon.atlas = NGUIUtils.FindAtlas(cost.atlasName);
+            icon.spriteName = cost.iconName;
             UnityUtils.GetComponentByName<UILabel>(costItem, "quantity").text = cost.quantity.ToString();
         }
         grid.Reposition();

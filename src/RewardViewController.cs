@@ -19,7 +19,8 @@ public class RewardViewController : MonoBehaviour
     {
         if (Icon != null)
         {
-            NGUIUtils.ChangeSprite(Icon, info.atlasName, info.iconName);
+            Icon.atlas = NGUIUtils.FindAtlas(info.atlasName);
+            Icon.spriteName = info.iconName;
         }
         if (RuneIcon != null)
         {

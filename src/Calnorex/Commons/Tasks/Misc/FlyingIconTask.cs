@@ -48,7 +48,11 @@ namespace Calnorex.Commons.Tasks.Misc
 			UISprite sprite = icon.GetComponentInChildren<UISprite>();
 			if (sprite != null)
 			{
-				NGUIUtils.ChangeSprite(sprite, atlasName, iconName);
+				if (!string.IsNullOrEmpty(atlasName))
+				{
+					sprite.atlas = NGUIUtils.FindAtlas(atlasName);
+				}
+				sprite.spriteName = iconName;
 			}
 
 			IEnumerator flight = new TweenPositionSubTask(icon.transform, from, to, duration, Easing.Float.EaseInOutCubic).Update();

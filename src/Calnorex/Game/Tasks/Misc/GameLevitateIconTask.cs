@@ -29,7 +29,11 @@ namespace Calnorex.Game.Tasks.Misc
 			UISprite sprite = UnityUtils.GetComponentByName<UISprite>(Icon, "icon");
 			if (sprite != null)
 			{
-				NGUIUtils.ChangeSprite(sprite, atlasName, iconName);
+				if (!string.IsNullOrEmpty(atlasName))
+				{
+					sprite.atlas = NGUIUtils.FindAtlas(atlasName);
+				}
+				sprite.spriteName = iconName;
 			}
 			UILabel label = UnityUtils.GetComponentByName<UILabel>(Icon, "quantity");
 			if (label != null)
