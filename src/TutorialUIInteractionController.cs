@@ -1,14 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Models.Inventory;
-using Calnorex.Commons.Net.Rest;
-using Calnorex.Commons.Services.Game;
 using Calnorex.Commons.Services.Tutorials;
-using Calnorex.Commons.UI.Tutorials;
-using Calnorex.Commons.Services.Inventory;
-using Calnorex.Commons.Services.Players;
-using Calnorex.Commons.Services.Game.RefreshAll;
 
 /// <summary>
 /// Registry of top-level filters by name. Paths are dotted: the first segment picks a filter here,

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Tasks.Barriers;
 using Calnorex.Commons.Utils.Resolver;
-using Calnorex.Game.Scripts.Arena.Matrix;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Settings;
-using Calnorex.Game.Models.Inventories;
 using Calnorex.Game.Models.Items;
-using Calnorex.Game.Models.Items.Parties;
-using Calnorex.Game.Models.Items.Treasures;
 using Calnorex.Game.Models.Units.Definitions;
 
 namespace Calnorex.Game.Settings.Items

@@ -1,4 +1,3 @@
-using Calnorex.Commons.Facades.Requests;
 using Calnorex.Commons.Tasks.Parameter;
 
 namespace Calnorex.Commons.Facades.Commands.Delegate
