@@ -1,9 +1,6 @@
 using UnityEngine;
-using Calnorex.Commons.Factories.Models;
 using Calnorex.Commons.Services.Tutorials;
-using Calnorex.Commons.UI.Tutorials;
 using Calnorex.Commons.Facades.Tutorials;
-using Calnorex.Commons.Model.Game.Activity;
 
 public class TutorialsManager : Actor {
 

@@ -80,7 +80,7 @@ namespace Calnorex.Game.Services.DailyBonuses
                 // is saved, because SetDailyBonusGrid is never reached.
                 grid.Flags = ChangeFlag(grid.Flags, day, 'A');
                 var definition = gridDefinition.GetDailyBonus(day);
-                TradeService.ProcessCost(definition.Cost, new BasicOperationContext(), OperationContextDirection.Out);
+                TradeService.ProcessCost(definition.Cost, new BasicOperationContext());
             }
             else
             {
@@ -105,7 +105,7 @@ namespace Calnorex.Game.Services.DailyBonuses
                 // collected, which stops the same reward from being granted twice.
                 grid.Flags = ChangeFlag(grid.Flags, day, 'C');
                 var definition = gridDefinition.GetDailyBonus(day);
-                TradeService.ProcessReward(definition.Reward, new BasicOperationContext(), OperationContextDirection.Out);
+                TradeService.ProcessReward(definition.Reward, new BasicOperationContext());
             }
             else
             {

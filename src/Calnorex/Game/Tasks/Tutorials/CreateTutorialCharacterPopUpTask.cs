@@ -8,7 +8,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Locale;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Utils.Helpers;
 using Calnorex.Game.Events.Achievements;
 
 namespace Calnorex.Game.Tasks.Tutorials

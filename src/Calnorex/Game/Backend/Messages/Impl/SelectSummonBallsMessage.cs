@@ -4,7 +4,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
     using Calnorex.Commons.Backend.Messages;
     using Calnorex.Commons.Utils;
     using Calnorex.Commons.Utils.Json;
-    using Calnorex.Game.Models.Account;
 
     /// <summary>
     /// Deferred message with no payload. Both the JSON body and the binary record are empty.

@@ -7,7 +7,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
     using Calnorex.Commons.Utils.Json;
     using Calnorex.Commons.Models.Gaming;
     using Calnorex.Game.Models.Items;
-    using Calnorex.Game.Models.Player;
 
     /// <summary>
     /// Updates hero equipment using a list of codes, persisted as a count followed by that many

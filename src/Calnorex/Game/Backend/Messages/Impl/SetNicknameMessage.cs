@@ -3,7 +3,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
     using System.IO;
     using Calnorex.Commons.Backend.Messages;
     using Calnorex.Commons.Utils.Json;
-    using Calnorex.Game.Models.Player;
 
     /// <summary>
     /// Sets the player nickname.

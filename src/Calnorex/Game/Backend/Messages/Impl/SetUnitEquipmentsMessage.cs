@@ -7,7 +7,6 @@ namespace Calnorex.Game.Backend.Messages.Impl {
     using Calnorex.Commons.Utils.Json;
     using Calnorex.Commons.Models.Gaming;
     using Calnorex.Game.Models.Items;
-    using Calnorex.Game.Models.Player;
 
     /// <summary>
     /// Updates the equipment of one unit. The unit code is followed by its equipment codes.
