@@ -53,6 +53,7 @@ namespace AssemblyCSharp.Tests.Economy
 		public const int RicePack = 3101;
 		public const int BigRicePack = 3102;
 		public const int Hammer = 5200;
+		public const int Builder = 5104;
 		public const int RiceField = 1101;
 		public const int ShopPack = 4001;
 		public const string Granary = "rice";
@@ -108,7 +109,12 @@ namespace AssemblyCSharp.Tests.Economy
       </list>
     </property>
   </object>
+  <object id='userDao' class='Calnorex.Commons.Daos.Users.CacheUserDao'/>
+  <object id='userService' class='Calnorex.Commons.Services.Users.UserService'/>
+  <object id='credentialsDao' class='Calnorex.Commons.Daos.Socials.CacheCredentialsDao'/>
+  <object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>
   <object id='storeAdapter' class='Calnorex.Commons.Services.Billing.Adapters.FakeStoreAdapter'/>
+  <object id='calnorexPinAdapter' class='Calnorex.Game.Services.Billing.Adapters.GameCalnorexPinAdapter'/>
   <object id='billingService' class='Calnorex.Game.Services.Billing.GameBillingService'/>
   <object id='commandFacade' class='Calnorex.Game.Facades.Commands.GameCommandFacade'/>
   <object id='stockFacade' class='Calnorex.Game.Facades.Stocks.GameStockFacade'/>
@@ -134,11 +140,13 @@ namespace AssemblyCSharp.Tests.Economy
 			SettingsModel.Instance.AddSettings(new SpeedUpSettings(new Dictionary<string, SpeedUpDefinition> { { "DEFAULT", speedUp } }));
 			SettingsModel.Instance.AddSettings(new ItemSettings(new Dictionary<int, ItemDefinition>
 			{
-				{ Rice, Stockable(Rice, "Rice") },
+				{ Rice, Bought(Stockable(Rice, "Rice"), 1) },
 				{ RicePack, Pack(RicePack, 50, 2) },
 				{ BigRicePack, Pack(BigRicePack, 200, 6) },
 				{ Hammer, new ItemDefinition(Hammer, "Hammer") },
+				{ Builder, Bought(new ItemDefinition(Builder, "Builder"), 3) },
 				{ RiceField, RiceFieldDefinition() },
+				{ ShopPack, ShopPackDefinition() },
 			}, new Dictionary<string, int> { { Granary, GranaryLimit } }));
 			SettingsModel.Instance.AddSettings(new CounterSettings(new Dictionary<int, CounterDefinition>
 			{
@@ -148,10 +156,12 @@ namespace AssemblyCSharp.Tests.Economy
 			{
 				{ 1, new GridDefinition(1, new Dimension(20, 20), Index2.Zero, null, null) }
 			}));
+			var resource = new ViewTypeDefinition("resource", "Resources/", null);
 			SettingsModel.Instance.AddSettings(new ViewSettings(new Dictionary<int, ViewDefinition>
 			{
-				{ Hammer, new ViewDefinition(Hammer, "Hammer", null, 0, null, "items", "hammer", null, false, 1, new HashSet<string> { "Tool" }, null) }
-			}, new Dictionary<string, ViewStatDefinition>()));
+				{ Rice, new ViewDefinition(Rice, "Rice", resource, 0, null, "items", "rice", null, false, 1, new HashSet<string>(), null) },
+				{ Hammer, new ViewDefinition(Hammer, "Hammer", resource, 0, null, "items", "hammer", null, false, 1, new HashSet<string> { "Tool" }, null) }
+			}, new Dictionary<string, ViewStatDefinition> { { "credits", new ViewStatDefinition("credits", "gem", "hud") } }));
 			context = Load(Definitions);
 			IGrid grid = context.GetObject<GridFactory>("gridFactory").CreateGrid(1, Index2.Zero, new[] { new Rectangle(0, 0, 20, 20) });
 			context.GetObject<IGridDao>("gridDao").Insert(grid);
@@ -207,6 +217,17 @@ namespace AssemblyCSharp.Tests.Economy
 		}
 
 		/// <summary>
+		/// Bought for so many credits by its default buy method.
+		/// </summary>
+		private static ItemDefinition Bought(ItemDefinition definition, int credits)
+		{
+			var buyable = new Buyable();
+			buyable.AddBuyMethod(new BuyMethod() { Cost = new UserStatTradeValue(StatUnit.Credits, credits) });
+			definition.AddCapability(buyable);
+			return definition;
+		}
+
+		/// <summary>
 		/// A pack of rice ("RiceResource"): bought for credits by the "resource" method, it gives
 		/// its rice when used up.
 		/// </summary>
@@ -219,6 +240,17 @@ namespace AssemblyCSharp.Tests.Economy
 			buyable.AddBuyMethod(new BuyMethod("resource") { Cost = new UserStatTradeValue(StatUnit.Credits, credits) });
 			definition.AddCapability(buyable);
 			return definition;
+		}
+
+		/// <summary>
+		/// A pack of the shop: 5 credits for 20 rice.
+		/// </summary>
+		private static ItemDefinition ShopPackDefinition()
+		{
+			var definition = new ItemDefinition(ShopPack, "RiceChest");
+			definition.AddCapability(new Taggable(new[] { "ShopPack" }));
+			definition.AddCapability(new Consumable(new StockTradeValue(Rice, 20, StockStrategy.Exact)));
+			return Bought(definition, 5);
 		}
 
 		/// <summary>
