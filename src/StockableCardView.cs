@@ -1,13 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Calnorex.Commons.Services.Achievements;
-using Calnorex.Commons.Model.Achievement;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Services.Game;
 using Calnorex.Commons.UI;
-using Calnorex.Commons.FX;
 using Calnorex.Commons.UI.Parts;
-using Calnorex.Commons.Factories.Models;
 
 /// <summary>
 /// A card view whose visible parts are chosen by mode through the selector.

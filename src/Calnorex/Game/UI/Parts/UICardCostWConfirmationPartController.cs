@@ -1,7 +1,6 @@
 using UnityEngine;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.UI.Parts;
-using Calnorex.Commons.UI.Windows.Transitions;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Facades.Items;

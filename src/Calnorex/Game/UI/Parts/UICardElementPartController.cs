@@ -1,4 +1,3 @@
-using Calnorex.Commons.Consts;
 using Calnorex.Commons.UI.Parts;
 using Calnorex.Game.Models.Units;
 

@@ -4,7 +4,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Utils.Collections;
-using Calnorex.Commons.Utils.Extensions;
 using Calnorex.Game.Facades.Items;
 
 namespace Calnorex.Game.UI.Parts.Cards

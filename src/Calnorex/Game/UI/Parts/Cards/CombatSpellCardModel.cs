@@ -7,7 +7,6 @@ using Calnorex.Commons.Locale;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Commons.Models.Views.Mesh;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Collections;

@@ -1,7 +1,6 @@
 using Calnorex.Commons.Injection;
 using System;
 using System.Collections.Generic;
-using Calnorex.Commons.Consts;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Locale;
 using Calnorex.Commons.Models.Views.Definitions;
@@ -10,11 +9,9 @@ using Calnorex.Commons.UI.Parts;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Contexts;
-using Calnorex.Game.Consts;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Items;
 using Calnorex.Game.Models.Cards;
-using Calnorex.Game.Models.Multicontexts;
 
 namespace Calnorex.Game.UI.Parts.Cards
 {

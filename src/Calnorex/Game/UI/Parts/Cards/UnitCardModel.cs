@@ -15,6 +15,7 @@ using Calnorex.Game.Models.Users;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.UI.Parts.Decorators;
+using Calnorex.Game.UI.Parts.Cards.Decorator;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
 using UnityEngine;
 using Calnorex.Commons.Contexts;
@@ -251,7 +252,7 @@ namespace Calnorex.Game.UI.Parts.Cards
             UnitTeam = unitTeam;
             // Stats are built with UnitTeam.None whatever the card's Team is. The card's Team only
             // affects icons, runes and composed paths.
-            this.unitStats = new Unit(unitDefinition, UnitLevel, Calnorex.Game.Models.Units.UnitTeam.None, equipments, customization);
+            this.unitStats = new Unit(unitDefinition, UnitLevel, Calnorex.Game.Models.Units.UnitTeam.None, equipments, customization, null);
             // This replaces any map the base set. It must run in every constructor, because the
             // base constructor leaves decorators null.
             this.decorators = new Dictionary<System.Type, object>()

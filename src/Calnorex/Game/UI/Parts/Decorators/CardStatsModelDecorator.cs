@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Game.UI.Parts.Cards;

@@ -1,7 +1,5 @@
 using Calnorex.Commons.Actors;
-using Calnorex.Commons.Input;
 using Calnorex.Game.Models.Capabilities.Rarities;
-using Calnorex.Game.Models.Resources;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;

@@ -17,6 +17,11 @@ namespace Calnorex.Game.UI.Parts.Cards.Decorator
 			this.model = model;
 		}
 
+		public bool UsesRunes
+		{
+			get { return model.UsesRunes; }
+		}
+
 		public List<RuneInfo>	GetEquippedRunesInfo()
 		{
 			return model.GetEquippedRunesInfo;
