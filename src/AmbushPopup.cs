@@ -12,6 +12,7 @@ using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.View;
 
 using UnityEngine;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Offer popup that counts down and closes itself when the time runs out.

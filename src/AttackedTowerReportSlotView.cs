@@ -46,7 +46,7 @@ public class AttackedTowerReportSlotView : AbstractReportSlotView
         return replaceObj;
     }
 
-    protected override void OnClick()
+    protected override void OnButtonPressed()
     {
 
         

@@ -1,5 +1,4 @@
 using System;
-using Calnorex.Commons.Core;
 using Calnorex.Commons.Injection;
 
 /// <summary>

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Facades.Map;
 using Calnorex.Game.Models.Armies;
-using Calnorex.Game.Models.Heroes;
 using Calnorex.Game.Models.Maps.Definitions;
-using Calnorex.Game.Models.Temperings;
-using Calnorex.Game.Models.TileItems;
 using UnityEngine;
 
 /// <summary>

@@ -15,10 +15,9 @@ using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Models.Views.Definitions;
 
 using Calnorex.Game.Models.Armies;
-using Calnorex.Game.Models.Spells.Definitions;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Models.Costs;
 using Calnorex.Game.Facades.Units;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Popup asking the player to defend a tower before the mission card's timer runs out; it pages

@@ -1,5 +1,4 @@
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Items.Controllers;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Sounds;
 using Calnorex.Game.Characters.Controller;

@@ -3,12 +3,12 @@ using Calnorex.Commons.Locale;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.Threading;
-using Calnorex.Commons.AppResources.Definitions;
 using Calnorex.Game.Facades.Reports;
 using Calnorex.Game.Models.Reports;
 
 using System.Collections;
 using System.Collections.Generic;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Report list popup. It waits for the reports request and then builds one row per report.

@@ -1,7 +1,5 @@
-using Calnorex.Commons.Controllers;
  using Calnorex.Commons.Facades.Results;
  using Calnorex.Commons.Tasks;
- using Calnorex.Game.Controllers;
 using UnityEngine;
 
 public class LockedDockGroupedController : LockedBuildingsGroupedController

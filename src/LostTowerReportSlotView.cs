@@ -1,6 +1,5 @@
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.World.Combat;
 
 using System.Collections.Generic;
 

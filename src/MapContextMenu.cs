@@ -3,15 +3,12 @@ using System;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Models.Character;
 using Calnorex.Game.View.Skin;
-using Calnorex.Game.View.Town;
 
 using System.Collections.Generic;
 using UnityEngine;
 
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Game.Models.Units.Situations;
-using Calnorex.Game.Settings.Buildings;
 
 /// <summary>
 /// Context menu for a map item: a move action and a producing or upgrading state line, with the HUD

@@ -1,32 +1,22 @@
 using UnityEngine;
-using Calnorex.Commons.Extensions;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Maps.Data.Types;
 using System;
 using Calnorex.Game.Facades.Maps;
-using Calnorex.Commons.Models.Maps;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Models.Heroes;
 using System.Collections.Generic;
 using Calnorex.Commons.Events.Stocks;
 using Calnorex.Game.Facades.Stocks;
 using Calnorex.Commons.Models.Preferences;
-using Calnorex.Commons.Utils.Ids;
 using Calnorex.Game.Popups;
 using Calnorex.Commons.Models.Stocks;
 using Calnorex.Commons.Events.States;
-using Calnorex.Game.Fabricators;
 using Calnorex.Game.Facades.Producers;
-using Calnorex.Commons.Utils.Unity.Tween;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Facades.Changes;
 using Calnorex.Game.Facades.Fortress;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Locale.Resources;
 using PopupsNamespace = Calnorex.Game.Popups;
-using Calnorex.Commons.Services.Sidebars;
 
 /// <summary>
 /// Map-screen HUD. isEnabled is the inverse of visibility, so handlers that return early while

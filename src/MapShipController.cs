@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Tasks.Common;
-using Calnorex.Commons.Infrastructure;
-using Calnorex.Commons.DataAccess;
 using System.Collections.Generic;
 
 public class MapShipController : Actor

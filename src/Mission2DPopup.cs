@@ -3,6 +3,7 @@ using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Mission window that shows costs, reward icon and background from a MissionCard.

@@ -5,6 +5,7 @@ using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps.Definitions;
 using UnityEngine;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Popup for a mission upgrade card that shows costs, stars, unit stats and a looping 3D portrait

@@ -18,8 +18,6 @@ using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Game.Settings.Views;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Game.Managers.City;
-using Calnorex.Commons.GameElements;
 
 /// <summary>
 /// Screen world for sea combat. Enable builds the HUD, preloads effects and starts combat; Disable

@@ -2,7 +2,6 @@ using UnityEngine;
 using Calnorex.Commons.Injection;
 
 using Calnorex.Commons.Tasks;
-using Calnorex.Game.Processors.CollisionProcessors;
 
 /// <summary>
 /// Spawns a small splash when something hits the water trigger.

@@ -5,14 +5,12 @@ using System.Linq;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Commons.Models.Views.Portraits;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Commerce;
 using Calnorex.Game.Facades.Ships;
-using Calnorex.Game.Models.Commerce.Currencies;
 using Calnorex.Game.Settings;
 using Calnorex.Game.Settings.Ships;
 

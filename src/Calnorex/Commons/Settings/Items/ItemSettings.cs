@@ -41,6 +41,14 @@ namespace Calnorex.Commons.Settings.Items
             throw new KeyNotFoundException("No item for code " + code);
         }
 
+        /// <summary>
+        /// Adds the definition of items that other settings describe (the missions of the maps).
+        /// </summary>
+        public void AddItemDefinition(ItemDefinition definition)
+        {
+            items[definition.Code] = definition;
+        }
+
         public IEnumerable<ItemDefinition> GetItemDefinitions()
         {
             return items.Values;

@@ -5,7 +5,6 @@ using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Collections;
-using Calnorex.Commons.Utils.Databases;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Ships.Definitions;
@@ -89,7 +88,7 @@ namespace Calnorex.Game.Models.Ships
 				return this.Hp / this.MaxHP;
 			}
 		}
-		public Calnorex.Commons.Utils.Collections.Tuple<int, int> CollisionDamage {
+		public Tuple<int, int> CollisionDamage {
 			get;
 			private set;
 		}

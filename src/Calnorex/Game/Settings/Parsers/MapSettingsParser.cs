@@ -1,7 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
+using Calnorex.Commons.Models.Items.Definitions;
+using Calnorex.Commons.Settings.Items;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Parsers.Mappers;
+using Calnorex.Commons.Settings.Parsers.Mappers.Items;
+using Calnorex.Commons.Settings.Parsers.Mappers.States;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Maps;
@@ -33,6 +37,10 @@ namespace Calnorex.Game.Settings.Parsers
             var seaRouteMapper = MapperFactory.Get<SeaRouteDefinitionMapper>();
             var missionMapper = MapperFactory.Get<MissionDefinitionMapper>();
 
+            // Each mission is an item of the mission's code (the player's one sits in the rack),
+            // so the item settings, read before, get its definition.
+            ItemSettings itemSettings = context.SettingsModel.GetSettings<ItemSettings>();
+
             foreach (MapDefinitionDto mapDto in config.Maps)
             {
                 MapDefinition map = mapper.Map(mapDto);
@@ -46,12 +54,16 @@ namespace Calnorex.Game.Settings.Parsers
                     foreach (TerritoryDefinitionDto territoryDto in continentDto.Territories)
                     {
                         TerritoryDefinition territory = territoryMapper.Map(territoryDto);
-                        continent.AddTerritory(territory);
 
+                        // The missions go in first: the continent reads the territory's main
+                        // mission when the territory is added.
                         foreach (MissionDefinitionDto missionDto in territoryDto.Missions)
                         {
-                            territory.AddMission(missionMapper.Map(missionDto));
+                            MissionDefinition mission = missionMapper.Map(missionDto);
+                            territory.AddMission(mission);
+                            itemSettings.AddItemDefinition(MapMissionItem(missionDto, mission));
                         }
+                        continent.AddTerritory(territory);
                     }
                     // Yields once per continent, so one frame handles at most one continent and
                     // its territories and missions.
@@ -65,7 +77,9 @@ namespace Calnorex.Game.Settings.Parsers
 
                     foreach (MissionDefinitionDto missionDto in seaRouteDto.Missions)
                     {
-                        seaRoute.AddMission(missionMapper.Map(missionDto));
+                        MissionDefinition mission = missionMapper.Map(missionDto);
+                        seaRoute.AddMission(mission);
+                        itemSettings.AddItemDefinition(MapMissionItem(missionDto, mission));
                     }
                 }
             }
@@ -79,6 +93,26 @@ namespace Calnorex.Game.Settings.Parsers
                 unitLevels.Add(unitLevelDto.Code, unitLevelMapper.Map(unitLevelDto));
             }
             context.Settings = new UnitLevelSettings(unitLevels);
+        }
+
+        /// <summary>
+        /// The mission's item: its tags and states, and the mission itself, which gives each item
+        /// its battle state.
+        /// </summary>
+        private ItemDefinition MapMissionItem(MissionDefinitionDto dto, MissionDefinition mission)
+        {
+            var item = new ItemDefinition(mission.Code, "Mission" + mission.Code);
+            if (dto.Taggable != null)
+            {
+                item.AddCapability(MapperFactory.Get<TaggableMapper>().Map(dto.Taggable));
+            }
+            var statefulMapper = MapperFactory.Get<StatefulDefinitionMapper>();
+            if (statefulMapper.IsStateful(dto.States))
+            {
+                item.AddCapability(statefulMapper.Map(dto.States));
+            }
+            item.AddCapability(mission);
+            return item;
         }
     }
 }

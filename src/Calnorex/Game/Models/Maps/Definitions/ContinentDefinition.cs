@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using Calnorex.Commons.Models.Locks;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Models.Libraries;
-using Calnorex.Commons.Utils.Levels;
 using Calnorex.Commons.Models.Trades;
-using Calnorex.Game.Settings.Territories;
-using Calnorex.Commons.Utils.Maps;
 
 namespace Calnorex.Game.Models.Maps.Definitions
 {

@@ -1,4 +1,5 @@
 namespace Calnorex.Game.Models.Ships.Weapons {
+	using System;
 	using UnityEngine;
 	
 	using Commons.Tasks;

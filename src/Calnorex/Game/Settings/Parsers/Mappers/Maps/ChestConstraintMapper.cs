@@ -2,16 +2,11 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Locks;
 using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
-using Calnorex.Commons.Settings.Parsers.Repositories;
 using Calnorex.Commons.Utils.Csv;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Game.Models.Maps.Definitions;
-using Calnorex.Game.Settings.Parsers.Csv;
 using Calnorex.Game.Settings.Parsers.Dtos.Maps;
 using UnityEngine;
-using Calnorex.Game.Models.Tournaments.Bids;
-using Calnorex.Game.Models.Tournaments.Ranks;
 using Calnorex.Commons.Settings.Parsers.Dtos.Locks;
 
 namespace Calnorex.Game.Settings.Parsers.Mappers.Maps
