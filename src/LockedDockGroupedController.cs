@@ -1,4 +1,3 @@
-using Calnorex.Commons.Controllers;
  using Calnorex.Commons.Facades.Results;
  using Calnorex.Commons.Tasks;
 using UnityEngine;
