@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using Calnorex.Commons.Facades.Locks;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Switches;
-using Calnorex.Game.Character.Definitions;
 using Calnorex.Game.Combat.Cinematics;
-using Calnorex.Game.Combat.Cinematics.Info;
-using Calnorex.Game.Combat.Cinematics.Info.CinematicExecutor;
 using Calnorex.Game.Combat.Cinematics.Tasks;
 using Calnorex.Game.Models.Cinematics;
-using Calnorex.Game.Screen.PresentationTestingScreen;
 
 /// <summary>
 /// One replay-gallery entry: the task that plays a cutscene, that task's parameters, label

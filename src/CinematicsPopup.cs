@@ -12,7 +12,6 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Commands.Cinematics;
 using Calnorex.Game.Combat.Cinematics;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Items;

@@ -1,9 +1,6 @@
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.View;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Commands.World;
 using Calnorex.Commons.Settings;
-using Calnorex.Game.Settings.World;
 
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.UI.Popups;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.DailyBonuses;
 using Calnorex.Game.Models.DailyBonuses;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Commons.Facades.Sound;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.UI.Popups;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.DailyBonuses;
 using Calnorex.Game.UI.Popups;

@@ -14,22 +14,11 @@ using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Users;
 using Calnorex.Game.Models.HeroCustomization;
-using Calnorex.Game.Models.Localization;
-using Calnorex.Game.Models.Localization.Utils;
-using Calnorex.Game.Models.Orders;
-using Calnorex.Game.Models.Orders.Queues;
-using Calnorex.Game.Models.Shop;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Models.Units.Widgets;
-using Calnorex.Game.Server.Orders;
 using Calnorex.Game.Settings.HeroCustomization;
-using Calnorex.Game.Settings.Shop;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.UI.Parts.UIInput;
 using Calnorex.Game.Utils;
-using Calnorex.Game.Utils.UI;
-using Calnorex.Game.View.Soundtrack;
 
 public class HeroCustomizationPopup : GamePopup
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Calnorex.Commons.Animation;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Unity;
@@ -13,15 +12,11 @@ using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Models.HeroCustomization;
-using Calnorex.Game.Models.Localization;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Models.Units.Utils;
 using Calnorex.Game.Settings.HeroCustomization;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.UI.Parts.ModularCharacters;
 using Calnorex.Game.Utils;
-using Calnorex.Commons.Views.Text;
 using UnityEngine;
 
 public class HeroEquipmentInfoPopup : GamePopup

@@ -16,7 +16,6 @@ using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Screenshot;
 using Calnorex.Game.Facades.Users;
 using Calnorex.Game.HUD;
-using Calnorex.Game.Models.Scenes;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;

@@ -1,12 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Calnorex.Commons.Facades.Hero;
-using Calnorex.Commons.Services.IdleMonitor;
 using Calnorex.Commons.UI.Parts;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Services.Heroes;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Services.Rest.Responses.Inventory;
 using Calnorex.Commons.Utils.View;
 
 /// <summary>

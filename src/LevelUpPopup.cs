@@ -7,7 +7,6 @@ using UnityEngine;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Stats;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Rewards;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Stats.Definitions;
 using Calnorex.Commons.Settings;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Models.Rankings;
-using Calnorex.Game.Tutorials;
 
 /// <summary>
 /// One hall-of-fame row: name, position, score, reward slots and an optional picture.

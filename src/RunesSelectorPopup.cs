@@ -5,15 +5,12 @@ using System.Linq;
 using UnityEngine;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Common;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Events.Units;
 using Calnorex.Game.Models.Units;
-using Calnorex.Game.Popups.Results.Rewards;
 using Calnorex.Commons.Settings.Views;
-using Popups;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Items;
@@ -25,7 +22,6 @@ using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Settings.Purchases;
 
 /// <summary>
 /// Lets the player equip runes from stock onto the selected unit's slots, and shows each stat

@@ -9,7 +9,6 @@ using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Combat.Cinematics;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Screenshot;
-using Calnorex.Game.Helpers;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Settings.Units;
 using Debug = Calnorex.Commons.Utils.Debug.Debug;

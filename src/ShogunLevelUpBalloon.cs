@@ -1,31 +1,14 @@
 using UnityEngine;
-using Calnorex.Commons.Event;
-using Calnorex.Commons.Facades.Message;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Daos.Users;
-using Calnorex.Game.Documents;
 using Calnorex.Game.Events;
-using Calnorex.Game.Facades.Coins;
-using Calnorex.Game.Facades.GemsWallets;
-using Calnorex.Game.Facades.Profile;
-using Calnorex.Game.Facades.Tutorials;
 using Calnorex.Game.Injection;
-using Calnorex.Game.Models.Items.Special;
-using Calnorex.Game.Models.Karma;
-using Calnorex.Game.Models.Maps.BattleInfo;
 using Calnorex.Game.Models.Maps.Definitions;
-using Calnorex.Game.Models.Maps.Missions;
-using Calnorex.Game.Models.Slots;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Models.Users.Boosters;
-using Calnorex.Game.Models.Workshops;
-using Calnorex.Game.Settings.Elements;
 using Calnorex.Game.Settings.Maps;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Settings.Workshop;
-using Calnorex.Game.Util;
 
 public class ShogunLevelUpBalloon : AnchoredWidget {
    public int DestroySecs;

@@ -2,7 +2,6 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Facades.Localizations;
 using Calnorex.Game.Facades.Sidebars;
 using System.Collections.Generic;
 using System;

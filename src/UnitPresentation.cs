@@ -6,7 +6,6 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Characters.Views.Controller;
 using Calnorex.Game.Combat.Cinematics;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Screenshot;
@@ -16,7 +15,6 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.UI.Parts.Cards.Decorators;
-using Calnorex.Game.UI.Screens.Decorators;
 using Debug = Calnorex.Commons.Utils.Debug.Debug;
 
 /// <summary>

@@ -79,6 +79,16 @@ namespace UnityEngine {
 		public void Apply() {
 		}
 
+		/// <summary>Reads a rectangle of the screen into the texture at (destX, destY). Nothing is
+		/// drawn, so the screen is blank (clear).</summary>
+		public void ReadPixels(Rect source, int destX, int destY) {
+			for (int y = 0; y < (int)source.height; y++) {
+				for (int x = 0; x < (int)source.width; x++) {
+					SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 0f));
+				}
+			}
+		}
+
 		/// <summary>The pixels as a PNG file (8-bit RGBA), top row first.</summary>
 		public byte[] EncodeToPNG() {
 			MemoryStream raw = new MemoryStream();

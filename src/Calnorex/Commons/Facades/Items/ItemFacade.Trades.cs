@@ -81,6 +81,14 @@ namespace Calnorex.Commons.Facades.Items
 			return null;
 		}
 
+		/// <summary>
+		/// The infos of what the reward gives.
+		/// </summary>
+		public IEnumerable<ItemInfo> GetRewardsItemInfos (ITradeValue reward)
+		{
+			return GetRewardsItemInfos (TradeService.GetRewardValues (reward, new BasicOperationContext ()));
+		}
+
 		public IEnumerable<ItemInfo> GetRewardsItemInfos (IEnumerable<ITradeValue> rewards)
 		{
 			return GetRewardsItemInfos (rewards, null);

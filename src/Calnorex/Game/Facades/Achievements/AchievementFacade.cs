@@ -68,7 +68,7 @@ namespace Calnorex.Game.Facades.Achievements
             var progress = (float) GetProgress(goal);
             var completed = goal.State == GoalState.Completed;
             var collected = goal.WasCollected();
-            var rewards = ItemFacade.GetRewardsItemInfos(TradeService.GetRewardValues(goalDefinition.Reward, new BasicOperationContext())).ToList();
+            var rewards = ItemFacade.GetRewardsItemInfos(goalDefinition.Reward).ToList();
             var categories = goalDefinition.Categories;
             return new Achievement(code, name, progress, completed, collected, rewards, categories);
         }

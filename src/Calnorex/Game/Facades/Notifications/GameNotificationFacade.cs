@@ -1,7 +1,6 @@
 using System;
 using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Facades.Notifications;
-using Calnorex.Commons.Models.Scripts;
 using Calnorex.Game.Facades.Activities;
 
 namespace Calnorex.Game.Facades.Notifications
