@@ -15,8 +15,6 @@ using Calnorex.Game.Models.Tournaments;
 using Calnorex.Game.HUD;
 using Calnorex.Game.Multiplayer;
 using Calnorex.Game.Models.Popups;
-using Calnorex.Game.Managers;
-using Calnorex.Game.Controller;
 
 using System.Collections.Generic;
 using System.Collections;
