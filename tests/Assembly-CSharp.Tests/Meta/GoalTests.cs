@@ -9,7 +9,12 @@ using Calnorex.Commons.Models.Goals;
 using Calnorex.Commons.Services.Commands;
 using Calnorex.Commons.Services.Goals;
 using Calnorex.Commons.Settings.Parsers;
+using System.Linq;
+using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Game.Events.Achievements;
 using Calnorex.Game.Events.Heroes;
+using Calnorex.Game.Facades.Achievements;
+using Calnorex.Game.Models.Achievements;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Meta
@@ -42,6 +47,8 @@ namespace AssemblyCSharp.Tests.Meta
   <object id='goalService' class='Calnorex.Commons.Services.Goals.GoalService' init-method='Init'/>
   <object id='goalFacade' class='Calnorex.Commons.Facades.Items.GoalFacade'/>
   <object id='goalCommand' class='Calnorex.Commons.Backend.Commands.Impl.GoalCommand' singleton='false'/>
+  <object id='itemFacade' class='Calnorex.Game.Facades.Items.GameItemFacade'/>
+  <object id='achievementFacade' class='Calnorex.Game.Facades.Achievements.AchievementFacade' init-method='Init'/>
 </context>";
 
 		private const int FitUpHero = 1;
@@ -54,7 +61,7 @@ namespace AssemblyCSharp.Tests.Meta
 
 		public GoalTests()
 		{
-			LoadSettings(new GoalSettingsParser("Data/goal-config"));
+			LoadSettings(new ViewSettingsParser("Data/view-config"), new GoalSettingsParser("Data/goal-config"));
 			Context context = Load(Definitions);
 			goals = context.GetObject<GoalService>("goalService");
 			rewards = context.GetObject<Rewards>("tradeService");
@@ -63,20 +70,26 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// Equipping the hero completes the first achievement, which opens the one locked on it;
-		/// its reward comes when the player collects it, once.
+		/// The achievements popup lists the open achievements under their tabs, with their reward;
+		/// equipping the hero completes the first, which the HUD hears of and shows ready, and
+		/// opens the one locked on it; its reward comes when the player collects it, once.
 		/// </summary>
 		[Fact]
 		public void EquippingTheHeroCompletesAnAchievementThatIsCollectedOnce()
 		{
+			AchievementFacade achievements = Context.Instance.GetObject<AchievementFacade>("achievementFacade");
+			Achievement first = achievements.GetAchievements().Get("Town").First(achievement => achievement.Code == FitUpHero);
+			Assert.Equal(0, first.Progress);
+			Assert.Equal("coins", Assert.Single(first.Rewards).name);
+			Assert.DoesNotContain(achievements.GetAchievements().Get("Town"), achievement => achievement.Code == SummonBalls);
+			Assert.False(achievements.HasReadyAchievements());
 			var completed = new List<int>();
-			events.AddHandler<GoalCompleteEventArgs>((sender, args) => completed.Add(args.Goal.Code));
-			Assert.Equal(GoalState.Active, goals.FindGoal(FitUpHero).State);
-			Assert.Null(goals.FindGoal(SummonBalls));
+			events.AddHandler<AchievementCompleteEventArgs>((sender, args) => completed.Add(args.Achievement.Code));
 
 			events.Dispatch(this, new EquipHeroEventArgs(new[] { 4001 }));
 
 			Assert.Equal(new[] { FitUpHero }, completed);
+			Assert.True(achievements.HasReadyAchievements());
 			Assert.Equal(GoalState.Completed, goals.FindGoal(FitUpHero).State);
 			Assert.Equal(1, goals.GetGoalProgress(FitUpHero));
 			Assert.Equal(GoalState.Active, goals.FindGoal(SummonBalls).State);
