@@ -14,7 +14,6 @@ using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Tasks;
-using Calnorex.Game.Popups.Default;
 
 namespace Calnorex.Game.Facades.Ads
 {

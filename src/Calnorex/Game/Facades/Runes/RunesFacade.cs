@@ -33,7 +33,6 @@ using Calnorex.Game.Services.Commands;
 using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.UI.Parts.Cards;
-using Calnorex.Game.UI.Popups.Runes;
 using Calnorex.Commons.Popups;
 
 namespace Calnorex.Game.Facades.Runes

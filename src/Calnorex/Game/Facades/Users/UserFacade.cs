@@ -1,6 +1,5 @@
 using Calnorex.Commons.Backend;
 using Calnorex.Commons.Backend.Results;
-using Calnorex.Commons.Exceptions;
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Models;
 using Calnorex.Game.Models.Users;
