@@ -154,7 +154,10 @@ public class MapManager : Actor
 		TerritoriesMapWorld world = GetComponentInParent<TerritoriesMapWorld>();
 		if (world != null && world.GetHud() != null)
 		{
-			((MapHudController)world.GetHud()).SetVisible(!playing);
+			if (playing)
+				world.GetHud().Hide();
+			else
+				world.GetHud().Show();
 		}
 		FilterMissions(playing);
 	}

@@ -14,7 +14,7 @@ public class TerritoriesMapWorld : AbstractWorld
 {
 	public MapManager MapManager;
 
-	private MapHudController hudController;
+	private IHUDController hudController;
 
 	public TerritoriesMapWorld()
 	{
@@ -38,8 +38,8 @@ public class TerritoriesMapWorld : AbstractWorld
 	{
 		Transform tr = Object.Instantiate(AssetsManager.LoadPrefab<Transform>("GamePrefabs/UI/MapHUD"));
 		tr.AttachToParent(CameraControllerProxy.Instance.GetLayerManager().hudPanel.transform);
-		hudController = tr.GetComponent<MapHudController>();
-		hudController.EnableHud();
+		hudController = tr.GetComponent<IHUDController>();
+		hudController.Show();
 
 		MapManager.Build();
 		MapManager.Refresh();
@@ -52,7 +52,7 @@ public class TerritoriesMapWorld : AbstractWorld
 		MapManager.SetPauseMapVariations(true);
 		if (hudController != null)
 		{
-			Object.Destroy(hudController.gameObject);
+			Object.Destroy(hudController.GetGameObject());
 			hudController = null;
 		}
 		// Releases NGUI draw calls left inactive by the removed HUD.

@@ -32,6 +32,9 @@ namespace Calnorex.Game.Loading
 			yield return new GridSettingsParser("Data/grid-config");
 			yield return new ViewSettingsParser("Data/view-config");
 			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
+			yield return new GameItemSettingsParser("Data/item-config");
+			yield return new MapSettingsParser("Data/maps-config");
+			yield return new MapViewSettingsParser("Data/mission-view-config");
 			yield return new GoalSettingsParser("Data/goal-config");
 			yield return new GamingSettingsParser("Data/gaming-config");
 			yield return new EventSettingsParser("Data/event-config");
