@@ -92,7 +92,7 @@ namespace Calnorex.Game.Facades.Reports
                 var towerCode = ((LostTowerReport)report).TowerCode;
                 var mapSettings = SettingsModel.Instance.GetSettings<MapSettings>();
                 MissionDefinition tower = mapSettings.GetMission(towerCode);
-                return this.CommandService.ItemInteract(tower.ItemId, "lose");
+                return this.CommandService.ItemInteract(tower.ItemId, "lose", new OperationFlag[0]);
             }
             return new OperationResult("support", "Unknown report type " + report.GetType().Name);
         }
