@@ -34,7 +34,7 @@ public class CombatIntroPlayerAI : CombatPlayerAI
         }
 
         List<CombatSquad> targets = new List<CombatSquad>();
-        List<CombatSquad> availableSquads = combatManager.SquadsManager.GetSquads(attacker.OpponentTeam).ToList();
+        List<CombatSquad> availableSquads = combatManager.SquadsManager.GetSquads(attacker.OpponentTeam, false).ToList();
 
         // One target is always taken, whatever TargetsCount is. For example, TargetsCount 3
         // against two opponents returns both of them.

@@ -781,8 +781,8 @@ public class CombatManager : Actor
         // on the attacker side.
         userSide = DeployingDefense ? UnitTeam.Defender : UnitTeam.Attacker;
 
-        Attacker = new CombatPlayer(UnitTeam.Attacker, userSide == UnitTeam.Attacker ? Team.User : Team.Opponent);
-        Defender = new CombatPlayer(UnitTeam.Defender, userSide == UnitTeam.Defender ? Team.User : Team.Opponent);
+        Attacker = new CombatPlayer(UnitTeam.Attacker, userSide == UnitTeam.Attacker ? Team.Blue : Team.Red);
+        Defender = new CombatPlayer(UnitTeam.Defender, userSide == UnitTeam.Defender ? Team.Blue : Team.Red);
         Attacker.Opponent = Defender;
         Defender.Opponent = Attacker;
 
@@ -1359,7 +1359,7 @@ public class CombatManager : Actor
         PlayingUserTurn = false;
         State = CombatState.Fighting;
 
-        User.SetAI(CombatPlayerAI.Create(this, User.Side, !IsCustomCombat ? "CombatPlayerAI" : CustomCombatDef.UserAI));
+        User.SetAI(CombatPlayerAI.Create(this, User.Side, !IsCustomCombat ? "CombatPlayerAI" : CustomCombatDef.UserAI, 0));
         Opponent.SetAI(CombatPlayerAI.Create(this, Opponent.Side, !IsCustomCombat ? "CombatPlayerAI" : CustomCombatDef.OpponentAI, MissionData.OpponentAIRandomChance));
 
         tutorialCombatReporter.CombatStarted();

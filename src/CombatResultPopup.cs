@@ -224,7 +224,7 @@ public class CombatResultPopup : GamePopup
 		// removed right after.
 		var resolver = gameObject.AddComponent<Calnorex.Game.View.Skin.SkinComponentResolver>();
 
-		resolver.Resolve(!Won ? Calnorex.Game.View.Skin.ColorName.RED : Calnorex.Game.View.Skin.ColorName.BLUE, gameObject);
+		resolver.Resolve(!Won ? Calnorex.Game.View.Skin.ColorName.Red : Calnorex.Game.View.Skin.ColorName.Blue, gameObject);
 
 		Destroy(resolver);
     }

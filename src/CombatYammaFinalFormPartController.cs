@@ -179,12 +179,10 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
 
     private ITask CreateTask(CombatYammaFinalFormPartController part, AttackType attackType)
     {
-        // Only melee hits wait for the part's MeleeAnimationDelay; other attacks start at 0.
-        int animationDelay = attackType == AttackType.Melee ? part.LinkDef.MeleeAnimationDelay : 0;
-
+        // The link definition gives the part's get-hit and death tasks; they start at once.
         return taskConfiguredManager.Create(
-            part.Dead ? part.LinkDef.DeathTask : part.LinkDef.GetHitTask,
-            new {Delay=animationDelay, target=part, targetView=part.viewController, mainView=mainPart.viewController});
+            part.Dead ? part.LinkDef.GetHitDeadTask : part.LinkDef.GetHitTask,
+            new {Delay=0, target=part, targetView=part.viewController, mainView=mainPart.viewController});
     }
     
     private System.Collections.IEnumerator ExecuteHitTasks()

@@ -84,7 +84,7 @@ public class TurnsSequenceManager : Actor
   {
     if (!squad.SquadUnit.AttackedThisRound)
     {
-      RefreshGrid(TurnsSequenceCurrentItem.Type.ToLower() == "red" ? Team.Red : Team.Black);
+      RefreshGrid(TurnsSequenceCurrentItem.Type.ToLower() == "red" ? Team.Red : Team.Blue);
     }
   }
   
@@ -125,7 +125,7 @@ public class TurnsSequenceManager : Actor
       // Alternate colour every pass, even when one side has no ready unit left. The other side's
       // remaining units then take consecutive turns. Example: two Red ready and one Black,
       // starting Red, gives Red (current), Black, Red.
-      approachingTeamColor = approachingTeamColor == Team.Red ? Team.Black : Team.Red;  
+      approachingTeamColor = approachingTeamColor == Team.Red ? Team.Blue : Team.Red;  
     }
 
     // The weather icon always goes after all unit turns.

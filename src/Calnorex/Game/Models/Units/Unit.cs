@@ -41,7 +41,7 @@ namespace Calnorex.Game.Models.Units
 
 		#region Constructor
 
-		public Unit(UnitDefinition definition, int level, UnitTeam team, IEnumerable<Equipment> equipments, CustomizationInfo customization, int? id)
+		public Unit(UnitDefinition definition, int level, UnitTeam team, IEnumerable<Equipment> equipments, CustomizationInfo customization, int? id = null)
 		{
 			this.Id = id;
 			// Level must be set before Definition, because the Definition setter immediately reads

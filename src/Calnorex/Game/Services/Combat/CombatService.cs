@@ -356,7 +356,7 @@ namespace Calnorex.Game.Services.Combat
                 // Level is the higher of the constraint minimum (0 when unset) and the level
                 // derived from the player level.
                 int unitLevel = Math.Max(unitConstraint.MinLevel ?? 0, unitLevelDefinition.GetUnitLevel(unitCode, playerLevel));
-                CustomizationInfo customizationInfo = UnitService.GetEnemyCustomization(unitCode);
+                CustomizationInfo customizationInfo = UnitService.GetCustomization(unitCode);
                 StockTradeValue chestReward = null;
                 if (rewardResourceConstraints != null)
                 {
@@ -426,7 +426,7 @@ namespace Calnorex.Game.Services.Combat
                     // The minimum level defaults to 1 here, while CreateEnemyArmy defaults it to
                     // 0.
                     int unitLevel = Math.Max(unitConstraint.MinLevel ?? 1, unitLevelDefinition.GetUnitLevel(unitCode, playerLevel));
-                    CustomizationInfo customizationInfo = UnitService.GetEnemyCustomization(unitCode);
+                    CustomizationInfo customizationInfo = UnitService.GetCustomization(unitCode);
                     enemyArmyBuilder.AddUnit(unitConstraint.Wave, unitCode, unitLevel, initialSkillsLevels, customizationInfo, null, unitConstraint.MissionTarget);
                 }
                 else

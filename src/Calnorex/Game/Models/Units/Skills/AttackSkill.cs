@@ -58,7 +58,7 @@ namespace Calnorex.Game.Models.Units.Skills
 
         protected virtual AttackResult Attack(SkillTriggerData triggerData, List<CombatSquad> targetSquads, Attack attack)
         {
-            return attack.PerformAttack(Unit, targetSquads, this);
+            return attack.PerformAttack(Unit, targetSquads, this, null);
         }
 
         protected virtual AttackResult UpdateAttackViewResult(AttackResult result, SkillTriggerData triggerData, List<CombatSquad> targetSquads)

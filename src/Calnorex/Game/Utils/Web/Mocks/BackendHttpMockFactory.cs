@@ -9,8 +9,8 @@ namespace Calnorex.Game.Utils.Web.Mocks
     /// <summary>
     /// The game's offline server: answers each message of a request to the game's backend by the
     /// name of its remote command, from the starting world. Init gets the starting world (with its
-    /// versioning), GetConfig the versioning, and every other command the plainest success, an
-    /// answer with empty data.
+    /// versioning), GetConfig the versioning, the arena's opponent and ranking the world's, and every
+    /// other command the plainest success, an answer with empty data.
     /// </summary>
     public class BackendHttpMockFactory : HttpMockFactory
     {
@@ -30,6 +30,13 @@ namespace Calnorex.Game.Utils.Web.Mocks
                 data.Add("versioning", LoadWorld().GetObject("versioning"));
                 return data;
             };
+            answers["com.calnorex.game.flex.command.multiplayer.GetOpponentRemoteCommand"] = message =>
+            {
+                JSONObject data = new JSONObject();
+                data.Add("opponentDto", LoadWorld().GetObject("arena").GetObject("opponent"));
+                return data;
+            };
+            answers["com.calnorex.game.flex.command.multiplayer.GetMultiplayerRankingRemoteCommand"] = message => LoadWorld().GetObject("arena").GetObject("ranking");
         }
 
         /// <summary>
