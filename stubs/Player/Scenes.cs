@@ -71,6 +71,18 @@ namespace Player {
 				GameObject menu = play.transform.parent.gameObject;
 				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
 			},
+			// The spots the town's camera focuses on: one over each item of the starting town, named
+			// by the item's id.
+			["Resources/Scenes/Fortress"] = () => {
+				var camera = GameObject.Find("Town/CameraController").GetComponent<SphereCameraController>();
+				foreach (var item in Calnorex.Commons.Settings.SettingsModel.Instance.GetSettings<Calnorex.Commons.Settings.Items.InitialItemSettings>().GridItems) {
+					camera.InterestPoints.Add(new Camera3DController.InterestPoint(camera.transform) {
+						Name = item.Id.ToString(),
+						Position = new Vector3(item.X + 1.5f, 12f, item.Y - 10f),
+						Rotation = Quaternion.Euler(50f, 0f, 0f),
+					});
+				}
+			},
 			// The buildings whose levels the test scene shows (GamePrefabs/<name>_Lvl<level>).
 			["BuildingsTest"] = () => {
 				GameObject.Find("BuildingsTest").GetComponent<BuildingsTestController>().buildingNames = new List<string> { "Buildings/RiceField", "Buildings/Granary" };

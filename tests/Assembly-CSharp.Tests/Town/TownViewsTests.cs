@@ -9,6 +9,8 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Characters.Controller;
+using Calnorex.Game.Loading;
+using Calnorex.Game.Tasks.Camera;
 using Calnorex.Game.Tasks.Characters;
 using Calnorex.Game.Tasks.Units;
 using UnityEngine;
@@ -47,11 +49,54 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		/// <summary>
+		/// Runs a coroutine to its end, with the coroutines it yields, as the engine does.
+		/// </summary>
+		private static void Run(IEnumerator steps)
+		{
+			while (steps.MoveNext())
+			{
+				if (steps.Current is IEnumerator)
+				{
+					Run((IEnumerator)steps.Current);
+				}
+			}
+		}
+
+		/// <summary>
 		/// A clip of the view's animator sends an event, as Unity calls the receiver beside it.
 		/// </summary>
 		private static void ClipEvent(ActorViewController view, string eventName)
 		{
 			view.Animator.gameObject.SendMessage("AnimationEvent", eventName);
+		}
+
+		[Fact]
+		public void TheTownsCameraFocusesOnABuildingAndGoesBackWhereItWas()
+		{
+			Load("<context>" +
+				"<object id='actorsUpdater' class='ActorsUpdater'/>" +
+				"<object id='inputFacade' class='InputFacade'/>" +
+				"<object id='cameraInput' class='EditorCameraInput'/>" +
+				"<object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
+				"</context>");
+			var settings = new GameSettingsLoadingTask();
+			settings.SetUp();
+			Run(settings.Update());
+			Player.Scenes.Build("Resources/Scenes/Fortress");
+			EngineHost.Frame();
+			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
+			Vector3 before = camera.MainCamera.transform.position;
+
+			TaskStatus focus = Context.Instance.GetObject<TaskManager>("taskManager").Execute(new GoToCameraInterestPointTask("3", true, false));
+			EngineHost.Run(2f);
+			Assert.True(focus.Completed);
+			Assert.True(camera.ShowingInterestPoint);
+			Assert.Equal(camera.GetInterestPoint("3", true).WorldPosition, camera.MainCamera.transform.position);
+
+			camera.LeaveInterestPoint();
+			EngineHost.Run(2f);
+			Assert.False(camera.AnimatingInterestPoint);
+			Assert.Equal(before, camera.MainCamera.transform.position);
 		}
 
 		[Fact]

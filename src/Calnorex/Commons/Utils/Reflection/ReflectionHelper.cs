@@ -32,7 +32,7 @@ namespace Calnorex.Commons.Utils.Reflection
 				if (!types.TryGetValue(name, out type))
 				{
 					type = Type.GetType(name);
-					Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+					Assembly[] assemblies = GameAssemblies();
 					for (int i = 0; type == null && i < assemblies.Length; i++)
 					{
 						type = assemblies[i].GetType(name);
@@ -45,6 +45,19 @@ namespace Calnorex.Commons.Utils.Reflection
 				}
 				return type;
 			}
+		}
+
+		/// <summary>
+		/// The assemblies loaded, with those the game's own refers to (the engine's, the
+		/// plugins'), which the engine loads before any script runs.
+		/// </summary>
+		private static Assembly[] GameAssemblies()
+		{
+			foreach (AssemblyName reference in typeof(ReflectionHelper).Assembly.GetReferencedAssemblies())
+			{
+				Assembly.Load(reference);
+			}
+			return AppDomain.CurrentDomain.GetAssemblies();
 		}
 
 		private static IEnumerable<Type> LoadableTypes(Assembly assembly)
