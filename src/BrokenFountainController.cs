@@ -1,25 +1,16 @@
 using System.Collections;
 using System.Collections.Generic;
-using Calnorex.Commons.Collections.Actors;
 using Calnorex.Commons.Contexts;
-using Calnorex.Commons.Entities.Rewards;
 using Calnorex.Commons.Facades;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Render;
-using Calnorex.Commons.Resizes;
-using Calnorex.Commons.Resizes.All;
-using Calnorex.Commons.ScheduleServices.Scores;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Controller;
-using Calnorex.Game.Controller.Domain;
-using Calnorex.Game.Controller.Interaction;
 using Calnorex.Game.Facades.Billing;
-using Calnorex.Game.Presentation.Popups;
 using Calnorex.Game.Tasks.Misc;
 using UnityEngine;
 

@@ -1,15 +1,11 @@
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
-using Calnorex.Commons.Models.Type.Enums;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Utils.Physics;
 
-using Calnorex.Games.Model.Tiles;
 
 using Calnorex.Game.Facades.Forge;
 using Calnorex.Game.Models.Cards;
-using Calnorex.Game.Popups.Forge;
 
 using System.Collections;
 

@@ -11,8 +11,6 @@ using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Events;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Items;
-using Calnorex.Game.Messages.Facade.Ready;
-using Calnorex.Game.Models.Items.Definitions;
 using Calnorex.Game.Tasks;
 
 using System.Collections;

@@ -1,17 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Calnorex.Game.Events.UI;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Facades.Producers;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Facades.Localizations;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
-using Calnorex.Game.Models.Calculator;
 using Calnorex.Commons.Events;
 using System;
 using Calnorex.Commons.Facades.Tutorials;
@@ -185,7 +182,7 @@ public class SidebarCollect : Popup
         ViewDefinition viewDefinition = itemFacade.GetViewDefinitionById(storageItem.Id);
         // Example: a prefab folder "A/" and icon "b" give "A/Textures/b". The slot view appends
         // ".png".
-        return viewDefinition.GetPrefabFolder() + "Textures/" + viewDefinition.IconName;
+        return viewDefinition.GetPrefabPath() + "Textures/" + viewDefinition.IconName;
     }
 
     private void OnCollectPressed(int resourceCode)

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Tasks;
-using Calnorex.Core.Tasks;
-using Calnorex.Game.Components;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Facades.Items;
 using UnityEngine;
-using Calnorex.Commons.Utils.Localization;
 
 namespace Calnorex.Game.Alerts
 {
@@ -31,7 +28,7 @@ namespace Calnorex.Game.Alerts
 			// The label floats from the given point to 4 units above it, for example y 10 to y 14.
 			Vector3 target = new Vector3(position.x, position.y + 4f, position.z);
 			
-			TaskManager.Execute("LevitateNotificationLabel", Tuples.New(position, target, localizationParam));
+			TaskManager.Execute("LevitateNotificationLabel", Tuple.Create(position, target, localizationParam));
 		}
     }
 }
