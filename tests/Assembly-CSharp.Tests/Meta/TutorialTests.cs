@@ -5,6 +5,7 @@ using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Tutorials;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Events.Misc;
 using UnityEngine;
 using Xunit;
@@ -41,26 +42,15 @@ namespace AssemblyCSharp.Tests.Meta
   </object>
   <object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>
   <object id='taskConfiguredManager' class='Calnorex.Commons.Tasks.TaskConfiguredManager'/>
+  <object id='i18n' class='Calnorex.Game.Locale.GameI18n' init-method='Init'/>
   <object id='tutorialService' class='Calnorex.Commons.Services.Tutorials.TutorialService' init-method='Init'/>
   <object id='tutorialFacade' class='Calnorex.Commons.Facades.Tutorials.TutorialFacade'/>
 </context>";
 
 		/// <summary>
-		/// The tutorials' scripts as the shipped ones end (the guide's steps wait on the build of
-		/// CreatePrefabSubTask): a while, then the tutorial's counter goes up.
+		/// The shipped tutorial scripts, with the steps they share.
 		/// </summary>
-		private const string Script =
-			"typedef Calnorex.Commons.Tasks.Misc.WaitSubTask Wait;\n" +
-			"typedef Calnorex.Game.Tasks.Counters.IncrementCounterSubTask IncrementCounter;\n" +
-			"task TutorialMessages {\n" +
-			"	params { System.Object eventArgs; System.Int32 counter; }\n" +
-			"	group consecutive {\n" +
-			"		Wait(duration: 0.2);\n" +
-			"		IncrementCounter(counter: counter);\n" +
-			"	}\n" +
-			"}\n" +
-			"task InitialTutorial override TutorialMessages { params { System.Int32 counter = 20; } }\n" +
-			"task HeroAwakening override TutorialMessages { params { System.Int32 counter = 23; } }\n";
+		private const string Script = "include \"Data/Tasks/steps\"\ninclude \"Data/Tasks/tutorials\"\n";
 
 		private readonly string scripts = "MetaTests-" + Guid.NewGuid().ToString("N");
 
@@ -87,8 +77,9 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The welcome of a new game starts the first tutorial, which no other event interrupts;
-		/// once it is done, the next welcome starts the hero's tutorial instead.
+		/// The welcome of a new game starts the first tutorial, which no other event interrupts:
+		/// the guide says its messages, a tap each, and the tutorial is done; the next welcome
+		/// starts the hero's tutorial instead.
 		/// </summary>
 		[Fact]
 		public void TheWelcomeOfANewGameRunsTheFirstTutorialOnce()
@@ -96,13 +87,20 @@ namespace AssemblyCSharp.Tests.Meta
 			events.Dispatch(this, new WelcomeEventArgs());
 			EngineHost.Frame();
 
-			Assert.True(tutorials.IsExecutingTutorial);
+			Assert.Equal("InitialTutorial", tutorials.GetCurrentTutorialName());
+			TutorialCharacterPopUp guide = UnityEngine.Object.FindObjectOfType<TutorialCharacterPopUp>();
+			UILabel text = guide.gameObject.GetComponentByName<UILabel>("text");
+			Assert.Equal("Welcome, my lord! This town is yours to rebuild.", text.text);
+			events.Dispatch(this, new WelcomeEventArgs());
+			guide.OnClick();
+			guide.OnClick();
+			Assert.Equal("Build and upgrade to make the town grow.", text.text);
 			Assert.Equal("InitialTutorial", tutorials.GetCurrentTutorialName());
 			Assert.False(tutorials.InitialTutorialCompleted());
-			events.Dispatch(this, new WelcomeEventArgs());
-			Assert.Equal("InitialTutorial", tutorials.GetCurrentTutorialName());
+			guide.OnClick();
 			EngineHost.Run(0.5f);
 
+			Assert.False(guide.gameObject.activeSelf);
 			Assert.True(tutorials.InitialTutorialCompleted());
 			Assert.False(tutorials.IsExecutingTutorial);
 			events.Dispatch(this, new WelcomeEventArgs());
