@@ -43,7 +43,8 @@ public class SelectorPopup : GamePopup
     }
 
     /// <summary>
-    /// Drops the items and their icons, so that the popup can be filled again.
+    /// Drops the items and gives their icons back to the pool, so that the popup can be filled
+    /// again.
     /// </summary>
     public void ClearModels()
     {
@@ -52,12 +53,17 @@ public class SelectorPopup : GamePopup
         {
             if (icon != null)
             {
-                icon.transform.parent = null;
-                Destroy(icon.gameObject);
+                icon.GetComponent<PooleablePrefab>().Release();
             }
         }
         icons.Clear();
         CardIndex = -1;
+    }
+
+    protected override void Removing()
+    {
+        ClearModels();
+        base.Removing();
     }
 
     protected override void BeforeShow()
