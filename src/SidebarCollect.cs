@@ -182,7 +182,7 @@ public class SidebarCollect : Popup
         ViewDefinition viewDefinition = itemFacade.GetViewDefinitionById(storageItem.Id);
         // Example: a prefab folder "A/" and icon "b" give "A/Textures/b". The slot view appends
         // ".png".
-        return viewDefinition.GetPrefabFolder() + "Textures/" + viewDefinition.IconName;
+        return viewDefinition.GetPrefabPath() + "Textures/" + viewDefinition.IconName;
     }
 
     private void OnCollectPressed(int resourceCode)
