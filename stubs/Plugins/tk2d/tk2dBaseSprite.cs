@@ -3,4 +3,6 @@ using UnityEngine;
 
 public abstract class tk2dBaseSprite : MonoBehaviour
 {
+	/// <summary>The tint of the sprite; kept, nothing is drawn.</summary>
+	public Color color { get; set; } = Color.white;
 }
