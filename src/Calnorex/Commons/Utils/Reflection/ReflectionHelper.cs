@@ -16,6 +16,8 @@ namespace Calnorex.Commons.Utils.Reflection
 
 		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
+		private static bool referencesLoaded;
+
 		/// <summary>
 		/// The type of that full name ("UnityEngine.Vector3") in any loaded assembly; failing that,
 		/// the first type of that simple name. Null when there is none.
@@ -31,6 +33,7 @@ namespace Calnorex.Commons.Utils.Reflection
 				Type type;
 				if (!types.TryGetValue(name, out type))
 				{
+					LoadReferences();
 					type = Type.GetType(name);
 					Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 					for (int i = 0; type == null && i < assemblies.Length; i++)
@@ -44,6 +47,22 @@ namespace Calnorex.Commons.Utils.Reflection
 					types[name] = type;
 				}
 				return type;
+			}
+		}
+
+		/// <summary>
+		/// The assemblies the game refers to (the engine's, the plugins') are loaded first, as the
+		/// engine loads them all at start, so that their types are found before they are used.
+		/// </summary>
+		private static void LoadReferences()
+		{
+			if (!referencesLoaded)
+			{
+				referencesLoaded = true;
+				foreach (AssemblyName reference in typeof(ReflectionHelper).Assembly.GetReferencedAssemblies())
+				{
+					Assembly.Load(reference);
+				}
 			}
 		}
 
