@@ -16,8 +16,6 @@ namespace Calnorex.Commons.Utils.Reflection
 
 		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-		private static bool referencesLoaded;
-
 		/// <summary>
 		/// The type of that full name ("UnityEngine.Vector3") in any loaded assembly; failing that,
 		/// the first type of that simple name. Null when there is none.
@@ -33,7 +31,6 @@ namespace Calnorex.Commons.Utils.Reflection
 				Type type;
 				if (!types.TryGetValue(name, out type))
 				{
-					LoadReferences();
 					type = Type.GetType(name);
 					Assembly[] assemblies = GameAssemblies();
 					for (int i = 0; type == null && i < assemblies.Length; i++)
@@ -51,24 +48,15 @@ namespace Calnorex.Commons.Utils.Reflection
 		}
 
 		/// <summary>
-		/// The assemblies the game refers to (the engine's, the plugins') are loaded first, as the
-		/// engine loads them all at start, so that their types are found before they are used.
-		/// </summary>
-		private static void LoadReferences()
-		{
-			if (!referencesLoaded)
-			{
-				referencesLoaded = true;
-				foreach (AssemblyName reference in typeof(ReflectionHelper).Assembly.GetReferencedAssemblies())
-				{
-					Assembly.Load(reference);
-				}
-			}
 		/// The assemblies loaded, with those the game's own refers to (the engine's, the
 		/// plugins'), which the engine loads before any script runs.
+		/// </summary>
 		private static Assembly[] GameAssemblies()
+		{
 			foreach (AssemblyName reference in typeof(ReflectionHelper).Assembly.GetReferencedAssemblies())
+			{
 				Assembly.Load(reference);
+			}
 			return AppDomain.CurrentDomain.GetAssemblies();
 		}
 
