@@ -1,7 +1,14 @@
+using System;
 using Calnorex.Commons.Contexts;
+using Calnorex.Commons.Models.Stats;
+using Calnorex.Commons.Models.Trades;
+using Calnorex.Commons.Services.Stats;
+using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Services.Counters;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Models.Reports;
+using Calnorex.Game.Services.Reports;
 using Calnorex.Game.Services.Maps;
 using Calnorex.Game.Settings.Maps;
 using Xunit;
@@ -49,6 +56,39 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.True(service.IsTowerWaitingAttack(Tower));
 			Assert.NotNull(service.WaitingAttackRemainingTime(Tower));
 			Assert.Null(service.UnderAttackRemainingTime(Tower));
+		}
+
+		[Fact]
+		public void AnAttackedTowerFallsInTimeAndIsReportedLost()
+		{
+			MapFacade facade = context.GetObject<MapFacade>("mapFacade");
+			// A minute of waiting, then five under attack: 100 seconds on, 260 seconds are left.
+			SetState(Tower, 3, DateTime.Now.AddSeconds(-100));
+			Assert.True(facade.IsTowerUnderAttack(Tower));
+			Assert.True(facade.HasTowersInDanger());
+			Assert.InRange(facade.GetTowerRemainingSeconds(Tower), 255, 261);
+
+			SetState(Tower, 3, DateTime.Now.AddSeconds(-400));
+			Assert.True(facade.IsTowerLost(Tower));
+			Assert.False(facade.IsMissionOwned(Tower));
+			var report = Assert.IsType<LostTowerReport>(Assert.Single(context.GetObject<IReportService>("reportService").GetReports()));
+			Assert.Equal(Tower, report.TowerCode);
+		}
+
+		[Fact]
+		public void PayingOffAnAttackKeepsTheTowerForCredits()
+		{
+			IMapService service = context.GetObject<IMapService>("mapService");
+			IUserStatsService stats = context.GetObject<IUserStatsService>("userStatsService");
+			SetState(Tower, 4, DateTime.Now);
+			// Five credits pay the attack off; without them the tower cannot be bought.
+			Assert.Throws<InvalidOperationException>(() => service.BuyMission(Tower));
+			context.GetObject<ITradeService>("tradeService").ProcessReward(new UserStatTradeValue(StatUnit.Credits, 5), new BasicOperationContext());
+			service.BuyMission(Tower);
+
+			Assert.True(service.IsMissionOwned(Tower));
+			Assert.False(service.IsTowerUnderAttack(Tower));
+			Assert.Equal(0, stats.GetStats().GetStat<IStat>(StatUnit.Credits).Value);
 		}
 	}
 }
