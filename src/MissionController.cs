@@ -7,10 +7,8 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Tasks;
-using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Maps;
-using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps;
 using Calnorex.Game.Models.Maps.Definitions;
@@ -20,7 +18,7 @@ using Calnorex.Game.Models.Maps.Definitions;
 /// of what the fight costs and gives, and the fight itself once the player accepts. The map
 /// manager makes one for each mission of the map, of the class its view names.
 /// </summary>
-public class MissionController : Actor
+public partial class MissionController : Actor
 {
 	public MissionDefinition mission;
 	public MissionViewDefinition missionView;
@@ -47,11 +45,6 @@ public class MissionController : Actor
 	protected PopupManager PopupManager
 	{
 		get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
-	}
-
-	protected CombatFacade CombatFacade
-	{
-		get { return Context.Instance.GetObject<CombatFacade>("combatFacade"); }
 	}
 
 	#endregion
@@ -194,16 +187,14 @@ public class MissionController : Actor
 	}
 
 	/// <summary>
-	/// Sets the combat up (paying what it costs) and goes into it.
+	/// Sets the mission's combat up (paying what it costs) and goes into it.
 	/// </summary>
-	protected virtual void Fight()
+	protected void Fight()
 	{
-		SetUpMissionResult result = CombatFacade.TrySetUpMission(mission.Code, null);
-		if (result.Success)
-		{
-			EnterMission(new MissionData(mission, result.EnemyArmy, Owned));
-		}
+		SetUpCombat();
 	}
+
+	partial void SetUpCombat();
 
 	protected virtual void EnterMission(MissionData missionData)
 	{
