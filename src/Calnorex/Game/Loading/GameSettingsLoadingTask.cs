@@ -35,6 +35,7 @@ namespace Calnorex.Game.Loading
 			yield return new GameItemSettingsParser("Data/item-config");
 			yield return new MapSettingsParser("Data/maps-config");
 			yield return new MapViewSettingsParser("Data/mission-view-config");
+			yield return new SeaCombatViewSettingsParser("Data/seacombat-view-config");
 			yield return new GoalSettingsParser("Data/goal-config");
 			yield return new GamingSettingsParser("Data/gaming-config");
 			yield return new TutorialSettingsParser("Data/tutorial-config");

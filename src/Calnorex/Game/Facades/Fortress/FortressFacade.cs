@@ -15,12 +15,7 @@ namespace Calnorex.Game.Facades.Fortress
     using Calnorex.Commons.Services.Stocks;
     using Calnorex.Commons.Services.States;
     using Calnorex.Commons.Services.Trades;
-    using Calnorex.Commons.Timers;
-    using Calnorex.Game.Facades.Timers;
-    using Calnorex.Game.Models.Timers.Guying;
     using Calnorex.Game.Popups;
-    using Calnorex.Packages;
-    using Calnorex.Resources;
     using Timer = Calnorex.Commons.Models.Timers.Timer;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Commons.Xml;
-using Calnorex.Game.Models.Ships.Behaviours;
 
 namespace Calnorex.Game.Models.Ships.Definitions
 {
