@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using Calnorex.Commons.Events;
+using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Tutorials;
@@ -37,6 +39,14 @@ namespace AssemblyCSharp.Tests.Meta
       <list>
         <object class='Calnorex.Commons.Services.Locks.Checkers.CounterUnlockConditionChecker'/>
         <object class='Calnorex.Game.Services.Locks.Checkers.BasicEventUnlockConditionChecker'/>
+        <object class='Calnorex.Commons.Services.Locks.Checkers.FunctionUnlockConditionChecker'/>
+      </list>
+    </property>
+  </object>
+  <object id='functionEvaluator' class='Calnorex.Commons.Functions.Evaluators.FunctionEvaluator'>
+    <property name='Evaluators'>
+      <list>
+        <object class='Calnorex.Game.Functions.Evaluators.ConqueredTerritoriesVariableEvaluator'/>
       </list>
     </property>
   </object>
@@ -54,6 +64,7 @@ namespace AssemblyCSharp.Tests.Meta
 
 		private readonly string scripts = "MetaTests-" + Guid.NewGuid().ToString("N");
 
+		private readonly Context context;
 		private readonly TutorialFacade tutorials;
 		private readonly BasicEventManager events;
 
@@ -64,7 +75,7 @@ namespace AssemblyCSharp.Tests.Meta
 			File.WriteAllText(Path.Combine(folder, "tasks.txt"), Script);
 			LoadSettings(new CounterSettingsParser("Data/counter-config"), new TutorialSettingsParser("Data/tutorial-config"),
 				new TaskSettingsParser(scripts + "/tasks"));
-			Context context = Load(Definitions);
+			context = Load(Definitions);
 			tutorials = context.GetObject<TutorialFacade>("tutorialFacade");
 			events = context.GetObject<BasicEventManager>("basicEventManager");
 			context.GetObject<TutorialService>("tutorialService").tutorialAvailable += (sender, args) => tutorials.ExecuteCurrentTutorial(args.OriginalArgs);
@@ -79,7 +90,7 @@ namespace AssemblyCSharp.Tests.Meta
 		/// <summary>
 		/// The welcome of a new game starts the first tutorial, which no other event interrupts:
 		/// the guide says its messages, a tap each, and the tutorial is done; the next welcome
-		/// starts the hero's tutorial instead.
+		/// starts the hero's tutorial instead. The features' tutorials wait for their territories.
 		/// </summary>
 		[Fact]
 		public void TheWelcomeOfANewGameRunsTheFirstTutorialOnce()
@@ -105,6 +116,12 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.False(tutorials.IsExecutingTutorial);
 			events.Dispatch(this, new WelcomeEventArgs());
 			Assert.Equal("HeroAwakening", tutorials.GetCurrentTutorialName());
+
+			TutorialService service = context.GetObject<TutorialService>("tutorialService");
+			Assert.DoesNotContain(service.GetAvailableTutorials(new WelcomeEventArgs()), tutorial => tutorial.Name == "ArenaReady");
+			context.GetObject<CounterFacade>("counterFacade").SetCounter(5012, 3);
+			Assert.Equal(new[] { "ArenaReady", "ShowSummonBallTown" },
+				service.GetAvailableTutorials(new WelcomeEventArgs()).Where(tutorial => tutorial.Name.StartsWith("Show") || tutorial.Name == "ArenaReady").Select(tutorial => tutorial.Name));
 		}
 	}
 }
