@@ -67,6 +67,17 @@ namespace AssemblyCSharp.Tests.Map
       </list>
     </property>
   </object>
+  <object id='buyService' class='Calnorex.Commons.Services.Commerce.BuyService'/>
+  <object id='commandFacade' class='Calnorex.Game.Facades.Commands.GameCommandFacade'/>
+  <object id='buyFacade' class='Calnorex.Game.Facades.Commerce.BuyFacade'/>
+  <object id='messageBuffer' class='Calnorex.Commons.Backend.Messages.Buffers.MessageBuffer'/>
+  <object id='messageQueue' class='Calnorex.Commons.Backend.Messages.MessageQueue'/>
+  <object id='messageBroker' class='AssemblyCSharp.Tests.Backend.OfflineServerTest+Broker'/>
+  <object id='commandService' class='Calnorex.Game.Services.Commands.GameCommandService'/>
+  <object class='Calnorex.Game.Backend.Commands.Impl.BuyMissionCommand' singleton='false'/>
+  <object class='Calnorex.Game.Backend.Commands.Impl.SetShipEquipmentsCommand' singleton='false'/>
+  <object id='shipService' class='Calnorex.Game.Services.Ships.ShipService'/>
+  <object id='shipFacade' class='Calnorex.Game.Facades.Ships.ShipFacade'/>
   <object id='mapService' class='Calnorex.Game.Services.Maps.MapService' init-method='Init'/>
   <object id='mapFacade' class='Calnorex.Game.Facades.Maps.MapFacade'/>
   <object id='reportDao' class='Calnorex.Game.Daos.Reports.CacheReportDao'/>
@@ -79,7 +90,8 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			LoadSettings(new CounterSettingsParser("Data/counter-config"), new GameGeneralSettingsParser("Data/general-config"),
 				new ViewSettingsParser("Data/view-config"), new GameItemSettingsParser("Data/item-config"),
-				new MapSettingsParser("Data/maps-config"), new MapViewSettingsParser("Data/mission-view-config"));
+				new MapSettingsParser("Data/maps-config"), new MapViewSettingsParser("Data/mission-view-config"),
+				new SeaCombatViewSettingsParser("Data/seacombat-view-config"));
 			context = Load(Definitions);
 			ItemFactory factory = context.GetObject<ItemFactory>("itemFactory");
 			foreach (MissionDefinition mission in SettingsModel.Instance.GetSettings<MapSettings>().GetMissions())
