@@ -1,20 +1,13 @@
 using System.Collections;
-using Calnorex.Commons.Models.Users.Definitions;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Settings.Descriptions;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Settings.Cards;
-using Calnorex.Game.Settings.Ranks;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Models.Cards;
-using Calnorex.Game.Models.Plunders;
 using Calnorex.Game.Models.Users;
-using Calnorex.Game.Models.Users.Definitions;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Definitions.Rank;
-using Calnorex.Game.Models.KingHierarchy;
 using UnityEngine;
 
 /// <summary>

@@ -8,7 +8,6 @@ using Calnorex.Game.View.Skin;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Extensions;
 
 /// <summary>
 /// A floating number for damage or heal, anchored above a world position. Instances come from the

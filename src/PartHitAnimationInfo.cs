@@ -1,4 +1,3 @@
-using Calnorex.Game.Combat.Paths;
 using Calnorex.Game.Models.Units;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Calnorex.Game.Models.Purchases;
 using Calnorex.Commons.Models.Trades;
 using UnityEngine;
 using Calnorex.Commons.Models.Locks.Conditions;
