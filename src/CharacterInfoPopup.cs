@@ -3,8 +3,6 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.UI.Parts;
-using Calnorex.Game.Controllers;
-using Calnorex.Game.Models.Player;
 
 public class CharacterInfoPopup : GamePopup {
   public LocaleFiller LocaleFiller;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.DailyBonuses;
-using Calnorex.Game.UI.Popups;
 
 /// <summary>
 /// Scrollable calendar of daily bonuses that centres on today's slot when shown.

@@ -1,6 +1,5 @@
 using System;
 using Commons.Game.Models.Cards;
-using Calnorex.Commons.Characters;
 using UnityEngine;
 using Calnorex.Game.Characters.Factory;
 using Calnorex.Commons.Injection;

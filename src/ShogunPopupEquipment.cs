@@ -18,7 +18,6 @@ using Calnorex.Game.Loading;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Utils.Notification;
 
 /// <summary>
 /// Popup that lists every visible equipment item of the equipped item's type as cards, lets the

@@ -6,7 +6,6 @@ using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Utils.Locale;
 using Calnorex.Game.Characters.Factory;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Units;

@@ -11,7 +11,6 @@ using Calnorex.Game.Facades.Reports;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.Collections;
-using Calnorex.Commons.Biggies.Handlers;
 using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Settings;

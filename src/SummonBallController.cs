@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Events.Animation;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Popups;

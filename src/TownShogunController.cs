@@ -4,19 +4,13 @@ using UnityEngine;
 
 using Calnorex.Commons.FSM;
 
-using Calnorex.Commons.Utils.Logging;
 
 using Calnorex.Game.Characters.Controller;
 
-using Calnorex.Game.FSM.Controllers;
 
-using Calnorex.Game.Models.Building.Definitions.Controller;
 
-using Calnorex.Game.Models.Item;
 
-using Calnorex.Game.Models.Unit.TownShogun;
 
-using Calnorex.Game.State.Zoom;
 
 
 

@@ -16,7 +16,7 @@ namespace Calnorex.Commons.Services.Gaming.Adapters
 	/// Shared sign-in, achievement and score reporting through Social.Active. Subclasses choose the
 	/// network and may replace the leaderboard screen.
 	/// </summary>
-	public abstract class BaseGamingAdapter : IGamingAdapter
+	public abstract class BaseGamingAdapter : Calnorex.Commons.Service.Gaming.Adapters.IGamingAdapter
 	{
 		protected readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
