@@ -59,6 +59,7 @@ public class SidebarCollect : Popup
 
     public SidebarCollect()
     {
+        DontDestroyOnClose = true;
         BlockScreen     = true;
         BlockScreenTask = "InvisibleScreenBlocker";
     }

@@ -1,4 +1,3 @@
-using Calnorex.Commons.Models.Profiles;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Game.Facades.Warehouses;
 

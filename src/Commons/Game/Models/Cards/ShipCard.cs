@@ -6,6 +6,7 @@ using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Models.Ships.Definitions;
 using Calnorex.Commons.Locale;
+using Calnorex.Game.Models.Cards;
 
 namespace Commons.Game.Models.Cards
 {

@@ -6,6 +6,7 @@ using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Commons.Settings;
+using Calnorex.Game.Models.Cards;
 
 namespace Commons.Game.Models.Cards
 {

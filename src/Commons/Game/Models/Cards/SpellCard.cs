@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Game.Models.Units.Definitions;
+using Calnorex.Game.Models.Cards;
 
 namespace Commons.Game.Models.Cards
 {
