@@ -1,6 +1,7 @@
 using UnityEngine;
 using Calnorex.Commons.Backend.Communication.Login;
 using Calnorex.Commons.Models.Socials;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.Values;

@@ -13,6 +13,7 @@ using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Effects;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Commons.Models.Views.Definitions;
 
 /// <summary>
 /// Status popup for a purchase or a direct reward. It closes itself once it has been visible for

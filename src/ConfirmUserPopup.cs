@@ -1,4 +1,5 @@
 using Calnorex.Commons.Models.Socials;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 

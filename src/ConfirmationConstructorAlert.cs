@@ -2,14 +2,12 @@ using System;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Game;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Game.Facades.Commands;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Models.Views.Definitions;
-using Calnorex.Commons.Utils.View.Animations;
 
 /// <summary>
 /// Confirmation for buying a builder. SetData must run before Init, because Init reads

@@ -9,7 +9,6 @@ using Calnorex.Commons.Utils.Collections;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.View.Animations;
 using Calnorex.Game;
 using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;

@@ -1,12 +1,9 @@
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Support;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Support;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Commands;
-using Calnorex.Game.Models.Capabilities.Ticketing;
 
 /// <summary>
 /// Support form. The ticket type comes from three toggles checked in order, so the first one set

@@ -1,5 +1,6 @@
 using System;
 using Calnorex.Commons.Models.Support;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Services.Socials;
 using Calnorex.Commons.Services.Support;

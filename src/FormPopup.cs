@@ -1,6 +1,7 @@
 using System.Collections;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Support;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Socials;
 using Calnorex.Commons.Services.Support;
 using Calnorex.Commons.Utils.Unity;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
+using Calnorex.Commons.Popups;
 
 /**
  * Popup que muestra una secuencia de items genericos adaptados a un positionado UIGrid

@@ -3,14 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Game.Facades;
-using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Services.Rest.Responses.Goals;
-using Calnorex.Commons.Services.Rest.Responses.Inventory;
-using Calnorex.Commons.Services.Rest.Responses.Common;
 
 using Calnorex.Commons.Utils.View;
 using Calnorex.Commons.Facades.Stocks;

@@ -3,18 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Game.Facades;
-using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Services.Rest.Responses.Goals;
-using Calnorex.Commons.Services.Rest.Responses.Common;
 
 using Calnorex.Commons.Utils.View;
 using Calnorex.Commons.Facades.Stocks;
 using Calnorex.Commons.Unity;
-using Calnorex.Game.Facades.IAP.Services;
 
 /// <summary>
 /// Lists every stocked item with one of the tags in availableTags.

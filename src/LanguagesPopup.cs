@@ -3,19 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Game.Facades;
-using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Actors;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Services.Rest.Responses.Goals;
-using Calnorex.Commons.Services.Rest.Responses.Common;
 using Calnorex.Commons.Services.Backend;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 
 using Calnorex.Commons.Unity;
-using Calnorex.Commons.Facades.Profiles;
 using Calnorex.Game.Locale;
 
 /// <summary>

@@ -11,12 +11,10 @@ using Calnorex.Commons.Services.Racks;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.View.Components;
 using Calnorex.Game.Facades;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Notifications;
 using Calnorex.Game.Facades.Parental;
-using Calnorex.Game.Session;
 
 /// <summary>
 /// Offers a reward for liking the fan page; the like is behind a parental gate.

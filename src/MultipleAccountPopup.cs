@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Backend.Communication.Login;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.Values;

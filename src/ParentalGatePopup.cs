@@ -1,5 +1,7 @@
+using UnityEngine;
 using System.Collections.Generic;
 using Calnorex.Commons.Utils.Randoms;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Parental gate: the player must pick the sum x + y out of six choices, and the handler gets true

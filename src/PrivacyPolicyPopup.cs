@@ -1,9 +1,6 @@
-using Calnorex.Commons.Facades.LocalEvents;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.Models.Mining;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Facades.Miners;
 
 /// <summary>
 /// Static legal text that can only be closed by its own buttons, because background clicks and the

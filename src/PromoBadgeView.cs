@@ -4,12 +4,10 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Models.Billing;
 using Calnorex.Commons.Facades.Billing;
-using Calnorex.Commons.Utils.Unity.Triggers;
 using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Locale;
 using Calnorex.Commons.Services.Switches;
-using Calnorex.Commons.Utils.Unity.Tween;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Models.Billing.Products;
 using Calnorex.Game.Facades.Items;
@@ -17,12 +15,11 @@ using Calnorex.Game.Popups;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Facades.Tutorials;
 using Calnorex.Commons.Models.Trades;
-using Calnorex.Commons.Utils.Math;
 using Calnorex.Commons.Models.Notifications;
 using Calnorex.Game.Facades.Producers;
 using Calnorex.Commons.Services.Notifications;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Commons.Utils.Rendering;
+using Calnorex.Commons.Utils.Threading;
 /// <summary>
 /// Timed promo badge: polls for an active promotion, shows a countdown, and opens the gem offer
 /// popup or the item interaction when pressed.

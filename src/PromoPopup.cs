@@ -7,8 +7,6 @@ using Calnorex.Commons.Models.Billing;
 using Calnorex.Commons.Models.Billing.Products;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils;
-using Calnorex.Commons.Utils.DataStructure;
-using Calnorex.Commons.Utils.Logging;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Billing;

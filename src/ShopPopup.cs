@@ -2,23 +2,16 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using Calnorex.Commons.Crypto;
-using Calnorex.Commons.Facades.Commerce;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Commerce.Currencies;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Requests;
-using Calnorex.Commons.Requests.Web;
-using Calnorex.Commons.Sinks.Facebook64;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Shops;
 using Calnorex.Game.Models.Shops;
 using Calnorex.Commons.Native;
-using Calnorex.Commons.Sinks;
 using Calnorex.Commons.Profiles;
 
 /// <summary>

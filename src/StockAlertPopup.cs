@@ -10,7 +10,6 @@ using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Settings.Items;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
-using Calnorex.Commons.Utils.Sprites;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.Models.Data.Capabilities;
 using Calnorex.Commons.Models.Capabilities.Items;
 
 /// <summary>

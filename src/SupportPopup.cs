@@ -3,6 +3,7 @@ using UnityEngine;
 using Calnorex.Commons.Applications;
 using Calnorex.Commons.Facades.Billing;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Models.Billing.Orders;
 using Calnorex.Commons.Models.Billing.Products;
 using Calnorex.Commons.Models.Trades;

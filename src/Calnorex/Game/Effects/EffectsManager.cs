@@ -23,7 +23,7 @@ namespace Calnorex.Game.Effects
 		/// near the HUD centre to its counter. Rewards without an icon, with no HUD, or with no
 		/// matching HUD currency (tools excepted) are skipped.
 		/// </summary>
-		public void ShowRewards (Vector3 sourcePosition, ItemInfo[] itemsInfo, Dictionary<string, string> teamReplacement)
+		public void ShowRewards (Vector3 sourcePosition, ItemInfo[] itemsInfo, Dictionary<string, string> teamReplacement = null)
 		{
 			LayerManager layerManager = CameraControllerProxy.Instance.GetLayerManager ();
 			WorldSwitcher worldSwitcher = Context.Instance.GetObject<WorldSwitcher> ("worldSwitcher");

@@ -45,7 +45,7 @@ namespace Calnorex.Commons.Settings.Views
         /// <summary>
         /// Throws KeyNotFoundException for a tag that no view has. There is no empty result.
         /// </summary>
-        public IEnumerable<ViewDefinition> GetViewDefinitionsByTag(string tag)
+        public IList<ViewDefinition> GetViewDefinitionsByTag(string tag)
         {
             return defByTag[tag];
         }

@@ -17,7 +17,7 @@ namespace Calnorex.Commons.Utils.Values
 		/// <summary>
 		/// "Facebook" gives "facebook"; null and "" come back as they are.
 		/// </summary>
-		public static string Uncapitalize(string text)
+		public static string Uncapitalize(this string text)
 		{
 			return string.IsNullOrEmpty(text) ? text : char.ToLowerInvariant(text[0]) + text.Substring(1);
 		}

@@ -9,7 +9,7 @@ namespace Calnorex.Commons.Utils.View {
     /// Utilitários para trabalhar com a NGUI
     /// http://www.tasharen.com/?page_id=140
     /// </summary>
-    public class NGUIUtils {
+    public static class NGUIUtils {
         /// <summary>
         /// Procura um atlas com o nome informado
         /// </summary>
@@ -58,7 +58,7 @@ namespace Calnorex.Commons.Utils.View {
             btn.isEnabled = enable;
         }
 
-        public static void ChangeSprite(UISprite sprite, string atlasName, string spriteName) {
+        public static void ChangeSprite(this UISprite sprite, string atlasName, string spriteName) {
             ChangeSprite(sprite, atlasName, spriteName, false);
         }
 
@@ -66,7 +66,7 @@ namespace Calnorex.Commons.Utils.View {
         /// Permite alterar os sprites em repositórios diferentes, bastando informar o atlasName e o spriteName
         /// Os nomes devem ser informados em CamelCase.
         /// </summary>
-        public static void ChangeSprite(UISprite sprite, string atlasName, string spriteName, bool preserveScale) {
+        public static void ChangeSprite(this UISprite sprite, string atlasName, string spriteName, bool preserveScale) {
             // A null or empty spriteName leaves the sprite untouched; an empty atlasName keeps the
             // current atlas.
             if (!string.IsNullOrEmpty(spriteName)) {

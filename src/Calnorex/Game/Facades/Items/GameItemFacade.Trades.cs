@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades.Items;
@@ -13,6 +14,7 @@ using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Services.Stocks;
 using Calnorex.Game.Facades.Commands;
+using Calnorex.Game.Facades.Results;
 
 namespace Calnorex.Game.Facades.Items
 {
@@ -60,7 +62,17 @@ namespace Calnorex.Game.Facades.Items
 		/// <summary>
 		/// What buying an item of that code by that buy method costs.
 		/// </summary>
-		public IEnumerable<ItemInfo> GetBuyItemCosts (int code, string buyMethod)
+		public List<ItemCostResult> GetBuyItemCosts (int code, string buyMethod)
+		{
+			return GetBuyItemCostInfos (code, buyMethod).Select (info => new ItemCostResult (
+				info is StatTradeValueInfo ? ((StatTradeValueInfo)info).stat : null,
+				info is ItemTradeValueInfo ? ((ItemTradeValueInfo)info).code : 0, info.quantity, info.iconName)).ToList ();
+		}
+
+		/// <summary>
+		/// The infos of what buying an item of that code by that buy method costs.
+		/// </summary>
+		public IEnumerable<ItemInfo> GetBuyItemCostInfos (int code, string buyMethod)
 		{
 			IBuyable buyable = GetItemDefinition (code).GetCapability<IBuyable> ();
 			return GetCostsItemInfos (buyable.GetBuyMethod (buyMethod).Cost);

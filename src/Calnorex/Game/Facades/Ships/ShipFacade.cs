@@ -55,7 +55,7 @@ namespace Calnorex.Game.Facades.Ships
 
         public ItemInfo GetEquipmentItemCost(int code)
         {
-            return ItemFacade.GetBuyItemCosts(code, "default").FirstOrDefault();
+            return ItemFacade.GetBuyItemCostInfos(code, "default").FirstOrDefault();
         }
 
         /// <summary>
