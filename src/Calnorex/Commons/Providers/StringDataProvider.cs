@@ -1,13 +1,10 @@
 namespace Calnorex.Commons.Providers
 {
     /// <summary>
-    /// Base of the data providers that provide a text.
+    /// A data provider of a string, such as a tracking dimension's value.
     /// </summary>
     public abstract class StringDataProvider : IDataProvider<string>
     {
-        /// <summary>
-        /// Retrieves the provided text.
-        /// </summary>
         public abstract string Provide();
     }
 }
