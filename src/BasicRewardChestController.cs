@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Game.Combat;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Views.ScreenWorlds;
-using Calnorex.Commons.Views.ScreenWorlds.UI.Location;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Cameras;
 
-using Calnorex.Game.Cameras;
 using Calnorex.Commons.Sounds;
 using Calnorex.Commons.Facades.Items;
-using Calnorex.Game.Views.Worlds;
 using Calnorex.Game.Items;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Actors;

@@ -2,25 +2,14 @@ using System.Collections.Generic;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Backend.Facade;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items;
-using Calnorex.Commons.Models.Items.Actions;
-using Calnorex.Commons.Models.Prototypes.Points;
 using Calnorex.Commons.Models.Trades;
-using Calnorex.Commons.Models.TradeSystems;
-using Calnorex.Commons.Models.TradeSystems.Values;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Popups.Templates;
 using Calnorex.Commons.Utils;
-using Calnorex.Commons.Utils.Drawers;
-using Calnorex.Game.Items.Actions;
-using Calnorex.Game.Models.TradeSystems.Values;
 using UnityEngine;
 using Calnorex.Commons.Locale;
-using Calnorex.Commons.Models.TradeSystems.Timers;
-using Calnorex.Game.Sessions.Points.Quests.Definitions;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Commons.Rules;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 

@@ -1,6 +1,5 @@
 using Calnorex.Commons.Facades.Items;
 using UnityEngine;
-using Calnorex.Commons.Rules;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Calnorex.Game.Controllers;
 using Calnorex.Game.Facades.Items;
 
 using Calnorex.Commons.Contexts;

@@ -2,19 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Service;
-using Calnorex.Commons.Service.CameraInput;
-using Calnorex.Commons.UI.Popups;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
-using Calnorex.Game.Facades.Map;
-using Calnorex.Game.Facades.Smiths;
-using Calnorex.Game.Facades.Tempering;
 using Calnorex.Game.Items;
 using Calnorex.Game.Models.Armies;
-using Calnorex.Game.Models.Heroes;
-using Calnorex.Game.Models.Temperings;
-using Calnorex.Game.Models.TileItems;
 
 /// <summary>
 /// Popup for a map item: shows name, build progress with a countdown, optional speed-up and

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Calnorex.Commons.Tasks;
-using Calnorex.Game.States.Game;
-using Calnorex.Commons.Events.UIs;
 using Calnorex.Commons.Injection;
 
 public class DojoPopup : CardsPopup

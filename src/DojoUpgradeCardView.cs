@@ -2,9 +2,6 @@ using Calnorex.Game.Models.Cards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Models;
-using Calnorex.Game.Facades.Character;
-using Calnorex.Game.Facades.Upgrades;
-using Calnorex.Game.Facades.Structures;
 
 /// <summary>
 /// Both overrides only defer to BuildingUpgradeCardView and add no behaviour.

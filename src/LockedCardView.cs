@@ -2,10 +2,8 @@ using Commons.Game.Models.Cards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Game.States.Tutorials;
 using Calnorex.Commons.Models;
 using Calnorex.Game.Characters.Factory;
-using Calnorex.Game.Facades.Character;
 
 public class LockedCardView : UnitInfoCardView
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Geom;
-using Calnorex.Game.Controllers;
-using Calnorex.Game.Controllers.Building;
-using Calnorex.Game.Facades.Buildings;
-using Calnorex.Game.Models.Buildings;
 
 public class PlaceZoneController : UpdateableActor {
     [HideInInspector]

@@ -1,5 +1,4 @@
 using Calnorex.Game;
-using Calnorex.Game.View.Controller;
 
 /// <summary>
 /// Building with no interaction of its own; it only shows its upgraded look.

@@ -1,6 +1,4 @@
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Conditions.Definitions;
-using Calnorex.Commons.Models.Conditions;
 using Calnorex.Game.Messenger;
 
 namespace Calnorex.Game.Condition

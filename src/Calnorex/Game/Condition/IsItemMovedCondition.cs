@@ -6,10 +6,7 @@ using Calnorex.Commons.Events;
 using Calnorex.Game.Characters.Managers;
 using Calnorex.Game.Messenger;
 using Calnorex.Game.Characters.Controller;
-using Calnorex.Commons.Config;
-using Calnorex.Game.Config;
 using Calnorex.Commons.Models.Grids;
-using Calnorex.Commons.Library;
 using Calnorex.Game.Facades.Items;
 
 namespace Calnorex.Game.Condition{

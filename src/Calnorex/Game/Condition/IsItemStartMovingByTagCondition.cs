@@ -4,16 +4,11 @@ using Calnorex.Commons.Events.Grids;
 using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Events;
 using Calnorex.Game.Characters.Controller;
-using Calnorex.Commons.Config;
-using Calnorex.Game.Config;
-using Calnorex.Commons.Library;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Service.Grid;
-using Calnorex.Game.Grids;
 using System.Collections.Generic;
 using Calnorex.Commons.Models.Items;
 using System.Collections;
-using Calnorex.Game.Scene.Load;
 using Calnorex.Commons.PathFinding.Map;
 
 namespace Calnorex.Game.Condition{

@@ -5,9 +5,6 @@ using Calnorex.Commons.Events.Interaction;
 using Calnorex.Commons.Events;
 using Calnorex.Game.Characters.Managers;
 using Calnorex.Game.Characters.Controller;
-using Calnorex.Commons.Config;
-using Calnorex.Game.Config;
-using Calnorex.Commons.Library;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Messenger;
 

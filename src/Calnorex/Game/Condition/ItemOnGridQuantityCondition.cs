@@ -8,7 +8,6 @@ using Calnorex.Game.Characters.Managers;
 using System.Collections.Generic;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Events.Items;
-using Calnorex.Game.Scene.Load;
 using Calnorex.Commons.PathFinding.Map;
 
 namespace Calnorex.Game.Condition{

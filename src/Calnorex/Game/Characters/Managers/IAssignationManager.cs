@@ -1,8 +1,6 @@
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Parameter;
-using Calnorex.Commons.Tasks.Conditions;
 using Calnorex.Game.Characters.Controller;
-using Calnorex.Game.Assignation;
 
 namespace Calnorex.Game.Characters.Managers
 {
