@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Calnorex.Commons.Contexts;
+using Calnorex.Commons.Daos.Grids;
+using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Models.Grids;
+using Calnorex.Commons.Models.Grids.Factories;
 using Calnorex.Commons.Daos.Items;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Stats;
@@ -22,8 +25,12 @@ namespace AssemblyCSharp.Tests.Map
 
 		public DockTests()
 		{
-			// The dock of the town, as the world's load leaves it.
-			context.GetObject<IItemDao>("itemDao").Insert(context.GetObject<ItemFactory>("itemFactory").CreateItem(20, Dock, new TilePosition(0, 0), null));
+			// The dock on the town's grid, as the world's load leaves it.
+			IGrid grid = context.GetObject<GridFactory>("gridFactory").CreateGrid(1, Index2.Zero, new[] { new Rectangle(0, 0, 40, 40) });
+			context.GetObject<IGridDao>("gridDao").Insert(grid);
+			Item dock = context.GetObject<ItemFactory>("itemFactory").CreateItem(20, Dock, new TilePosition(0, 0), null);
+			context.GetObject<IItemDao>("itemDao").Insert(dock);
+			grid.AddItemAt(dock, dock.Position);
 		}
 
 		[Fact]

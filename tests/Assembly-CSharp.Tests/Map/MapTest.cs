@@ -43,6 +43,7 @@ namespace AssemblyCSharp.Tests.Map
   <object id='itemDao' class='Calnorex.Commons.Daos.Items.CacheItemDao'/>
   <object id='rackDao' class='Calnorex.Commons.Daos.Racks.CacheRackDao'/>
   <object id='gridDao' class='Calnorex.Commons.Daos.Grids.CacheGridDao'/>
+  <object id='gridFactory' class='Calnorex.Game.Models.Grids.Factories.GameGridFactory'/>
   <object id='earlyUnlockDao' class='Calnorex.Commons.Daos.Locks.CacheEarlyUnlockDao'/>
   <object id='counterDao' class='Calnorex.Game.Daos.Counters.GameCacheCounterDao'/>
   <object id='counterService' class='Calnorex.Game.Services.Counters.GameCounterService'/>
@@ -90,7 +91,7 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			LoadSettings(new CounterSettingsParser("Data/counter-config"), new GameGeneralSettingsParser("Data/general-config"),
 				new ViewSettingsParser("Data/view-config"), new GameItemSettingsParser("Data/item-config"),
-				new MapSettingsParser("Data/maps-config"), new MapViewSettingsParser("Data/mission-view-config"),
+				new GridSettingsParser("Data/grid-config"), 				new MapSettingsParser("Data/maps-config"), new MapViewSettingsParser("Data/mission-view-config"),
 				new SeaCombatViewSettingsParser("Data/seacombat-view-config"));
 			context = Load(Definitions);
 			ItemFactory factory = context.GetObject<ItemFactory>("itemFactory");
