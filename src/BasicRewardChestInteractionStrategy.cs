@@ -22,6 +22,9 @@ public class BasicRewardChestInteractionStrategy : InteractionStrategy {
         get {
             return (BasicRewardChestController)base.Controller;
         }
+        set {
+            base.Controller = value;
+        }
     }
 
     protected override void Init() {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>
@@ -23,6 +24,15 @@ public class CardsPopup : GamePopup
 	{
 		Is3D = true;
 		BlockScreen = true;
+	}
+
+	/// <summary>
+	/// Whether the popup shows on the 3D layer rather than the 2D one.
+	/// </summary>
+	protected bool Is3D
+	{
+		get { return LayerType == PopupLayerType.UI_3D; }
+		set { LayerType = value ? PopupLayerType.UI_3D : PopupLayerType.UI_2D; }
 	}
 
 	protected override bool CloseOnCameraInput

@@ -46,7 +46,7 @@ public class CombatOpponentAI : Actor
 
 	private List<CombatSquad> GetAvailableSquads()
     {
-        return squads.Cast<CombatSquad>().Where(squad => squad.CanAttack).ToList();
+        return squads.Cast<CombatSquad>().Where(squad => squad.SquadUnit.CanAttack).ToList();
 	}
 
 }

@@ -401,7 +401,7 @@ public class CombatUnitController : AvatarController
         var targetSquad = targets[0].Squad;
         var targetView = (targetsViews != null ? targetsViews[0] : null);
         // The central position used is the one on the side opposite the target's team.
-        var centralAttackAttackPosition = (targetSquad.Team == Team.ATTACKER) ? combatManager.SquadsManager.CentralDefenderPos : combatManager.SquadsManager.CentralAttackerPos;
+        var centralAttackAttackPosition = (targetSquad.Team == UnitTeam.Attacker) ? combatManager.SquadsManager.CentralDefenderPos : combatManager.SquadsManager.CentralAttackerPos;
 
         var logEntryParameters = new Dictionary<string, string>();
 
@@ -803,5 +803,18 @@ public class CombatUnitController : AvatarController
         CancelTask(dyingStatus);
         CancelTask(disappearing);
         CancelTask(resurrectByLivesStatus);
+    }
+
+    /// <summary>
+    /// The values of a task run on a unit, in the order of the task's parameters.
+    /// </summary>
+    public static System.Tuple<T1, T2, T3> AND<T1, T2, T3>(T1 first, T2 second, T3 third)
+    {
+        return System.Tuple.Create(first, second, third);
+    }
+
+    public static System.Tuple<T1, T2, T3, T4> AND<T1, T2, T3, T4>(T1 first, T2 second, T3 third, T4 fourth)
+    {
+        return System.Tuple.Create(first, second, third, fourth);
     }
 }

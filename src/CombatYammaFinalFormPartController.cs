@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Tasks;
+using Calnorex.Game.Combat;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Combat;
@@ -69,21 +70,18 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
     {
         // Every other unit of the same team holding this controller type is linked as a child, so
         // all parts must exist before the main part runs Init.
-        List<Unit> units = combatManager.GetTeamUnits(Squad.Team);
+        List<Unit> units = CombatUtils.GetTeamUnits(Squad.Team);
         parts = new List<CombatYammaFinalFormPartController>();
 
         foreach (Unit unit in units)
         {
             if (unit != Squad.SquadUnit)
             {
-                foreach (CombatUnitController ctrl in unit.squad.UnitControllers)
+                CombatYammaFinalFormPartController part = unit.squad.UnitController as CombatYammaFinalFormPartController;
+                if (part != null)
                 {
-                    if (ctrl is CombatYammaFinalFormPartController)
-                    {
-                        CombatYammaFinalFormPartController part = (ctrl as CombatYammaFinalFormPartController);
-                        part.SetMainPart(this);
-                        parts.Add(part);
-                    }
+                    part.SetMainPart(this);
+                    parts.Add(part);
                 }
             }
         }

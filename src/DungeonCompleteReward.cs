@@ -129,7 +129,7 @@ public class DungeonCompleteReward : InOutCinematic
 	/// </summary>
 	void ShowGOChild(Transform target, string childName)
 	{
-		target.SetChildrenActive(false);
+		target.gameObject.SetChildrenActive(false);
 		Transform child = target.transform.FindChild(childName);
 		if (child != null)
 			child.gameObject.SetActive(true);

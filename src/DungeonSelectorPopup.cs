@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Calnorex.Commons.Popups;
 using System.Collections;
 using System;
 using Calnorex.Commons.Settings.Views;

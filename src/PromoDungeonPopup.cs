@@ -1,3 +1,4 @@
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>

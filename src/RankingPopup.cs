@@ -1,3 +1,4 @@
+using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Locale;
 using Calnorex.Commons.Utils.Unity;

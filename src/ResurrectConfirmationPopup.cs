@@ -1,3 +1,4 @@
+using Calnorex.Commons.Popups;
 using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Facades.Items;

@@ -278,15 +278,15 @@ public class UnitsAnimationTestController : MonoBehaviour
 		
 		// Placeholder stats only; the definitions built here are not handed to the card in this
 		// method.
-		AttackDefinition attack = new AttackDefinition(-1, "base", null, AttackType.None, TargetType.None, 1, 1, 10, 10.0f, 2.0f, 1, 1, 100f, null, null, null, null);
+		AttackDefinition attack = new AttackDefinition(-1, "base", null, AttackType.None, TargetType.None, 1, 1, 10, 10.0f, 2.0f, 1, 1, 0, 0, 100f, null, null, null, null, null, null);
 		
 		attacks.Add(attack);
 		
 		// Unit Stats Definition.
 
-		SortedList<int, UnitStatsDefinition> unitStatsDefinitions = new SortedList<int, UnitStatsDefinition>();
+		SortedList<int, CombatStatsDefinition> unitStatsDefinitions = new SortedList<int, CombatStatsDefinition>();
 		
-		UnitStatsDefinition unitStatsDefinition = new UnitStatsDefinition(1, 1, 0, 0, 0, 0, ResistancesDefinition.CreateEmpty(), attacks, null, null, null);
+		CombatStatsDefinition unitStatsDefinition = new CombatStatsDefinition(1, 1, 0, 0, 0, 0f, 0, ResistancesDefinition.Empty(), null, attacks, null, null, null, null, null);
 		
 		unitStatsDefinitions.Add(1, unitStatsDefinition);
 		unitStatsDefinitions.Add(2, unitStatsDefinition);
@@ -294,7 +294,7 @@ public class UnitsAnimationTestController : MonoBehaviour
 		
 		// Unit Definition.
 		
-		UnitDefinition unitDefinition = new UnitDefinition(1, new ModifierType("ninja"), AttackType.Melee, 50, false, new HashSet<string>(), unitStatsDefinitions, null);
+		UnitDefinition unitDefinition = new UnitDefinition(1, true, true, new ModifierType("ninja"), null, AttackType.Melee, 50, false, new HashSet<string>(), unitStatsDefinitions, null, null);
 
 		// View Type Definition.
 

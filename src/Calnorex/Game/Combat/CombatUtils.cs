@@ -8,7 +8,7 @@ using Calnorex.Game.Models.Units.Definitions;
 
 namespace Calnorex.Game.Combat
 {
-    public class CombatUtils
+    public static class CombatUtils
     {
         public static bool AnyAlive(IEnumerable<Unit> units)
         {
@@ -102,7 +102,7 @@ namespace Calnorex.Game.Combat
             return units.Where(u => u.CanBeAttacked);
         }
 
-        public static IEnumerable<Unit> GetSquadsUnits(IEnumerable<CombatSquad> squads)
+        public static IEnumerable<Unit> GetSquadsUnits(this IEnumerable<CombatSquad> squads)
         {
             return squads.Select(s => s.SquadUnit);
         }
@@ -120,12 +120,12 @@ namespace Calnorex.Game.Combat
             return GetUnitControllersViews(uControllers);
         }
 
-        public static IEnumerable<ActorViewController> GetUnitControllersViews(IEnumerable<CombatUnitController> uControllers)
+        public static IEnumerable<ActorViewController> GetUnitControllersViews(this IEnumerable<CombatUnitController> uControllers)
         {
             return uControllers.Select(c => c.viewController);
         }
 
-        public static IEnumerable<CombatUnitController> GetUnitControllers(IEnumerable<CombatSquad> squads)
+        public static IEnumerable<CombatUnitController> GetUnitControllers(this IEnumerable<CombatSquad> squads)
         {
             return squads.Select(s => s.UnitController);
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Socials;
 using Calnorex.Commons.Injection;

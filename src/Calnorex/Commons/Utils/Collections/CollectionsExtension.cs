@@ -39,5 +39,38 @@ namespace Calnorex.Commons.Utils.Collections
 			}
 			return sb.Append(']').ToString();
 		}
+
+		/// <summary>
+		/// Merges the elements that share a ConsolidationKey (IConsolidable) into one, in the order
+		/// of their first appearance; other elements are kept as they are and nulls are left out.
+		/// </summary>
+		public static List<T> Consolidate<T>(this IEnumerable<T> collection)
+		{
+			List<T> result = new List<T>();
+			Dictionary<string, int> indexByKey = new Dictionary<string, int>();
+			foreach (T element in collection)
+			{
+				if (element == null)
+				{
+					continue;
+				}
+				IConsolidable<T> consolidable = element as IConsolidable<T>;
+				int index;
+				if (consolidable == null)
+				{
+					result.Add(element);
+				}
+				else if (indexByKey.TryGetValue(consolidable.ConsolidationKey, out index))
+				{
+					result[index] = ((IConsolidable<T>)result[index]).Consolidate(element);
+				}
+				else
+				{
+					indexByKey[consolidable.ConsolidationKey] = result.Count;
+					result.Add(element);
+				}
+			}
+			return result;
+		}
 	}
 }

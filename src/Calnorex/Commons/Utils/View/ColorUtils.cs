@@ -32,7 +32,7 @@ namespace Calnorex.Commons.Utils.View
         /// <summary>
         /// Reads "RRGGBB" or "RRGGBBAA", with or without a leading '#'; alpha is 255 when left out.
         /// </summary>
-        public static Color HexToColor(string hex)
+        public static Color HexToColor(this string hex)
         {
             hex = hex.TrimStart('#');
             int a = hex.Length >= 8 ? Component(hex, 6) : 255;

@@ -15,6 +15,7 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Services.Tracking;
 using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Threading;
 using Calnorex.Game.Facades.Commands;

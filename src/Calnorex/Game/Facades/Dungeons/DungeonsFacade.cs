@@ -23,6 +23,7 @@ namespace Calnorex.Game.Facades.Dungeons
     using Calnorex.Commons.Services.Stocks;
     using Calnorex.Commons.Services.Switches;
     using Calnorex.Commons.Services.Trades;
+    using Calnorex.Commons.Settings.Parsers;
     using Calnorex.Commons.Settings;
     using Calnorex.Game.Facades.Items;
     using Calnorex.Game.Facades.Maps;

@@ -545,7 +545,7 @@ namespace Calnorex.Game.Models.Units.Definitions
 
         public CombatContinentDefinition GetContinentViewDefinition(MissionData missionData)
         {
-            return GetContinentViewDefinition(missionData.ContinentCode);
+            return GetContinentViewDefinition(missionData.ContinentCode.GetValueOrDefault());
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using static Calnorex.Commons.Utils.View.Easing;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Settings.Combat;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 
 namespace Calnorex.Game.Tasks.Combat.Camera {
 	/// <summary>
