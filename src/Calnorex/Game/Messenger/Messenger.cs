@@ -1,6 +1,4 @@
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Pools;
-using Calnorex.Commons.Models.Messages;
 
 namespace Calnorex.Game.Messenger
 {

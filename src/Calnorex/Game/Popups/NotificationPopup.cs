@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Utils.Networking;
 using Calnorex.Game.Alerts;
 
 namespace Calnorex.Game.Popups

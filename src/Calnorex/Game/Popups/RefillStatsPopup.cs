@@ -1,18 +1,13 @@
 using System;
-using Calnorex.Commons.Constants;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
-using Calnorex.Game.Facades.ResourceStock;
 using Calnorex.Game.HUD;
-using Calnorex.Game.Models.Buildings;
 using System.Collections.Generic;
 using Calnorex.Game.Multiplayer;
-using Calnorex.Commons.Facades.Navigation;
-using Calnorex.Game.World.Petition;
 
 namespace Calnorex.Game.Popups
 {

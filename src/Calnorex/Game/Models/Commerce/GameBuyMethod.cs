@@ -1,11 +1,7 @@
 using Calnorex.Commons.Models.Commerce;
 using UnityEngine;
 using Calnorex.Commons.Models.Locks;
-using Calnorex.Commons.Growl;
-using Calnorex.Commons.Settings.UI.Views;
-using Calnorex.Game.Settings.Health;
 using Calnorex.Commons.Settings;
-using Calnorex.Commons.Api;
 using Calnorex.Commons.Models.Users;
 
 namespace Calnorex.Game.Models.Commerce
