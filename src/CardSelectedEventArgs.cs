@@ -1,6 +1,4 @@
 using Calnorex.Commons.Events;
-using Calnorex.Game.Facades.Cards;
-using Calnorex.Game.Models.Player;
 
 /// <summary>
 /// Event raised when a card is picked. The card id serves as both payload and target id.
