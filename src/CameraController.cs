@@ -46,7 +46,7 @@ public class CameraController : MonoBehaviour, ICameraController
 
 	public float GetCurrentLinearZoom ()
 	{
-		return Mathf.InverseLerp (minZoom, maxZoom, GetCurrentZoom ());
+		return (GetCurrentZoom () - minZoom) / (maxZoom - minZoom);
 	}
 	#endregion
 

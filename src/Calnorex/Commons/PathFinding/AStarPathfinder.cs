@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Calnorex.Commons;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Models.Grids;

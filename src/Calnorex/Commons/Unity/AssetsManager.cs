@@ -26,6 +26,14 @@ namespace Calnorex.Commons.Unity
             }
         }
 
+		/// <summary>
+		/// Loads from the Resources folder by a path without extension.
+		/// </summary>
+		public static T Load<T>(string path) where T : UnityEngine.Object
+		{
+			return Resources.Load<T>(path);
+		}
+
 		public static UnityEngine.Object Load2(string path)
 		{
 			return Instance.Load2(path);

@@ -75,7 +75,7 @@ namespace Calnorex.Game.Condition
 		protected override void Change(Message message)
 		{
 			Calnorex.Commons.Models.Items.Item item = (Calnorex.Commons.Models.Items.Item)message.Data;
-			if(ItemFacade.HasViewTag(item,tag) && ItemFacade.GetCurrentStateName(item)==settedState)
+			if(ItemFacade.HasViewTag(item.Id,tag) && ItemFacade.GetCurrentStateName(item)==settedState)
 				base.Change(message);
 		}
 	}

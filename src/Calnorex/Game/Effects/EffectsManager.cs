@@ -69,6 +69,14 @@ namespace Calnorex.Game.Effects
 		}
 
 		/// <summary>
+		/// A collected tool flies from the source to the HUD's tool counter.
+		/// </summary>
+		public void CollectTool (Vector3 sourcePosition, string iconName)
+		{
+			ShowRewards (sourcePosition, new [] { new ItemInfo (null, iconName, "tool", iconName, null, 1) }, new Dictionary<string, string> ());
+		}
+
+		/// <summary>
 		/// Sorts in place and returns the same array. The comparison delegate is cached in a static
 		/// field and reused on later calls.
 		/// </summary>

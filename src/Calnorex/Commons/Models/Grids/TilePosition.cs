@@ -1,6 +1,7 @@
 #region
 
 using Calnorex.Commons.Geometry;
+using Calnorex.Commons.Utils.Collections;
 
 #endregion
 
@@ -11,7 +12,7 @@ namespace Calnorex.Commons.Models.Grids
     /// facing, and the code of the grid. Two positions are equal when they name the same tile of
     /// the same grid.
     /// </summary>
-    public class TilePosition
+    public class TilePosition : PriorityQueueNode
     {
         /// <summary>
         /// The town's grid, where a position without a grid code lies.

@@ -49,7 +49,7 @@ namespace Calnorex.Commons.Tasks.Misc
 			{
 				// With ignoreMissing set, "anchor" is cleared to null rather than left at its
 				// previous value.
-				SetParameterValue("anchor", null);
+				SetParameterValue<UnityEngine.Transform>("anchor", null);
 			}
 			else 
 			{

@@ -35,7 +35,7 @@ namespace Calnorex.Commons.Tasks.Misc {
 					localScale = scaleVector;
 				} else { // scale is a number
 					// Uniform scale, e.g. 2 gives (2,2,2).
-					localScale = Vector3.one * scaleObject.ConvertTo<float>();
+					localScale = Vector3.one * scaleObject.ToString().ConvertTo<float>();
 				}
 
 				targetTransform.localScale = localScale;

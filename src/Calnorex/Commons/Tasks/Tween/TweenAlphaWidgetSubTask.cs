@@ -23,6 +23,18 @@ namespace Calnorex.Commons.Tasks.Tween
 
         public TweenAlphaWidgetSubTask(Dictionary<string, ITaskParameter> parameters) : base(parameters) { }
 
+        /// <summary>
+        /// Fades one widget from its alpha of now to "to".
+        /// </summary>
+        public TweenAlphaWidgetSubTask(UIWidget target, float to, float duration, EZ.Float.EaseFunction fn) : base(null)
+        {
+            this.targets = new [] { target };
+            this.from = target.alpha;
+            this.to = to;
+            this.duration = duration;
+            this.fn = fn;
+        }
+
         public override IEnumerator Update()
         {
             SetupData();    

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Calnorex.Commons.Models.Capabilities.Indexes;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Services.Grids;
@@ -11,6 +12,11 @@ namespace Calnorex.Game.Service.Grid
     /// </summary>
     public class GameGridService : GridService, IGameGridService
     {
+        public bool Initialized
+        {
+            get { return GetGrids().Any(); }
+        }
+
         public IList<Item> GetItemsByName(int gridCode, string name)
         {
             return GetItemsByIndex<ItemsByNameIndex, string>(gridCode, name);

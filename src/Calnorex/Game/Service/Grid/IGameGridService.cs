@@ -9,5 +9,11 @@ namespace Calnorex.Game.Service.Grid
     {
         IList<Calnorex.Commons.Models.Items.Item> GetItemsByName(int gridCode, string name);
         IList<Calnorex.Commons.Models.Items.Item> GetItemsByViewType(int gridCode, string type);
+        IList<Calnorex.Commons.Models.Items.Item> GetItemsByViewTag(int gridCode, string tag);
+
+        /// <summary>
+        /// True once the grids are loaded.
+        /// </summary>
+        bool Initialized { get; }
     }
 }

@@ -16,10 +16,10 @@ namespace Calnorex.Game.Tasks.Characters {
         private float movementSpeed;
         private float limit;
 
-        public MoveToPositionSubTask(){}
+        public MoveToPositionSubTask() : base(null) {}
         public MoveToPositionSubTask(Dictionary<string, ITaskParameter> parameters) : base(parameters) { }
 
-        public MoveToPositionSubTask(Transform target, Vector3 to, float movementSpeed) {
+        public MoveToPositionSubTask(Transform target, Vector3 to, float movementSpeed) : base(null) {
             Setup(target, to, movementSpeed);
         }
 
