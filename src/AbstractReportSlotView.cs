@@ -6,7 +6,6 @@ using Calnorex.Commons.Locale;
 using Calnorex.Game.Facades.Reports;
 using Calnorex.Game.Settings.Combat;
 using Calnorex.Game.Models.Rankings;
-using Calnorex.Game.Multiplayer;
 using Calnorex.Game.HUD;
 
 using System;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>
@@ -28,6 +29,15 @@ public class CardsPopup : GamePopup
 	protected override bool CloseOnCameraInput
 	{
 		get { return true; }
+	}
+
+	/// <summary>
+	/// Whether the popup is drawn on the 3D layer, where the card views show.
+	/// </summary>
+	protected bool Is3D
+	{
+		get { return LayerType == PopupLayerType.UI_3D; }
+		set { LayerType = value ? PopupLayerType.UI_3D : PopupLayerType.UI_2D; }
 	}
 
 	public int CardIndex

@@ -1,8 +1,5 @@
 using UnityEngine;
 using Calnorex.Commons.Settings;
-using Calnorex.Game.Controllers;
-using Calnorex.Game.Facades.City;
-using Calnorex.Game.Settings.NavalCombat;
 
 public class CooldownButtonController : UpdateableActor 
 {

@@ -4,6 +4,7 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Utils.View;
+using Calnorex.Game.View.Skin;
 
 /// <summary>
 /// A card view of the game: its texts are filled from its card's values and those the view sets,
@@ -14,6 +15,14 @@ public class GameCardView : CardView
     private const string COST_ITEM_PREFAB = "Popups/CostItem";
 
     private readonly Dictionary<string, object> replaceValues = new Dictionary<string, object>();
+
+    /// <summary>
+    /// The skin of the card, when its prefab has one.
+    /// </summary>
+    protected SkinComponentResolver SkinComponentResolver
+    {
+        get { return GetComponent<SkinComponentResolver>(); }
+    }
 
     public void SetReplaceValue(string key, object value)
     {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 

@@ -86,7 +86,7 @@ public class MapContextMenu : GamePopup
     /// </summary>
     protected override void AfterClose()
     {
-        if (this.ShowHudAfterClose) hudController.Show();
+        if (this.ShowHudAfterClose) WorldSwitcher.CurrentHud.Show();
     }
 
     protected override void BeforeShow()

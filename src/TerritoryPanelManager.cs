@@ -141,7 +141,7 @@ public class TerritoryPanelManager : Actor
 	/// </summary>
 	public T Create<T>(string popupName) where T: MissionPanel
 	{
-		Object asset = AssetsManager.Load("Popups/"+popupName); 
+		Object asset = AssetsManager.Load2("Popups/"+popupName); 
 		GameObject panel = (GameObject)Object.Instantiate(asset);
 		MissionPanel missionPanel = panel.GetComponent<MissionPanel>();
 		
