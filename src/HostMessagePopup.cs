@@ -26,10 +26,13 @@ public class HostMessagePopup : GamePopup
 		this.RefreshLocalization();
 	}
 
-	protected override void SetupHud()
+	protected override void SetHudState(bool hides)
 	{
-		// Only hides the HUD; the base setup is not called.
-		this.hudController.Hide(false);
+		// Only hides the HUD; closing does not show it again.
+		if (hides && WorldSwitcher.CurrentHud != null)
+		{
+			WorldSwitcher.CurrentHud.Hide();
+		}
 	}
 
 	public void SetData(Dictionary<string, object> replaceObject)

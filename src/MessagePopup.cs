@@ -1,38 +1,22 @@
 using UnityEngine;
-using Calnorex.Commons.Models.Leaderboards;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
-using Calnorex.Commons.Services.Rest.Responses.Goals;
-using Calnorex.Commons.Services.Rest.Responses.Inventory;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Facades.Items;
 
 using Calnorex.Commons.Utils.View;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Facades.Counters;
-using Calnorex.Commons.Settings.Levels;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Commons.Contexts;
-using Calnorex.Game.Facades.Teams;
-using Calnorex.Game.Facades.Hero;
-using Calnorex.Game.Controllers;
-using Calnorex.Commons.Services.Heroes;
 using Calnorex.Commons.Services.Racks;
 using Calnorex.Commons.Utils.Threading;
-using Calnorex.Commons.Services.Rest.Responses.Hero;
-using Calnorex.Commons.Services.Rest.Responses.Common;
-using Calnorex.Commons.Utils.View.Components;
-using Calnorex.Commons.Services.Dummy;
 using Calnorex.Commons.Native;
-using Calnorex.Commons.Services.Rest;
-using Calnorex.Commons.Services.Mission;
 using Calnorex.Commons.Services.Backend;
-using Calnorex.Commons.Consts;
-using Calnorex.Game.Controllers.Home;
-using Calnorex.Game.Controllers.Home.Popups;
 using Calnorex.Game.Popups;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Blocking popup for a message chosen by MessageId.

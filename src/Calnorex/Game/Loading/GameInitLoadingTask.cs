@@ -11,6 +11,7 @@ using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Utils.Unity;
+using Calnorex.Commons.Utils.Web;
 using UnityEngine;
 
 namespace Calnorex.Game.Loading
@@ -81,8 +82,8 @@ namespace Calnorex.Game.Loading
                         };
                         GenericConfirmationPopup confirmationPopup = PopupManager.Create <GenericConfirmationPopup> ("ConfirmationPopup");
                         confirmationPopup.SetMessageId ("MandatoryUpgrade");
-                        confirmationPopup.Setup (ConfirmationLayout.OneButton, callbackDownload);
-                        PopupManager.Show (confirmationPopup, PopupShowOption.Error);
+                        confirmationPopup.SetData (ConfirmationLayout.OneButton, callbackDownload);
+                        PopupManager.Show (confirmationPopup, PopupShowOption.Over);
                     } else {
                         // An optional upgrade finishes loading whichever button is chosen.
                         Action callbackDownload = () => {
@@ -94,8 +95,8 @@ namespace Calnorex.Game.Loading
                         };
                         GenericConfirmationPopup confirmationPopup = PopupManager.Create <GenericConfirmationPopup> ("ConfirmationPopup");
                         confirmationPopup.SetMessageId ("OptionalUpgrade");
-                        confirmationPopup.Setup (ConfirmationLayout.OneButton, callbackDownload, callbackDonotDownload);
-                        PopupManager.Show (confirmationPopup, PopupShowOption.Error);
+                        confirmationPopup.SetData (ConfirmationLayout.OneButton, callbackDownload, callbackDonotDownload);
+                        PopupManager.Show (confirmationPopup, PopupShowOption.Over);
                     }
                 } else {
                     done = true;
@@ -114,8 +115,8 @@ namespace Calnorex.Game.Loading
 						};
 					GenericConfirmationPopup confirmationPopup = PopupManager.Create<GenericConfirmationPopup>("DisabledUser");
 					confirmationPopup.SetMessageId("NeedAuthenticate");
-					confirmationPopup.Setup(ConfirmationLayout.OneButton, callback);
-                    PopupManager.Show(confirmationPopup, PopupShowOption.Error);
+					confirmationPopup.SetData(ConfirmationLayout.OneButton, callback);
+                    PopupManager.Show(confirmationPopup, PopupShowOption.Over);
 				}
 				else
 				{
@@ -123,7 +124,7 @@ namespace Calnorex.Game.Loading
                     Action callback = ApplicationManager.ReloadApplication;
 					ErrorFormPopup errorFormPopup = PopupManager.Create<ErrorFormPopup>("ErrorFormPopup");
 					errorFormPopup.Setup(result.ErrorCode, result.ErrorMessage, callback);
-                    PopupManager.Show(errorFormPopup, PopupShowOption.Error);
+                    PopupManager.Show(errorFormPopup, PopupShowOption.Over);
 				}
 			}
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Calnorex.Commons.Models.Tutorials.Definitions;
 
-namespace Calnorex.Commons.Settings.Parsers
+namespace Calnorex.Commons.Settings
 {
 	/// <summary>
 	/// 	Holder for tutorial settings.
