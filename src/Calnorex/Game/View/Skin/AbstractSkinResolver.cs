@@ -3,16 +3,15 @@ using UnityEngine;
 namespace Calnorex.Game.View.Skin
 {
     /// <summary>
-    /// Sits beside a widget that takes the skin colour; <see cref="SkinComponentResolver"/> hands it the
-    /// colour and the subclass recolours the widget (sprite name, tint or outline).
+    /// A widget that takes the skin colour: resolving it hands the colour to its widget.
     /// </summary>
     public abstract class AbstractSkinResolver : MonoBehaviour
     {
         protected ColorName colorName;
 
-        public void Resolve(ColorName color)
+        public void Resolve(ColorName colorName)
         {
-            colorName = color;
+            this.colorName = colorName;
             DoResolution(GetComponent<UIWidget>());
         }
 
