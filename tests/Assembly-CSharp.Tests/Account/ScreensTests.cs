@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Daos;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Utils.Web;
+using Calnorex.Commons.Utils.Web.Mocks;
+using Calnorex.Game.Settings.Parsers;
+using UnityEngine;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Account
+{
+	/// <summary>
+	/// The account's screens made from their prefab files, on the game's context and task scripts.
+	/// </summary>
+	public class ScreensTests : CoreTest
+	{
+		private class Server : HttpMockFactory
+		{
+			public readonly List<Dictionary<string, string>> Tickets = new List<Dictionary<string, string>>();
+
+			protected override string Answer(string url, Dictionary<string, string> form)
+			{
+				Tickets.Add(form);
+				return "{\"data\": {}}";
+			}
+		}
+
+		private static Context LoadWithTasks(string objects)
+		{
+			SettingsModel.Instance = new SettingsModel();
+			var steps = new GameTaskSettingsParser().Parse(new ParserContext());
+			while (steps.MoveNext())
+			{
+			}
+			return Load("<context>" +
+				"<object id='basicEventManager' class='Calnorex.Commons.Events.BasicEventManager'/>" +
+				"<object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
+				"<object id='taskConfiguredManager' class='Calnorex.Commons.Tasks.TaskConfiguredManager'/>" +
+				"<object id='i18n' class='Calnorex.Game.Locale.GameI18n'/>" +
+				"<object id='coroutineRunner' class='CoroutineRunner'/>" +
+				"<object id='uiManager' class='Calnorex.Game.UI.UIManager'/>" +
+				"<object id='actorsUpdater' class='ActorsUpdater'/>" + objects + "</context>");
+		}
+
+		private static T Open<T>(string prefab) where T : Component
+		{
+			GameObject popup = (GameObject)Object.Instantiate(Resources.Load<GameObject>(prefab));
+			EngineHost.Frame();
+			return popup.GetComponent<T>();
+		}
+
+		[Fact]
+		public void TheContactFormSendsATicketOnlyWithAWellFormedMail()
+		{
+			ProfileSettings.BackendBaseUrl = "sandbox://backend";
+			Server server = new Server();
+			HostHttpMockFactory mocks = new HostHttpMockFactory();
+			mocks.Add(ProfileSettings.BackendBaseUrl, server);
+			HttpFactory.MockFactory = mocks;
+			Context context = LoadWithTasks(
+				"<object id='daoSupport' class='Calnorex.Commons.Daos.DaoSupport'/>" +
+				"<object id='sessionDao' class='Calnorex.Commons.Daos.Authentication.CacheSessionDao'/>" +
+				"<object id='socialUserDao' class='Calnorex.Game.Daos.Socials.GameSQLiteSocialUserDao'/>" +
+				"<object id='credentialsDao' class='Calnorex.Commons.Daos.Socials.CacheCredentialsDao'/>" +
+				"<object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>" +
+				"<object id='supportService' class='Calnorex.Commons.Services.Support.SupportService'/>");
+			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
+			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
+			Transform mailMark = form.transform.Find("MailRedMark");
+			form.transform.Find("Comment").GetComponent<UILabel>().text = "The farm does not produce";
+
+			foreach (string mail in new[] { "", "ann@example" })
+			{
+				form.transform.Find("Mail").GetComponent<UILabel>().text = mail;
+				form.OnSend();
+				Assert.True(mailMark.gameObject.activeSelf);
+			}
+			EngineHost.Frame();
+			Assert.Empty(server.Tickets);
+
+			form.transform.Find("Mail").GetComponent<UILabel>().text = "ann@example.com";
+			form.OnSend();
+			EngineHost.Frame();
+			EngineHost.Frame();
+
+			Assert.False(mailMark.gameObject.activeSelf);
+			Assert.Equal("ann@example.com", Assert.Single(server.Tickets)["email"]);
+			HttpFactory.MockFactory = null;
+			context.GetObject<DaoSupport>("daoSupport").Close();
+		}
+	}
+}
