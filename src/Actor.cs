@@ -139,6 +139,23 @@ public class Actor : MonoBehaviour, IContextAware
         DoRemove();
     }
 
+    /// <summary>
+    /// Removes the actor after that many frames.
+    /// </summary>
+    public void Remove(int delayFrames)
+    {
+        StartCoroutine(RemovingAfter(delayFrames));
+    }
+
+    private IEnumerator RemovingAfter(int delayFrames)
+    {
+        for (int frame = 0; frame < delayFrames; frame++)
+        {
+            yield return null;
+        }
+        Remove();
+    }
+
     #endregion
 
     #region Overridable steps

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Calnorex.Commons.Game;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>

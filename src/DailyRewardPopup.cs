@@ -4,6 +4,7 @@ using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.DailyBonuses;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Scrollable calendar of daily bonuses that centres on today's slot when shown.

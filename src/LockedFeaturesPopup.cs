@@ -8,6 +8,7 @@ using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils.View;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 
 
 /// <summary>

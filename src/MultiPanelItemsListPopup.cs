@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Calnorex.Commons.Utils.Unity;
 using UnityEngine;
 using System.Collections;
+using Calnorex.Commons.Popups;
 
 /// <summary>
 /// Tabbed popup whose item slots are built lazily the first time each tab is opened.

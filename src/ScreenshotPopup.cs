@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Calnorex.Commons.Popups;
 
 public class ScreenshotPopup : GamePopup {
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Calnorex.Commons.Events;
+using Calnorex.Commons.Events.Animation;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Popups;

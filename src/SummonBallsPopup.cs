@@ -7,6 +7,7 @@ using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.HUD;
 using Calnorex.Game.View.Skin;
+using Calnorex.Commons.Popups;
 
 public class SummonBallsPopup : GamePopup, IHUDCurrencyDisplayer {
 
