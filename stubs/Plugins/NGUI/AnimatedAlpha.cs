@@ -1,4 +1,5 @@
-// Stands in for NGUI's AnimatedAlpha: gives its widget or panel the alpha it holds, which an animation or the code changes.
+// Stands in for NGUI's AnimatedAlpha: hands the alpha that an animation or the code sets on to the widget
+// or panel of its object.
 using UnityEngine;
 
 public class AnimatedAlpha : MonoBehaviour
