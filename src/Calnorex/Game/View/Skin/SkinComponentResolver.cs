@@ -3,22 +3,21 @@ using UnityEngine;
 namespace Calnorex.Game.View.Skin
 {
     /// <summary>
-    /// Skins an object: every <see cref="AbstractSkinResolver"/> on it and under it, active or not, takes
-    /// the colour.
+    /// Skins an object: every skin resolver on it and under it, shown or not, takes the colour.
     /// </summary>
     public class SkinComponentResolver : MonoBehaviour
     {
-        public void Resolve(ColorName color, GameObject skinnable)
+        public void Resolve(ColorName colorName, GameObject target)
         {
-            foreach (AbstractSkinResolver resolver in skinnable.GetComponentsInChildren<AbstractSkinResolver>(true))
+            foreach (AbstractSkinResolver resolver in target.GetComponentsInChildren<AbstractSkinResolver>(true))
             {
-                resolver.Resolve(color);
+                resolver.Resolve(colorName);
             }
         }
 
-        public void Resolve(ColorName color, Component skinnable)
+        public void Resolve(ColorName colorName, Component target)
         {
-            Resolve(color, skinnable.gameObject);
+            Resolve(colorName, target.gameObject);
         }
     }
 }
