@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Utils;
