@@ -1,45 +1,47 @@
-using UnityEngine;
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Calnorex.Commons.Utils.Unity;
 
 /// <summary>
-/// The marks under a carousel, one per card: the mark of the card shown is checked, and a tap on
-/// a mark hands its index to OnMarkSelected.
+/// A row of marks, one a card of a carousel, with the current card's mark checked. Tapping a mark
+/// tells OnMarkSelected its index.
 /// </summary>
 public class TrackBarView : MonoBehaviour
 {
 	public GameObject markPrefab;
+	public UIGrid grid;
+
 	public Action<int> OnMarkSelected;
-	private readonly List<UIToggle> marks = new List<UIToggle>();
+
+	private List<UIToggle> marks = new List<UIToggle>();
 
 	public void SetMarks(int count)
 	{
-		for (int i = marks.Count; i < count; i++)
+		for (int i = 0; i < count; i++)
 		{
-			var go = (GameObject)Instantiate(markPrefab);
-			go.transform.AttachToParent(transform);
 			int index = i;
-			EventDelegate.Add(go.GetComponent<UIButton>().onClick, () => SelectMark(index));
-			marks.Add(go.GetComponent<UIToggle>());
+			GameObject mark = markPrefab != null ? (GameObject)Instantiate(markPrefab) : new GameObject("mark" + i);
+			mark.transform.AttachToParent(grid != null ? grid.transform : transform);
+			UIToggle toggle = mark.GetComponent<UIToggle>() ?? mark.AddComponent<UIToggle>();
+			UIButton button = mark.GetComponent<UIButton>() ?? mark.AddComponent<UIButton>();
+			EventDelegate.Add(button.onClick, () => HandleMarkClick(index));
+			marks.Add(toggle);
 		}
-		GetComponent<UIGrid>().Reposition();
+		if (grid != null)
+			grid.Reposition();
 	}
 
 	public void CheckButton(int index)
 	{
 		for (int i = 0; i < marks.Count; i++)
-		{
 			marks[i].value = i == index;
-		}
 	}
 
-	private void SelectMark(int index)
+	private void HandleMarkClick(int index)
 	{
 		CheckButton(index);
 		if (OnMarkSelected != null)
-		{
 			OnMarkSelected(index);
-		}
 	}
 }

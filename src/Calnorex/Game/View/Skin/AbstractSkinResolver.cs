@@ -3,15 +3,16 @@ using UnityEngine;
 namespace Calnorex.Game.View.Skin
 {
     /// <summary>
-    /// A widget that takes the skin colour: resolving it hands the colour to its widget.
+    /// Sits beside a widget that takes the skin colour; <see cref="SkinComponentResolver"/> hands it the
+    /// colour and the subclass recolours the widget (sprite name, tint or outline).
     /// </summary>
     public abstract class AbstractSkinResolver : MonoBehaviour
     {
         protected ColorName colorName;
 
-        public void Resolve(ColorName colorName)
+        public void Resolve(ColorName color)
         {
-            this.colorName = colorName;
+            colorName = color;
             DoResolution(GetComponent<UIWidget>());
         }
 
