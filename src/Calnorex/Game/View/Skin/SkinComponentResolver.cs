@@ -3,21 +3,22 @@ using UnityEngine;
 namespace Calnorex.Game.View.Skin
 {
     /// <summary>
-    /// Skins an object: every skin resolver on it and under it, shown or not, takes the colour.
+    /// Skins an object: every <see cref="AbstractSkinResolver"/> on it and under it, active or not, takes
+    /// the colour.
     /// </summary>
     public class SkinComponentResolver : MonoBehaviour
     {
-        public void Resolve(ColorName colorName, GameObject target)
+        public void Resolve(ColorName color, GameObject skinnable)
         {
-            foreach (AbstractSkinResolver resolver in target.GetComponentsInChildren<AbstractSkinResolver>(true))
+            foreach (AbstractSkinResolver resolver in skinnable.GetComponentsInChildren<AbstractSkinResolver>(true))
             {
-                resolver.Resolve(colorName);
+                resolver.Resolve(color);
             }
         }
 
-        public void Resolve(ColorName colorName, Component target)
+        public void Resolve(ColorName color, Component skinnable)
         {
-            Resolve(colorName, target.gameObject);
+            Resolve(color, skinnable.gameObject);
         }
     }
 }
