@@ -304,7 +304,7 @@ public class DefendTowerView : GameCardView
 
     private ActorViewController GetActorView(string prefabPath, string animatorPath)
     {
-        GameObject pathGO = GameObject.Instantiate(AssetsManager.Load2<GameObject>(prefabPath));
+        GameObject pathGO = GameObject.Instantiate(AssetsManager.Load<GameObject>(prefabPath));
 
         var itemViewFactory = Context.Instance.GetObject<ItemViewFactory>("itemViewFactory");
         itemViewFactory.ReplaceAnimator(pathGO, animatorPath);

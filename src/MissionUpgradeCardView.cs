@@ -155,7 +155,7 @@ public class MissionUpgradeCardView : GameCardView
 
     private void AddStatBar(string statName, string iconName, string value)
     {
-        GameObject statBarGO = GameObject.Instantiate(AssetsManager.Load2<GameObject>("Popups/Combat/MissionStatsBarItem"));
+        GameObject statBarGO = GameObject.Instantiate(AssetsManager.Load<GameObject>("Popups/Combat/MissionStatsBarItem"));
         statBarGO.GetComponent<UnitStatBarView>().SetupStatView(statName, iconName, value);
 
         // Local position and scale are reset after parenting so the grid places each bar itself.
@@ -233,7 +233,7 @@ public class MissionUpgradeCardView : GameCardView
     
     private ActorViewController GetActorView(string prefabPath, string animatorPath)
     {
-        GameObject pathGO = GameObject.Instantiate(AssetsManager.Load2<GameObject>(prefabPath));
+        GameObject pathGO = GameObject.Instantiate(AssetsManager.Load<GameObject>(prefabPath));
         var itemViewFactory=Context.Instance.GetObject<ItemViewFactory>("itemViewFactory");
         itemViewFactory.ReplaceAnimator(pathGO, animatorPath);
         

@@ -115,7 +115,7 @@ public class ShipPresentation : Actor, IUnitPresentation
         GameObject instance = null;
         try
         {
-            instance = (GameObject)GameObject.Instantiate(AssetsManager.Load2<GameObject>(prefabPath));
+            instance = (GameObject)GameObject.Instantiate(AssetsManager.Load<GameObject>(prefabPath));
         }
         catch (Exception exception)
         {
