@@ -26,7 +26,6 @@ using Calnorex.Commons.Services.Tutorials;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Items;
 using Calnorex.Commons.Settings.Locks;
-using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Services.Commands;
