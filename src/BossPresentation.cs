@@ -6,6 +6,7 @@ using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Combat.Cinematics;
 using Calnorex.Game.Facades.Units;
+using Calnorex.Game.Models.Users;
 
 public class BossPresentation : InOutCinematic
 {
@@ -39,7 +40,7 @@ public class BossPresentation : InOutCinematic
 		Transform parent = CharactersContainer.FindChild(unitView.HolderName.ToLower());
 		var itemViewFactory = Context.Instance.GetObject<ItemViewFactory>("itemViewFactory");
 		// The unit view is built with level-dependent local vars, so the boss shows at UnitLevel.
-		ActorViewController unitAC = itemViewFactory.GetActorView(unitView.GetFullPrefabPath(), unitView.PresentationAnimator, UnitFacade.GetLocalVars(PresentationInfo.UnitLevel));
+		ActorViewController unitAC = itemViewFactory.GetActorView(unitView.GetFullPrefabPath(), unitView.PresentationAnimator, UnitFacade.GetLocalVars(PresentationInfo.UnitLevel, Team.Red));
 		unitAC.transform.AttachToParent(parent);
 		unitAC.gameObject.transform.localPosition = Vector3.zero;
 		unitAC.gameObject.transform.localRotation = Quaternion.identity;

@@ -7,7 +7,6 @@ using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Settings.Units;
-using Calnorex.Game.Definitions.Rank;
 using UnityEngine;
 
 /// <summary>

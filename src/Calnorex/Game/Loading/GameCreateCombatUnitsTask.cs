@@ -34,7 +34,7 @@ namespace Calnorex.Game.Loading
         /// Needs combatManager and its Attacker and Defender teams to be in the context already,
         /// because they are read here in the constructor.
         /// </summary>
-        public GameCreateCombatUnitsTask(UnitTeam side, Team color, bool ignoreStock) : base()
+        public GameCreateCombatUnitsTask(UnitTeam side, Team color, bool ignoreStock) : base(1f)
         {
             this.side = side;
             this.color = color;

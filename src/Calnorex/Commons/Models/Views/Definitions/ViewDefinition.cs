@@ -147,6 +147,11 @@ namespace Calnorex.Commons.Models.Views.Definitions
             get { return GetFullAnimatorPath() + "Portrait"; }
         }
 
+        public string PresentationAnimator
+        {
+            get { return GetFullAnimatorPath() + "Presentation"; }
+        }
+
         public string CombatAnimator
         {
             get { return GetFullAnimatorPath() + "Combat"; }
