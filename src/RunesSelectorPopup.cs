@@ -17,7 +17,6 @@ using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Runes;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Models.Capabilities.Rarities;
-using Calnorex.Game.Settings.Capabilities;
 using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Models.Units.Definitions;

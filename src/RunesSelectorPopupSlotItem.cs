@@ -10,7 +10,6 @@ using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Runes;
 using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Settings.Capabilities;
 using Calnorex.Game.Settings.Items;
 using Calnorex.Game.Settings.Units;
 

@@ -6,7 +6,6 @@ using Calnorex.Commons.Utils.View;
 using Calnorex.Game.Facades.Runes;
 using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Game.Models.Units.Definitions;
-using Calnorex.Game.Settings.Capabilities;
 using Calnorex.Game.Settings.Units;
 
 /// <summary>
