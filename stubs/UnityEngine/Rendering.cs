@@ -70,6 +70,7 @@ namespace UnityEngine {
 		public Mesh sharedMesh { get; set; }
 		public bool updateWhenOffscreen { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
+		public Bounds localBounds { get; set; }
 	}
 
 	public class TrailRenderer : Renderer {
