@@ -5,6 +5,7 @@ using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Native;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Services.Backend;
 using Calnorex.Commons.Services.Racks;

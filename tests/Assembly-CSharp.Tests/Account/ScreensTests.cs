@@ -2,11 +2,14 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Daos;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Utils.Threading;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.Utils.Web.Mocks;
+using Calnorex.Game.Facades.Parental;
 using Calnorex.Game.Settings.Parsers;
 using UnityEngine;
 using Xunit;
@@ -91,6 +94,34 @@ namespace AssemblyCSharp.Tests.Account
 			Assert.Equal("ann@example.com", Assert.Single(server.Tickets)["email"]);
 			HttpFactory.MockFactory = null;
 			context.GetObject<DaoSupport>("daoSupport").Close();
+		}
+			[Fact]
+		public void TheParentalGateClosedWithoutAnAnswerKeepsTheFanPageAndTheStoreShut()
+		{
+			ProfileSettings.Switches = new[] { "game.parentalControl" };
+			Context context = LoadWithTasks(
+				"<object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>" +
+				"<object id='worldSwitcher' class='WorldSwitcher'/>" +
+				"<object id='popupManager' class='Calnorex.Game.Popups.GamePopupManager'/>" +
+				"<object id='parentalControlFacade' class='Calnorex.Game.Facades.Parental.ParentalControlFacade'/>");
+			GameObject root = EngineHost.MakePlaceholder("UI Root", typeof(UIRoot), typeof(LayerManager));
+			GameObject camera = root.transform.Find("Camera").gameObject;
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UICamera>();
+			camera.tag = "NGUI2D";
+			EngineHost.Frame();
+
+			AsyncResult<bool> gate = context.GetObject<ParentalControlFacade>("parentalControlFacade").ShowParentalGate();
+			EngineHost.Run(1f);
+			Popup popup = context.GetObject<PopupManager>("popupManager").Current;
+			Assert.IsType<ParentalGatePopup>(popup);
+			Assert.False(gate.IsDone);
+			popup.OnEscapePressed();
+			EngineHost.Run(1f);
+
+			Assert.True(gate.IsDone);
+			Assert.False(gate.Data);
+			ProfileSettings.Switches = null;
 		}
 	}
 }
