@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Daos.Incidents;
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Models.Actions.Definitions;
 using Calnorex.Commons.Models.Incidents;
@@ -10,8 +11,11 @@ using Calnorex.Commons.Services.Incidents;
 using Calnorex.Commons.Services.Tracking;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Commons.Utils.Web;
+using Calnorex.Commons.World;
 using Calnorex.Game.Loading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Start
@@ -29,6 +33,18 @@ namespace AssemblyCSharp.Tests.Start
 			{
 				Labels.Add(action.Name + ": " + Map(action.Label, values));
 				yield break;
+			}
+		}
+
+		/// <summary>
+		/// The offline server's mocks go in once a process; each test starts without them.
+		/// </summary>
+		private class FirstMocks : MockHttpLoadingTask
+		{
+			public static void Forget()
+			{
+				done = false;
+				HttpFactory.MockFactory = null;
 			}
 		}
 
@@ -56,6 +72,24 @@ namespace AssemblyCSharp.Tests.Start
 			Assert.NotNull(layers);
 			Assert.Equal("UI Root", layers.name);
 			Assert.NotNull(GameObject.Find("UI Root/MainMenu/btnPlay"));
+		}
+
+		[Fact]
+		public void TheMainLoadingSceneLoadsTheGameBehindTheMenuAndPlayGoesToTheTown()
+		{
+			FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene("MainLoading");
+			EngineHost.Run(30f);
+
+			MainMenuController menu = GameObject.Find("UI Root/MainMenu").GetComponent<MainMenuController>();
+			Assert.True(menu.IsVisible());
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+
+			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
+			Assert.Equal("Town", switcher.CurrentWorldId);
+			Assert.False(menu.IsVisible());
 		}
 
 		[Fact]

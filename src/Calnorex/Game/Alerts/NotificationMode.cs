@@ -1,12 +1,7 @@
 using Calnorex.Commons.Utils;
 using UnityEngine;
-using Calnorex.Commons.Extensions;
-using Calnorex.Commons.Tasks.Evaluator;
 using Calnorex.Game.Alerts;
 using Calnorex.Commons.Models.Items;
-using Calnorex.Commons.Services.Language.Providers;
-using Calnorex.Commons.Services.Language.Translators;
-using Calnorex.Commons.Models.Languages.Definitions;
 
 namespace Calnorex.Game.Alerts
 {
