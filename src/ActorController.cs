@@ -13,7 +13,7 @@ using Calnorex.Commons.Utils.Geom;
 /// interaction strategy that hands it the player's taps. The view can be swapped for the prefab
 /// at another path and put back.
 /// </summary>
-public class ActorController : Actor, IActorController
+public class ActorController : UpdateableActor, IActorController
 {
     /// <summary>
     /// The animator's "state" values of the buildings: closed and open.

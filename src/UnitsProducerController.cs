@@ -269,7 +269,7 @@ public class UnitsProducerController : BuildingController
         return unitFacade.GetUnitDefinition(unitItemCode);
     }
 
-    protected int GetProductionRewardCount(int unitItemCode)
+    protected virtual int GetProductionRewardCount(int unitItemCode)
     {
 		// Assumes the press reward for this unit is a StockTradeValue; any other type gives null
 		// and then a null dereference.
