@@ -59,16 +59,21 @@ namespace Player {
 			},
 			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
-			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera" },
+			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
 
 		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu; the combat
-		/// animation test lists its fighters.</summary>
+		/// animation tests list their fighters.</summary>
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
 			["CombatAnimationTest"] = () => {
 				Component test = GameObject.Find("CombatAnimationTest").GetComponent(TypeNamed("CombatAnimationTestController"));
 				test.GetType().GetField("unitsNames").SetValue(test, new List<string> { "Samurai", "Archer" });
+			},
+			["UnitsAnimationTest"] = () => {
+				Component test = GameObject.Find("UnitsAnimationTest").GetComponent(TypeNamed("UnitsAnimationTestController"));
+				test.GetType().GetField("unitsNames").SetValue(test, new List<string> { "Samurai", "Archer" });
+				test.GetType().GetField("animationsNames").SetValue(test, new List<string> { "Idle", "Attack" });
 			},
 			["Resources/Scenes/MainLoading"] = () => {
 				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
