@@ -36,11 +36,12 @@ public class UnitsAnimationTestController : MonoBehaviour
 	{
 		Reference[] references = new Reference[]
 		{
-			new Reference("itemViewFactory", new ItemViewFactory())
+			new Reference("itemViewFactory", new ItemViewFactory()),
+			new Reference("actorsUpdater", gameObject.AddComponent<ActorsUpdater>())
 		};
 		
-		// Registers an item view factory under the "Test" scope so views can be built without the
-		// game's normal context.
+		// Registers an item view factory and the actors' updater (which the card view joins) under the
+		// "Test" scope so views can be built without the game's normal context.
 		Context.Instance.LoadScope("Test", references);
 	}
 
@@ -294,7 +295,7 @@ public class UnitsAnimationTestController : MonoBehaviour
 		
 		// Unit Definition.
 		
-		UnitDefinition unitDefinition = new UnitDefinition(1, true, true, new ModifierType("ninja"), null, AttackType.Melee, 50, false, new HashSet<string>(), unitStatsDefinitions, null, null);
+		UnitDefinition unitDefinition = new UnitDefinition(1, true, true, new ModifierType("ninja"), null, AttackType.Melee, 50, false, new HashSet<string> { "testWorld" }, unitStatsDefinitions, null, null);
 
 		// View Type Definition.
 
