@@ -14,41 +14,47 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Frame();
 		}
 
+		private static void OpenScene(string scene)
+		{
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene(scene);
+			EngineHost.Frame();
+			EngineHost.Frame();
+		}
+
+		/// <summary>The one view under the items root, of that name.</summary>
+		private static Transform ShownView(string name)
+		{
+			Transform root = ItemsRootController.Instance.transform;
+			Assert.Equal(1, root.childCount);
+			Assert.Equal(name, root.GetChild(0).name);
+			return root.GetChild(0);
+		}
+
 		[Fact]
 		public void TheCombatAnimationTestPlacesTheFighterItsButtonsPick()
 		{
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("CombatAnimationTest");
-			EngineHost.Frame();
-			EngineHost.Frame();
+			OpenScene("CombatAnimationTest");
 			Assert.Contains("Archer", EngineHost.GuiButtons);
 
 			TapButton("Samurai");
 			TapButton("Level 2");
 			TapButton("Swap Teams");
 
-			Transform root = ItemsRootController.Instance.transform;
-			Assert.Equal(1, root.childCount);
-			Assert.Equal("SamuraiLvl2-Blue(Clone)", root.GetChild(0).name);
-			Assert.NotNull(root.GetChild(0).GetComponent<ActorViewController>());
+			Assert.NotNull(ShownView("SamuraiLvl2-Blue(Clone)").GetComponent<ActorViewController>());
 		}
 
 		[Fact]
 		public void TheUnitsAnimationTestShowsTheUnitInTheLevelAndColourItsButtonsPick()
 		{
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("UnitsAnimationTest");
-			EngineHost.Frame();
-			EngineHost.Frame();
+			OpenScene("UnitsAnimationTest");
 
 			TapButton("Samurai");
 			TapButton("Level2");
 			TapButton("Red");
 			TapButton("Toggle Card");
 
-			Transform root = ItemsRootController.Instance.transform;
-			Assert.Equal(1, root.childCount);
-			Assert.Equal("SamuraiLvl2-Red(Clone)", root.GetChild(0).name);
+			ShownView("SamuraiLvl2-Red(Clone)");
 			Assert.False(GameObject.Find("UnitsAnimationTest").GetComponent<UnitsAnimationTestController>().card.Visible);
 		}
 	}
