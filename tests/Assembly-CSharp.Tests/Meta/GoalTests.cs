@@ -10,7 +10,6 @@ using Calnorex.Commons.Services.Commands;
 using Calnorex.Commons.Services.Goals;
 using Calnorex.Commons.Settings.Parsers;
 using System.Linq;
-using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Game.Events.Achievements;
 using Calnorex.Game.Events.Heroes;
 using Calnorex.Game.Facades.Achievements;

@@ -1,0 +1,78 @@
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
+using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Parsers;
+using Calnorex.Game.Settings.Parsers;
+using UnityEngine;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Meta
+{
+	/// <summary>
+	/// The contextual help and the locked-feature promo, made from their prefab files by the game's
+	/// popup manager on its context and task scripts.
+	/// </summary>
+	public class HelpTests : CoreTest
+	{
+		/// <summary>
+		/// The summon balls' shop gets its help button; a press shows the help over it. A locked
+		/// feature's promo fills its texts from its feature's locale group and closes on its button.
+		/// </summary>
+		[Fact]
+		public void TheShopsHelpOpensOverItAndALockedFeaturesPromoClosesOnItsButton()
+		{
+			SettingsModel.Instance = new SettingsModel();
+			var steps = new GameTaskSettingsParser().Parse(new ParserContext());
+			while (steps.MoveNext())
+			{
+			}
+			Context context = Load("<context>" +
+				"<object id='basicEventManager' class='Calnorex.Commons.Events.BasicEventManager'/>" +
+				"<object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
+				"<object id='taskConfiguredManager' class='Calnorex.Commons.Tasks.TaskConfiguredManager'/>" +
+				"<object id='i18n' class='Calnorex.Game.Locale.GameI18n'/>" +
+				"<object id='coroutineRunner' class='CoroutineRunner'/>" +
+				"<object id='uiManager' class='Calnorex.Game.UI.UIManager'/>" +
+				"<object id='actorsUpdater' class='ActorsUpdater'/>" +
+				"<object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>" +
+				"<object id='worldSwitcher' class='WorldSwitcher'/>" +
+				"<object id='popupManager' class='Calnorex.Game.Popups.GamePopupManager'/>" +
+				"</context>");
+			GameObject root = EngineHost.MakePlaceholder("UI Root", typeof(UIRoot), typeof(LayerManager));
+			GameObject camera = root.transform.Find("Camera").gameObject;
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UICamera>();
+			camera.tag = "NGUI2D";
+			EngineHost.Frame();
+			PopupManager popups = context.GetObject<PopupManager>("popupManager");
+
+			SummonBallsPopup shop = popups.Create<SummonBallsPopup>("SummonBalls/SummonBallsPopup");
+			popups.Show(shop);
+			EngineHost.Run(1f);
+			Assert.Same(shop, popups.Current);
+			Transform help = shop.transform.Find("HelpButton");
+			Assert.NotNull(help);
+
+			shop.HelpPressed();
+			EngineHost.Run(1f);
+			Assert.Equal("helpPopup", popups.Current.PopUpName);
+
+			popups.Current.Close();
+			EngineHost.Run(1f);
+			LockedFeaturesPopup promo = popups.Create<LockedFeaturesPopup>("lockedFeaturesPopup");
+			promo.Features = "SummonBalls";
+			promo.SetReplaceValue("Total", 3);
+			promo.SetReplaceValue("Current", 1);
+			popups.Show(promo);
+			EngineHost.Run(1f);
+			Assert.Same(promo, popups.Current);
+			Assert.Equal("UI.Popup.LockedFeatures", promo.GetComponent<LocaleFiller>().localeGroupId);
+			Assert.False(promo.bullet1Txt.transform.parent.gameObject.activeSelf);
+
+			promo.OnPress();
+			EngineHost.Run(1f);
+			Assert.True(promo == null);
+		}
+	}
+}
