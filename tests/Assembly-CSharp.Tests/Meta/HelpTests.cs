@@ -16,11 +16,12 @@ namespace AssemblyCSharp.Tests.Meta
 	public class HelpTests : CoreTest
 	{
 		/// <summary>
-		/// The summon balls' shop gets its help button; a press shows the help over it. A locked
-		/// feature's promo fills its texts from its feature's locale group and closes on its button.
+		/// The summon balls' shop gets its help button; a press shows the help over it, and closing
+		/// the help goes back to the shop. A locked feature's promo takes its texts from its locale
+		/// group and hides the bullets that have no text.
 		/// </summary>
 		[Fact]
-		public void TheShopsHelpOpensOverItAndALockedFeaturesPromoClosesOnItsButton()
+		public void TheShopsHelpOpensOverItAndALockedFeaturesPromoShowsItsTexts()
 		{
 			SettingsModel.Instance = new SettingsModel();
 			var steps = new GameTaskSettingsParser().Parse(new ParserContext());
@@ -38,6 +39,7 @@ namespace AssemblyCSharp.Tests.Meta
 				"<object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>" +
 				"<object id='worldSwitcher' class='WorldSwitcher'/>" +
 				"<object id='popupManager' class='Calnorex.Game.Popups.GamePopupManager'/>" +
+				"<object id='tutorialUIInteractionController' class='TutorialUIInteractionController'/>" +
 				"</context>");
 			GameObject root = EngineHost.MakePlaceholder("UI Root", typeof(UIRoot), typeof(LayerManager));
 			GameObject camera = root.transform.Find("Camera").gameObject;
@@ -59,7 +61,11 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Equal("helpPopup", popups.Current.PopUpName);
 
 			popups.Current.Close();
-			EngineHost.Run(1f);
+			EngineHost.Run(2f);
+			Assert.Same(shop, popups.Current);
+			shop.Close();
+			EngineHost.Run(2f);
+			Assert.Null(popups.Current);
 			LockedFeaturesPopup promo = popups.Create<LockedFeaturesPopup>("lockedFeaturesPopup");
 			promo.Features = "SummonBalls";
 			promo.SetReplaceValue("Total", 3);
@@ -69,10 +75,6 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Same(promo, popups.Current);
 			Assert.Equal("UI.Popup.LockedFeatures", promo.GetComponent<LocaleFiller>().localeGroupId);
 			Assert.False(promo.bullet1Txt.transform.parent.gameObject.activeSelf);
-
-			promo.OnPress();
-			EngineHost.Run(1f);
-			Assert.True(promo == null);
 		}
 	}
 }

@@ -16,14 +16,14 @@ namespace Calnorex.Game.Tasks.Tutorials.Popups
 		}
 
 		/// <summary>
-		/// Shows a popup created earlier. onTop defaults to false; when true it uses ON_TOP instead
-		/// of the default option.
+		/// Shows a popup created earlier. onTop defaults to false; when true it uses OnTop instead
+		/// of the default Queued.
 		/// </summary>
 		public override IEnumerator Update() {
 			Popup popup = GetParameterValue<Popup>("popup");
 			bool onTop = TryGetParameterValue<bool>("onTop", false);
 			PopupManager popupManager = Context.Instance.GetObject<PopupManager>("popupManager");
-			popupManager.Show(popup, onTop ? PopupShowOption.ON_TOP : PopupShowOption.DEFAULT);
+			popupManager.Show(popup, onTop ? PopupShowOption.OnTop : PopupShowOption.Queued);
 			yield return null;
 		}
 	}

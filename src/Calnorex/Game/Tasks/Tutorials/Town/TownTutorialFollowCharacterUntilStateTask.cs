@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Game.Characters.Managers;
 using Calnorex.Commons.Injection;
+using UnityEngine;
 
 namespace Calnorex.Game.Tasks.Tutorials.Town
 {
