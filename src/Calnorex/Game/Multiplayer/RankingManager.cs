@@ -11,6 +11,7 @@ using Calnorex.Game.Facades.Arena;
 using Calnorex.Game.Facades.Rankings;
 using Calnorex.Game.Models.Rankings;
 using Calnorex.Game.Models.Tournaments;
+using UnityEngine;
 
 namespace Calnorex.Game.Multiplayer
 {

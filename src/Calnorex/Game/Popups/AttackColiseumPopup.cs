@@ -12,6 +12,7 @@ using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Facades.Users;
 using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Multiplayer;
+using UnityEngine;
 
 namespace Calnorex.Game.Popups {
   /// <summary>

@@ -264,7 +264,7 @@ namespace Calnorex.Game.Facades.Units
 					var producers = GridFacade.GetItemsByTag(1, gridTag);
 					foreach (var producer in producers)
 					{
-						if (ItemFacade.HasState(producer, "Ready-" + code))
+						if (ItemFacade.HasState(producer.Id, "Ready-" + code))
 						{
 							return true;
 						}

@@ -603,7 +603,7 @@ namespace Calnorex.Game.Facades.Warehouses
                 .AddComponent<BuyPreplacedInteractionStrategy>();            
             
             strategy.ItemAnimator = component.gameObject.GetComponentInChildren<DefaultItemAnimator>();
-            strategy.Controller = controller;
+            ((Calnorex.Commons.Interaction.InteractionStrategy) strategy).Controller = controller;
                 
             var buyPreplacedBehaviour = strategy as BuyPreplacedInteractionStrategy;
             buyPreplacedBehaviour.itemCode = itemCode;

@@ -91,24 +91,17 @@ namespace Commons.Game.Models.Cards
             if (unitDefinition == null)
                 return;
 
-			ShipViewStatsDefinition levelStatsDefinition;
+			// A ship's stats are those of its initial upgrade, as ShipFacade reads them.
+			ShipViewUpgradeDefinition levelStatsDefinition = unitDefinition.GetUpgrade();
 
-			// A level missing from the level table raises KeyNotFoundException with the level in
-			// the message, instead of leaving the stats at zero.
-			if (!unitDefinition.Levels.TryGetValue(unitLevel, out levelStatsDefinition))
-			{
-				throw new System.Collections.Generic.KeyNotFoundException(
-					string.Format("There aren't defined any unit defintiion for the level: [{0}]", unitLevel));
-			}
-
-			HP             = (int)unitDefinition.Levels[unitLevel].Hp;
+			HP             = levelStatsDefinition.Hp;
 			MinDamage      = unitDefinition.GetMinDamage(unitLevel);
 			MaxDamage      = unitDefinition.GetMaxDamage(unitLevel);
             // The cannon count is the same fixed value for every ship and level, not read from the
             // definition.
             Cannons        = 6;
             // Speed is truncated to an int, so a linear speed of 3.9 shows as 3.
-            Speed          = (int)unitDefinition.LinearSpeed;
+            Speed          = (int)levelStatsDefinition.LinearSpeed;
         }
 
         public override Dictionary<string, object> GetLocReplaceObject()

@@ -109,21 +109,17 @@ namespace Commons.Game.Models.Cards
 			if (unitDefinition == null)
 				return;
 
-			Unit unit = new Unit(unitDefinition, unitLevel, UnitTeam.None, Equipments);
+			Unit unit = new Unit(unitDefinition, unitLevel, UnitTeam.None, Equipments, CustomizationInfo.Empty());
 			
 			AttackDefinition levelAttackDefinition = unit.BaseAttack.Definition;
 			
-			UnitCategory        = unit.ViewCategory;
+			UnitCategory        = unit.CategoryMod.Name;
 			HP                  = unit.MaxHp;
 			MinDamage           = levelAttackDefinition.GetMinDamage();
 			MaxDamage           = levelAttackDefinition.GetMaxDamage();
-			DamageReduction     = unit.LevelResistances.GetResistance(DamageType.Physical).Value;
-			MagicResistance     = unit.LevelResistances.GetResistance(DamageType.Magic).Value;
+			DamageReduction     = unit.TotalDamageReduction;
+			MagicResistance     = unit.TotalMagicResistance;
 			CriticalChance      = levelAttackDefinition.CriticalChance;
-            // Icon names are the element name in lower case plus "Icon"; for example, an element
-            // Fire gives "fireIcon".
-            skill1ElementIcon   = unitDefinition.ViewDefinition.Skill1Element.ToString().ToLower() + "Icon";
-            skill2ElementIcon   = unitDefinition.ViewDefinition.Skill2Element.ToString().ToLower() + "Icon";
 			AttackType          = unit.AttackType;
 		}
 

@@ -155,7 +155,7 @@ namespace Calnorex.Commons.Models.Items.Factories
 
         private ViewTypeStateDefinition GetState(ViewDefinition view)
         {
-            return GameState != null && GameState.Current != null ? view.Type.GetState(GameState.Current.Name) : null;
+            return GameState != null && GameState.Current != null ? view.Type.GetStateDefinition(GameState.Current.Name) : null;
         }
 
         private static ViewDefinition GetViewDefinition(int code)

@@ -42,7 +42,7 @@ namespace Calnorex.Commons.Models.Views.Definitions
         /// <summary>
         /// Null when the type has nothing for that game mode.
         /// </summary>
-        public ViewTypeStateDefinition GetState(string name)
+        public ViewTypeStateDefinition GetStateDefinition(string name)
         {
             ViewTypeStateDefinition state;
             return name != null && states.TryGetValue(name, out state) ? state : null;

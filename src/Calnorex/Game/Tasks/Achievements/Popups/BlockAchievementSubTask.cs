@@ -39,7 +39,7 @@ namespace Calnorex.Game.Tasks.Achievements.Popups
             // Waits for no popup to be showing, no tutorial to be running, an active non-combat
             // world, and a non-null current world.
             return AchievementCompletedPopup.AchievementsCompleted == 0 && !TutorialFacade.IsExecutingTutorial &&
-                (WorldSwitcher.Status == Calnorex.Game.Worlds.Status.Active) && (WorldSwitcher.CurrentWorld != null) &&
+                (WorldSwitcher.Status == Calnorex.Commons.World.WorldSwitcherStatus.IN_WORLD) && (WorldSwitcher.CurrentWorld != null) &&
                 (!(WorldSwitcher.CurrentWorld is CombatWorld));
         }
     }
