@@ -8,6 +8,7 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Resolver;
 using Calnorex.Commons.Unity;
+using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Commons.Injection;

@@ -51,11 +51,14 @@ namespace Player {
 			},
 			["Resources/Scenes/SeaCombat"] = new[] {
 				"SeaCombat: SeaCombatWorld",
+				"SeaCombat/cameraController: SeaCameraFollow Camera #MainCamera",
 				"SeaCombatManager: SeaCombatManager",
 				"LoadSeaCombatScope: LoadSeaCombatScope",
 			},
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
+				"Map/CameraController: CameraController",
+				"Map/CameraController/mainCamera: Camera #MainCamera",
 			},
 			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },

@@ -87,13 +87,20 @@ namespace AssemblyCSharp.Tests.Map
 
 		protected readonly Context context;
 
-		protected MapTest()
+		protected MapTest() : this(string.Empty)
+		{
+		}
+
+		/// <summary>
+		/// The map's part of the context with the definitions given beside it.
+		/// </summary>
+		protected MapTest(string more)
 		{
 			LoadSettings(new CounterSettingsParser("Data/counter-config"), new GameGeneralSettingsParser("Data/general-config"),
 				new ViewSettingsParser("Data/view-config"), new GameItemSettingsParser("Data/item-config"),
 				new GridSettingsParser("Data/grid-config"), 				new MapSettingsParser("Data/maps-config"), new MapViewSettingsParser("Data/mission-view-config"),
 				new SeaCombatViewSettingsParser("Data/seacombat-view-config"));
-			context = Load(Definitions);
+			context = Load(Definitions.Replace("</context>", more + "</context>"));
 			ItemFactory factory = context.GetObject<ItemFactory>("itemFactory");
 			foreach (MissionDefinition mission in SettingsModel.Instance.GetSettings<MapSettings>().GetMissions())
 			{
