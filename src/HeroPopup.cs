@@ -309,7 +309,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 			// Weapon classes match without regard to case.
 			if (marketEquipment.EquipmentType == showingEquipmentType && (string.IsNullOrEmpty(categoryFilter) || marketEquipment.CategoryMod.Name.ToLower() == categoryFilter.ToLower()))
 			{
-				itemsInfo.Add(new HeroItemInfo(marketEquipment, heroLevel, equipped: false, visible: true, blockPurchase: true, inStock: true));
+				itemsInfo.Add(new HeroItemInfo(marketEquipment, heroLevel, newItem: false, infoBtnVisible: true, isUser: false, interactionEnabled: false));
 			}
 		}
 		itemsInfo.Sort(EquipmentCardsSorter);
@@ -516,7 +516,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 			Dictionary<EquipmentType, Equipment> userEquippedItemsDict = GetUserEquippedItemsDict();
 			// With no selection, the item equipped in the shown slot is described; the indexer
 			// throws if that slot is empty.
-			heroItemInfo = new HeroItemInfo(userEquippedItemsDict[showingEquipmentType].Definition, heroLevel, equipped: false, visible: true, blockPurchase: true, inStock: true);
+			heroItemInfo = new HeroItemInfo(userEquippedItemsDict[showingEquipmentType].Definition, heroLevel, newItem: false, infoBtnVisible: true, isUser: false, interactionEnabled: false);
 		}
 		SelectedEquipmentLockedContainer.SetActive(heroItemInfo.Locked && !heroItemInfo.ComingSoonLocked);
 		SelectedEquipmentComingSoonContainer.SetActive(heroItemInfo.Locked && heroItemInfo.ComingSoonLocked);
@@ -737,7 +737,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 	public void ScreenshotPressed()
 	{
 		ShogunLevelUpCinematicInfo info = new ShogunLevelUpCinematicInfo(heroFacade.GetCurrentLevel());
-		CinematicItemInfo info2 = new CinematicItemInfo(info, shogunModelStuff: true);
+		CinematicItemInfo info2 = new CinematicItemInfo(info, available: true);
 		StartCoroutine(ShowCinematic(info2));
 	}
 
@@ -759,7 +759,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 		{
 			yield return null;
 		}
-		fader = BlackFader.CreateFadeIn(null, waitEndOfFrame: true);
+		fader = BlackFader.CreateFadeIn(null, selfDestroy: true);
 		yield return new WaitForEndOfFrame();
 		yield return StartCoroutine(SetWorldVisible(true));
 		while (fader.Fading)
@@ -776,7 +776,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 	{
 		MainContainer.SetActive(visible);
 		blockerHolder.SetActive(visible);
-		TaskStatus task = taskConfiguredManager.Execute("SetWorldVisible", new aux<bool>(visible), string.Empty);
+		TaskStatus task = taskConfiguredManager.Execute("SetWorldVisible", new { visible }, string.Empty);
 		while (!task.Completed)
 		{
 			yield return null;
