@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using Calnorex.Commons;
 using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Unity;
+using Calnorex.Commons.Utils.View;
+using Calnorex.Commons.Unity;
+using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Logging;
 using Calnorex.Commons.Locale;
@@ -14,6 +17,8 @@ using Calnorex.Commons.Locale;
 /// </summary>
 public class CardView : UpdateableActor
 {
+    private const string COST_ITEM_PREFAB = "Popups/CostItem";
+
     public ICard Card { get; set; }
 
     public GameObject FrontFace;
@@ -508,5 +513,28 @@ public class CardView : UpdateableActor
         FrontFace = (FrontFace != null) ? FrontFace : this.gameObject.GetGameObjectByName("FrontFace");
         BackFace = (BackFace != null) ? BackFace : this.gameObject.GetGameObjectByName("BackFace");
         InfoFace = (InfoFace != null) ? InfoFace : this.gameObject.GetGameObjectByName("InfoFace");
+    }
+
+    /// <summary>
+    /// Shows each cost in the grid, in place of those shown before.
+    /// </summary>
+    protected void FillCostsGrid(UIGrid grid, List<ItemInfo> costs)
+    {
+        NGUIUtils.ClearGrid(grid);
+        if (costs == null)
+        {
+            return;
+        }
+        foreach (ItemInfo cost in costs)
+        {
+            var costItem = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>(COST_ITEM_PREFAB));
+            costItem.transform.AttachToParent(grid.transform);
+            costItem.name = cost.name;
+            UISprite icon = UnityUtils.GetComponentByName<UISprite>(costItem, "icon");
+            icon.atlas = NGUIUtils.FindAtlas(cost.atlasName);
+            icon.spriteName = cost.iconName;
+            UnityUtils.GetComponentByName<UILabel>(costItem, "quantity").text = cost.quantity.ToString();
+        }
+        grid.Reposition();
     }
 }

@@ -40,15 +40,6 @@ public class CardsPopup : GamePopup
 		get { return true; }
 	}
 
-	/// <summary>
-	/// Whether the popup is drawn on the 3D layer, where the card views show.
-	/// </summary>
-	protected bool Is3D
-	{
-		get { return LayerType == PopupLayerType.UI_3D; }
-		set { LayerType = value ? PopupLayerType.UI_3D : PopupLayerType.UI_2D; }
-	}
-
 	public int CardIndex
 	{
 		get { return cardsLayout.CurrentCardIndex; }

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Calnorex.Commons.Facades.Items;
-using Calnorex.Commons.Unity;
-using Calnorex.Commons.Utils.Unity;
-using Calnorex.Commons.Utils.View;
 using Calnorex.Game.View.Skin;
 
 /// <summary>
@@ -12,8 +8,6 @@ using Calnorex.Game.View.Skin;
 /// </summary>
 public class GameCardView : CardView
 {
-    private const string COST_ITEM_PREFAB = "Popups/CostItem";
-
     private readonly Dictionary<string, object> replaceValues = new Dictionary<string, object>();
 
     /// <summary>
@@ -57,28 +51,5 @@ public class GameCardView : CardView
         {
             filler.Refresh(replaceObj);
         }
-    }
-
-    /// <summary>
-    /// Shows each cost in the grid, in place of those shown before.
-    /// </summary>
-    protected void FillCostsGrid(UIGrid grid, List<ItemInfo> costs)
-    {
-        NGUIUtils.ClearGrid(grid);
-        if (costs == null)
-        {
-            return;
-        }
-        foreach (ItemInfo cost in costs)
-        {
-            var costItem = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>(COST_ITEM_PREFAB));
-            costItem.transform.AttachToParent(grid.transform);
-            costItem.name = cost.name;
-            UISprite icon = UnityUtils.GetComponentByName<UISprite>(costItem, "icon");
-            icon.atlas = NGUIUtils.FindAtlas(cost.atlasName);
-            icon.spriteName = cost.iconName;
-            UnityUtils.GetComponentByName<UILabel>(costItem, "quantity").text = cost.quantity.ToString();
-        }
-        grid.Reposition();
     }
 }

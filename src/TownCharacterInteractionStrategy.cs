@@ -14,8 +14,18 @@ public class TownCharacterInteractionStrategy : InteractionStrategy
 		}
 	}
 
+	/// <summary>
+	/// While set, a tap goes to it instead of to the character (a task waiting for the tap).
+	/// </summary>
+	public System.Action TapDelegate;
+
 	public override void Tap(UnityEngine.Vector3 hitPos)
 	{
+		if (TapDelegate != null)
+		{
+			TapDelegate();
+			return;
+		}
 		((TownCharacterController) base.Controller).Tap();
     }
 }

@@ -42,6 +42,7 @@ namespace AssemblyCSharp.Tests.Town
 		private ItemViewFactory Factory()
 		{
 			Load("<context>" +
+				"<object id='actorsUpdater' class='ActorsUpdater'/>" +
 				"<object id='itemViewFactory' class='Calnorex.Commons.Models.Items.Factories.ItemViewFactory'/>" +
 				"<object id='taskManager' class='Calnorex.Commons.Tasks.TaskManager'/>" +
 				"</context>");

@@ -46,6 +46,14 @@ namespace Calnorex.Commons.Utils.Collections
 			get { return values[index]; }
 		}
 
+		/// <summary>
+		/// The start of the range at index, counting from the lowest start.
+		/// </summary>
+		public K GetKey(int index)
+		{
+			return starts[index];
+		}
+
 		public void Add(K start, V value)
 		{
 			int index = starts.Count;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Utils.Collections;

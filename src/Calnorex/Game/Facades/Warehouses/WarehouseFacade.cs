@@ -32,6 +32,7 @@ using Calnorex.Game.Models.Warehouses;
 using Calnorex.Commons.Services.Goals;
 using Calnorex.Commons.Models.Goals;
 using Calnorex.Game.Facades.Results;
+using Calnorex.Commons.Interaction;
 
 namespace Calnorex.Game.Facades.Warehouses
 {
@@ -603,7 +604,7 @@ namespace Calnorex.Game.Facades.Warehouses
                 .AddComponent<BuyPreplacedInteractionStrategy>();            
             
             strategy.ItemAnimator = component.gameObject.GetComponentInChildren<DefaultItemAnimator>();
-            strategy.Controller = controller;
+            ((InteractionStrategy) strategy).Controller = controller;
                 
             var buyPreplacedBehaviour = strategy as BuyPreplacedInteractionStrategy;
             buyPreplacedBehaviour.itemCode = itemCode;
@@ -611,7 +612,7 @@ namespace Calnorex.Game.Facades.Warehouses
             var viewDefinition = ItemFacade.GetViewDefinition(itemCode);
             var gameState = Context.Instance.GetObject<GameState>("gameState");
             // The strategy comes from the view state that matches the current game state name.
-            buyPreplacedBehaviour.itemStrategy = viewDefinition.Type.GetStateDefinition(gameState.Current.Name).Strategy;
+            buyPreplacedBehaviour.itemStrategy = viewDefinition.Type.GetState(gameState.Current.Name).Strategy;
         }
     }
 }
