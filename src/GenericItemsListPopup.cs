@@ -4,7 +4,6 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Utils;
-using Calnorex.Commons.Popups;
 
 /**
  * Popup que muestra una secuencia de items genericos adaptados a un positionado UIGrid

@@ -40,6 +40,7 @@ namespace Calnorex.Game.Loading
 			yield return new GoalSettingsParser("Data/goal-config");
 			yield return new GamingSettingsParser("Data/gaming-config");
 			yield return new TutorialSettingsParser("Data/tutorial-config");
+			yield return new HeroCustomizationSettingsParser("Data/hero-customization-config");
 			yield return new CinematicsSettingsParser("Data/cinematics-config");
 			yield return new EventSettingsParser("Data/event-config");
 		}
