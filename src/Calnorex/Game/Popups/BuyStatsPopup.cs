@@ -100,7 +100,7 @@ namespace Calnorex.Game.Popups {
       // The bonus is the amount above the smallest pack's rate scaled by price. Bonuses up to 100
       // round up to a multiple of 10, and larger ones to a multiple of 100. For example, 37
       // becomes 40 and 230 becomes 300.
-      float ratio = product.OriginalPriceInCents / firstProduct.OriginalPriceInCents;
+      float ratio = (float)(product.OriginalPriceInCents / firstProduct.OriginalPriceInCents);
       int baseReward = (int)(firstProduct.Amount * ratio);
       int plusReward = product.Amount - baseReward;
       if (plusReward > 0) {
