@@ -26,6 +26,15 @@ public class CardsPopup : GamePopup
 		BlockScreen = true;
 	}
 
+	/// <summary>
+	/// Whether the popup shows on the 3D layer rather than the 2D one.
+	/// </summary>
+	protected bool Is3D
+	{
+		get { return LayerType == PopupLayerType.UI_3D; }
+		set { LayerType = value ? PopupLayerType.UI_3D : PopupLayerType.UI_2D; }
+	}
+
 	protected override bool CloseOnCameraInput
 	{
 		get { return true; }
