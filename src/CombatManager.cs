@@ -2441,7 +2441,7 @@ public class CombatManager : Actor
     {
         if (string.IsNullOrEmpty(definition.Controller))
         {
-            return definition.Type.GetState(gameState.Current.Name).Controller;
+            return definition.Type.GetStateDefinition(gameState.Current.Name).Controller;
         }
         else
         {

@@ -79,6 +79,33 @@ public class SoundManager
 		return Play(id, false, onComplete, parent);
 	}
 
+	/// <summary>
+	/// Stops every sound of that id (each sound of its group) that is playing.
+	/// </summary>
+	public void StopSoundFX(int id)
+	{
+		IList<SoundDefinition> definitions = SoundSettings.GetSoundDefsById(id.ToString());
+		if (definitions == null)
+		{
+			return;
+		}
+		foreach (SoundDefinition definition in definitions)
+		{
+			List<Sound> made;
+			if (!sounds.TryGetValue(definition, out made))
+			{
+				continue;
+			}
+			foreach (Sound sound in made)
+			{
+				if (sound != null && !sound.IsStopped())
+				{
+					sound.Stop();
+				}
+			}
+		}
+	}
+
 	public void MuteSounds()
 	{
 		SetSoundsMuted(true);

@@ -163,7 +163,8 @@ public class TownHUDController : Actor, IHUDController, IMetersController, ISwit
 			promotion = null;
 
 		PromoBadgeView promo = UnityUtils.GetComponentByName<PromoBadgeView>(bottomLeftAnchor, "btnPromo");
-		promo.Setup(promotion);
+		// The badge reads the promotion itself; here it is only let show one.
+		promo.Activate(promotion != null);
 
 	}
 

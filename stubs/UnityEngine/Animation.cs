@@ -137,6 +137,7 @@ namespace UnityEngine {
 		float playedAt;
 		float stoppedAt = float.PositiveInfinity;
 		float simulated;
+		bool paused;
 
 		public ParticleSystem() {
 			playedAt = Time.time;
@@ -152,7 +153,7 @@ namespace UnityEngine {
 		}
 
 		public bool isPlaying {
-			get { return Now >= playedAt && Now < stoppedAt && (loop || Now < playedAt + duration); }
+			get { return !paused && Now >= playedAt && Now < stoppedAt && (loop || Now < playedAt + duration); }
 		}
 
 		public void Play() {
@@ -163,7 +164,13 @@ namespace UnityEngine {
 			ForEach(withChildren, ps => {
 				ps.playedAt = ps.Now;
 				ps.stoppedAt = float.PositiveInfinity;
+				ps.paused = false;
 			});
+		}
+
+		/// <summary>Freezes it and its particles where they are, until it plays again.</summary>
+		public void Pause(bool withChildren) {
+			ForEach(withChildren, ps => ps.paused = true);
 		}
 
 		public void Stop() {
@@ -188,7 +195,7 @@ namespace UnityEngine {
 			bool alive = false;
 			ForEach(withChildren, ps => {
 				float end = ps.loop ? ps.stoppedAt : Mathf.Min(ps.stoppedAt, ps.playedAt + ps.duration);
-				alive |= ps.Now < end + ps.startLifetime;
+				alive |= ps.paused || ps.Now < end + ps.startLifetime;
 			});
 			return alive;
 		}

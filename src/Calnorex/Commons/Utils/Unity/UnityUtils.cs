@@ -179,10 +179,11 @@ namespace Calnorex.Commons.Utils.Unity
 
 		/// <summary>
 		/// Moves every material under the object to the variant of its shader named with suffix,
-		/// where such a shader exists.
+		/// where such a shader exists, and gives back the materials it moved.
 		/// </summary>
-		public static void ChangeShaderVersionRecursively(this GameObject parent, string suffix)
+		public static List<Material> ChangeShaderVersionRecursively(this GameObject parent, string suffix)
 		{
+			List<Material> changed = new List<Material>();
 			foreach (Renderer renderer in parent.GetComponentsInChildren<Renderer>(true))
 			{
 				foreach (Material material in renderer.materials)
@@ -191,9 +192,11 @@ namespace Calnorex.Commons.Utils.Unity
 					if (shader != null)
 					{
 						material.shader = shader;
+						changed.Add(material);
 					}
 				}
 			}
+			return changed;
 		}
 
 		/// <summary>

@@ -68,5 +68,13 @@ namespace Calnorex.Game.Facades.Producers
             // even if it holds stock.
             return productivity > 0 && this.GetProduced(code) >= productivity && this.GetCapacity(code) > 0;
         }
+
+        /// <summary>
+        /// A producer is full when it can produce nothing more before it is collected.
+        /// </summary>
+        public bool IsProducerFull(int code)
+        {
+            return this.GetCapacity(code) > 0 && this.GetRemainer(code) <= 0;
+        }
     }
 }

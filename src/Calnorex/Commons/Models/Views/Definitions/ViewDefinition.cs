@@ -152,6 +152,11 @@ namespace Calnorex.Commons.Models.Views.Definitions
             get { return GetFullAnimatorPath() + "Presentation"; }
         }
 
+        public string TransitionAnimator
+        {
+            get { return GetFullAnimatorPath() + "Transition"; }
+        }
+
         public string CombatAnimator
         {
             get { return GetFullAnimatorPath() + "Combat"; }
