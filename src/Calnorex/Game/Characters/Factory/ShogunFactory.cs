@@ -168,7 +168,7 @@ namespace Calnorex.Game.Characters.Factory
             ActorController shogunController = AddController(shogunGO, definition, gameState);
 
             string state = gameState.Current.Name;
-            var viewTypeState = definition.Type.GetState(state);
+            var viewTypeState = definition.Type.GetStateDefinition(state);
             string controllerClass = viewTypeState.Strategy;
             InteractionStrategy interactionStrategy = shogunGO.AddComponent(Calnorex.Commons.Utils.Reflection.ReflectionHelper.GetCustomType(controllerClass)) as InteractionStrategy;
             interactionStrategy.Controller = shogunController;
@@ -262,7 +262,7 @@ namespace Calnorex.Game.Characters.Factory
             // game state is used.
             if (string.IsNullOrEmpty(definition.Controller))
             {
-                return definition.Type.GetState(gameState.Current.Name).Controller;
+                return definition.Type.GetStateDefinition(gameState.Current.Name).Controller;
             }
             return definition.Controller;
         }
