@@ -1,6 +1,7 @@
  using Calnorex.Commons.Facades.Results;
  using Calnorex.Commons.Tasks;
 using UnityEngine;
+using Calnorex.Commons.Controllers;
 
 public class LockedDockGroupedController : LockedBuildingsGroupedController
 {

@@ -31,6 +31,7 @@ public class LockedUnderworldGateController : BuildingController
 	
 	private		InputFacade 					inputFacade;
 	protected 	BuildingUnlockPopup 			unlockPopup;
+	protected 	BuildingUpgradePopup 			upgradePopup;
 	protected 	BasicEventManager 				eventManager;
 	
 	private 	InterpretSoundEvent 			interpretSoundEvent;
@@ -119,7 +120,7 @@ public class LockedUnderworldGateController : BuildingController
 		{
 			ITask t = GetInfoTask();
 			
-			tooltipTask = taskManager.Execute(t, string.Empty);
+			tooltipTask = bnd.Execute(t, string.Empty);
 			
 			LevitateIconTask tooltip = (LevitateIconTask) t;
 			
@@ -154,7 +155,7 @@ public class LockedUnderworldGateController : BuildingController
 
         if (fsm.GetTrigger("info"))
         {
-            OnInfo();
+            Info();
         }
     }
 
@@ -334,13 +335,13 @@ public class LockedUnderworldGateController : BuildingController
 	
 	protected void ShowLockedActionPopup()
     {
-		unlockPopup = bbx.Create<BuildingUnlockPopup>("BuildingUnlockPopup", null);
+		unlockPopup = popupManager.Create<BuildingUnlockPopup>("BuildingUnlockPopup", null);
 		
 		string itemName = this.Facade.GetViewDefinitionById(this.Id).Name;
 		int unlockLevel = Facade.GetLockLevel(Code, ItemStates.Waiting, ItemActions.Press);
 		
 		unlockPopup.SetData(itemName, unlockLevel);
-        bbx.Show(unlockPopup);
+        popupManager.Show(unlockPopup);
 		Context.Instance.GetObject<InterpretSoundEvent>("interpretSoundEvent").NotifyEvent ("Locked","Building");
     }
 	
@@ -359,7 +360,7 @@ public class LockedUnderworldGateController : BuildingController
         base.Removing();
     }
 
-	protected override void HandleOnApplyUpgrade()
+	protected void HandleOnApplyUpgrade()
     {
         fsm.SetTrigger("upgraded");
         upgradePopup.Close();

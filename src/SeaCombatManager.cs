@@ -500,7 +500,7 @@ public class SeaCombatManager : UpdateableActor
         ViewDefinition def = viewSettings.GetViewDefinition(shipViewDef.Code);
         ItemViewFactory itemViewFactory = Context.Instance.GetObject<ItemViewFactory>("itemViewFactory");
         ActorViewController view = itemViewFactory.GetActorView(
-            def.GetFullPrefabPath(),
+            def.GetFullPrefabPath(), null,
             Calnorex.Game.Facades.Units.UnitFacade.GetLocalVars(shipLevel, team, null));
         // The controller lives on a new wrapper object with the view as its child, so the view's
         // own transform stays separate from the controller's.
