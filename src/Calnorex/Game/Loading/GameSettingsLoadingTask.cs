@@ -37,6 +37,10 @@ namespace Calnorex.Game.Loading
 			yield return new MapViewSettingsParser("Data/mission-view-config");
 			yield return new ArenaSettingsParser("Data/multiplayer-config");
 			yield return new SeaCombatViewSettingsParser("Data/seacombat-view-config");
+			yield return new CombatViewSettingsParser("Data/combat-view-config");
+			yield return new CombatTerrainsViewSettingsParser("Data/combat-terrains-view-config");
+			yield return new CombatSettingsParser("Data/combat-config");
+			yield return new CombatTeamSettingsParser("Data/team-config");
 			yield return new GoalSettingsParser("Data/goal-config");
 			yield return new GamingSettingsParser("Data/gaming-config");
 			yield return new TutorialSettingsParser("Data/tutorial-config");
