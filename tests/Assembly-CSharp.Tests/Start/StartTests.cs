@@ -88,7 +88,9 @@ namespace AssemblyCSharp.Tests.Start
 			EngineHost.Run(30f);
 
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
-			Assert.Equal("Town", switcher.CurrentWorldId);
+			Assert.Equal(WorldSwitcherStatus.IN_WORLD, switcher.Status);
+			Assert.IsType<TownWorld>(switcher.CurrentWorld);
+			Assert.IsType<TownHUDController>(switcher.CurrentHud);
 			Assert.False(menu.IsVisible());
 		}
 
