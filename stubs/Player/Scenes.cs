@@ -54,6 +54,7 @@ namespace Player {
 				"SeaCombat/cameraController: SeaCameraFollow Camera #MainCamera",
 				"SeaCombatManager: SeaCombatManager",
 				"LoadSeaCombatScope: LoadSeaCombatScope",
+				"ItemsRoot: ItemsRootController",
 			},
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
@@ -83,6 +84,8 @@ namespace Player {
 				play.GetComponent<UILabel>().text = "Play";
 				GameObject menu = play.transform.parent.gameObject;
 				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
+				// The UI root stays through the worlds' scene loads.
+				UnityEngine.Object.DontDestroyOnLoad(play.transform.root.gameObject);
 			},
 			// The spots the town's camera focuses on: one over each item of the starting town, named
 			// by the item's id.
