@@ -68,7 +68,7 @@ public class ShogunEquipmentCard : ICard
         card.Popup = popup;
         card.EquipmentDef = equipmentDef;
         card.SetViewDefinition(viewDefinition);
-        card.Category = equipmentDef.ModType != null ? equipmentDef.ModType.Name : null;
+        card.Category = equipmentDef.CategoryMod != null ? equipmentDef.CategoryMod.Name : null;
         card.Legendary = legendary;
         card.CostInfo = costInfo;
         card.UnlockLevel = unlockLevel;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils.Unity;
@@ -45,7 +46,7 @@ public class ShogunPopup : GamePopup
 	private Dictionary<EquipmentType, Equipment> equippedItems;
 	private List<ShogunPopupItem> equippedGridItems;
 	private List<int> initialEquippedCodes;
-	private ViewPortrait shogunPortrait;
+	private SingleViewPortrait shogunPortrait;
 	private CompositeActorViewController ShogunPortraitView
 	{ 
 		get
@@ -139,17 +140,17 @@ public class ShogunPopup : GamePopup
 	{
 		equippedItems = items;
 		
-		shogunUnit = new Unit(unitSettings.ShogunDefinition, shogunLevel, UnitTeam.Attacker, equippedItems.Values);
+		shogunUnit = new Unit(unitSettings.ShogunDefinition, shogunLevel, UnitTeam.Attacker, equippedItems.Values, IsUserShogun ? heroFacade.GetCustomizationInfo() : opponentShogun.Customization);
 		
 		FillShogunEquipment();
 		
-		CategoryIcon.spriteName = this.shogunUnit.ModType.Name + "Icon";
+		CategoryIcon.spriteName = this.shogunUnit.CategoryMod.Name + "Icon";
 		
 		// Skipped during Init because the portrait does not exist yet. Init builds it and fills
 		// the labels afterwards.
 		if (updateView)
 		{
-			ShogunFactory.SetEquipment(ShogunPortraitView, equippedItems.Values, "Card");
+			ShogunFactory.SetEquipments(ShogunPortraitView, equippedItems.Values, shogunUnit.Customization, "Card");
 			UpdateShogunLocalizationInfo();
 		}
 	}
@@ -215,7 +216,7 @@ public class ShogunPopup : GamePopup
 	private void CreateShogunPortait()
 	{
 		// Get view model
-		shogunPortrait = shogunFactory.CreatePortrait(equippedItems.Values, CharTexture);
+		shogunPortrait = shogunFactory.CreatePortrait(equippedItems.Values, shogunUnit.Customization, CharTexture, false).Portrait;
 		shogunPortrait.PlayCardOff = false;
 			
 		// Set portrait Dragger
@@ -249,8 +250,8 @@ public class ShogunPopup : GamePopup
 		SetReplaceValue("nextLevelXP"    , shogunNextLevelXP);
 		SetReplaceValue("health"         , shogunUnit.MaxHp);
 		// The resistance value is shown even when the resistance is immune.
-		SetReplaceValue("physicalDefense", shogunUnit.LevelResistances.Physical.Value.ToString());
-		SetReplaceValue("magicalDefense" , shogunUnit.LevelResistances.Magic.Value.ToString());
+		SetReplaceValue("physicalDefense", shogunUnit.TotalDamageReduction.ToString());
+		SetReplaceValue("magicalDefense" , shogunUnit.TotalMagicResistance.ToString());
 		SetReplaceValue("minDamage"      , shogunUnit.BaseAttack.Definition.GetMinDamage());
 		SetReplaceValue("maxDamage"      , shogunUnit.BaseAttack.Definition.GetMaxDamage());
 		SetReplaceValue("critical"       , shogunUnit.BaseAttack.Definition.CriticalChance);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Capabilities.Items;
@@ -74,12 +75,12 @@ public class ShogunPopupEquipment : Actor
 	private ShogunFactory shogunFactory;
 	private UnitSettings unitSettings;
 
-	private ViewPortrait previewPortrait;
+	private SingleViewPortrait previewPortrait;
 	private GameLoadingTaskContainer cardsLoader;
 
 	private bool EquippedItemHasCategory
 	{
-		get { return EquippedItem.Definition.ModType != null; }
+		get { return EquippedItem.Definition.CategoryMod != null; }
 	}
 
 	private HeroFacade heroFacade
@@ -94,7 +95,7 @@ public class ShogunPopupEquipment : Actor
 
 	private bool HasFilters
 	{
-		get { return EquippedItem.Definition.ModType != null; }
+		get { return EquippedItem.Definition.CategoryMod != null; }
 	}
 
 	protected override void Init()
@@ -156,7 +157,7 @@ public class ShogunPopupEquipment : Actor
 				var isEquipped = equipmentDef.Code == EquippedItem.Definition.Code;
 				var inStock = heroFacade.HasEquipmentItemInStock(equipmentDef.Code);
 				var costInfo = !inStock
-					? heroFacade.GetEquipmentItemCost(equipmentDef.Code)
+					? heroFacade.GetEquipmentItemCost(equipmentDef.Code)?.FirstOrDefault()
 					: null;
 
 				int? unlockLevel = null;
@@ -215,7 +216,7 @@ public class ShogunPopupEquipment : Actor
 			// Cards without a mod type would throw here, so a non-empty filter is only reached
 			// when filters are shown.
 			if (string.IsNullOrEmpty(categoryFilter) ||
-			    cardModel.EquipmentDef.ModType.Name.ToLower() == categoryFilter.ToLower())
+			    cardModel.EquipmentDef.CategoryMod.Name.ToLower() == categoryFilter.ToLower())
 			{
 				cardModelsFiltered.Add(cardModel);
 			}
@@ -251,7 +252,7 @@ public class ShogunPopupEquipment : Actor
 
 		// The layout scrolls to InitialCardIndex only after all cards exist, so the index is
 		// valid.
-		CardsLayout.MoveTo(InitialCardIndex, timeline: true);
+		CardsLayout.MoveTo(InitialCardIndex, true);
 		
 		CardsContainer.SetActive(false); //Force redraw of cards
 		CardsContainer.SetActive(true);
@@ -291,7 +292,7 @@ public class ShogunPopupEquipment : Actor
 
 		if (EquippedItemHasCategory)
 		{
-			EquippedItemCategoryIcon.spriteName = EquippedItem.Definition.ModType.Name + "Icon";
+			EquippedItemCategoryIcon.spriteName = EquippedItem.Definition.CategoryMod.Name + "Icon";
 		}
 
 		// Locale
@@ -349,12 +350,12 @@ public class ShogunPopupEquipment : Actor
 	
 	public void OnRightArrowPressed()
 	{
-		CardsLayout.MoveTo(CardsLayout.CurrentCardIndex + 1);
+		CardsLayout.MoveTo(CardsLayout.CurrentCardIndex + 1, false);
 	}
 
 	public void OnLeftArrowPressed()
 	{
-		CardsLayout.MoveTo(CardsLayout.CurrentCardIndex - 1);
+		CardsLayout.MoveTo(CardsLayout.CurrentCardIndex - 1, false);
 	}
 	#endregion
 
@@ -489,7 +490,7 @@ public class ShogunPopupEquipment : Actor
 	#region equipment preview
 	private void CreatePreviewPortait()
 	{
-		previewPortrait = shogunFactory.CreatePortrait(GetEquippedItems().Values, PreviewCharTexture, false);
+		previewPortrait = shogunFactory.CreatePortrait(GetEquippedItems().Values, heroFacade.GetCustomizationInfo(), PreviewCharTexture, false).Portrait;
 		// We keep the preview hidden so that all animations/idle loop stop.
 		previewPortrait.PlayCardOff = false;
 
@@ -526,7 +527,7 @@ public class ShogunPopupEquipment : Actor
 		var equippedItems = GetEquippedItems();
 		equippedItems[previewItem.Definition.EquipmentType] = previewItem;
 
-		ShogunFactory.SetEquipment(PreviewPortraitView, equippedItems.Values, "Card");
+		ShogunFactory.SetEquipments(PreviewPortraitView, equippedItems.Values, heroFacade.GetCustomizationInfo(), "Card");
 
 		// Other equipment types play no animation.
 		switch (previewItem.Definition.EquipmentType)

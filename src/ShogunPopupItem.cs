@@ -55,7 +55,7 @@ public class ShogunPopupItem : Actor
     public Equipment Equipment { get; private set; }
     private bool HasCategory
     {
-        get { return Equipment.Definition.ModType != null;}
+        get { return Equipment.Definition.CategoryMod != null;}
     }
 
     protected override void Init()
@@ -74,7 +74,7 @@ public class ShogunPopupItem : Actor
 
             if (HasCategory)
             {
-                CategoryIcon.spriteName = Equipment.Definition.ModType.Name + "Icon";
+                CategoryIcon.spriteName = Equipment.Definition.CategoryMod.Name + "Icon";
             }
         }
 
