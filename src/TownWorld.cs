@@ -152,7 +152,7 @@ public class TownWorld : AbstractWorld
 
     public override IEnumerator Enable(object param)
     {
-        if (this.SceneLoaded)
+        if (!this.itemsLoaded)
         {
             var townLoader = new GameLoadingTaskContainer(OnTownLoaderComplete);
             townLoader.AddTask(CREATE_ITEMS, new GameCreateTownItemsTask());

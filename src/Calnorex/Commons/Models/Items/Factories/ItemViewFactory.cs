@@ -135,6 +135,7 @@ namespace Calnorex.Commons.Models.Items.Factories
                 return null;
             }
             var strategy = (InteractionStrategy)go.AddComponent(GetType(state.Strategy));
+            strategy.Controller = controller;
             controller.InteractionStrategy = strategy;
             return strategy;
         }
