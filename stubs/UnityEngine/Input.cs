@@ -101,8 +101,8 @@ namespace UnityEngine {
 				MouseMessage("OnMouseUpAsButton");
 				return;
 			}
+			// The pointer stays over what it tapped until the next tap, as a mouse left there.
 			touch = null;
-			tapped = null;
 			if (pendingTap != null) {
 				tapped = pendingTap;
 				pendingTap = null;
