@@ -1,5 +1,7 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Web;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Loading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -48,6 +50,21 @@ namespace AssemblyCSharp.Tests.Town
 
 			Assert.True(camera.ShowingInterestPoint);
 			Assert.Equal(camera.GetInterestPoint("2", true).WorldPosition, camera.MainCamera.transform.position);
+		}
+
+		[Fact]
+		public void TheUpgradeOfABuildingsContextMenuTakesItsCostAndSendsABuilderToIt()
+		{
+			PlayToTheTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			EngineHost.Tap(GameObject.Find("btnAction"));
+			EngineHost.Run(5f);
+
+			Assert.Equal("Upgrading", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(1));
+			Assert.Equal("0", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
+			Assert.NotNull(GameObject.Find("ItemsRoot/Constructor").GetComponent<ConstructorController>());
 		}
 	}
 }
