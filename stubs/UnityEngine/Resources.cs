@@ -8,7 +8,8 @@ using System.Text;
 namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
-	/// <c>child/path: Components &gt; Method</c> for its children and their clicks); art (textures, sprites,
+	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
+	/// a list the inspector wires); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
@@ -104,7 +105,7 @@ namespace UnityEngine {
 				if (name.Length == 0 || name.StartsWith("#")) {
 					continue;
 				}
-				if (name.IndexOf(':') >= 0 || name.IndexOf('>') >= 0) {
+				if (name.IndexOf(':') >= 0 || name.IndexOf('>') >= 0 || name.IndexOf('=') >= 0) {
 					childLines.Add(name);
 					continue;
 				}
@@ -117,7 +118,14 @@ namespace UnityEngine {
 			}
 			GameObject prefab = Placeholder(Path.GetFileNameWithoutExtension(file), components, true);
 			foreach (string line in childLines) {
-				Child(prefab, line, path);
+				if (line.IndexOf('=') < 0) {
+					Child(prefab, line, path);
+				}
+			}
+			foreach (string line in childLines) {
+				if (line.IndexOf('=') >= 0) {
+					Wire(prefab, line);
+				}
 			}
 			loaded[key] = prefab;
 			return prefab;
@@ -149,6 +157,27 @@ namespace UnityEngine {
 				ClickRelay relay = child.AddComponent<ClickRelay>();
 				relay.target = root;
 				relay.method = method;
+			}
+		}
+
+		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array field of that name on the root's scripts
+		/// holds those children (or their components of the array's type), as the inspector wires a list.</summary>
+		static void Wire(GameObject root, string line) {
+			int equals = line.IndexOf('=');
+			string name = line.Substring(0, equals).Trim();
+			foreach (Component component in root.GetComponents<Component>()) {
+				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (field == null || !field.FieldType.IsArray) {
+					continue;
+				}
+				string[] paths = line.Substring(equals + 1).Split(',');
+				Type element = field.FieldType.GetElementType();
+				Array value = Array.CreateInstance(element, paths.Length);
+				for (int i = 0; i < paths.Length; i++) {
+					GameObject child = root.transform.Find(paths[i].Trim()).gameObject;
+					value.SetValue(element == typeof(GameObject) ? (object)child : child.GetComponent(element), i);
+				}
+				field.SetValue(component, value);
 			}
 		}
 
