@@ -48,6 +48,9 @@ namespace Player {
 				"Combat: CombatWorld",
 				"CombatManager: CombatManager",
 				"LoadCombatScope: LoadCombatScope",
+				"ItemsRoot: ItemsRootController",
+				"UnitsPlaceholders:",
+				"UnitsPlaceholders/Dynamic:",
 			},
 			["Resources/Scenes/SeaCombat"] = new[] {
 				"SeaCombat: SeaCombatWorld",
@@ -66,7 +69,7 @@ namespace Player {
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
 
-		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu; the combat
+		/// <summary>What the editor wired between a scene's objects: the UI root is kept through scene loads; the Play button calls the main menu; the combat
 		/// animation tests list their fighters.</summary>
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
 			["CombatAnimationTest"] = () => {
@@ -79,6 +82,7 @@ namespace Player {
 				test.GetType().GetField("animationsNames").SetValue(test, new List<string> { "Idle", "Attack" });
 			},
 			["Resources/Scenes/MainLoading"] = () => {
+				UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root"));
 				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
 				play.GetComponent<UILabel>().text = "Play";
 				GameObject menu = play.transform.parent.gameObject;

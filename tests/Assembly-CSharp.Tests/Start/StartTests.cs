@@ -39,7 +39,7 @@ namespace AssemblyCSharp.Tests.Start
 		/// <summary>
 		/// The offline server's mocks go in once a process; each test starts without them.
 		/// </summary>
-		private class FirstMocks : MockHttpLoadingTask
+		internal class FirstMocks : MockHttpLoadingTask
 		{
 			public static void Forget()
 			{

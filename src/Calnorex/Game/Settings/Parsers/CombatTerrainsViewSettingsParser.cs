@@ -67,7 +67,7 @@ namespace Calnorex.Game.Settings.Parsers
             var terrains = new List<CombatTerrainDefinition>();
             foreach (CombatTerrainDto terrainDto in config.Terrains.Terrains)
             {
-                terrains.Add(MapTerrain(terrainDto, roomsDefinition));
+                terrains.Add(MapTerrain(terrainDto, config.Terrains.PrefabsPath, roomsDefinition));
             }
             CombatTerrainsDto terrainsDto = config.Terrains;
             var terrainsDefinition = new CombatTerrainsDefinition(terrainsDto.Width, terrainsDto.Height, terrainsDto.PrefabsPath,
@@ -80,11 +80,11 @@ namespace Calnorex.Game.Settings.Parsers
 
         /// <summary>
         /// The rooms that the waves name are looked up in the rooms read before; a terrain without
-        /// waves has none.
+        /// waves has an empty set, which overrides nothing.
         /// </summary>
-        private static CombatTerrainDefinition MapTerrain(CombatTerrainDto source, CombatRoomsDefinition roomsDefinition)
+        private static CombatTerrainDefinition MapTerrain(CombatTerrainDto source, string prefabsPath, CombatRoomsDefinition roomsDefinition)
         {
-            CombatTerrainWavesDefinition waves = null;
+            CombatTerrainWavesDefinition waves = CombatTerrainWavesDefinition.Empty();
             CombatTerrainWavesDto wavesDto = source.Waves;
             if (wavesDto != null)
             {
@@ -99,7 +99,9 @@ namespace Calnorex.Game.Settings.Parsers
                     waves.AddWave(waveMapper.Map(waveDto, roomsDefinition));
                 }
             }
-            return new CombatTerrainDefinition(source.ContinentCode, source.TerrainCode, source.MissionCode, source.MissionType, source.Prefab,
+            // As a room's, a set prefab is appended to the terrains' prefabsPath; none stays null, overriding nothing.
+            string prefab = !string.IsNullOrEmpty(source.Prefab) ? prefabsPath + source.Prefab : null;
+            return new CombatTerrainDefinition(source.ContinentCode, source.TerrainCode, source.MissionCode, source.MissionType, prefab,
                 source.Objective, source.CenterNode, source.PresentBattlefield, source.WalkInTask, source.WalkOutTask, source.WavePresentationTask,
                 source.PresentBattlefieldTask, source.PreVictoryTask, source.VictoryTask, source.Music, source.AmbienceSound, source.VictorySound,
                 source.DefeatSound, source.CriticalHitSound, source.HitSound, waves);
