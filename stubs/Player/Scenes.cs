@@ -57,6 +57,7 @@ namespace Player {
 				"SeaCombat/cameraController: SeaCameraFollow Camera #MainCamera",
 				"SeaCombatManager: SeaCombatManager",
 				"LoadSeaCombatScope: LoadSeaCombatScope",
+				"ItemsRoot: ItemsRootController",
 			},
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
@@ -69,7 +70,7 @@ namespace Player {
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
 
-		/// <summary>What the editor wired between a scene's objects: the UI root is kept through scene loads; the Play button calls the main menu; the combat
+		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu; the combat
 		/// animation tests list their fighters.</summary>
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
 			["CombatAnimationTest"] = () => {
@@ -82,11 +83,12 @@ namespace Player {
 				test.GetType().GetField("animationsNames").SetValue(test, new List<string> { "Idle", "Attack" });
 			},
 			["Resources/Scenes/MainLoading"] = () => {
-				UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root"));
 				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
 				play.GetComponent<UILabel>().text = "Play";
 				GameObject menu = play.transform.parent.gameObject;
 				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
+				// The UI root stays through the worlds' scene loads.
+				UnityEngine.Object.DontDestroyOnLoad(play.transform.root.gameObject);
 			},
 			// The spots the town's camera focuses on: one over each item of the starting town, named
 			// by the item's id.
