@@ -33,6 +33,7 @@ namespace Calnorex.Game.Loading
 			yield return new ViewSettingsParser("Data/view-config");
 			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
 			yield return new GameItemSettingsParser("Data/item-config");
+			yield return new ItemSortSettingsParser("Data/item-sort-config");
 			yield return new MapSettingsParser("Data/maps-config");
 			yield return new MapViewSettingsParser("Data/mission-view-config");
 			yield return new ArenaSettingsParser("Data/multiplayer-config");
