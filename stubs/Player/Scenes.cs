@@ -48,6 +48,9 @@ namespace Player {
 				"Combat: CombatWorld",
 				"CombatManager: CombatManager",
 				"LoadCombatScope: LoadCombatScope",
+				"ItemsRoot: ItemsRootController",
+				"UnitsPlaceholders:",
+				"UnitsPlaceholders/Dynamic:",
 			},
 			["Resources/Scenes/SeaCombat"] = new[] {
 				"SeaCombat: SeaCombatWorld",
