@@ -477,7 +477,7 @@ public class MainMenuController : Actor
         // The preference is stored from the toggle before the mute call is made.
         UserPrefs.SoundMuted = soundToggle.value;
 
-        if (!soundToggle.value)
+        if (soundToggle.value)
             SoundManager.MuteSounds();
         else
             SoundManager.UnmuteSounds();
@@ -487,7 +487,7 @@ public class MainMenuController : Actor
     {
         UserPrefs.MusicMuted = musicToggle.value;
 
-        if (!musicToggle.value)
+        if (musicToggle.value)
             SoundManager.MuteMusics();
         else
             SoundManager.UnmuteMusics();

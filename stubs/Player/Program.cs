@@ -62,7 +62,7 @@ namespace Player {
 			EngineHost.Frame();
 		}
 
-		/// <summary>An active object by path from a root ("UI Root/MainMenu"), or the first by name, searching the scene
+		/// <summary>An active object by path from a root ("UI Root/MainMenu", "…/ItemGrid/ItemPrefab(Clone)#3"), or the first by name, searching the scene
 		/// breadth first. Looks without making: a lookup on a placeholder must not add to it.</summary>
 		static GameObject Find(string target) {
 			string[] parts = target.Trim('/').Split('/');
@@ -101,8 +101,11 @@ namespace Player {
 			if (index == parts.Length) {
 				return t.gameObject;
 			}
+			// "name#2": the second child of that name, for rows of one prefab.
+			string[] nth = parts[index].Split('#');
+			int skip = nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0;
 			for (int i = 0; i < t.childCount; i++) {
-				if (t.GetChild(i).name == parts[index]) {
+				if (t.GetChild(i).name == nth[0] && skip-- <= 0) {
 					GameObject found = Descend(t.GetChild(i), parts, index + 1);
 					if (found != null) {
 						return found;

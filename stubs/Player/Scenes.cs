@@ -32,6 +32,10 @@ namespace Player {
 				"UI Root/MainMenu/bottomAnchor: TweenPosition",
 				"UI Root/MainMenu/loadingBar: TweenPosition",
 				"UI Root/MainMenu/btnPlay: UISprite UILabel UIButton BoxCollider",
+				"UI Root/MainMenu/Right/btnSound: UIToggle UIButton BoxCollider",
+				"UI Root/MainMenu/Right/btnMusic: UIToggle UIButton BoxCollider",
+				"UI Root/MainMenu/Right/btnLanguage: UIButton BoxCollider",
+				"UI Root/MainMenu/Bottom/btnSocial: UIButton BoxCollider",
 				"MainMenuPreLoading: MainMenuPreLoadingController",
 				"MainLoading: MainLoadingController",
 			},
@@ -66,7 +70,7 @@ namespace Player {
 			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
 		};
 
-		/// <summary>What the editor wired between a scene's objects: the Play button calls the main menu; the combat
+		/// <summary>What the editor wired between a scene's objects: the main menu's buttons call it; the combat
 		/// animation tests list their fighters.</summary>
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action> {
 			["CombatAnimationTest"] = () => {
@@ -82,7 +86,13 @@ namespace Player {
 				GameObject play = GameObject.Find("UI Root/MainMenu/btnPlay");
 				play.GetComponent<UILabel>().text = "Play";
 				GameObject menu = play.transform.parent.gameObject;
-				EventDelegate.Add(play.GetComponent<UIButton>().onClick, () => menu.SendMessage("OnPlayPressed"));
+				var buttons = new Dictionary<string, string> {
+					["btnPlay"] = "OnPlayPressed", ["Right/btnSound"] = "OnSoundPressed", ["Right/btnMusic"] = "OnMusicPressed",
+					["Right/btnLanguage"] = "OnLanguagePressed", ["Bottom/btnSocial"] = "OnSocialNetworkLogin",
+				};
+				foreach (var button in buttons) {
+					EventDelegate.Add(menu.transform.Find(button.Key).GetComponent<UIButton>().onClick, () => menu.SendMessage(button.Value));
+				}
 			},
 			// The spots the town's camera focuses on: one over each item of the starting town, named
 			// by the item's id.

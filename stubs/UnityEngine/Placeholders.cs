@@ -13,7 +13,18 @@ namespace UnityEngine {
 			if (!go.isPlaceholder || go.destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) {
 				return null;
 			}
-			return go.AddComponent(type);
+			// One the prefab held would have started with the object's scripts: made for a lookup after they
+			// started, a script starts at once.
+			bool started = false;
+			foreach (Component c in go.components) {
+				started |= c is MonoBehaviour other && other.started;
+			}
+			Component made = go.AddComponent(type);
+			if (started && made is MonoBehaviour mb && !mb.started && mb.isActiveAndEnabled) {
+				mb.started = true;
+				Messages.Call(mb, "Start");
+			}
+			return made;
 		}
 
 		/// <summary>A blank child of that name under a placeholder; null under other objects.</summary>
