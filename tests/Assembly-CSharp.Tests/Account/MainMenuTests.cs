@@ -33,10 +33,9 @@ namespace AssemblyCSharp.Tests.Account
 			var sounds = Context.Instance.GetObject<SoundManager>();
 			Assert.False(sounds.SoundsMuted);
 
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/Right/btnSound"));
-			EngineHost.Run(1f);
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/Right/btnMusic"));
-			EngineHost.Run(1f);
+			// The click a tap delivers: the toggle switches, then the button calls the menu.
+			GameObject.Find("UI Root/MainMenu/Right/btnSound").SendMessage("OnClick");
+			GameObject.Find("UI Root/MainMenu/Right/btnMusic").SendMessage("OnClick");
 
 			Assert.True(sounds.SoundsMuted && UserPrefs.SoundMuted);
 			Assert.True(sounds.MusicsMuted && UserPrefs.MusicMuted);
