@@ -58,6 +58,7 @@ namespace Player {
 				"SeaCombat/cameraController: SeaCameraFollow Camera #MainCamera",
 				"SeaCombatManager: SeaCombatManager",
 				"LoadSeaCombatScope: LoadSeaCombatScope",
+				"ItemsRoot: ItemsRootController",
 			},
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
@@ -93,6 +94,8 @@ namespace Player {
 				foreach (var button in buttons) {
 					EventDelegate.Add(menu.transform.Find(button.Key).GetComponent<UIButton>().onClick, () => menu.SendMessage(button.Value));
 				}
+				// The UI root stays through the worlds' scene loads.
+				UnityEngine.Object.DontDestroyOnLoad(play.transform.root.gameObject);
 			},
 			// The spots the town's camera focuses on: one over each item of the starting town, named
 			// by the item's id.
