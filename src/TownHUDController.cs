@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Billing;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Switches;
 using Calnorex.Commons.Utils.Unity;
@@ -210,6 +211,12 @@ public class TownHUDController : Actor, IHUDController, IMetersController, ISwit
 	}
 
 	void HandleLevelUp(object sender, LevelUpEventArgs evt) {
+		// The popup shows the player's level and its rewards; the hero's level has its cinematic.
+		if (evt.Unit == StatUnit.Xp) {
+			LevelUpPopup popup = popupManager.Create<LevelUpPopup>("LevelUpPopup", null);
+			popup.CurrentLevel = evt.Level;
+			popupManager.Show(popup);
+		}
 	}
 
 	void HandleStatsUpdate(object sender, StatsUpdateEventArgs evt) {
