@@ -1,0 +1,94 @@
+using System.Linq;
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
+using Calnorex.Game.Loading;
+using Calnorex.Commons.Models.Stats;
+using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
+using Calnorex.Commons.Utils.Web;
+using Calnorex.Commons.World;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Meta
+{
+	/// <summary>
+	/// The town that Play opens from the main loading scene, as the player starts it.
+	/// </summary>
+	public class TownTests : CoreTest
+	{
+		private class Mocks : MockHttpLoadingTask
+		{
+			public static void Forget()
+			{
+				done = false;
+				HttpFactory.MockFactory = null;
+			}
+		}
+
+		private PopupManager popups;
+
+		private void StartTown()
+		{
+			Mocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene("MainLoading");
+			EngineHost.Run(30f);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+			popups = Context.Instance.GetObject<PopupManager>("popupManager");
+		}
+
+		/// <summary>
+		/// The XP that takes the player to level 2 opens the level-up popup on the town's HUD, with
+		/// that level's rewards; a tap once they are shown closes it.
+		/// </summary>
+		[Fact]
+		public void ThePlayerLevellingUpInTheTownSeesTheLevelUpPopup()
+		{
+			StartTown();
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(60);
+
+			statsService.UpdateStats(stats);
+			EngineHost.Run(5f);
+
+			LevelUpPopup popup = popups.Current as LevelUpPopup;
+			Assert.NotNull(popup);
+			Assert.Equal(2, popup.CurrentLevel);
+			Assert.Single(popup.RewardsGrid.GetComponentsInChildren<LevelUpItem>());
+			popup.ContinuePressed();
+			EngineHost.Run(2f);
+			Assert.False(popups.Current is LevelUpPopup);
+		}
+
+		/// <summary>
+		/// The sidebar's cinematics list the intro (the hero's awakening is locked yet); playing it
+		/// hides the world and the popup under the cinematic, and shows them again when it ends.
+		/// </summary>
+		[Fact]
+		public void TheIntroIsReplayedFromTheSidebarsCinematics()
+		{
+			StartTown();
+			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+			EngineHost.Run(2f);
+			SidebarItemView item = popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Cinematics");
+			EngineHost.Tap(item.gameObject);
+			EngineHost.Run(2f);
+			CinematicsPopup cinematics = (CinematicsPopup)popups.Current;
+			CinematicsPopupItem intro = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>().Single();
+			Assert.Equal("Intro", intro.ItemInfo.LocalizationReplaceObj["cinematicName"]);
+
+			intro.PlayPressed();
+			EngineHost.Run(3f);
+
+			Assert.NotNull(Object.FindObjectOfType<BaseCinematic>());
+			Assert.False(cinematics.MainContainer.activeSelf);
+			EngineHost.Run(20f);
+			Assert.Null(Object.FindObjectOfType<BaseCinematic>());
+			Assert.True(cinematics.MainContainer.activeSelf);
+		}
+	}
+}
