@@ -98,6 +98,7 @@ namespace AssemblyCSharp.Tests.Account
 			[Fact]
 		public void TheParentalGateClosedWithoutAnAnswerKeepsTheFanPageAndTheStoreShut()
 		{
+			string[] switches = ProfileSettings.Switches;
 			ProfileSettings.Switches = new[] { "game.parentalControl" };
 			Context context = LoadWithTasks(
 				"<object id='switchService' class='Calnorex.Commons.Services.Switches.SwitchService'/>" +
@@ -121,7 +122,7 @@ namespace AssemblyCSharp.Tests.Account
 
 			Assert.True(gate.IsDone);
 			Assert.False(gate.Data);
-			ProfileSettings.Switches = null;
+			ProfileSettings.Switches = switches;
 		}
 	}
 }

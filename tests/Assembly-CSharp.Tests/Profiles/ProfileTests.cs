@@ -80,6 +80,7 @@ namespace AssemblyCSharp.Tests.Profiles
 		[Fact]
 		public void ASwitchStoredInTheDatabaseWinsOverTheProfile()
 		{
+			string[] shipped = ProfileSettings.Switches;
 			ProfileSettings.Switches = new[] { "test.skipServer" };
 			var switches = new SwitchService { SwitchDao = new MemorySwitchDao() };
 
@@ -92,6 +93,7 @@ namespace AssemblyCSharp.Tests.Profiles
 
 			switches.UnSet("test.skipServer");
 			Assert.True(switches.IsEnabled("test.skipServer"));
+			ProfileSettings.Switches = shipped;
 		}
 
 		[Fact]
