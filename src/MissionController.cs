@@ -7,8 +7,10 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Tasks;
+using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps;
 using Calnorex.Game.Models.Maps.Definitions;
@@ -18,8 +20,13 @@ using Calnorex.Game.Models.Maps.Definitions;
 /// of what the fight costs and gives, and the fight itself once the player accepts. The map
 /// manager makes one for each mission of the map, of the class its view names.
 /// </summary>
-public partial class MissionController : Actor
+public class MissionController : Actor
 {
+	protected CombatFacade CombatFacade
+	{
+		get { return Context.Instance.GetObject<CombatFacade>("combatFacade"); }
+	}
+
 	public MissionDefinition mission;
 	public MissionViewDefinition missionView;
 	public TerritoryController territory;
@@ -191,10 +198,12 @@ public partial class MissionController : Actor
 	/// </summary>
 	protected void Fight()
 	{
-		SetUpCombat();
+		SetUpMissionResult result = CombatFacade.TrySetUpMission(mission.Code, null);
+		if (result.Success)
+		{
+			EnterMission(new MissionData(mission, result.EnemyArmy, Owned));
+		}
 	}
-
-	partial void SetUpCombat();
 
 	protected virtual void EnterMission(MissionData missionData)
 	{

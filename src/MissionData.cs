@@ -1,15 +1,17 @@
+using Calnorex.Commons.Settings;
 using Calnorex.Commons.Utils.Randoms;
 using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Models.Armies;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Game.Settings.Maps;
 
 /// <summary>
 /// What a combat is fought for, as the combat world receives it: a map or dungeon mission with the
 /// enemy army set up for it, an arena opponent, or a custom combat. A custom combat keyed by a
 /// mission's code may be set on that mission's data; its settings then rule the combat.
 /// </summary>
-public partial class MissionData
+public class MissionData
 {
     private const int ArenaUserStartChance = 50;
 
@@ -18,6 +20,42 @@ public partial class MissionData
     private int opponentAIRandomChance;
 
     #region Constructors
+
+    /// <summary>
+    /// A mission as the map defines it, with no enemy army. The mission's view must be defined:
+    /// its type, continent and territory come from it.
+    /// </summary>
+    public MissionData(MissionDefinition mission) : this(mission, null, false)
+    {
+    }
+
+    /// <summary>
+    /// A mission fought against the army set up for it; defending is set when the user holds
+    /// the mission's castle or tower and fights to keep it.
+    /// </summary>
+    public MissionData(MissionDefinition mission, EnemyArmy opponentArmy, bool defending) : this()
+    {
+        MissionViewDefinition view = SettingsModel.Instance.GetSettings<MapViewSettings>().GetMissionViewDefinition(mission.Code);
+        MissionCode = mission.Code;
+        MissionId = mission.ItemId;
+        missionType = view.ViewType.ToString();
+        ContinentCode = view.ContinentCode;
+        TerritoryCode = view.TerritoryCode;
+        IsDungeon = mission.Type.IsAny(Calnorex.Game.Models.Maps.Definitions.MissionType.Dungeon, Calnorex.Game.Models.Maps.Definitions.MissionType.DungeonCastle);
+        IsLastDungeonFloor = mission.Type == Calnorex.Game.Models.Maps.Definitions.MissionType.DungeonCastle;
+        if (mission.CombatConstraint != null)
+        {
+            CombatRules = mission.CombatConstraint;
+        }
+        userStartChance = mission.UserStartChance;
+        if (mission.EnemyConstraint != null && mission.EnemyConstraint.AIConstraint != null)
+        {
+            opponentAIRandomChance = mission.EnemyConstraint.AIConstraint.RandomChance;
+        }
+        OpponentArmy = opponentArmy;
+        Defending = defending;
+        PresentBattlefield = true;
+    }
 
     /// <summary>
     /// A custom combat, fought with its own teams and on its own terrain.

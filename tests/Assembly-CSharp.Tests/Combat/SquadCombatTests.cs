@@ -25,7 +25,7 @@ namespace AssemblyCSharp.Tests.Combat
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 			Assert.Equal("Town", switcher.CurrentWorldId);
 
-			// As MissionController.SetUpCombat enters a mission: set up through the combat facade, then the world.
+			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
 			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
 			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
 			Assert.True(setUp.Success);

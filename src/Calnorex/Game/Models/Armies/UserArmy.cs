@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using Calnorex.Commons.Utils.Collections;
+using Calnorex.Commons.Utils.IO;
+using Calnorex.Commons.Utils.Json;
 
 namespace Calnorex.Game.Models.Armies
 {
@@ -8,7 +11,7 @@ namespace Calnorex.Game.Models.Armies
     /// the ids follow the order the units were added in; the server numbers the units it receives
     /// the same way.
     /// </summary>
-    public partial class UserArmy
+    public class UserArmy
     {
         private readonly LinkedDictionary<int, UserUnit> unitsIndex = new LinkedDictionary<int, UserUnit>();
 
@@ -75,6 +78,17 @@ namespace Calnorex.Game.Models.Armies
                 army.AddUnit(unit.Code);
             }
             return army;
+        }
+
+        /// <summary>The units' codes, in order, as the server reads the army.</summary>
+        public JSONArray GetJSON()
+        {
+            return JSONHelper.GetJSON(this);
+        }
+
+        public void Write(BinaryWriter writer)
+        {
+            IOHelper.Write(this, writer);
         }
     }
 }
