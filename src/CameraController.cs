@@ -2,15 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A camera that looks down on the ground (the plane y = 0) from a fixed angle and pans by moving
-/// the point of the ground it looks at, the focus point. The zoom is the field of view, from
-/// MinZoom to MaxZoom; the linear zoom is the same as a ratio, 0 at MinZoom and 1 at MaxZoom.
-/// Cameras registered as layers follow this one's position, rotation and zoom.
+/// A 3D camera whose focus point is its position ratios: it looks down on the ground (the plane
+/// y = 0) from a fixed angle at the point StartX to EndX, StartY to EndY that the ratios x and y
+/// give, from the distance EndZ (ratio z 0) to StartZ (ratio z 1). The zoom is the field of view,
+/// from MinZoom to MaxZoom. Cameras registered as layers follow this one's position, rotation and
+/// zoom.
 /// </summary>
-public class CameraController : MonoBehaviour, ICameraController
+public class CameraController : Camera3DController, ICameraController
 {
-	[SerializeField]
-	private Camera mainCamera;
 	[SerializeField]
 	private float minZoom = 20f;
 	[SerializeField]
@@ -19,34 +18,14 @@ public class CameraController : MonoBehaviour, ICameraController
 	private Dictionary<string, Camera> layers = new Dictionary<string, Camera>();
 
 	#region ICameraController implementation
-	/// <summary>
-	/// While kinematic only the code moves the camera.
-	/// </summary>
-	public bool IsKinematic { get; set; }
-
-	public float MinZoom {
+	public new float MinZoom {
 		get { return minZoom; }
 		set { minZoom = value; }
 	}
 
-	public float MaxZoom {
+	public new float MaxZoom {
 		get { return maxZoom; }
 		set { maxZoom = value; }
-	}
-
-	public Camera GetCamera ()
-	{
-		return mainCamera != null ? mainCamera : GetComponent<Camera> ();
-	}
-
-	public Vector3 GetScreenPosition (Vector3 worldPos)
-	{
-		return GetCamera ().WorldToScreenPoint (worldPos);
-	}
-
-	public float GetCurrentLinearZoom ()
-	{
-		return (GetCurrentZoom () - minZoom) / (maxZoom - minZoom);
 	}
 	#endregion
 
@@ -66,38 +45,32 @@ public class CameraController : MonoBehaviour, ICameraController
 		ZoomTo (Mathf.Lerp (minZoom, maxZoom, ratio));
 	}
 
-	/// <summary>
-	/// The point of the ground in the middle of the view.
-	/// </summary>
 	public Vector3 GetCurrentFocusPoint ()
 	{
-		Vector3 focus;
-		ComputeFocusPoint (GetCamera ().transform.position, out focus);
-		return focus;
+		return CurrentFocusPoint;
 	}
 
 	/// <summary>
-	/// The focus point that puts the target in the middle of the view: where the line of sight
-	/// through the target meets the ground. False when the camera looks parallel to the ground.
+	/// The focus point that puts the target in the middle of the view: the ratios of the point
+	/// where the line of sight through the target meets the ground, at the current distance.
+	/// False when the camera looks parallel to the ground.
 	/// </summary>
-	public bool ComputeFocusPoint (Vector3 target, out Vector3 focus)
+	public virtual bool ComputeFocusPoint (Vector3 target, out Vector3 focus)
 	{
 		Vector3 forward = GetCamera ().transform.forward;
-		if (Mathf.Approximately (forward.y, 0f)) {
-			focus = target;
+		focus = CurrentFocusPoint;
+		if (Mathf.Approximately (forward.y, 0f))
 			return false;
-		}
-		focus = target + forward * (-target.y / forward.y);
+		Vector3 ground = target + forward * (-target.y / forward.y);
+		focus = new Vector3 ((ground.x - StartX) / DistanceX, (ground.z - StartY) / DistanceY, focus.z);
 		return true;
 	}
 
-	/// <summary>
-	/// Pans the camera so that it looks at the focus point given.
-	/// </summary>
-	public void MoveTo (Vector3 focusPoint)
+	protected override void MovingTo (ref Vector3 ratios)
 	{
 		Transform cameraTransform = GetCamera ().transform;
-		cameraTransform.position += focusPoint - GetCurrentFocusPoint ();
+		Vector3 ground = new Vector3 (StartX + DistanceX * ratios.x, 0f, StartY + DistanceY * ratios.y);
+		cameraTransform.position = ground - cameraTransform.forward * (EndZ - DistanceZ * ratios.z);
 		FollowLayers ();
 	}
 

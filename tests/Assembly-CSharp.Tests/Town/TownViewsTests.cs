@@ -7,6 +7,7 @@ using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Tasks;
+using Calnorex.Commons.Tasks.Cam;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Loading;
@@ -98,6 +99,14 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(2f);
 			Assert.False(camera.AnimatingInterestPoint);
 			Assert.Equal(before, camera.MainCamera.transform.position);
+
+			// A buy strategy's zoom and focus turns the orbit to the building and frees the camera.
+			TaskStatus zoom = Context.Instance.GetObject<TaskManager>("taskManager").Execute(new ZoomAndFocus(new Vector3(10f, 0f, 0f), 29f));
+			EngineHost.Run(2f);
+			Assert.True(zoom.Completed);
+			Assert.Equal(29f, camera.MainCamera.fieldOfView);
+			Assert.Equal(0.25f, camera.CurrentFocusPoint.x, 3);
+			Assert.False(camera.IsKinematic);
 		}
 
 		[Fact]
