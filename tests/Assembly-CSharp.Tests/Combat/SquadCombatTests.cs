@@ -2,6 +2,7 @@ using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Facades.Combat;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Settings.Maps;
@@ -36,6 +37,9 @@ namespace AssemblyCSharp.Tests.Combat
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 			Assert.Equal(Calnorex.Game.Combat.CombatState.Deploying, combat.State);
 			Assert.Equal(new[] { 6901 }, combat.Opponent.Units.ConvertAll(unit => unit.Definition.Code));
+			// A new player deploys the samurai the barracks trains.
+			Assert.Equal(2, combat.AvailableArmy.GetQuantity(6101));
+			Assert.Contains("build-6101", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentStateActions(3).Keys);
 		}
 	}
 }
