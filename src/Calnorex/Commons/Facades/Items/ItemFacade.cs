@@ -287,9 +287,12 @@ namespace Calnorex.Commons.Facades.Items
 		{
 		}
 
+		/// <summary>
+		/// When what it costs is missing, the player is told, as by the postponed form.
+		/// </summary>
 		public InteractResult TryInteract (int id, string action)
 		{
-			return TryInteract (id, action, new OperationFlag[0]);
+			return TryInteract (id, action, (AbstractPostponementCommandDelegate)null, null);
 		}
 
 		public InteractResult TryInteract (int id, string action, params OperationFlag[] flags)
@@ -324,7 +327,7 @@ namespace Calnorex.Commons.Facades.Items
 		public InteractResult TryInteract (int id, string action, AbstractPostponementCommandDelegate postponement,
 			AbstractPostponementCommandDelegate failurePostponement)
 		{
-			InteractResult result = TryInteract (id, action);
+			InteractResult result = TryInteract (id, action, new OperationFlag[0]);
 			if (!result.Success && !(result.CanInteractResult is LockedResult)) {
 				var retry = new InteractPostponementCommandDelegate (TryInteract, GetItem (id), action, postponement, failurePostponement, OperationFlag.PayBribe);
 				NotifyMissingRequirements (result.CanInteractResult, retry, failurePostponement);

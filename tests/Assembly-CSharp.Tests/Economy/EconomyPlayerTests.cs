@@ -1,0 +1,77 @@
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Services.Billing.Adapters;
+using Calnorex.Game.Facades.Items;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Economy
+{
+	/// <summary>
+	/// The economy's jobs as the player reaches them from the town: the HUD's buttons and the
+	/// context menu of a building, with the alerts that open when something is short.
+	/// </summary>
+	public class EconomyPlayerTests : CoreTest
+	{
+		private static void PlayToTheTown()
+		{
+			Start.StartTests.FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene("MainLoading");
+			EngineHost.Run(30f);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+		}
+
+		private static void Tap(string path)
+		{
+			EngineHost.Tap(GameObject.Find(path));
+			EngineHost.Run(3f);
+		}
+
+		private static string Credits
+		{
+			get { return GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/credits").GetComponent<UILabel>().text; }
+		}
+
+		[Fact]
+		public void TheCollectSidebarShowsEachResourceAgainstItsStorage()
+		{
+			PlayToTheTown();
+			Tap("btnSideRight");
+
+			// The starting world stocks 50 rice (the food) in the granary's 100; nothing else.
+			Transform grid = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid");
+			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
+			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
+		}
+
+		[Fact]
+		public void AnUpgradeSpedUpWithoutGemsOffersThemAndResumesOnceTheStorePays()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAction");
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAccelerate");
+
+			// No gems: the gems popup offers its packs; the store answers unpaid.
+			Transform cards = GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer");
+			Assert.Equal(4, cards.childCount);
+			EngineHost.Tap(cards.GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Run(3f);
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
+			Assert.Equal("0", Credits);
+
+			// Once the store takes the payment, the pack's gems pay the speed-up.
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAccelerate");
+			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
+			EngineHost.Tap(GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Run(3f);
+			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+	}
+}
