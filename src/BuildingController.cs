@@ -494,7 +494,13 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
         {
             InteractResult result = Facade.TryInteract(Id, Trigger.press);
             if(result.Success)
+            {
                 ShowRewards(result.Rewards);
+                // The camera that focused on the building to collect goes back where it was.
+                TownInteractionStrategy strategy = InteractionStrategy as TownInteractionStrategy;
+                if (strategy != null)
+                    strategy.RestorePreviousZoom();
+            }
         }
     }
 

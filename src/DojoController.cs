@@ -10,6 +10,7 @@ using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Grids;
 using Calnorex.Game.Models.Units;
+using Calnorex.Game.Models.Users;
 using UnityEngine;
 
 /// <summary>
@@ -71,6 +72,7 @@ public class DojoController : UnitsProducerController
             int level = unitFacade.GetUnitLevel(itemCode);
             Dictionary<string,string> parameters = new Dictionary<string,string>();
             parameters.Add("unitLevel", level.ToString());
+            parameters.Add("teamId", Team.Blue.ToString());
 
             Index2 location = new Index2(GetTilePosition().x,GetTilePosition().y);
             producingUnit = ItemViewFactory.CreateUnitViewByCode(itemCode,location,parameters) as AvatarController;

@@ -10,7 +10,7 @@ using Calnorex.Game.UI.Parts.Cards;
 /// ones in their own look. A tap on an icon shows its item; applying the item shown hands its
 /// card to OnApply. The icons are made when the popup shows, from the popups' pool.
 /// </summary>
-public class SelectorPopup : GamePopup
+public class SelectorPopup : FortressPopup
 {
     private const string ICONS_POOL = "Popup";
     private const string ICON_PREFAB = "Popups/CharSelectorItem";

@@ -41,7 +41,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(14, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(16, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -53,18 +53,76 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		[Fact]
-		public void TheUpgradeOfABuildingsContextMenuTakesItsCostAndSendsABuilderToIt()
+		public void ARiceFieldReadyAfterItsTimeHandsItsRiceToTheGranaryOnATapAndGrowsAgain()
 		{
 			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			EngineHost.Run(300f);
+			Assert.Equal("Ready", items.GetCurrentBaseStateName(1));
+
 			EngineHost.Tap(GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider"));
+			EngineHost.Run(2f);
+
+			Assert.Equal(60, items.GetItemStockQuantityByCode(5101));
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(1));
+		}
+
+		[Fact]
+		public void TheUpgradeOfABuildingsContextMenuTakesItsCostSendsABuilderAndEndsInTheNextLevel()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			EngineHost.Tap(riceField);
 			EngineHost.Run(5f);
 
 			EngineHost.Tap(GameObject.Find("btnAction"));
 			EngineHost.Run(5f);
-
-			Assert.Equal("Upgrading", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(1));
+			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
 			Assert.Equal("0", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("ItemsRoot/Constructor").GetComponent<ConstructorController>());
+
+			EngineHost.Run(300f);
+			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+			EngineHost.Tap(riceField);
+			EngineHost.Run(10f);
+			Assert.Equal(1102, items.GetItemCode(1));
+			Assert.NotNull(GameObject.Find("ItemsRoot/RiceField2/RiceField2(Clone)"));
+		}
+
+		[Fact]
+		public void TheDojoTrainsTheSamuraiChosenInItsSelectorAndHandsHimToTheWarTemple()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			int samurai = items.GetItemStockQuantityByCode(6101);
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Dojo/Dojo(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
+			Assert.Equal(45, items.GetItemStockQuantityByCode(5101));
+			EngineHost.Run(40f);
+			Assert.Equal("Ready", items.GetCurrentBaseStateName(3));
+
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Dojo/Dojo(Clone)/MainCollider"));
+			EngineHost.Run(30f);
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(3));
+			Assert.Equal(samurai + 1, items.GetItemStockQuantityByCode(6101));
+		}
+
+		[Fact]
+		public void TheWarTempleShowsTheArmyItHoldsAUnitACard()
+		{
+			PlayToTheTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/WarTemple/WarTemple(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			Transform cards = GameObject.Find("ItemsGrid").transform;
+			Assert.Equal(2, cards.childCount);
+			Assert.NotNull(cards.Find("Samurai"));
+			Assert.NotNull(cards.Find("Archer"));
 		}
 	}
 }

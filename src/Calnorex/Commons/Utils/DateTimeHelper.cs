@@ -24,12 +24,16 @@ namespace Calnorex.Commons.Utils
             new KeyValuePair<string, int>("Text.Time.Seconds", 1)
         };
 
+        private static float lastEngineTime;
+        private static DateTime lastWallTime = DateTime.UtcNow;
+        private static TimeSpan ahead = TimeSpan.Zero;
+
         /// <summary>
         /// Local time now.
         /// </summary>
         public static DateTime Current()
         {
-            return DateTime.Now;
+            return DateTime.Now + Ahead();
         }
 
         /// <summary>
@@ -37,7 +41,32 @@ namespace Calnorex.Commons.Utils
         /// </summary>
         public static DateTime ExecutionTime()
         {
-            return DateTime.UtcNow;
+            return DateTime.UtcNow + Ahead();
+        }
+
+        /// <summary>
+        /// How far the engine's real time has run ahead of the wall clock (an engine that runs
+        /// its frames faster than they last): the game's clock keeps up with its frames and goes
+        /// back only when the engine starts over.
+        /// </summary>
+        private static TimeSpan Ahead()
+        {
+            float engineTime = UnityEngine.Time.realtimeSinceStartup;
+            DateTime wallTime = DateTime.UtcNow;
+            double run = engineTime - lastEngineTime;
+            double passed = (wallTime - lastWallTime).TotalSeconds;
+            if (run < 0)
+            {
+                // The engine started over: so does the clock.
+                ahead = TimeSpan.Zero;
+            }
+            else if (run > passed)
+            {
+                ahead += TimeSpan.FromSeconds(run - passed);
+            }
+            lastEngineTime = engineTime;
+            lastWallTime = wallTime;
+            return ahead;
         }
 
         /// <summary>
