@@ -1,5 +1,6 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Loading;
@@ -37,6 +38,19 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>
+		/// The rice field's context menu, then its upgrade button.
+		/// </summary>
+		private static GameObject UpgradeTheRiceField()
+		{
+			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			EngineHost.Tap(riceField);
+			EngineHost.Run(5f);
+			EngineHost.Tap(GameObject.Find("btnAction"));
+			EngineHost.Run(5f);
+			return riceField;
+		}
+
 		[Fact]
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
@@ -72,12 +86,7 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
-			EngineHost.Tap(riceField);
-			EngineHost.Run(5f);
-
-			EngineHost.Tap(GameObject.Find("btnAction"));
-			EngineHost.Run(5f);
+			GameObject riceField = UpgradeTheRiceField();
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
 			Assert.Equal("0", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("ItemsRoot/Constructor").GetComponent<ConstructorController>());
@@ -88,6 +97,38 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(10f);
 			Assert.Equal(1102, items.GetItemCode(1));
 			Assert.NotNull(GameObject.Find("ItemsRoot/RiceField2/RiceField2(Clone)"));
+		}
+
+		[Fact]
+		public void AnUpgradeSpedUpByTheVideoTheMenuOffersEndsWhenTheVideoHasPlayed()
+		{
+			PlayToTheTown();
+			string[] switches = ProfileSettings.Switches;
+			ProfileSettings.Switches = new[] { "test.skipServer", "rewardingAds.accelerateBuildings", "rewardingAds.adapters.editor" };
+			try
+			{
+				// The first tutorial ends after three taps on its guide.
+				for (int i = 0; i < 3; i++)
+				{
+					EngineHost.Tap(GameObject.Find("TutorialCharacterPopUp(Clone)"));
+					EngineHost.Run(2f);
+				}
+				var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+				GameObject riceField = UpgradeTheRiceField();
+				Assert.False(items.IsAccelerableByAds(1));
+
+				// Asked, the ads adapter fetches a video; the menu offers it once it is there.
+				EngineHost.Run(5f);
+				EngineHost.Tap(riceField);
+				EngineHost.Run(5f);
+				EngineHost.Tap(GameObject.Find("btnAds"));
+				EngineHost.Run(10f);
+				Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+			}
+			finally
+			{
+				ProfileSettings.Switches = switches;
+			}
 		}
 
 		[Fact]

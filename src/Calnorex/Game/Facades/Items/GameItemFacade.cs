@@ -31,6 +31,8 @@ namespace Calnorex.Game.Facades.Items
 
 		protected IUnitService UnitService { get; set; }
 
+		protected Calnorex.Game.Facades.Ads.GameRewardingAdsFacade RewardingAdsFacade { get; set; }
+
 		#region Views
 
 		public bool HasViewDefinition (int code)
@@ -212,11 +214,12 @@ namespace Calnorex.Game.Facades.Items
 		}
 
 		/// <summary>
-		/// Whether the item's current state can be sped up by watching a video.
+		/// Whether the item's current state can be sped up by watching a video, and a video is
+		/// there to watch.
 		/// </summary>
 		public bool IsAccelerableByAds (int id)
 		{
-			return HasActionState (id, ItemActions.LimitedAction);
+			return HasActionState (id, ItemActions.LimitedAction) && RewardingAdsFacade.IsRewardingAdsAvailable (id);
 		}
 
 		#endregion
