@@ -1,3 +1,7 @@
+using Calnorex.Commons.Services.Stocks;
+using Calnorex.Commons.Events.Stocks;
+using Calnorex.Commons.Events;
+using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Profiles;
@@ -79,6 +83,24 @@ namespace AssemblyCSharp.Tests.Town
 
 			Assert.Equal(60, items.GetItemStockQuantityByCode(5101));
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(1));
+		}
+
+		[Fact]
+		public void ARiceFieldKeepsItsRiceWhileTheGranaryIsFullAndTheStorageAlertTellsOfIt()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			var full = new List<string>();
+			Context.Instance.GetObject<BasicEventManager>("basicEventManager").AddHandler<FullStorageEventArgs>((sender, evt) => full.Add(evt.Storage));
+			Context.Instance.GetObject<IStockService>("stockService").StockItems(5101, 50);
+			EngineHost.Run(300f);
+
+			EngineHost.Tap(GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			Assert.Equal("Ready", items.GetCurrentBaseStateName(1));
+			Assert.Equal(100, items.GetItemStockQuantityByCode(5101));
+			Assert.Equal(new[] { "Granary" }, full);
 		}
 
 		[Fact]

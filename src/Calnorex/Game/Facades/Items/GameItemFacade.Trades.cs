@@ -34,9 +34,21 @@ namespace Calnorex.Game.Facades.Items
 			return CommandFacade.FindRequirements (cost, context);
 		}
 
+		protected override ICanDoItResult FindRoom (ITradeValue reward)
+		{
+			return CommandFacade.CanAddToStock (TradeService.GetTradeValues<StockTradeValue> (reward));
+		}
+
+		/// <summary>
+		/// A full storage goes to the storage alert; what is missing, to the alerts that offer it.
+		/// </summary>
 		protected override void NotifyMissingRequirements (ICanDoItResult result, AbstractPostponementCommandDelegate retry, AbstractPostponementCommandDelegate cancel)
 		{
-			CommandFacade.NotifyMissingRequirements (result, retry);
+			if (result is InsufficientStorageResult) {
+				CommandFacade.NotifyFullStorage (((InsufficientStorageResult)result).Storage);
+			} else {
+				CommandFacade.NotifyMissingRequirements (result, retry);
+			}
 		}
 
 		public int GetItemStockQuantityByCode (int code)
