@@ -1,5 +1,5 @@
 // Stands in for the engine's player: builds the first scene (or the one named), runs frames, and reads commands
-// from standard input: tap PATH-OR-NAME, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
+// from standard input: tap PATH-OR-NAME, type PATH-OR-NAME TEXT, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,6 +30,9 @@ namespace Player {
 					case "tap":
 						Tap(argument);
 						break;
+					case "type":
+						Type(argument);
+						break;
 					case "show":
 						Console.Write(Show(argument));
 						break;
@@ -39,7 +42,7 @@ namespace Player {
 					case "quit":
 						return 0;
 					default:
-						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, show [PATH], wait SECONDS, quit)");
+						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, type PATH-OR-NAME TEXT, show [PATH], wait SECONDS, quit)");
 						break;
 				}
 			}
@@ -60,6 +63,24 @@ namespace Player {
 			}
 			EngineHost.Frame();
 			EngineHost.Frame();
+		}
+
+		/// <summary>Typing into the input field (UIInput) of an active object: the first words that name one are its path,
+		/// the rest of the line is the text, set through the field's value as a user's typing does.</summary>
+		static void Type(string line) {
+			for (int end = (line ?? "").IndexOf(' '); line != null; end = line.IndexOf(' ', end + 1)) {
+				GameObject go = Find(end < 0 ? line : line.Substring(0, end));
+				UIInput[] inputs = go == null ? new UIInput[0] : go.GetComponents<UIInput>();
+				if (inputs.Length > 0) {
+					inputs[0].value = end < 0 ? "" : line.Substring(end + 1);
+					EngineHost.Frame();
+					return;
+				}
+				if (end < 0) {
+					break;
+				}
+			}
+			Console.WriteLine("type: no active input field in " + line);
 		}
 
 		/// <summary>An active object by path from a root ("UI Root/MainMenu", "…/ItemGrid/ItemPrefab(Clone)#3"), or the first by name, searching the scene

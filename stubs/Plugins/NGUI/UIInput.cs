@@ -1,7 +1,20 @@
-// Stands in for NGUI's UIInput: a text field; it keeps the text the game sets.
+// Stands in for NGUI's UIInput: a text field; what is typed, or what the game sets, shows in its label.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public string value = "";
+	private string mValue = "";
+
+	/// <summary>
+	/// The field's text; setting it, as typing does, writes it into the field's label.
+	/// </summary>
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = value ?? "";
+			GetComponentInChildren<UILabel>().text = mValue;
+		}
+	}
 }
