@@ -1,5 +1,5 @@
 // Stands in for the engine's player: builds the first scene (or the one named), runs frames, and reads commands
-// from standard input: tap PATH-OR-NAME, type PATH-OR-NAME TEXT, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
+// from standard input: tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,11 @@ namespace Player {
 					case "type":
 						Type(argument);
 						break;
+					case "key":
+						EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument ?? "Escape", true));
+						EngineHost.Frame();
+						EngineHost.Frame();
+						break;
 					case "show":
 						Console.Write(Show(argument));
 						break;
@@ -42,7 +47,7 @@ namespace Player {
 					case "quit":
 						return 0;
 					default:
-						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, type PATH-OR-NAME TEXT, show [PATH], wait SECONDS, quit)");
+						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, show [PATH], wait SECONDS, quit)");
 						break;
 				}
 			}

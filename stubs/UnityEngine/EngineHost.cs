@@ -11,6 +11,7 @@
 //   Tap(go)             next frame: a touch and left mouse press at the object's screen point, raycasts hit
 //                       its collider, and Tapped is raised with it (NGUI's UICamera delivers OnPress/OnClick);
 //                       the touch ends the frame after
+//   PressKey(key)       the key is down in the next frame and up in the one after (a device's back key is Escape)
 //   GuiButtons          texts of the GUI buttons drawn in the last frame's OnGUI
 //   TapGuiButton(text)  that GUI.Button returns true in the next frame's OnGUI
 //   Roots()             the root objects of the loaded scene(s), in order, for printing
@@ -77,6 +78,10 @@ namespace UnityEngine {
 
 		public static void Tap(GameObject target) {
 			Input.pendingTap = target;
+		}
+
+		public static void PressKey(KeyCode key) {
+			Input.pendingKey = key;
 		}
 
 		public static IList<string> GuiButtons {

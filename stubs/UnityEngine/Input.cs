@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Input, touches and the mouse, fed by the player's taps.
+// Stands in for the Unity engine: UnityEngine.Input, touches, the mouse and keys, fed by the player's taps and key presses.
 namespace UnityEngine {
 	public enum TouchPhase {
 		Began,
@@ -10,6 +10,7 @@ namespace UnityEngine {
 
 	public enum KeyCode {
 		None = 0,
+		Escape = 27,
 		C = 99,
 		X = 120,
 		Z = 122
@@ -32,6 +33,11 @@ namespace UnityEngine {
 		static Vector3 mouse;
 
 		internal static GameObject pendingTap;
+
+		/// <summary>A key the player pressed: down in the next frame, up in the one after.</summary>
+		internal static KeyCode pendingKey;
+		static KeyCode down;
+		static KeyCode up;
 
 		/// <summary>The object under the current touch: raycasts hit its collider.</summary>
 		internal static GameObject tapped;
@@ -73,17 +79,16 @@ namespace UnityEngine {
 			return button == 0 && touch.HasValue && touch.Value.phase != TouchPhase.Ended;
 		}
 
-		/// <summary>The player has no keyboard.</summary>
 		public static bool GetKey(KeyCode key) {
-			return false;
+			return GetKeyDown(key);
 		}
 
 		public static bool GetKeyDown(KeyCode key) {
-			return false;
+			return key != KeyCode.None && key == down;
 		}
 
 		public static bool GetKeyUp(KeyCode key) {
-			return false;
+			return key != KeyCode.None && key == up;
 		}
 
 		public static float GetAxis(string axisName) {
@@ -92,6 +97,9 @@ namespace UnityEngine {
 
 		/// <summary>Moves a touch on: a pending tap begins, a begun one ends, an ended one is gone.</summary>
 		internal static void BeginFrame() {
+			up = down;
+			down = pendingKey;
+			pendingKey = KeyCode.None;
 			if (touch.HasValue && touch.Value.phase == TouchPhase.Began) {
 				Touch t = touch.Value;
 				t.phase = TouchPhase.Ended;
@@ -125,6 +133,7 @@ namespace UnityEngine {
 			touch = null;
 			tapped = null;
 			pendingTap = null;
+			pendingKey = down = up = KeyCode.None;
 			mouse = Vector3.zero;
 		}
 	}

@@ -1,6 +1,7 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Loading;
 using UnityEngine;
@@ -23,13 +24,21 @@ namespace AssemblyCSharp.Tests.Account
 			}
 		}
 
-		[Fact]
-		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
+		/// <summary>
+		/// The player's start, until the main menu shows.
+		/// </summary>
+		private static void StartToTheMenu()
 		{
 			FirstMocks.Forget();
 			EngineHost.SceneBuilder = Player.Scenes.Build;
 			SceneManager.LoadScene("MainLoading");
 			EngineHost.Run(30f);
+		}
+
+		[Fact]
+		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
+		{
+			StartToTheMenu();
 			var sounds = Context.Instance.GetObject<SoundManager>();
 			Assert.False(sounds.SoundsMuted);
 
@@ -39,6 +48,26 @@ namespace AssemblyCSharp.Tests.Account
 
 			Assert.True(sounds.SoundsMuted && UserPrefs.SoundMuted);
 			Assert.True(sounds.MusicsMuted && UserPrefs.MusicMuted);
+		}
+
+		[Fact]
+		public void TheBackKeyAsksToQuitAndOnlyTheConfirmationQuits()
+		{
+			StartToTheMenu();
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Popup popup = Context.Instance.GetObject<PopupManager>("popupManager").Current;
+			Assert.IsType<GenericConfirmationPopup>(popup);
+			popup.transform.Find("btConfirmation/btnCancel").SendMessage("OnClick");
+			EngineHost.Frame();
+			Assert.False(EngineHost.QuitRequested);
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Context.Instance.GetObject<PopupManager>("popupManager").Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(EngineHost.QuitRequested);
 		}
 	}
 }

@@ -74,18 +74,18 @@ namespace AssemblyCSharp.Tests.Account
 			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
 			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
 			Transform mailMark = form.transform.Find("MailRedMark");
-			form.transform.Find("Comment").GetComponent<UILabel>().text = "The farm does not produce";
+			form.transform.Find("Comment").GetComponent<UIInput>().value = "The farm does not produce";
 
 			foreach (string mail in new[] { "", "ann@example" })
 			{
-				form.transform.Find("Mail").GetComponent<UILabel>().text = mail;
+				form.transform.Find("Mail").GetComponent<UIInput>().value = mail;
 				form.OnSend();
 				Assert.True(mailMark.gameObject.activeSelf);
 			}
 			EngineHost.Frame();
 			Assert.Empty(server.Tickets);
 
-			form.transform.Find("Mail").GetComponent<UILabel>().text = "ann@example.com";
+			form.transform.Find("Mail").GetComponent<UIInput>().value = "ann@example.com";
 			form.OnSend();
 			EngineHost.Frame();
 			EngineHost.Frame();

@@ -49,10 +49,14 @@ namespace Calnorex.Game.Utils.Web.Mocks
 
         /// <summary>
         /// The request's field "request" holds {"messages": [...]}; each message names its remote
-        /// command under "class".
+        /// command under "class". A form without it (a support ticket) gets the plainest success.
         /// </summary>
         protected override string Answer(string url, Dictionary<string, string> form)
         {
+            if (!form.ContainsKey("request"))
+            {
+                return "{\"data\": {}}";
+            }
             JSONArray responses = new JSONArray();
             foreach (JSONValue message in JSONObject.Parse(form["request"]).GetArray("messages"))
             {
