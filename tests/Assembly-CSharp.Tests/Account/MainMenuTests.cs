@@ -1,8 +1,10 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
+using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Utils.Web;
+using Calnorex.Game.Facades.Authentication;
 using Calnorex.Game.Loading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,6 +37,23 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>
+		/// From the menu: Play, and the town's settings popup opened from its HUD.
+		/// </summary>
+		private static SettingsPopup OpenTheSettings()
+		{
+			GameObject.Find("UI Root/MainMenu/btnPlay").SendMessage("OnClick");
+			EngineHost.Run(30f);
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			return Assert.IsType<SettingsPopup>(Popups.Current);
+		}
+
+		private static PopupManager Popups
+		{
+			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
+		}
+
 		[Fact]
 		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
 		{
@@ -57,7 +76,7 @@ namespace AssemblyCSharp.Tests.Account
 
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Run(0.5f);
-			Popup popup = Context.Instance.GetObject<PopupManager>("popupManager").Current;
+			Popup popup = Popups.Current;
 			Assert.IsType<GenericConfirmationPopup>(popup);
 			popup.transform.Find("btConfirmation/btnCancel").SendMessage("OnClick");
 			EngineHost.Frame();
@@ -65,9 +84,40 @@ namespace AssemblyCSharp.Tests.Account
 
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Run(0.5f);
-			Context.Instance.GetObject<PopupManager>("popupManager").Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
 			EngineHost.Run(1f);
 			Assert.True(EngineHost.QuitRequested);
+		}
+
+		[Fact]
+		public void SigningInFromTheMenuOrTheSettingsAnswersNotSignedInAndThePlayerStaysAGuest()
+		{
+			StartToTheMenu();
+			GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btnClose").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").activeSelf);
+			Assert.False(GameObject.Find("UI Root/MainMenu").transform.Find("Bottom/btnLogOut").gameObject.activeSelf);
+
+			SettingsPopup settings = OpenTheSettings();
+			settings.transform.Find("btnFacebook").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<GenericConfirmationPopup>(Popups.Current);
+			Assert.Equal(SocialNetwork.Anonymous, Context.Instance.GetObject<GameAuthenticationFacade>().GetCurrentSocialNetwork());
+		}
+
+		[Fact]
+		public void TheSettingsNotificationsToggleTurnsTheNotificationsOffAndOn()
+		{
+			StartToTheMenu();
+			SettingsPopup settings = OpenTheSettings();
+			Assert.True(UserPrefs.NotificationsEnabled);
+
+			settings.transform.Find("btnNotifications").SendMessage("OnClick");
+			Assert.False(UserPrefs.NotificationsEnabled);
+			settings.transform.Find("btnNotifications").SendMessage("OnClick");
+			Assert.True(UserPrefs.NotificationsEnabled);
 		}
 	}
 }
