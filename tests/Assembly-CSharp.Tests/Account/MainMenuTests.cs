@@ -1,8 +1,12 @@
+using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Utils.Json;
+using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
 using Calnorex.Game.Loading;
@@ -118,6 +122,62 @@ namespace AssemblyCSharp.Tests.Account
 			Assert.False(UserPrefs.NotificationsEnabled);
 			settings.transform.Find("btnNotifications").SendMessage("OnClick");
 			Assert.True(UserPrefs.NotificationsEnabled);
+		}
+
+		/// <summary>
+		/// The game's server refusing every message it gets: its data and the client's differ.
+		/// </summary>
+		private class RefusingServer : HttpMockFactory
+		{
+			public readonly List<Dictionary<string, string>> Tickets = new List<Dictionary<string, string>>();
+
+			protected override string Answer(string url, Dictionary<string, string> form)
+			{
+				if (!form.ContainsKey("request"))
+				{
+					Tickets.Add(form);
+					return "{\"data\": {}}";
+				}
+				JSONArray responses = new JSONArray();
+				foreach (JSONValue message in JSONObject.Parse(form["request"]).GetArray("messages"))
+				{
+					responses.Add(JSONObject.Parse("{\"error\": {\"code\": \"ge9\", \"message\": \"Refused\"}}"));
+				}
+				JSONObject answer = new JSONObject();
+				answer.Add("responses", responses);
+				return answer.ToString();
+			}
+		}
+
+		[Fact]
+		public void AServerErrorShowsTheErrorFormThatSendsItAndReloads()
+		{
+			StartToTheMenu();
+			RefusingServer server = new RefusingServer();
+			((HostHttpMockFactory)HttpFactory.MockFactory).Add(ProfileSettings.BackendBaseUrl, server);
+			GameObject.Find("UI Root/MainMenu/btnPlay").SendMessage("OnClick");
+			EngineHost.Run(30f);
+
+			// The end of the first tutorial is counted on the server, which refuses it.
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject.Find("TutorialCharacterPopUp(Clone)/blocker").SendMessage("OnClick");
+				EngineHost.Run(1f);
+			}
+			ErrorFormPopup form = Assert.IsType<ErrorFormPopup>(Popups.Current);
+			form.transform.Find("Mail").GetComponent<UIInput>().value = "ann@example.com";
+			form.transform.Find("Comment").GetComponent<UIInput>().value = "It stopped";
+			form.transform.Find("btnSend").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.Equal("Fatal", server.Tickets[0]["type"]);
+			Assert.Equal("ge9: Refused", server.Tickets[0]["error"]);
+
+			// Closed, it reloads the game: the start comes back to the main loading.
+			GameObject loading = GameObject.Find("MainMenuPreLoading");
+			form.transform.Find("btnClose").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(loading == null);
+			Assert.NotNull(GameObject.Find("MainMenuPreLoading"));
 		}
 	}
 }
