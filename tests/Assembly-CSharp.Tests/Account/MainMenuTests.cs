@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
@@ -178,6 +180,53 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(1f);
 			Assert.True(loading == null);
 			Assert.NotNull(GameObject.Find("MainMenuPreLoading"));
+		}
+
+		/// <summary>
+		/// The answer a pick of the parental gate's six gives: the sum it asks for, or another.
+		/// </summary>
+		private static void Answer(ParentalGatePopup gate, bool right)
+		{
+			BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+			int sum = (int)typeof(ParentalGatePopup).GetField("x", field).GetValue(gate) + (int)typeof(ParentalGatePopup).GetField("y", field).GetValue(gate);
+			List<int> answers = (List<int>)typeof(ParentalGatePopup).GetField("answers", field).GetValue(gate);
+			int option = right ? answers.IndexOf(sum) : answers.FindIndex(answer => answer != sum);
+			gate.transform.Find("btnOption" + (option + 1)).SendMessage("OnClick");
+			EngineHost.Run(1f);
+		}
+
+		[Fact]
+		public void TheSettingsOpenTheFanPageOnlyPastTheParentalGate()
+		{
+			StartToTheMenu();
+			SettingsPopup settings = OpenTheSettings();
+			string[] switches = ProfileSettings.Switches;
+			ProfileSettings.Switches = switches.Concat(new[] { "game.parentalControl" }).ToArray();
+			List<string> opened = new List<string>();
+			Application.LogCallback openings = (text, stack, type) =>
+			{
+				if (text.StartsWith("OpenURL: "))
+				{
+					opened.Add(text.Substring(9));
+				}
+			};
+			Application.logMessageReceived += openings;
+			try
+			{
+				settings.transform.Find("btnLike").SendMessage("OnClick");
+				EngineHost.Run(1f);
+				Answer(Assert.IsType<ParentalGatePopup>(Popups.Current), false);
+				Assert.Empty(opened);
+				settings.transform.Find("btnLike").SendMessage("OnClick");
+				EngineHost.Run(1f);
+				Answer(Assert.IsType<ParentalGatePopup>(Popups.Current), true);
+			}
+			finally
+			{
+				Application.logMessageReceived -= openings;
+				ProfileSettings.Switches = switches;
+			}
+			Assert.Equal(new[] { ProfileSettings.FacebookAppUrl }, opened);
 		}
 	}
 }
