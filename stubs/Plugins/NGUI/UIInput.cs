@@ -14,7 +14,11 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			mValue = value ?? "";
-			GetComponentInChildren<UILabel>().text = mValue;
+			UILabel label = GetComponentInChildren<UILabel>();
+			if (label != null)
+			{
+				label.text = mValue;
+			}
 		}
 	}
 }
