@@ -7,6 +7,7 @@ using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Services.Socials;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
@@ -111,6 +112,30 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(1f);
 			Assert.IsType<GenericConfirmationPopup>(Popups.Current);
 			Assert.Equal(SocialNetwork.Anonymous, Context.Instance.GetObject<GameAuthenticationFacade>().GetCurrentSocialNetwork());
+		}
+
+		[Fact]
+		public void APlayerSignedInFromTheMenuSignsOutThereAndGoesOnAsTheGuest()
+		{
+			StartToTheMenu();
+			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
+			Transform bottom = GameObject.Find("UI Root/MainMenu/Bottom").transform;
+			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
+
+			// The game asks the player to confirm the account the network names.
+			bottom.Find("btnSocial").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<ConfirmUserPopup>(Popups.Current).transform.Find("btnConfirm").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Facebook, authentication.GetCurrentSocialNetwork());
+			Assert.False(bottom.Find("btnSocial").gameObject.activeSelf);
+
+			bottom.Find("btnLogOut").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+			Assert.True(bottom.Find("btnSocial").gameObject.activeSelf);
 		}
 
 		[Fact]

@@ -123,7 +123,7 @@ namespace AssemblyCSharp.Tests.Account
 		/// <summary>
 		/// A network whose player is signed in, as a test sets it.
 		/// </summary>
-		private class SignedIn : ISocialAdapter
+		internal class SignedIn : ISocialAdapter
 		{
 			public bool IsEnabled { get { return true; } }
 
