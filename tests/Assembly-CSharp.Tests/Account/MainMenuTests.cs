@@ -19,6 +19,10 @@ using Xunit;
 
 namespace AssemblyCSharp.Tests.Account
 {
+	/// <summary>
+	/// The account's jobs as the player reaches them: the game started as the player starts it, to
+	/// the main menu and on to the town's settings popup, clicked where a tap clicks.
+	/// </summary>
 	public class MainMenuTests : CoreTest
 	{
 		/// <summary>
