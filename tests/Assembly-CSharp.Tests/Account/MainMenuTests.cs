@@ -143,6 +143,30 @@ namespace AssemblyCSharp.Tests.Account
 		}
 
 		[Fact]
+		public void APlayerSignedInFromTheSettingsSignsOutThere()
+		{
+			StartToTheMenu();
+			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
+			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
+
+			OpenTheSettings().transform.Find("btnFacebook").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<ConfirmUserPopup>(Popups.Current).transform.Find("btnConfirm").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Facebook, authentication.GetCurrentSocialNetwork());
+
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			SettingsPopup settings = Assert.IsType<SettingsPopup>(Popups.Current);
+			Assert.False(settings.transform.Find("btnFacebook").gameObject.activeSelf);
+			settings.transform.Find("btnDisconnect").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		[Fact]
 		public void TheSettingsNotificationsToggleTurnsTheNotificationsOffAndOn()
 		{
 			StartToTheMenu();
