@@ -34,9 +34,7 @@ namespace Player {
 						Type(argument);
 						break;
 					case "key":
-						EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument ?? "Escape", true));
-						EngineHost.Frame();
-						EngineHost.Frame();
+						Key(argument);
 						break;
 					case "show":
 						Console.Write(Show(argument));
@@ -66,6 +64,18 @@ namespace Player {
 				Console.WriteLine("tap: nothing active called " + target);
 				return;
 			}
+			EngineHost.Frame();
+			EngineHost.Frame();
+		}
+
+		/// <summary>A press of the key of that name (the device's back key is Escape); the frames that deliver it run.</summary>
+		static void Key(string name) {
+			KeyCode key;
+			if (!Enum.TryParse(name, true, out key) || key == KeyCode.None) {
+				Console.WriteLine("key: no key called " + name);
+				return;
+			}
+			EngineHost.PressKey(key);
 			EngineHost.Frame();
 			EngineHost.Frame();
 		}

@@ -95,7 +95,7 @@ namespace UnityEngine {
 			return 0f;
 		}
 
-		/// <summary>Moves a touch on: a pending tap begins, a begun one ends, an ended one is gone.</summary>
+		/// <summary>Moves a key press and a touch on: a pending one begins, a begun one ends, an ended one is gone.</summary>
 		internal static void BeginFrame() {
 			up = down;
 			down = pendingKey;
