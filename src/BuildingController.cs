@@ -496,12 +496,19 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
             if(result.Success)
             {
                 ShowRewards(result.Rewards);
-                // The camera that focused on the building to collect goes back where it was.
-                TownInteractionStrategy strategy = InteractionStrategy as TownInteractionStrategy;
-                if (strategy != null)
-                    strategy.RestorePreviousZoom();
+                RestoreFocus();
             }
         }
+    }
+
+    /// <summary>
+    /// The camera that focused on the building to act on it goes back where it was.
+    /// </summary>
+    protected void RestoreFocus()
+    {
+        TownInteractionStrategy strategy = InteractionStrategy as TownInteractionStrategy;
+        if (strategy != null)
+            strategy.RestorePreviousZoom();
     }
 
     protected virtual ITask GetReadyTask()

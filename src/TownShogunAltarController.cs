@@ -220,7 +220,10 @@ public class TownShogunAltarController : BuildingController
 
         // While waiting, activating sends a "press" interaction rather than entering the altar.
         if (fsm.GetTrigger("activate"))
+        {
             Facade.TryInteract(Id, "press");
+            RestoreFocus();
+        }
     }
 
     void StateWakingUp()
@@ -248,7 +251,10 @@ public class TownShogunAltarController : BuildingController
         }
 
         if (fsm.GetTrigger("activate"))
+        {
             Facade.TryInteract(Id, "press");
+            RestoreFocus();
+        }
     } 
 
     protected override void StateReady()

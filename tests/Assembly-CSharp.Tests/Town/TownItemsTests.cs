@@ -187,5 +187,19 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.NotNull(cards.Find("Samurai"));
 			Assert.NotNull(cards.Find("Archer"));
 		}
+
+		[Fact]
+		public void ATapOnTheSleepingShogunsAltarWakesHimAndTheCameraComesBackForTheNextTap()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			EngineHost.Tap(GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+			Assert.Equal("WakingUp", items.GetCurrentBaseStateName(5));
+
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Granary/Granary(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+			Assert.NotNull(GameObject.Find("ContextualPopup(Clone)"));
+		}
 	}
 }
