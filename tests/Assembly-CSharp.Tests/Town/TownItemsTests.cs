@@ -59,7 +59,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(16, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(17, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -173,6 +173,27 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(30f);
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(3));
 			Assert.Equal(samurai + 1, items.GetItemStockQuantityByCode(6101));
+		}
+
+		[Fact]
+		public void TheSpellTowerPreparesTheSpellChosenInItsSelectorAndHandsItOverOnceReady()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			GameObject tower = GameObject.Find("ItemsRoot/SpellTower/SpellTower(Clone)/MainCollider");
+			EngineHost.Tap(tower);
+			EngineHost.Run(5f);
+			Assert.NotNull(GameObject.Find("ItemsGrid").transform.Find("Fireball"));
+
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(17));
+			EngineHost.Run(60f);
+			EngineHost.Tap(tower);
+			EngineHost.Run(5f);
+
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(17));
+			Assert.Equal(1, items.GetItemStockQuantityByCode(6501));
 		}
 
 		[Fact]
