@@ -374,13 +374,14 @@ public class Popup : UpdateableActor
 	
 	/// <summary>
 	/// Setup starts once, on the first update in Loading. After that the state checks IsLoading on
-	/// every update and moves on only when SetupUpdater has seen Setup's coroutine complete.
+	/// every update and moves on only when SetupUpdater has seen Setup's coroutine complete (at
+	/// once, for a Setup with nothing to wait for).
 	/// </summary>
 	private void StateLoading ()
 	{
 		if (fsm.FirstTimeInState ()) {
-			StartCoroutine (SetupUpdater ());
 			IsLoading = true;
+			StartCoroutine (SetupUpdater ());
 		}
 
 		if (!IsLoading) {
