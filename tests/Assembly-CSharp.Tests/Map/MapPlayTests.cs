@@ -1,0 +1,92 @@
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
+using Calnorex.Game.Facades.Maps;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Map
+{
+	/// <summary>
+	/// The map's jobs as the player reaches them: Play into the town, then taps as a user makes them.
+	/// </summary>
+	public class MapPlayTests : CoreTest
+	{
+		public MapPlayTests()
+		{
+			Start.StartTests.FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene("MainLoading");
+			EngineHost.Run(30f);
+			Tap("UI Root/MainMenu/btnPlay", 30f);
+		}
+
+		private static PopupManager Popups
+		{
+			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
+		}
+
+		private static void Tap(string path, float wait = 5f)
+		{
+			EngineHost.Tap(GameObject.Find(path));
+			EngineHost.Run(wait);
+		}
+
+		[Fact]
+		public void TheMapOpensFromTheTownAndACampsFlagLeadsIntoItsCombat()
+		{
+			Tap("btnMap", 20f);
+			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+			Tap("Map/MapManager/territory1001/mission10001");
+			Assert.IsType<Mission2DPopup>(Popups.Current);
+
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			Assert.Equal("Combat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+		}
+
+		[Fact]
+		public void TheMapsStatusCountsItsMissionsByKind()
+		{
+			Tap("btnMap", 20f);
+			Tap("btnMapInfo");
+			MapStatusPopup popup = Assert.IsType<MapStatusPopup>(Popups.Current);
+			// Ten kinds, in the order the popup names them: castles first, camps last.
+			Transform rows = popup.ItemsHolder.transform;
+			Assert.Equal(10, rows.childCount);
+			Assert.Equal(0f, rows.GetChild(0).Find("bar/bar").GetComponent<UISprite>().fillAmount);
+		}
+
+		[Fact]
+		public void TheBattleLogOpensFromTheSidebar()
+		{
+			Tap("btnSideLeft");
+			Transform items = GameObject.Find("UI Root/popups3DPanel/slot0/SidebarPopup(Clone)/ItemGrid").transform;
+			EngineHost.Tap(items.GetChild(3).gameObject);
+			EngineHost.Run(5f);
+
+			// A new player's log is empty, and says so.
+			Assert.IsType<GameReportPopup>(Popups.Current);
+			Assert.True(Popups.Current.IsShowing);
+			Assert.True(Popups.Current.transform.Find("noMessages").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheShipMissionIsFoughtAtSeaWhereTheSideCannonsFire()
+		{
+			Tap("btnMap", 20f);
+			Tap("Map/MapManager/seaRoute201/mission20001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			Assert.Equal("SeaCombat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+
+			SeaCombatManager manager = Context.Instance.GetObject<SeaCombatManager>("seaCombatManager");
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);
+			Assert.False(manager.userShip.SideWeaponIsReady());
+
+			// Sunk, the enemy's ship gives the mission to the player.
+			manager.opponentShip.ApplyDamage(manager.opponentShip.Hp);
+			EngineHost.Run(1f);
+			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+		}
+	}
+}
