@@ -46,6 +46,17 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
+		public void ALockedMissionShowsItsTooltipAndNoCard()
+		{
+			Tap("btnMap", 20f);
+			// The camp beyond the tower is in view, closed until level 2.
+			Tap("Map/MapManager/territory1001/mission10004", 0.5f);
+
+			Assert.NotNull(GameObject.Find("Map/MapManager/territory1001/mission10004/UpcomingFeatureTooltip").GetComponent<Calnorex.Game.View.Tooltips.BasicTootlip>());
+			Assert.Null(Popups.Current);
+		}
+
+		[Fact]
 		public void TheMapsStatusCountsItsMissionsByKind()
 		{
 			Tap("btnMap", 20f);

@@ -28,7 +28,7 @@ namespace AssemblyCSharp.Tests.Map
 
 			MapFacade facade = context.GetObject<MapFacade>("mapFacade");
 			Assert.Equal(2, facade.GetMainMapTotalTerritories());
-			Assert.Equal(4, facade.GetTotalMissions(MapSettings.MainMapCode));
+			Assert.Equal(5, facade.GetTotalMissions(MapSettings.MainMapCode));
 			Assert.Equal("Enemy", facade.GetMissionState(Camp));
 			Assert.False(facade.IsMissionVisible(Castle));
 		}
