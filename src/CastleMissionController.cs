@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps;
-using Calnorex.Game.Models.Maps.Definitions;
 
 /// <summary>
 /// A castle: the main mission of its territory, drawn larger than the camps around it, whose
@@ -19,6 +17,11 @@ public class CastleMissionController : MissionController
 
 	public override void OnEnter()
 	{
+		if (Owned)
+		{
+			base.OnEnter();
+			return;
+		}
 		List<Calnorex.Commons.Facades.Items.ItemInfo> costs = GetCosts();
 		ShowMissionPopup<Mission3DPopup>("Combat/Mission3DPopup",
 			MissionUpgradeCard.CreateCastleCard(mission, GetLordCode(), costs.ToArray(), GetMissingCosts(costs), MissionUpgradeCard.MissionType.Castle));
@@ -35,15 +38,5 @@ public class CastleMissionController : MissionController
 		args.Add("messageId", "CastleNotAvailable");
 		args.Add("type", "Map");
 		return args;
-	}
-
-	/// <summary>
-	/// The unit the combat is won by beating, or else the first of the enemy's.
-	/// </summary>
-	private int GetLordCode()
-	{
-		IList<UnitConstraint> units = mission.EnemyConstraint.UnitsContraints;
-		UnitConstraint lord = units.FirstOrDefault(unit => unit.MissionTarget) ?? units.First();
-		return lord.Codes.First();
 	}
 }

@@ -24,14 +24,15 @@ public class GameCardView : CardView
     }
 
     /// <summary>
-    /// Takes the card's values, then fills the texts.
+    /// Takes the card's values (a card may have none: a territory's), then fills the texts.
     /// </summary>
     public override void Refresh()
     {
         base.Refresh();
-        if (Card != null)
+        Dictionary<string, object> values = Card != null ? Card.GetLocReplaceObject() : null;
+        if (values != null)
         {
-            foreach (KeyValuePair<string, object> value in Card.GetLocReplaceObject())
+            foreach (KeyValuePair<string, object> value in values)
             {
                 replaceValues[value.Key] = value.Value;
             }

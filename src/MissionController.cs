@@ -5,7 +5,10 @@ using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Interaction;
+using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Items;
@@ -14,6 +17,7 @@ using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Maps;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Game.Models.Users;
 
 /// <summary>
 /// A mission's flag on the map. A tap (through its MissionInteractionStrategy) enters it: a card
@@ -96,15 +100,27 @@ public class MissionController : Actor
 	}
 
 	/// <summary>
-	/// An enemy mission shows its card; one the player holds has nothing to fight for.
+	/// An enemy mission shows its card; one the player holds shows its territory.
 	/// </summary>
 	public virtual void OnEnter()
 	{
 		if (Owned)
 		{
+			ShowTerritory();
 			return;
 		}
 		ShowMissionPopup<Mission2DPopup>("Combat/Mission2DPopup", CreateCard());
+	}
+
+	/// <summary>
+	/// The mission in its territory's view: the enemy lord's icon and what winning gives, in the
+	/// colour of who holds it; the territory's main mission larger.
+	/// </summary>
+	public TerritoryInfoCard CreateTerritoryCard()
+	{
+		ViewDefinition lord = SettingsModel.Instance.GetSettings<ViewSettings>().GetViewDefinition(GetLordCode());
+		bool main = mission.Territory != null && mission.Territory.MainMission == mission;
+		return TerritoryInfoCard.Create(null, lord, GetRewards().FirstOrDefault(), Owned ? Team.Blue : Team.Red, main);
 	}
 
 	public virtual ITask GetLockedTooltipTask(IInteractive interactive)
@@ -179,6 +195,32 @@ public class MissionController : Actor
 	protected List<ItemInfo> GetRewards()
 	{
 		return MapFacade.GetCombatRewardInfos(mission.Code, Calnorex.Game.Models.Combat.CombatResult.WON);
+	}
+
+	/// <summary>
+	/// The territory the mission lies on: a card for each of its missions in view.
+	/// </summary>
+	protected void ShowTerritory()
+	{
+		TerritoryInfoPopup popup = PopupManager.Create<TerritoryInfoPopup>("Map/TerritoryInfoPopup");
+		foreach (MissionController other in mapManager.MissionsControllers.Values)
+		{
+			if (other.territory == territory && other.gameObject.activeSelf)
+			{
+				popup.AddCardModel(other.CreateTerritoryCard());
+			}
+		}
+		PopupManager.Show(popup);
+	}
+
+	/// <summary>
+	/// The unit the combat is won by beating, or else the first of the enemy's.
+	/// </summary>
+	protected int GetLordCode()
+	{
+		IList<UnitConstraint> units = mission.EnemyConstraint.UnitsContraints;
+		UnitConstraint lord = units.FirstOrDefault(unit => unit.MissionTarget) ?? units.First();
+		return lord.Codes.First();
 	}
 
 	/// <summary>

@@ -1,7 +1,10 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Models.Users;
+using Calnorex.Game.Services.Maps;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -43,6 +46,27 @@ namespace AssemblyCSharp.Tests.Map
 
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
 			Assert.Equal("Combat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+		}
+
+		[Fact]
+		public void ACastleHeldShowsItsTerritory()
+		{
+			// The camp and the castle it discovers won before, as a saved world holds them.
+			IMapService map = Context.Instance.GetObject<IMapService>("mapService");
+			map.WinMission(MapTest.Camp, new BasicOperationContext());
+			map.WinMission(MapTest.Castle, new BasicOperationContext());
+			EngineHost.Run(2f);
+			// The castle's experience takes the player to level 2.
+			EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
+			EngineHost.Run(2f);
+			Tap("btnMap", 20f);
+			Tap("Map/MapManager/territory1002/mission10003");
+
+			// The castle's territory holds the castle alone: its main mission, the player's.
+			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
+			TerritoryInfoCard card = (TerritoryInfoCard)Assert.Single(popup.GetComponentsInChildren<TerritoryInfoCardView>(true)).Card;
+			Assert.Equal(Team.Blue, card.Team);
+			Assert.True(card.BigIcon);
 		}
 
 		[Fact]
