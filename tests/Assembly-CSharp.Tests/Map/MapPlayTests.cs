@@ -1,3 +1,4 @@
+using System;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
@@ -30,6 +31,20 @@ namespace AssemblyCSharp.Tests.Map
 			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
 		}
 
+		private static string World
+		{
+			get { return Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId; }
+		}
+
+		/// <summary>
+		/// The map from the town's HUD, then a tap on the flag of that path on it.
+		/// </summary>
+		private static void TapFlag(string path, float wait = 5f)
+		{
+			Tap("btnMap", 20f);
+			Tap("Map/MapManager/" + path, wait);
+		}
+
 		private static void Tap(string path, float wait = 5f)
 		{
 			EngineHost.Tap(GameObject.Find(path));
@@ -40,12 +55,12 @@ namespace AssemblyCSharp.Tests.Map
 		public void TheMapOpensFromTheTownAndACampsFlagLeadsIntoItsCombat()
 		{
 			Tap("btnMap", 20f);
-			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+			Assert.Equal("Map", World);
 			Tap("Map/MapManager/territory1001/mission10001");
 			Assert.IsType<Mission2DPopup>(Popups.Current);
 
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
-			Assert.Equal("Combat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+			Assert.Equal("Combat", World);
 		}
 
 		[Fact]
@@ -59,8 +74,7 @@ namespace AssemblyCSharp.Tests.Map
 			// The castle's experience takes the player to level 2.
 			EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(2f);
-			Tap("btnMap", 20f);
-			Tap("Map/MapManager/territory1002/mission10003");
+			TapFlag("territory1002/mission10003");
 
 			// The castle's territory holds the castle alone: its main mission, the player's.
 			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
@@ -72,9 +86,8 @@ namespace AssemblyCSharp.Tests.Map
 		[Fact]
 		public void ALockedMissionShowsItsTooltipAndNoCard()
 		{
-			Tap("btnMap", 20f);
 			// The camp beyond the tower is in view, closed until level 2.
-			Tap("Map/MapManager/territory1001/mission10004", 0.5f);
+			TapFlag("territory1001/mission10004", 0.5f);
 
 			Assert.NotNull(GameObject.Find("Map/MapManager/territory1001/mission10004/UpcomingFeatureTooltip").GetComponent<Calnorex.Game.View.Tooltips.BasicTootlip>());
 			Assert.Null(Popups.Current);
@@ -107,12 +120,40 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
+		public void ATowerUnderAttackIsDefendedFromItsFlag()
+		{
+			// The tower held, and under attack for a minute, as a saved world holds it.
+			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-60));
+			TapFlag("territory1001/mission10002");
+			Assert.IsType<DefendTowerPopup>(Popups.Current);
+
+			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnDefend", 20f);
+			Assert.Equal("Combat", World);
+		}
+
+		[Fact]
+		public void ATowerLostIsReadInTheBattleLogWhoseRowLeadsToTheMap()
+		{
+			// The tower held, attacked and left undefended past its time.
+			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-400));
+			Tap("btnSideLeft");
+			Transform items = GameObject.Find("UI Root/popups3DPanel/slot0/SidebarPopup(Clone)/ItemGrid").transform;
+			EngineHost.Tap(items.GetChild(3).gameObject);
+			EngineHost.Run(5f);
+
+			GameReportPopup log = Assert.IsType<GameReportPopup>(Popups.Current);
+			LostTowerReportSlotView row = log.GetComponentInChildren<LostTowerReportSlotView>();
+			EngineHost.Tap(row.transform.Find("lostTower/btn").gameObject);
+			EngineHost.Run(20f);
+			Assert.Equal("Map", World);
+		}
+
+		[Fact]
 		public void TheShipMissionIsFoughtAtSeaWhereTheSideCannonsFire()
 		{
-			Tap("btnMap", 20f);
-			Tap("Map/MapManager/seaRoute201/mission20001");
+			TapFlag("seaRoute201/mission20001");
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
-			Assert.Equal("SeaCombat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorld.NameId);
+			Assert.Equal("SeaCombat", World);
 
 			SeaCombatManager manager = Context.Instance.GetObject<SeaCombatManager>("seaCombatManager");
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);

@@ -140,11 +140,17 @@ namespace AssemblyCSharp.Tests.Map
 		/// </summary>
 		protected void SetState(int code, int stateId, DateTime since)
 		{
+			SetState(context, code, stateId, since);
+		}
+
+		internal static void SetState(Context context, int code, int stateId, DateTime since)
+		{
 			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(code);
 			var info = new Dictionary<string, object> { { Stateful.StateKey, (long)stateId }, { Stateful.SinceKey, DateTimeHelper.GetTimestamp(since) } };
+			Item item = context.GetObject<ItemFactory>("itemFactory").CreateItem(mission.ItemId, code, null, info);
 			IRackDao rack = context.GetObject<IRackDao>("rackDao");
 			rack.Delete(mission.ItemId);
-			rack.Insert(context.GetObject<ItemFactory>("itemFactory").CreateItem(mission.ItemId, code, null, info));
+			rack.Insert(item);
 		}
 
 		/// <summary>
