@@ -149,7 +149,7 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
-		public void TheShipMissionIsFoughtAtSeaWhereTheSideCannonsFire()
+		public void TheShipMissionIsFoughtAtSeaToItsResultAndBackToTheMap()
 		{
 			TapFlag("seaRoute201/mission20001");
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
@@ -159,10 +159,17 @@ namespace AssemblyCSharp.Tests.Map
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);
 			Assert.False(manager.userShip.SideWeaponIsReady());
 
-			// Sunk, the enemy's ship gives the mission to the player.
+			// Sunk, the enemy's ship gives the mission to the player; the result's continue leads
+			// back to the map.
 			manager.opponentShip.ApplyDamage(manager.opponentShip.Hp);
 			EngineHost.Run(1f);
 			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+			EngineHost.Run(5f);
+			CombatResultPopup result = Assert.IsType<CombatResultPopup>(Popups.Current);
+			Assert.True(result.Won);
+			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
+			EngineHost.Run(20f);
+			Assert.Equal("Map", World);
 		}
 	}
 }
