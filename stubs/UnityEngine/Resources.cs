@@ -161,16 +161,22 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array field of that name on the root's scripts
-		/// holds those children (or their components of the array's type), as the inspector wires a list.</summary>
+		/// holds those children (or their components of the array's type), as the inspector wires a list; a field
+		/// that is no array holds the one child named (or its component of the field's type).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
 			foreach (Component component in root.GetComponents<Component>()) {
 				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (field == null || !field.FieldType.IsArray) {
+				if (field == null) {
 					continue;
 				}
 				string[] paths = line.Substring(equals + 1).Split(',');
+				if (!field.FieldType.IsArray) {
+					GameObject one = root.transform.Find(paths[0].Trim()).gameObject;
+					field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)one : one.GetComponent(field.FieldType));
+					continue;
+				}
 				Type element = field.FieldType.GetElementType();
 				Array value = Array.CreateInstance(element, paths.Length);
 				for (int i = 0; i < paths.Length; i++) {

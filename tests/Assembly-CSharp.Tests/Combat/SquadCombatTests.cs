@@ -1,8 +1,8 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Settings;
+using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
-using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Settings.Maps;
@@ -15,7 +15,7 @@ namespace AssemblyCSharp.Tests.Combat
 	public class SquadCombatTests : CoreTest
 	{
 		[Fact]
-		public void AMissionSetUpFromTheTownOpensTheCombatWorldToDeployAgainstItsEnemyArmy()
+		public void AMissionFoughtWithTheTrainedSamuraiEndsInItsResultPopupAndGoesBackToTheMap()
 		{
 			Start.StartTests.FirstMocks.Forget();
 			EngineHost.SceneBuilder = Player.Scenes.Build;
@@ -24,7 +24,6 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 			EngineHost.Run(30f);
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
-			Assert.Equal("Town", switcher.CurrentWorldId);
 
 			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
 			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
@@ -32,14 +31,35 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.True(setUp.Success);
 			switcher.SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
 			EngineHost.Run(30f);
-
-			Assert.Equal("Combat", switcher.CurrentWorldId);
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
-			Assert.Equal(Calnorex.Game.Combat.CombatState.Deploying, combat.State);
-			Assert.Equal(new[] { 6901 }, combat.Opponent.Units.ConvertAll(unit => unit.Definition.Code));
-			// A new player deploys the samurai the barracks trains.
-			Assert.Equal(2, combat.AvailableArmy.GetQuantity(6101));
-			Assert.Contains("build-6101", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentStateActions(3).Keys);
+			Assert.Equal(CombatState.Deploying, combat.State);
+
+			// A new player deploys the samurai the barracks trains, then fights: his squad, then the bandit.
+			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(1f);
+			Assert.Equal(new[] { 6101 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
+			{
+				EngineHost.Run(0.5f);
+				if (combat.IsUserTurn && combat.CanSelectCombatAction)
+				{
+					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+					EngineHost.Run(0.5f);
+					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+				}
+			}
+			EngineHost.Run(10f);
+
+			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
+			Assert.True(result.Won);
+			EngineHost.Tap(GameObject.Find("btnContinue"));
+			EngineHost.Run(3f);
+			EngineHost.Tap(GameObject.Find("btnContinue"));
+			EngineHost.Run(30f);
+			Assert.Equal("Map", switcher.CurrentWorldId);
 		}
 	}
 }
