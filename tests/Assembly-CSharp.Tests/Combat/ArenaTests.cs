@@ -1,6 +1,5 @@
 using AssemblyCSharp.Tests.Core;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Combat
@@ -10,12 +9,7 @@ namespace AssemblyCSharp.Tests.Combat
 		[Fact]
 		public void TheArenaTappedInTheTownOfANewPlayerShowsThatTheArenaIsLocked()
 		{
-			Start.StartTests.FirstMocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
-			EngineHost.Run(30f);
+			SquadCombatTests.PlayToTheTown();
 
 			EngineHost.Tap(GameObject.Find("ItemsRoot/Arena/Arena(Clone)/MainCollider"));
 			EngineHost.Run(5f);

@@ -14,8 +14,8 @@ namespace AssemblyCSharp.Tests.Combat
 {
 	public class SquadCombatTests : CoreTest
 	{
-		[Fact]
-		public void AMissionFoughtWithTheTrainedSamuraiEndsInItsResultPopupAndGoesBackToTheMap()
+		/// <summary>A new player's start, through the main menu's Play, to the town.</summary>
+		internal static void PlayToTheTown()
 		{
 			Start.StartTests.FirstMocks.Forget();
 			EngineHost.SceneBuilder = Player.Scenes.Build;
@@ -23,6 +23,12 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 			EngineHost.Run(30f);
+		}
+
+		[Fact]
+		public void AMissionFoughtWithTheTrainedSamuraiEndsInItsResultPopupAndGoesBackToTheMap()
+		{
+			PlayToTheTown();
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 
 			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
