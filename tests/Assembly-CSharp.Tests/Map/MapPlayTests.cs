@@ -3,11 +3,11 @@ using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
+using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Map
@@ -19,11 +19,7 @@ namespace AssemblyCSharp.Tests.Map
 	{
 		public MapPlayTests()
 		{
-			Start.StartTests.FirstMocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-			Tap("UI Root/MainMenu/btnPlay", 30f);
+			Combat.SquadCombatTests.PlayToTheTown();
 		}
 
 		private static PopupManager Popups
@@ -52,15 +48,37 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
-		public void TheMapOpensFromTheTownAndACampsFlagLeadsIntoItsCombat()
+		public void ACampsFlagLeadsIntoItsCombatAndBackToTheMapWithTheCampWon()
 		{
-			Tap("btnMap", 20f);
-			Assert.Equal("Map", World);
-			Tap("Map/MapManager/territory1001/mission10001");
+			TapFlag("territory1001/mission10001");
 			Assert.IsType<Mission2DPopup>(Popups.Current);
-
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
 			Assert.Equal("Combat", World);
+
+			// The samurai deployed fights the bandit, turn after turn, until one side falls.
+			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+			Tap("AddInfantryBtn", 1f);
+			Tap("btnApply", 1f);
+			Tap("StartCombatBtn", 0.5f);
+			while (combat.State != CombatState.Finishing && Time.time < 1000f)
+			{
+				if (combat.IsUserTurn && combat.CanSelectCombatAction)
+				{
+					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+					EngineHost.Run(0.5f);
+					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+				}
+				EngineHost.Run(0.5f);
+			}
+			EngineHost.Run(10f);
+			Assert.True(Assert.IsType<CombatResultPopup>(Popups.Current).Won);
+			Tap("btnContinue", 3f);
+			Tap("btnContinue", 30f);
+
+			Assert.Equal("Map", World);
+			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsMissionOwned(MapTest.Camp));
+			// The castle the camp discovers is in view.
+			Assert.True(GameObject.Find("Map/MapManager/territory1002/mission10003").activeInHierarchy);
 		}
 
 		[Fact]
