@@ -147,6 +147,7 @@ namespace AssemblyCSharp.Tests.Map
 
 			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnDefend", 20f);
 			Assert.Equal("Combat", World);
+			Assert.Equal(CombatState.Deploying, Context.Instance.GetObject<CombatManager>("combatManager").State);
 		}
 
 		[Fact]
