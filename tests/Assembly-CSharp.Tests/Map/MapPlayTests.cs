@@ -190,5 +190,19 @@ namespace AssemblyCSharp.Tests.Map
 			EngineHost.Run(20f);
 			Assert.Equal("Map", World);
 		}
+
+		[Fact]
+		public void ASeaFightAbandonedIsLostAndTheShipKept()
+		{
+			TapFlag("seaRoute201/mission20001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 2f);
+			Tap("btnAccept", 20f);
+
+			// Back on the map with the route still the enemy's, and no error to tell.
+			Assert.Equal("Map", World);
+			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
+		}
 	}
 }
