@@ -5,6 +5,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
@@ -203,6 +204,18 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal("Map", World);
 			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
 			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
+		}
+
+		[Fact]
+		public void TheShipIsEquippedAtTheDockForCoins()
+		{
+			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
+			Assert.IsType<ShipPopup>(Popups.Current);
+			// The cannons, for 50 of the new player's 100 coins.
+			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)/btnBuy");
+
+			Assert.Equal(new[] { DockTests.Cannons }, Context.Instance.GetObject<ShipFacade>("shipFacade").GetEquippedItems());
+			Assert.Equal("50", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 		}
 	}
 }
