@@ -19,7 +19,11 @@ namespace UnityEngine {
 			[SerializeField] internal string method;
 
 			void OnClick() {
-				if (target != null) {
+				Transform t = transform.parent;
+				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null)) {
+					t = t.parent;
+				}
+				if (target != null && t.gameObject == target) {
 					target.SendMessage(method);
 				}
 			}
@@ -132,8 +136,9 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A prefab line <c>child/path: Component, Component &gt; Method</c>: the child at that path with those
-		/// components, and a click on it (the OnClick message) sent on to <c>Method</c> of the root's scripts, as a
-		/// button wired in the inspector would; either part may be left out.</summary>
+		/// components, and a click on it (the OnClick message) sent on to <c>Method</c> of the nearest scripts that have it
+		/// on the way up to the root (the root's, or a slot's own), as a button wired in the inspector would; either part
+		/// may be left out.</summary>
 		static void Child(GameObject root, string line, string path) {
 			string method = null;
 			int arrow = line.IndexOf('>');

@@ -1,5 +1,10 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Items;
+using Calnorex.Commons.Services.Items;
+using Calnorex.Commons.Utils;
+using Calnorex.Game.Facades.Stocks;
+using Calnorex.Game.Services.Producers;
 using Calnorex.Commons.Services.Billing.Adapters;
 using Calnorex.Game.Facades.Items;
 using UnityEngine;
@@ -45,6 +50,24 @@ namespace AssemblyCSharp.Tests.Economy
 			Transform grid = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid");
 			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
 			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
+		}
+
+		[Fact]
+		public void TheSidebarCollectsWhatTheVillageMadeIntoTheGranary()
+		{
+			PlayToTheTown();
+			// The rack's village was last collected a minute ago: it has made its cycle's 10 rice.
+			IItemService racks = Context.Instance.GetObject<IItemService>("rackService");
+			Item village = racks.GetItemsByCode(5101)[0];
+			village.Info[ProducerService.CollectedKey] = DateTimeHelper.GetTimestamp(DateTimeHelper.Current().AddMinutes(-1));
+			racks.UpdateItem(village);
+			Tap("btnSideRight");
+
+			Transform food = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid/SidebarCollectItemFood");
+			Assert.Equal(1f, food.Find("fillBar/bar").GetComponent<UISprite>().fillAmount);
+			EngineHost.Tap(food.Find("btnCollect").gameObject);
+			EngineHost.Run(3f);
+			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(5101));
 		}
 
 		[Fact]
