@@ -88,9 +88,13 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Equal(95, RiceInStock);
 			Assert.Equal("Producing", StateOf(ItemFacade.GetItem(1)));
 
-			// Ready again, ten more do not fit in the granary's hundred: nothing is given.
+			// Ready again, ten more do not fit in the granary's hundred: nothing is given, the
+			// storage alert is told.
 			PlaceRiceField(2, 2, DateTimeHelper.Current());
+			var full = new List<FullStockEventArgs>();
+			context.GetObject<BasicEventManager>("basicEventManager").AddHandler<FullStockEventArgs>((sender, e) => full.Add(e));
 			Assert.False(ItemFacade.TryInteract(2, "press").Success);
+			Assert.Equal(Granary, Assert.Single(full).Storage);
 			Assert.Equal(95, RiceInStock);
 			Assert.Equal("Ready", StateOf(ItemFacade.GetItem(2)));
 		}

@@ -230,7 +230,8 @@ namespace Calnorex.Commons.Facades.Items
 
 		/// <summary>
 		/// A LockedResult when the action's lock is shut; not done when the item's state has no
-		/// such action or its cost cannot be paid.
+		/// such action or its cost cannot be paid; an InsufficientStorageResult when what it gives
+		/// does not fit.
 		/// </summary>
 		public ICanDoItResult CanInteract (int id, string action, params OperationFlag[] flags)
 		{
@@ -246,7 +247,8 @@ namespace Calnorex.Commons.Facades.Items
 			if (!locked.Success) {
 				return locked;
 			}
-			return actionDefinition.Cost != null ? FindRequirements (actionDefinition.Cost, context) : CanDoItResult.Done;
+			ICanDoItResult requirements = actionDefinition.Cost != null ? FindRequirements (actionDefinition.Cost, context) : CanDoItResult.Done;
+			return requirements.Success && actionDefinition.Reward != null ? FindRoom (actionDefinition.Reward) : requirements;
 		}
 
 		/// <summary>
@@ -276,6 +278,14 @@ namespace Calnorex.Commons.Facades.Items
 					return CanDoItResult.NotDone;
 				}
 			}
+			return CanDoItResult.Done;
+		}
+
+		/// <summary>
+		/// Whether what the action gives fits where it is kept.
+		/// </summary>
+		protected virtual ICanDoItResult FindRoom (ITradeValue reward)
+		{
 			return CanDoItResult.Done;
 		}
 

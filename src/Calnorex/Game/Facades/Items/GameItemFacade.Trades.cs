@@ -34,8 +34,20 @@ namespace Calnorex.Game.Facades.Items
 			return CommandFacade.FindRequirements (cost, context);
 		}
 
+		protected override ICanDoItResult FindRoom (ITradeValue reward)
+		{
+			return CommandFacade.CanAddToStock (TradeService.GetTradeValues<StockTradeValue> (reward));
+		}
+
+		/// <summary>
+		/// A storage that cannot take the reward goes to the storage alert.
+		/// </summary>
 		protected override void NotifyMissingRequirements (ICanDoItResult result, AbstractPostponementCommandDelegate retry, AbstractPostponementCommandDelegate cancel)
 		{
+			if (result is InsufficientStorageResult) {
+				CommandFacade.NotifyFullStorage (((InsufficientStorageResult)result).Storage);
+				return;
+			}
 			CommandFacade.NotifyMissingRequirements (result, retry);
 		}
 
