@@ -71,6 +71,18 @@ namespace AssemblyCSharp.Tests.Economy
 		}
 
 		[Fact]
+		public void TheBrokenGemFountainOffersItsFreeTrialAndRunsOnceTaken()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
+			EngineHost.Tap(GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container/btnBuy").gameObject);
+			EngineHost.Run(3f);
+
+			Assert.Null(GameObject.Find("BuyFountainPopup(Clone)"));
+			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(8));
+		}
+
+		[Fact]
 		public void AnUpgradeSpedUpWithoutGemsOffersThemAndResumesOnceTheStorePays()
 		{
 			PlayToTheTown();
