@@ -1,4 +1,5 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Services.Items;
@@ -68,6 +69,17 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(food.Find("btnCollect").gameObject);
 			EngineHost.Run(3f);
 			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(5101));
+		}
+
+		[Fact]
+		public void MissingRiceIsPricedInTheShippedPacksOfRice()
+		{
+			PlayToTheTown();
+
+			// The stock alert's price of 60 missing rice: a pack of 50 and one more, 2 gems each.
+			ItemInfo price = Context.Instance.GetObject<GameStockFacade>("stockFacade").GetCost(5101, 60);
+			Assert.Equal("credits", price.name);
+			Assert.Equal(4, price.quantity);
 		}
 
 		[Fact]
