@@ -1,5 +1,7 @@
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Models.Views.Game;
+using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Loading;
 
 /// <summary>
@@ -101,7 +103,12 @@ public class MainLoadingController : Actor
         mainMenu.Hide();
 
         var worldLoader = new GameLoadingTaskContainer(OnWorldLoaded);
-        if (ShowIntroTask.ShouldShowIntro())
+        // The test fight mode starts straight into its fight, and quits when it ends.
+        if (Context.Instance.GetObject<FightModeFacade>("fightModeFacade").IsModeEnabled())
+        {
+            worldLoader.AddTask(WORLD, new TestFightModeLoadingTask());
+        }
+        else if (ShowIntroTask.ShouldShowIntro())
         {
             worldLoader.AddTask(WORLD, new ShowIntroTask());
         }

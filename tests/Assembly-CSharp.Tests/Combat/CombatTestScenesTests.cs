@@ -1,4 +1,7 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Profiles;
+using Calnorex.Game.Combat;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -56,6 +59,30 @@ namespace AssemblyCSharp.Tests.Combat
 
 			ShownView("SamuraiLvl2-Red(Clone)");
 			Assert.False(GameObject.Find("UnitsAnimationTest").GetComponent<UnitsAnimationTestController>().card.Visible);
+		}
+
+		[Fact]
+		public void TheTestFightModeStartsFromPlayIntoItsFightWhichFightsItselfAndQuits()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			string[] switches = ProfileSettings.Switches;
+			ProfileSettings.Switches = new[] { "test.skipServer", "test.fightMode" };
+			try
+			{
+				EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+				EngineHost.Run(30f);
+				Assert.Equal("Combat", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
+				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+				Assert.True(combat.IsTestFightMode);
+
+				EngineHost.Run(120f);
+				Assert.Equal(CombatState.Finishing, combat.State);
+				Assert.True(EngineHost.QuitRequested);
+			}
+			finally
+			{
+				ProfileSettings.Switches = switches;
+			}
 		}
 	}
 }

@@ -14,13 +14,19 @@ namespace AssemblyCSharp.Tests.Combat
 {
 	public class SquadCombatTests : CoreTest
 	{
-		/// <summary>A new player's start, through the main menu's Play, to the town.</summary>
-		internal static void PlayToTheTown()
+		/// <summary>A new player's start, to the main menu once the game is loaded behind it.</summary>
+		internal static void LoadTheMainMenu()
 		{
 			Start.StartTests.FirstMocks.Forget();
 			EngineHost.SceneBuilder = Player.Scenes.Build;
 			SceneManager.LoadScene("MainLoading");
 			EngineHost.Run(30f);
+		}
+
+		/// <summary>A new player's start, through the main menu's Play, to the town.</summary>
+		internal static void PlayToTheTown()
+		{
+			LoadTheMainMenu();
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 			EngineHost.Run(30f);
 		}
