@@ -66,13 +66,19 @@ public class PortraitsManager
     }
 
     /// <summary>
-    /// A new stage of that name for one portrait.
+    /// A new stage of that name for one portrait: the prefab Portraits/stageName with its holders
+    /// and anchors where there is one, else a bare one.
     /// </summary>
     protected PortraitsContainer CreateStage(string stageName)
     {
-        var stage = new GameObject(stageName);
+        GameObject prefab = Resources.Load<GameObject>("Portraits/" + stageName);
+        GameObject stage = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject(stageName);
         stage.transform.position = STAGES_ORIGIN + STAGES_SPACING * portraits.Count;
-        PortraitsContainer container = stage.AddComponent<PortraitsContainer>();
+        PortraitsContainer container = stage.GetComponent<PortraitsContainer>();
+        if (container == null)
+        {
+            container = stage.AddComponent<PortraitsContainer>();
+        }
         container.Manager = this;
         return container;
     }

@@ -220,7 +220,7 @@ public class TownShogunAltarController : BuildingController
 
         // While waiting, activating sends a "press" interaction rather than entering the altar.
         if (fsm.GetTrigger("activate"))
-            Facade.TryInteract(Id, "press");
+            Press();
     }
 
     void StateWakingUp()
@@ -248,8 +248,18 @@ public class TownShogunAltarController : BuildingController
         }
 
         if (fsm.GetTrigger("activate"))
-            Facade.TryInteract(Id, "press");
+            Press();
     } 
+
+    /// <summary>
+    /// The press is made once the camera has come to the altar; the camera is given back after
+    /// it, as no popup opens to do so.
+    /// </summary>
+    void Press()
+    {
+        Facade.TryInteract(Id, "press");
+        ((TownInteractionStrategy)InteractionStrategy).RestorePreviousZoom();
+    }
 
     protected override void StateReady()
     {

@@ -82,6 +82,7 @@ namespace UnityEngine {
 				Structure(child.gameObject, map).transform.SetParent(copy.transform, false);
 			}
 			copy.isPlaceholder = original.isPlaceholder;
+			copy.closed = original.closed;
 			return copy;
 		}
 

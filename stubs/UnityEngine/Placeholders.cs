@@ -27,10 +27,15 @@ namespace UnityEngine {
 			return made;
 		}
 
-		/// <summary>A blank child of that name under a placeholder; null under other objects.</summary>
+		/// <summary>A blank child of that name under a placeholder; null under other objects and under a closed one.</summary>
 		internal static Transform MakeChild(Transform parent, string name) {
 			if (!parent.gameObject.isPlaceholder || parent.gameObject.destroyed) {
 				return null;
+			}
+			for (Transform t = parent; t != null; t = t.parent) {
+				if (t.gameObject.closed) {
+					return null;
+				}
 			}
 			GameObject child = new GameObject(name, true);
 			child.isPlaceholder = true;

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: UnityEngine.Resources, loading from the Resources folder beside the build output.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -9,7 +10,7 @@ namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
 	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
-	/// a list the inspector wires); art (textures, sprites,
+	/// an array or list the inspector wires, <c>closed</c> for a root that has only the objects the file names under it); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
@@ -100,9 +101,14 @@ namespace UnityEngine {
 			}
 			List<Type> components = new List<Type>();
 			List<string> childLines = new List<string>();
+			bool closed = false;
 			foreach (string line in File.ReadAllLines(file)) {
 				string name = line.Trim();
 				if (name.Length == 0 || name.StartsWith("#")) {
+					continue;
+				}
+				if (name == "closed") {
+					closed = true;
 					continue;
 				}
 				if (name.IndexOf(':') >= 0 || name.IndexOf('>') >= 0 || name.IndexOf('=') >= 0) {
@@ -127,6 +133,7 @@ namespace UnityEngine {
 					Wire(prefab, line);
 				}
 			}
+			prefab.closed = closed;
 			loaded[key] = prefab;
 			return prefab;
 		}
@@ -160,24 +167,36 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array field of that name on the root's scripts
-		/// holds those children (or their components of the array's type), as the inspector wires a list.</summary>
+		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
+		/// holds those children (or their components of the array's type), as the inspector wires a list; a line
+		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does.</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
+			int dot = name.LastIndexOf('.');
+			if (dot >= 0) {
+				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
+					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (field != null) {
+						field.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), field.FieldType, CultureInfo.InvariantCulture));
+					}
+				}
+				return;
+			}
 			foreach (Component component in root.GetComponents<Component>()) {
 				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (field == null || !field.FieldType.IsArray) {
+				bool list = field != null && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+				if (field == null || !(field.FieldType.IsArray || list)) {
 					continue;
 				}
 				string[] paths = line.Substring(equals + 1).Split(',');
-				Type element = field.FieldType.GetElementType();
+				Type element = list ? field.FieldType.GetGenericArguments()[0] : field.FieldType.GetElementType();
 				Array value = Array.CreateInstance(element, paths.Length);
 				for (int i = 0; i < paths.Length; i++) {
 					GameObject child = root.transform.Find(paths[i].Trim()).gameObject;
 					value.SetValue(element == typeof(GameObject) ? (object)child : child.GetComponent(element), i);
 				}
-				field.SetValue(component, value);
+				field.SetValue(component, list ? Activator.CreateInstance(field.FieldType, value) : value);
 			}
 		}
 

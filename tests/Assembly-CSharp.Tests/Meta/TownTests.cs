@@ -7,6 +7,7 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
+using Calnorex.Game.Facades.Items;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -89,6 +90,55 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(20f);
 			Assert.Null(Object.FindObjectOfType<BaseCinematic>());
 			Assert.True(cinematics.MainContainer.activeSelf);
+		}
+
+		/// <summary>
+		/// A new player ends the first tutorials and wakes his hero at the altar (a credit speeds
+		/// his waking up); the altar then opens the hero's popup, where he equips the katana.
+		/// That completes an achievement, whose reward he collects from the sidebar, once.
+		/// </summary>
+		[Fact]
+		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
+		{
+			StartTown();
+			for (TutorialCharacterPopUp guide; (guide = Object.FindObjectOfType<TutorialCharacterPopUp>()) != null; EngineHost.Run(1f))
+			{
+				EngineHost.Tap(guide.gameObject);
+			}
+			GameObject altar = GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider");
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<Stat>(StatUnit.Credits).Add(1);
+			statsService.UpdateStats(stats);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+			Assert.True(Context.Instance.GetObject<GameItemFacade>("itemFacade").TryInteract(5, "accelerate").Success);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+
+			HeroPopup hero = (HeroPopup)popups.Current;
+			EngineHost.Tap(hero.ItemsGrid.GetComponentInChildren<HeroPopupItem>().BtnMainContainer);
+			EngineHost.Run(1f);
+			EngineHost.Tap(hero.SelectedEquipmentEquipContainer.transform.Find("btnEquip").gameObject);
+			EngineHost.Run(1f);
+			hero.ApplyPressed();
+			EngineHost.Run(2f);
+			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+			EngineHost.Run(2f);
+			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Achievements").gameObject);
+			EngineHost.Run(3f);
+			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
+			GameObject collect = first.transform.Find("collectGroup/btnCollect").gameObject;
+
+			EngineHost.Tap(collect);
+			EngineHost.Run(1f);
+			EngineHost.Tap(collect);
+			EngineHost.Run(1f);
+
+			Assert.Equal(200, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
+			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
 		}
 	}
 }
