@@ -1,7 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Preferences;
+using Calnorex.Commons.Models.Socials;
+using Calnorex.Commons.Popups;
+using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Services.Socials;
+using Calnorex.Commons.Utils.Json;
+using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
+using Calnorex.Game.Facades.Authentication;
 using Calnorex.Game.Loading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,6 +19,10 @@ using Xunit;
 
 namespace AssemblyCSharp.Tests.Account
 {
+	/// <summary>
+	/// The account's jobs as the player reaches them: the game started as the player starts it, to
+	/// the main menu and on to the town's settings popup, clicked where a tap clicks.
+	/// </summary>
 	public class MainMenuTests : CoreTest
 	{
 		/// <summary>
@@ -23,13 +37,38 @@ namespace AssemblyCSharp.Tests.Account
 			}
 		}
 
-		[Fact]
-		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
+		/// <summary>
+		/// The player's start, until the main menu shows.
+		/// </summary>
+		private static void StartToTheMenu()
 		{
 			FirstMocks.Forget();
 			EngineHost.SceneBuilder = Player.Scenes.Build;
 			SceneManager.LoadScene("MainLoading");
 			EngineHost.Run(30f);
+		}
+
+		/// <summary>
+		/// From the menu: Play, and the town's settings popup opened from its HUD.
+		/// </summary>
+		private static SettingsPopup OpenTheSettings()
+		{
+			GameObject.Find("UI Root/MainMenu/btnPlay").SendMessage("OnClick");
+			EngineHost.Run(30f);
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			return Assert.IsType<SettingsPopup>(Popups.Current);
+		}
+
+		private static PopupManager Popups
+		{
+			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
+		}
+
+		[Fact]
+		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
+		{
+			StartToTheMenu();
 			var sounds = Context.Instance.GetObject<SoundManager>();
 			Assert.False(sounds.SoundsMuted);
 
@@ -39,6 +78,208 @@ namespace AssemblyCSharp.Tests.Account
 
 			Assert.True(sounds.SoundsMuted && UserPrefs.SoundMuted);
 			Assert.True(sounds.MusicsMuted && UserPrefs.MusicMuted);
+		}
+
+		[Fact]
+		public void TheBackKeyAsksToQuitAndOnlyTheConfirmationQuits()
+		{
+			StartToTheMenu();
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Popup popup = Popups.Current;
+			Assert.IsType<GenericConfirmationPopup>(popup);
+			popup.transform.Find("btConfirmation/btnCancel").SendMessage("OnClick");
+			EngineHost.Frame();
+			Assert.False(EngineHost.QuitRequested);
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(EngineHost.QuitRequested);
+		}
+
+		[Fact]
+		public void SigningInFromTheMenuOrTheSettingsAnswersNotSignedInAndThePlayerStaysAGuest()
+		{
+			StartToTheMenu();
+			GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btnClose").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").activeSelf);
+			Assert.False(GameObject.Find("UI Root/MainMenu").transform.Find("Bottom/btnLogOut").gameObject.activeSelf);
+
+			SettingsPopup settings = OpenTheSettings();
+			settings.transform.Find("btnFacebook").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<GenericConfirmationPopup>(Popups.Current);
+			Assert.Equal(SocialNetwork.Anonymous, Context.Instance.GetObject<GameAuthenticationFacade>().GetCurrentSocialNetwork());
+		}
+
+		[Fact]
+		public void APlayerSignedInFromTheMenuSignsOutThereAndGoesOnAsTheGuest()
+		{
+			StartToTheMenu();
+			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
+			Transform bottom = GameObject.Find("UI Root/MainMenu/Bottom").transform;
+			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
+
+			// The game asks the player to confirm the account the network names.
+			bottom.Find("btnSocial").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<ConfirmUserPopup>(Popups.Current).transform.Find("btnConfirm").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Facebook, authentication.GetCurrentSocialNetwork());
+			Assert.False(bottom.Find("btnSocial").gameObject.activeSelf);
+
+			bottom.Find("btnLogOut").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+			Assert.True(bottom.Find("btnSocial").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void APlayerSignedInFromTheSettingsSignsOutThere()
+		{
+			StartToTheMenu();
+			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
+			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
+
+			OpenTheSettings().transform.Find("btnFacebook").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.IsType<ConfirmUserPopup>(Popups.Current).transform.Find("btnConfirm").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Facebook, authentication.GetCurrentSocialNetwork());
+
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			SettingsPopup settings = Assert.IsType<SettingsPopup>(Popups.Current);
+			Assert.False(settings.transform.Find("btnFacebook").gameObject.activeSelf);
+			settings.transform.Find("btnDisconnect").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		[Fact]
+		public void TheSettingsNotificationsToggleTurnsTheNotificationsOffAndOn()
+		{
+			StartToTheMenu();
+			SettingsPopup settings = OpenTheSettings();
+			Assert.True(UserPrefs.NotificationsEnabled);
+
+			settings.transform.Find("btnNotifications").SendMessage("OnClick");
+			Assert.False(UserPrefs.NotificationsEnabled);
+			settings.transform.Find("btnNotifications").SendMessage("OnClick");
+			Assert.True(UserPrefs.NotificationsEnabled);
+		}
+
+		/// <summary>
+		/// The game's server refusing every message it gets: its data and the client's differ.
+		/// </summary>
+		private class RefusingServer : HttpMockFactory
+		{
+			public readonly List<Dictionary<string, string>> Tickets = new List<Dictionary<string, string>>();
+
+			protected override string Answer(string url, Dictionary<string, string> form)
+			{
+				if (!form.ContainsKey("request"))
+				{
+					Tickets.Add(form);
+					return "{\"data\": {}}";
+				}
+				JSONArray responses = new JSONArray();
+				foreach (JSONValue message in JSONObject.Parse(form["request"]).GetArray("messages"))
+				{
+					responses.Add(JSONObject.Parse("{\"error\": {\"code\": \"ge9\", \"message\": \"Refused\"}}"));
+				}
+				JSONObject answer = new JSONObject();
+				answer.Add("responses", responses);
+				return answer.ToString();
+			}
+		}
+
+		[Fact]
+		public void AServerErrorShowsTheErrorFormThatSendsItAndReloads()
+		{
+			StartToTheMenu();
+			RefusingServer server = new RefusingServer();
+			((HostHttpMockFactory)HttpFactory.MockFactory).Add(ProfileSettings.BackendBaseUrl, server);
+			GameObject.Find("UI Root/MainMenu/btnPlay").SendMessage("OnClick");
+			EngineHost.Run(30f);
+
+			// The end of the first tutorial is counted on the server, which refuses it.
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject.Find("TutorialCharacterPopUp(Clone)/blocker").SendMessage("OnClick");
+				EngineHost.Run(1f);
+			}
+			ErrorFormPopup form = Assert.IsType<ErrorFormPopup>(Popups.Current);
+			form.transform.Find("Mail").GetComponent<UIInput>().value = "ann@example.com";
+			form.transform.Find("Comment").GetComponent<UIInput>().value = "It stopped";
+			form.transform.Find("btnSend").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.Equal("Fatal", server.Tickets[0]["type"]);
+			Assert.Equal("ge9: Refused", server.Tickets[0]["error"]);
+
+			// Closed, it reloads the game: the start comes back to the main loading.
+			GameObject loading = GameObject.Find("MainMenuPreLoading");
+			form.transform.Find("btnClose").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.True(loading == null);
+			Assert.NotNull(GameObject.Find("MainMenuPreLoading"));
+		}
+
+		/// <summary>
+		/// The answer a pick of the parental gate's six gives: the sum it asks for, or another.
+		/// </summary>
+		private static void Answer(ParentalGatePopup gate, bool right)
+		{
+			BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+			int sum = (int)typeof(ParentalGatePopup).GetField("x", field).GetValue(gate) + (int)typeof(ParentalGatePopup).GetField("y", field).GetValue(gate);
+			List<int> answers = (List<int>)typeof(ParentalGatePopup).GetField("answers", field).GetValue(gate);
+			int option = right ? answers.IndexOf(sum) : answers.FindIndex(answer => answer != sum);
+			gate.transform.Find("btnOption" + (option + 1)).SendMessage("OnClick");
+			EngineHost.Run(1f);
+		}
+
+		[Fact]
+		public void TheSettingsOpenTheFanPageOnlyPastTheParentalGate()
+		{
+			StartToTheMenu();
+			SettingsPopup settings = OpenTheSettings();
+			string[] switches = ProfileSettings.Switches;
+			ProfileSettings.Switches = switches.Concat(new[] { "game.parentalControl" }).ToArray();
+			List<string> opened = new List<string>();
+			Application.LogCallback openings = (text, stack, type) =>
+			{
+				if (text.StartsWith("OpenURL: "))
+				{
+					opened.Add(text.Substring(9));
+				}
+			};
+			Application.logMessageReceived += openings;
+			try
+			{
+				settings.transform.Find("btnLike").SendMessage("OnClick");
+				EngineHost.Run(1f);
+				Answer(Assert.IsType<ParentalGatePopup>(Popups.Current), false);
+				Assert.Empty(opened);
+				settings.transform.Find("btnLike").SendMessage("OnClick");
+				EngineHost.Run(1f);
+				Answer(Assert.IsType<ParentalGatePopup>(Popups.Current), true);
+			}
+			finally
+			{
+				Application.logMessageReceived -= openings;
+				ProfileSettings.Switches = switches;
+			}
+			Assert.Equal(new[] { ProfileSettings.FacebookAppUrl }, opened);
 		}
 	}
 }
