@@ -168,7 +168,8 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
-		/// holds those children (or their components of the array's type), as the inspector wires a list; a line
+		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
+		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
 		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does.</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
@@ -186,10 +187,15 @@ namespace UnityEngine {
 			foreach (Component component in root.GetComponents<Component>()) {
 				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				bool list = field != null && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-				if (field == null || !(field.FieldType.IsArray || list)) {
+				if (field == null) {
 					continue;
 				}
 				string[] paths = line.Substring(equals + 1).Split(',');
+				if (!field.FieldType.IsArray && !list) {
+					GameObject one = root.transform.Find(paths[0].Trim()).gameObject;
+					field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)one : one.GetComponent(field.FieldType));
+					continue;
+				}
 				Type element = list ? field.FieldType.GetGenericArguments()[0] : field.FieldType.GetElementType();
 				Array value = Array.CreateInstance(element, paths.Length);
 				for (int i = 0; i < paths.Length; i++) {

@@ -8,6 +8,7 @@ using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Facades.Users;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -94,11 +95,9 @@ namespace AssemblyCSharp.Tests.Meta
 
 		/// <summary>
 		/// A new player ends the first tutorials and wakes his hero at the altar (a credit speeds
-		/// his waking up); the altar then opens the hero's popup, where he equips the katana.
-		/// That completes an achievement, whose reward he collects from the sidebar, once.
+		/// his waking up); the altar then opens the hero's popup.
 		/// </summary>
-		[Fact]
-		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
+		private HeroPopup OpenTheHeroAtHisAltar()
 		{
 			StartTown();
 			for (TutorialCharacterPopUp guide; (guide = Object.FindObjectOfType<TutorialCharacterPopUp>()) != null; EngineHost.Run(1f))
@@ -117,8 +116,18 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(5f);
 			EngineHost.Tap(altar);
 			EngineHost.Run(5f);
+			return (HeroPopup)popups.Current;
+		}
 
-			HeroPopup hero = (HeroPopup)popups.Current;
+		/// <summary>
+		/// The katana equipped in the hero's popup completes an achievement, whose reward the
+		/// player collects from the sidebar, once.
+		/// </summary>
+		[Fact]
+		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
 			EngineHost.Tap(hero.ItemsGrid.GetComponentInChildren<HeroPopupItem>().BtnMainContainer);
 			EngineHost.Run(1f);
 			EngineHost.Tap(hero.SelectedEquipmentEquipContainer.transform.Find("btnEquip").gameObject);
@@ -139,6 +148,30 @@ namespace AssemblyCSharp.Tests.Meta
 
 			Assert.Equal(200, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
 			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// The hero's customization, from his popup, refuses an empty name and keeps the one given.
+		/// </summary>
+		[Fact]
+		public void TheHeroesCustomizationRefusesAnEmptyName()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			EngineHost.Tap(hero.transform.Find("btnCustomize").gameObject);
+			EngineHost.Run(3f);
+			HeroCustomizationPopup customization = (HeroCustomizationPopup)popups.Current;
+			GameObject apply = customization.transform.Find("btnApply").gameObject;
+
+			customization.UserNickname.value = "";
+			EngineHost.Tap(apply);
+			EngineHost.Run(2f);
+			Assert.Same(customization, popups.Current);
+			customization.UserNickname.value = "Kenji";
+			EngineHost.Tap(apply);
+			EngineHost.Run(3f);
+
+			Assert.Same(hero, popups.Current);
+			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
 		}
 	}
 }
