@@ -173,5 +173,24 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Same(hero, popups.Current);
 			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
 		}
+
+		/// <summary>
+		/// The summon ball shrine of a new game, whose territories are not conquered yet, shows
+		/// the locked feature's promo, which its button closes.
+		/// </summary>
+		[Fact]
+		public void TheSummonBallShrineOfANewGameShowsItsLockedFeature()
+		{
+			StartTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/SummonBallShrine/SummonBallShrine(Clone)/MainCollider"));
+			EngineHost.Run(3f);
+
+			LockedFeaturesPopup promo = (LockedFeaturesPopup)popups.Current;
+			Assert.Equal("SummonBalls", promo.Features);
+			Assert.True(promo.gameObject.activeInHierarchy);
+			EngineHost.Tap(promo.transform.Find("btnOk").gameObject);
+			EngineHost.Run(2f);
+			Assert.Null(popups.Current);
+		}
 	}
 }
