@@ -7,6 +7,8 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
+using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Facades.Users;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -89,6 +91,106 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(20f);
 			Assert.Null(Object.FindObjectOfType<BaseCinematic>());
 			Assert.True(cinematics.MainContainer.activeSelf);
+		}
+
+		/// <summary>
+		/// A new player ends the first tutorials and wakes his hero at the altar (a credit speeds
+		/// his waking up); the altar then opens the hero's popup.
+		/// </summary>
+		private HeroPopup OpenTheHeroAtHisAltar()
+		{
+			StartTown();
+			for (TutorialCharacterPopUp guide; (guide = Object.FindObjectOfType<TutorialCharacterPopUp>()) != null; EngineHost.Run(1f))
+			{
+				EngineHost.Tap(guide.gameObject);
+			}
+			GameObject altar = GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider");
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<Stat>(StatUnit.Credits).Add(1);
+			statsService.UpdateStats(stats);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+			Assert.True(Context.Instance.GetObject<GameItemFacade>("itemFacade").TryInteract(5, "accelerate").Success);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+			EngineHost.Tap(altar);
+			EngineHost.Run(5f);
+			return (HeroPopup)popups.Current;
+		}
+
+		/// <summary>
+		/// The katana equipped in the hero's popup completes an achievement, whose reward the
+		/// player collects from the sidebar, once.
+		/// </summary>
+		[Fact]
+		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			EngineHost.Tap(hero.ItemsGrid.GetComponentInChildren<HeroPopupItem>().BtnMainContainer);
+			EngineHost.Run(1f);
+			EngineHost.Tap(hero.SelectedEquipmentEquipContainer.transform.Find("btnEquip").gameObject);
+			EngineHost.Run(1f);
+			hero.ApplyPressed();
+			EngineHost.Run(2f);
+			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+			EngineHost.Run(2f);
+			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Achievements").gameObject);
+			EngineHost.Run(3f);
+			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
+			GameObject collect = first.transform.Find("collectGroup/btnCollect").gameObject;
+
+			EngineHost.Tap(collect);
+			EngineHost.Run(1f);
+			EngineHost.Tap(collect);
+			EngineHost.Run(1f);
+
+			Assert.Equal(200, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
+			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// The hero's customization, from his popup, refuses an empty name and keeps the one given.
+		/// </summary>
+		[Fact]
+		public void TheHeroesCustomizationRefusesAnEmptyName()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			EngineHost.Tap(hero.transform.Find("btnCustomize").gameObject);
+			EngineHost.Run(3f);
+			HeroCustomizationPopup customization = (HeroCustomizationPopup)popups.Current;
+			GameObject apply = customization.transform.Find("btnApply").gameObject;
+
+			customization.UserNickname.value = "";
+			EngineHost.Tap(apply);
+			EngineHost.Run(2f);
+			Assert.Same(customization, popups.Current);
+			customization.UserNickname.value = "Kenji";
+			EngineHost.Tap(apply);
+			EngineHost.Run(3f);
+
+			Assert.Same(hero, popups.Current);
+			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
+		}
+
+		/// <summary>
+		/// The summon ball shrine of a new game, whose territories are not conquered yet, shows
+		/// the locked feature's promo, which its button closes.
+		/// </summary>
+		[Fact]
+		public void TheSummonBallShrineOfANewGameShowsItsLockedFeature()
+		{
+			StartTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/SummonBallShrine/SummonBallShrine(Clone)/MainCollider"));
+			EngineHost.Run(3f);
+
+			LockedFeaturesPopup promo = (LockedFeaturesPopup)popups.Current;
+			Assert.Equal("SummonBalls", promo.Features);
+			Assert.True(promo.gameObject.activeInHierarchy);
+			EngineHost.Tap(promo.transform.Find("btnOk").gameObject);
+			EngineHost.Run(2f);
+			Assert.Null(popups.Current);
 		}
 	}
 }

@@ -230,7 +230,8 @@ namespace Calnorex.Commons.Facades.Items
 
 		/// <summary>
 		/// A LockedResult when the action's lock is shut; not done when the item's state has no
-		/// such action or its cost cannot be paid.
+		/// such action or its cost cannot be paid; an InsufficientStorageResult when what it gives
+		/// does not fit.
 		/// </summary>
 		public ICanDoItResult CanInteract (int id, string action, params OperationFlag[] flags)
 		{
@@ -246,7 +247,8 @@ namespace Calnorex.Commons.Facades.Items
 			if (!locked.Success) {
 				return locked;
 			}
-			return actionDefinition.Cost != null ? FindRequirements (actionDefinition.Cost, context) : CanDoItResult.Done;
+			ICanDoItResult requirements = actionDefinition.Cost != null ? FindRequirements (actionDefinition.Cost, context) : CanDoItResult.Done;
+			return requirements.Success && actionDefinition.Reward != null ? FindRoom (actionDefinition.Reward) : requirements;
 		}
 
 		/// <summary>
@@ -280,6 +282,14 @@ namespace Calnorex.Commons.Facades.Items
 		}
 
 		/// <summary>
+		/// Whether what the action gives fits where it is kept.
+		/// </summary>
+		protected virtual ICanDoItResult FindRoom (ITradeValue reward)
+		{
+			return CanDoItResult.Done;
+		}
+
+		/// <summary>
 		/// Told when an interaction cannot be done for what is missing; retry runs it again once
 		/// it has been got, cancel gives it up.
 		/// </summary>
@@ -287,9 +297,12 @@ namespace Calnorex.Commons.Facades.Items
 		{
 		}
 
+		/// <summary>
+		/// When what it costs is missing, the player is told, as by the postponed form.
+		/// </summary>
 		public InteractResult TryInteract (int id, string action)
 		{
-			return TryInteract (id, action, new OperationFlag[0]);
+			return TryInteract (id, action, (AbstractPostponementCommandDelegate)null, null);
 		}
 
 		public InteractResult TryInteract (int id, string action, params OperationFlag[] flags)
@@ -324,7 +337,7 @@ namespace Calnorex.Commons.Facades.Items
 		public InteractResult TryInteract (int id, string action, AbstractPostponementCommandDelegate postponement,
 			AbstractPostponementCommandDelegate failurePostponement)
 		{
-			InteractResult result = TryInteract (id, action);
+			InteractResult result = TryInteract (id, action, new OperationFlag[0]);
 			if (!result.Success && !(result.CanInteractResult is LockedResult)) {
 				var retry = new InteractPostponementCommandDelegate (TryInteract, GetItem (id), action, postponement, failurePostponement, OperationFlag.PayBribe);
 				NotifyMissingRequirements (result.CanInteractResult, retry, failurePostponement);
