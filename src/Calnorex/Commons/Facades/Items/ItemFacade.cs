@@ -230,8 +230,7 @@ namespace Calnorex.Commons.Facades.Items
 
 		/// <summary>
 		/// A LockedResult when the action's lock is shut; not done when the item's state has no
-		/// such action or its cost cannot be paid; an InsufficientStorageResult when what it gives
-		/// does not fit.
+		/// such action, its cost cannot be paid or what it gives has no room.
 		/// </summary>
 		public ICanDoItResult CanInteract (int id, string action, params OperationFlag[] flags)
 		{
@@ -249,6 +248,14 @@ namespace Calnorex.Commons.Facades.Items
 			}
 			ICanDoItResult requirements = actionDefinition.Cost != null ? FindRequirements (actionDefinition.Cost, context) : CanDoItResult.Done;
 			return requirements.Success && actionDefinition.Reward != null ? FindRoom (actionDefinition.Reward) : requirements;
+		}
+
+		/// <summary>
+		/// Whether what the action gives has room where it is kept.
+		/// </summary>
+		protected virtual ICanDoItResult FindRoom (ITradeValue reward)
+		{
+			return CanDoItResult.Done;
 		}
 
 		/// <summary>
@@ -278,14 +285,6 @@ namespace Calnorex.Commons.Facades.Items
 					return CanDoItResult.NotDone;
 				}
 			}
-			return CanDoItResult.Done;
-		}
-
-		/// <summary>
-		/// Whether what the action gives fits where it is kept.
-		/// </summary>
-		protected virtual ICanDoItResult FindRoom (ITradeValue reward)
-		{
 			return CanDoItResult.Done;
 		}
 

@@ -40,15 +40,15 @@ namespace Calnorex.Game.Facades.Items
 		}
 
 		/// <summary>
-		/// A storage that cannot take the reward goes to the storage alert.
+		/// A full storage goes to the storage alert; what is missing, to the alerts that offer it.
 		/// </summary>
 		protected override void NotifyMissingRequirements (ICanDoItResult result, AbstractPostponementCommandDelegate retry, AbstractPostponementCommandDelegate cancel)
 		{
 			if (result is InsufficientStorageResult) {
 				CommandFacade.NotifyFullStorage (((InsufficientStorageResult)result).Storage);
-				return;
+			} else {
+				CommandFacade.NotifyMissingRequirements (result, retry);
 			}
-			CommandFacade.NotifyMissingRequirements (result, retry);
 		}
 
 		public int GetItemStockQuantityByCode (int code)
