@@ -2,12 +2,12 @@ using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items;
+using Calnorex.Commons.Services.Billing.Adapters;
 using Calnorex.Commons.Services.Items;
 using Calnorex.Commons.Utils;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
 using Calnorex.Game.Services.Producers;
-using Calnorex.Commons.Services.Billing.Adapters;
-using Calnorex.Game.Facades.Items;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -34,6 +34,14 @@ namespace AssemblyCSharp.Tests.Economy
 		{
 			EngineHost.Tap(GameObject.Find(path));
 			EngineHost.Run(3f);
+		}
+
+		/// <summary>
+		/// The gems popup's first pack, the smallest.
+		/// </summary>
+		private static GameObject FirstGemsPack
+		{
+			get { return GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject; }
 		}
 
 		private static string Credits
@@ -104,9 +112,8 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("btnAccelerate");
 
 			// No gems: the gems popup offers its packs; the store answers unpaid.
-			Transform cards = GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer");
-			Assert.Equal(4, cards.childCount);
-			EngineHost.Tap(cards.GetChild(0).Find("btnBuy").gameObject);
+			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
@@ -116,7 +123,7 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			Tap("btnAccelerate");
 			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
-			EngineHost.Tap(GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
 		}
