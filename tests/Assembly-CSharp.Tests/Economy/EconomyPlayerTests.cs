@@ -1,7 +1,13 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Services.Billing.Adapters;
+using Calnorex.Commons.Services.Items;
+using Calnorex.Commons.Utils;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Facades.Stocks;
+using Calnorex.Game.Services.Producers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,6 +36,14 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Run(3f);
 		}
 
+		/// <summary>
+		/// The gems popup's first pack, the smallest.
+		/// </summary>
+		private static GameObject FirstGemsPack
+		{
+			get { return GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject; }
+		}
+
 		private static string Credits
 		{
 			get { return GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/credits").GetComponent<UILabel>().text; }
@@ -48,6 +62,47 @@ namespace AssemblyCSharp.Tests.Economy
 		}
 
 		[Fact]
+		public void TheSidebarCollectsWhatTheVillageMadeIntoTheGranary()
+		{
+			PlayToTheTown();
+			// The rack's village was last collected a minute ago: it has made its cycle's 10 rice.
+			IItemService racks = Context.Instance.GetObject<IItemService>("rackService");
+			Item village = racks.GetItemsByCode(5101)[0];
+			village.Info[ProducerService.CollectedKey] = DateTimeHelper.GetTimestamp(DateTimeHelper.Current().AddMinutes(-1));
+			racks.UpdateItem(village);
+			Tap("btnSideRight");
+
+			Transform food = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid/SidebarCollectItemFood");
+			Assert.Equal(1f, food.Find("fillBar/bar").GetComponent<UISprite>().fillAmount);
+			EngineHost.Tap(food.Find("btnCollect").gameObject);
+			EngineHost.Run(3f);
+			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(5101));
+		}
+
+		[Fact]
+		public void MissingRiceIsPricedInTheShippedPacksOfRice()
+		{
+			PlayToTheTown();
+
+			// The stock alert's price of 60 missing rice: a pack of 50 and one more, 2 gems each.
+			ItemInfo price = Context.Instance.GetObject<GameStockFacade>("stockFacade").GetCost(5101, 60);
+			Assert.Equal("credits", price.name);
+			Assert.Equal(4, price.quantity);
+		}
+
+		[Fact]
+		public void TheBrokenGemFountainOffersItsFreeTrialAndRunsOnceTaken()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
+			EngineHost.Tap(GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container/btnBuy").gameObject);
+			EngineHost.Run(3f);
+
+			Assert.Null(GameObject.Find("BuyFountainPopup(Clone)"));
+			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(8));
+		}
+
+		[Fact]
 		public void AnUpgradeSpedUpWithoutGemsOffersThemAndResumesOnceTheStorePays()
 		{
 			PlayToTheTown();
@@ -57,9 +112,8 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("btnAccelerate");
 
 			// No gems: the gems popup offers its packs; the store answers unpaid.
-			Transform cards = GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer");
-			Assert.Equal(4, cards.childCount);
-			EngineHost.Tap(cards.GetChild(0).Find("btnBuy").gameObject);
+			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
@@ -69,7 +123,7 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			Tap("btnAccelerate");
 			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
-			EngineHost.Tap(GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
 		}

@@ -187,12 +187,12 @@ namespace AssemblyCSharp.Tests.Town
 
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
-			Assert.Equal("Producing", items.GetCurrentBaseStateName(17));
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(18));
 			EngineHost.Run(60f);
 			EngineHost.Tap(tower);
 			EngineHost.Run(5f);
 
-			Assert.Equal("Waiting", items.GetCurrentBaseStateName(17));
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(18));
 			Assert.Equal(1, items.GetItemStockQuantityByCode(6501));
 		}
 
