@@ -68,10 +68,11 @@ public class MissionData
     }
 
     /// <summary>
-    /// An arena attack against the opponent's defending army.
+    /// An arena attack against the opponent's defending army, on the arena's terrain.
     /// </summary>
     public MissionData(ArenaPlayer opponent, bool presentBattlefield) : this()
     {
+        missionType = ArenaMissionType;
         OpponentPlayer = opponent;
         OpponentArmy = opponent.Army;
         PresentBattlefield = presentBattlefield;
@@ -94,6 +95,9 @@ public class MissionData
     public int? MissionId { get; private set; }
 
     private string missionType;
+
+    /// <summary>The mission type of the arena's terrain.</summary>
+    public const string ArenaMissionType = "arena";
 
     /// <summary>
     /// The kind of mission, a MissionViewDefinition.MissionViewType name, which picks the

@@ -1,4 +1,5 @@
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Injection;
 using UnityEngine;
 using Xunit;
 
@@ -6,17 +7,52 @@ namespace AssemblyCSharp.Tests.Combat
 {
 	public class ArenaTests : CoreTest
 	{
+		private static void Tap(string name, float seconds)
+		{
+			EngineHost.Tap(GameObject.Find(name));
+			EngineHost.Run(seconds);
+		}
+
 		[Fact]
 		public void TheArenaTappedInTheTownOfANewPlayerShowsThatTheArenaIsLocked()
 		{
 			SquadCombatTests.PlayToTheTown();
 
-			EngineHost.Tap(GameObject.Find("ItemsRoot/Arena/Arena(Clone)/MainCollider"));
-			EngineHost.Run(5f);
+			Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
 
 			GameObject popup = GameObject.Find("lockedFeaturesPopup(Clone)");
 			Assert.Equal("Arena", popup.GetComponent<LockedFeaturesPopup>().Features);
 			Assert.True(popup.activeInHierarchy);
+		}
+
+		[Fact]
+		public void AnArenaMatchGetsAnOpponentChangesItWinsAndTheFortuneWheelGivesItsPrize()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				Tap("UI Root/MainMenu/btnPlay", 30f);
+				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				Tap("btnAttack", 5f);
+				Tap("btnChangeOpponent", 5f);
+				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
+				Tap("btnFight2", 5f);
+				// Fewer units than an attack wants: the game asks first.
+				Tap("btnAccept", 30f);
+				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+				Assert.True(combat.MultiplayerCombat);
+				Tap("AddInfantryBtn", 1f);
+				Tap("btnApply", 1f);
+				SquadCombatTests.FightByTaps(combat);
+
+				Assert.True(GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>().Won);
+				Tap("btnContinue", 3f);
+				Tap("btnContinue", 150f);
+				WinPrizePopup prize = GameObject.Find("WinPrizePopup(Clone)").GetComponent<WinPrizePopup>();
+				Assert.Equal(50, prize.Reward.quantity);
+				Tap("btnOk", 30f);
+				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
+			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 	}
 }

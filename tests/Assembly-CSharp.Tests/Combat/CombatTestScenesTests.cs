@@ -1,6 +1,5 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Profiles;
 using Calnorex.Game.Combat;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,9 +64,7 @@ namespace AssemblyCSharp.Tests.Combat
 		public void TheTestFightModeStartsFromPlayIntoItsFightWhichFightsItselfAndQuits()
 		{
 			SquadCombatTests.LoadTheMainMenu();
-			string[] switches = ProfileSettings.Switches;
-			ProfileSettings.Switches = new[] { "test.skipServer", "test.fightMode" };
-			try
+			SquadCombatTests.WithSwitches(() =>
 			{
 				EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 				EngineHost.Run(30f);
@@ -78,11 +75,7 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Run(120f);
 				Assert.Equal(CombatState.Finishing, combat.State);
 				Assert.True(EngineHost.QuitRequested);
-			}
-			finally
-			{
-				ProfileSettings.Switches = switches;
-			}
+			}, "test.skipServer", "test.fightMode");
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
@@ -23,12 +24,50 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>
+		/// Runs the body with the profile's switches replaced by these, and puts them back (the
+		/// profile loads once a process).
+		/// </summary>
+		internal static void WithSwitches(System.Action body, params string[] switches)
+		{
+			string[] kept = ProfileSettings.Switches;
+			ProfileSettings.Switches = switches;
+			try
+			{
+				body();
+			}
+			finally
+			{
+				ProfileSettings.Switches = kept;
+			}
+		}
+
 		/// <summary>A new player's start, through the main menu's Play, to the town.</summary>
 		internal static void PlayToTheTown()
 		{
 			LoadTheMainMenu();
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 			EngineHost.Run(30f);
+		}
+
+		/// <summary>
+		/// Starts the fight deployed and, on each of the user's turns, taps his first squad, then the
+		/// opponent's first, until the fight ends.
+		/// </summary>
+		internal static void FightByTaps(CombatManager combat)
+		{
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
+			{
+				EngineHost.Run(0.5f);
+				if (combat.IsUserTurn && combat.CanSelectCombatAction)
+				{
+					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+					EngineHost.Run(0.5f);
+					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+				}
+			}
+			EngineHost.Run(10f);
 		}
 
 		[Fact]
@@ -52,18 +91,7 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(1f);
 			Assert.Equal(new[] { 6101 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
-			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
-			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
-			{
-				EngineHost.Run(0.5f);
-				if (combat.IsUserTurn && combat.CanSelectCombatAction)
-				{
-					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
-					EngineHost.Run(0.5f);
-					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
-				}
-			}
-			EngineHost.Run(10f);
+			FightByTaps(combat);
 
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
 			Assert.True(result.Won);

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Parsers.Mappers;
+using Calnorex.Commons.Settings.Parsers.Mappers.Items;
 using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Game.Settings.Parsers;
+using Calnorex.Game.Settings.Parsers.Mappers.Items;
 using Calnorex.Game.Settings.Parsers.Mappers.Trades;
 
 namespace Calnorex.Game.Loading
@@ -57,6 +59,7 @@ namespace Calnorex.Game.Loading
 		{
 			MapperFactory.Override<RewardMapper>(new GameRewardMapper());
 			MapperFactory.Override<UserStatTradeValueMapper>(new GameUserStatTradeValueMapper());
+			MapperFactory.Override<ItemDefinitionMapper>(new GameItemDefinitionMapper());
 		}
 		#endregion
 	}
