@@ -1,5 +1,7 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Game.Facades.Arena;
+using Calnorex.Game.Models.Armies;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +54,26 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal(50, prize.Reward.quantity);
 				Tap("btnOk", 30f);
 				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
+			}, "test.skipServer", "game.ignoreMultiplayerLocks");
+		}
+
+		[Fact]
+		public void TheArenaDefenseDeployedFromTheLauncherIsKeptByTheColiseum()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				Tap("UI Root/MainMenu/btnPlay", 30f);
+				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				Tap("btnDefense", 30f);
+				Assert.True(Context.Instance.GetObject<CombatManager>("combatManager").DeployingDefense);
+				Tap("AddInfantryBtn", 1f);
+				Tap("btnApply", 1f);
+				Tap("SetDefenseBtn", 30f);
+
+				Assert.Equal("Town", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
+				UserArmy defense = Context.Instance.GetObject<ArenaFacade>("arenaFacade").GetDefense();
+				Assert.Equal(6101, defense.GetUnitById(0).Code);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 	}
