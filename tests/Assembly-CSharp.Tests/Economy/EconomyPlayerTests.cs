@@ -1,0 +1,124 @@
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Facades.Items;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Items;
+using Calnorex.Commons.Services.Items;
+using Calnorex.Commons.Utils;
+using Calnorex.Game.Facades.Stocks;
+using Calnorex.Game.Services.Producers;
+using Calnorex.Commons.Services.Billing.Adapters;
+using Calnorex.Game.Facades.Items;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Economy
+{
+	/// <summary>
+	/// The economy's jobs as the player reaches them from the town: the HUD's buttons and the
+	/// context menu of a building, with the alerts that open when something is short.
+	/// </summary>
+	public class EconomyPlayerTests : CoreTest
+	{
+		private static void PlayToTheTown()
+		{
+			Start.StartTests.FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene("MainLoading");
+			EngineHost.Run(30f);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+		}
+
+		private static void Tap(string path)
+		{
+			EngineHost.Tap(GameObject.Find(path));
+			EngineHost.Run(3f);
+		}
+
+		private static string Credits
+		{
+			get { return GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/credits").GetComponent<UILabel>().text; }
+		}
+
+		[Fact]
+		public void TheCollectSidebarShowsEachResourceAgainstItsStorage()
+		{
+			PlayToTheTown();
+			Tap("btnSideRight");
+
+			// The starting world stocks 50 rice (the food) in the granary's 100; nothing else.
+			Transform grid = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid");
+			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
+			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
+		}
+
+		[Fact]
+		public void TheSidebarCollectsWhatTheVillageMadeIntoTheGranary()
+		{
+			PlayToTheTown();
+			// The rack's village was last collected a minute ago: it has made its cycle's 10 rice.
+			IItemService racks = Context.Instance.GetObject<IItemService>("rackService");
+			Item village = racks.GetItemsByCode(5101)[0];
+			village.Info[ProducerService.CollectedKey] = DateTimeHelper.GetTimestamp(DateTimeHelper.Current().AddMinutes(-1));
+			racks.UpdateItem(village);
+			Tap("btnSideRight");
+
+			Transform food = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid/SidebarCollectItemFood");
+			Assert.Equal(1f, food.Find("fillBar/bar").GetComponent<UISprite>().fillAmount);
+			EngineHost.Tap(food.Find("btnCollect").gameObject);
+			EngineHost.Run(3f);
+			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(5101));
+		}
+
+		[Fact]
+		public void MissingRiceIsPricedInTheShippedPacksOfRice()
+		{
+			PlayToTheTown();
+
+			// The stock alert's price of 60 missing rice: a pack of 50 and one more, 2 gems each.
+			ItemInfo price = Context.Instance.GetObject<GameStockFacade>("stockFacade").GetCost(5101, 60);
+			Assert.Equal("credits", price.name);
+			Assert.Equal(4, price.quantity);
+		}
+
+		[Fact]
+		public void TheBrokenGemFountainOffersItsFreeTrialAndRunsOnceTaken()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
+			EngineHost.Tap(GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container/btnBuy").gameObject);
+			EngineHost.Run(3f);
+
+			Assert.Null(GameObject.Find("BuyFountainPopup(Clone)"));
+			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(8));
+		}
+
+		[Fact]
+		public void AnUpgradeSpedUpWithoutGemsOffersThemAndResumesOnceTheStorePays()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAction");
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAccelerate");
+
+			// No gems: the gems popup offers its packs; the store answers unpaid.
+			Transform cards = GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer");
+			Assert.Equal(4, cards.childCount);
+			EngineHost.Tap(cards.GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Run(3f);
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
+			Assert.Equal("0", Credits);
+
+			// Once the store takes the payment, the pack's gems pay the speed-up.
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAccelerate");
+			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
+			EngineHost.Tap(GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").GetChild(0).Find("btnBuy").gameObject);
+			EngineHost.Run(3f);
+			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+	}
+}
