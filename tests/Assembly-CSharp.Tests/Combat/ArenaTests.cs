@@ -58,6 +58,25 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		[Fact]
+		public void TheArenaLaunchersStatsShowTheRankingTheServerAnswers()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				Tap("UI Root/MainMenu/btnPlay", 30f);
+				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				Tap("btnStats", 10f);
+
+				Transform ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
+				Assert.Equal(2, ranking.Find("Container/PanelTab0/ranking/holder/grid").childCount);
+				EngineHost.Tap(ranking.Find("btnClose").gameObject);
+				EngineHost.Run(3f);
+				Assert.Null(GameObject.Find("ArenaRankingPopup(Clone)"));
+				Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
+			}, "test.skipServer", "game.ignoreMultiplayerLocks");
+		}
+
+		[Fact]
 		public void TheArenaDefenseDeployedFromTheLauncherIsKeptByTheColiseum()
 		{
 			SquadCombatTests.LoadTheMainMenu();
