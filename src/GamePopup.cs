@@ -84,6 +84,8 @@ public class GamePopup : Popup
         base.BeforeShow();
         if (CloseButtonEnabled)
             AddCloseButton();
+        if (HelpButtonEnabled)
+            AddHelpButton();
     }
 
     protected override void TransitionClosingToClosed()

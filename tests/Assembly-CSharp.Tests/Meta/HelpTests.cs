@@ -1,3 +1,4 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
@@ -53,10 +54,9 @@ namespace AssemblyCSharp.Tests.Meta
 			popups.Show(shop);
 			EngineHost.Run(1f);
 			Assert.Same(shop, popups.Current);
-			Transform help = shop.transform.Find("HelpButton");
-			Assert.NotNull(help);
+			Transform help = shop.transform.Cast<Transform>().Single(child => child.name == "HelpButton(Clone)");
 
-			shop.HelpPressed();
+			EngineHost.Tap(help.gameObject);
 			EngineHost.Run(1f);
 			Assert.Equal("helpPopup", popups.Current.PopUpName);
 
