@@ -1,5 +1,6 @@
 using System.Linq;
 using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Loading;
 using Calnorex.Commons.Models.Stats;
@@ -8,6 +9,7 @@ using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Facades.SummonBalls;
 using Calnorex.Game.Facades.Users;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -191,6 +193,24 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(promo.transform.Find("btnOk").gameObject);
 			EngineHost.Run(2f);
 			Assert.Null(popups.Current);
+		}
+
+		/// <summary>
+		/// Once the summon balls' tutorial raises its counter, the shrine draws its offer and
+		/// opens the shop with its three balls.
+		/// </summary>
+		[Fact]
+		public void AfterItsTutorialTheSummonBallShrineOpensTheShop()
+		{
+			StartTown();
+			Context.Instance.GetObject<CounterFacade>("counterFacade").IncrementCounter(SummonBallFacade.TutorialCounter);
+			EngineHost.Run(1f);
+
+			EngineHost.Tap(GameObject.Find("ItemsRoot/SummonBallShrine/SummonBallShrine(Clone)/MainCollider"));
+			EngineHost.Run(3f);
+
+			SummonBallsPopup shop = (SummonBallsPopup)popups.Current;
+			Assert.Equal(3, shop.SlotsGrid.GetComponentsInChildren<SummonBallSlotView>().Length);
 		}
 	}
 }
