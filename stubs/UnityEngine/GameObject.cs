@@ -15,7 +15,7 @@ namespace UnityEngine {
 		/// <summary>Made from a prefab or by the player's scene table: missing children and components are made blank on first use.</summary>
 		internal bool isPlaceholder;
 
-		/// <summary>A prefab whose file says <c>closed</c>: the objects under it are those the file names, none is made blank on a lookup.</summary>
+		/// <summary>A prefab whose file says <c>closed</c>: its components and the objects under it are those the file names, none is made blank on a lookup.</summary>
 		internal bool closed;
 
 		/// <summary>How many blank children made for serialized fields this one sits under (0: none).</summary>

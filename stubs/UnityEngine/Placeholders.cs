@@ -8,9 +8,9 @@ namespace UnityEngine {
 		/// <summary>How deep blank children made for serialized fields may nest under one another.</summary>
 		const int MaxFieldDepth = 3;
 
-		/// <summary>A blank component of that type on a placeholder; null on other objects or for types that can't be made.</summary>
+		/// <summary>A blank component of that type on a placeholder; null on other objects, on a closed root or for types that can't be made.</summary>
 		internal static Component MakeComponent(GameObject go, Type type) {
-			if (!go.isPlaceholder || go.destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) {
+			if (!go.isPlaceholder || go.destroyed || go.closed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) {
 				return null;
 			}
 			// One the prefab held would have started with the object's scripts: made for a lookup after they

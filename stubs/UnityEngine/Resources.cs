@@ -10,7 +10,7 @@ namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
 	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
-	/// an array or list the inspector wires, <c>closed</c> for a root that has only the objects the file names under it); art (textures, sprites,
+	/// an array or list the inspector wires, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring

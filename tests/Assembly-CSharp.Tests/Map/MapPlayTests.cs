@@ -93,10 +93,16 @@ namespace AssemblyCSharp.Tests.Map
 			// The castle's experience takes the player to level 2.
 			EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(2f);
-			TapFlag("territory1002/mission10003");
+			TapFlag("territory1001/mission10001");
+
+			// The camp's territory holds three missions in view: a card for each.
+			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
+			Assert.Equal(3, popup.GetComponentsInChildren<TerritoryInfoCardView>(true).Length);
+			Tap("UI Root/popups3DPanel/slot0/TerritoryInfoPopup(Clone)/CloseButton(Clone)");
+			Tap("Map/MapManager/territory1002/mission10003");
 
 			// The castle's territory holds the castle alone: its main mission, the player's.
-			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
+			popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
 			TerritoryInfoCard card = (TerritoryInfoCard)Assert.Single(popup.GetComponentsInChildren<TerritoryInfoCardView>(true)).Card;
 			Assert.Equal(Team.Blue, card.Team);
 			Assert.True(card.BigIcon);
