@@ -134,10 +134,11 @@ namespace UnityEngine {
 			return GetComponentInChildren(type, false);
 		}
 
-		/// <summary>Depth first, this object first; only active objects unless <paramref name="includeInactive"/>.</summary>
+		/// <summary>Depth first, this object first; only active objects unless <paramref name="includeInactive"/>. A placeholder
+		/// makes engine and plugin parts on demand, not the game's scripts, which its prefab file names.</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive) {
 			Component found = FindInChildren(this, type, includeInactive);
-			return found != null ? found : Placeholders.MakeComponent(this, type);
+			return found != null || !Placeholders.StandIn(type) ? found : Placeholders.MakeComponent(this, type);
 		}
 
 		static Component FindInChildren(GameObject go, Type type, bool includeInactive) {

@@ -76,7 +76,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>The engine's and the plugins' stand-ins: their fields are their own state, not wiring made in the editor.</summary>
-		static bool StandIn(Type type) {
+		internal static bool StandIn(Type type) {
 			string assembly = type.Assembly.GetName().Name;
 			return assembly == "UnityEngine" || assembly == "Plugins";
 		}

@@ -77,6 +77,10 @@ namespace AssemblyCSharp.Tests.Map
 			Tap("btnContinue", 30f);
 
 			Assert.Equal("Map", World);
+			// The map's HUD alone: the combat's went with its world.
+			Transform hud = GameObject.Find("UI Root/hudPanel").transform;
+			Assert.Equal(1, hud.childCount);
+			Assert.Equal("MapHUD(Clone)", hud.GetChild(0).name);
 			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsMissionOwned(MapTest.Camp));
 			// The castle the camp discovers is in view.
 			Assert.True(GameObject.Find("Map/MapManager/territory1002/mission10003").activeInHierarchy);
