@@ -45,6 +45,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.True(combat.MultiplayerCombat);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 1f);
+				Tap("StartCombatBtn", 0f);
 				SquadCombatTests.FightByTaps(combat);
 
 				Assert.True(GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>().Won);

@@ -51,12 +51,22 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		/// <summary>
-		/// Starts the fight deployed and, on each of the user's turns, taps his first squad, then the
-		/// opponent's first, until the fight ends.
+		/// Runs the fight until the user's turn.
+		/// </summary>
+		private static void RunToTheUsersTurn(CombatManager combat)
+		{
+			for (int i = 0; i < 100 && !(combat.IsUserTurn && combat.CanSelectCombatAction); i++)
+			{
+				EngineHost.Run(0.5f);
+			}
+		}
+
+		/// <summary>
+		/// On each of the user's turns, taps his first squad, then the opponent's first, until the
+		/// fight ends.
 		/// </summary>
 		internal static void FightByTaps(CombatManager combat)
 		{
-			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
 			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
 			{
 				EngineHost.Run(0.5f);
@@ -71,7 +81,7 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		[Fact]
-		public void AMissionFoughtWithTheTrainedSamuraiEndsInItsResultPopupAndGoesBackToTheMap()
+		public void AMissionFoughtWithTheTrainedSamuraiAndAFireballEndsInItsResultPopupAndGoesBackToTheMap()
 		{
 			PlayToTheTown();
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
@@ -91,6 +101,17 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(1f);
 			Assert.Equal(new[] { 6101 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+
+			// On his first turn he buys a fireball and casts it on the bandit.
+			RunToTheUsersTurn(combat);
+			EngineHost.Tap(GameObject.Find("SelectSpellBtn"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+			EngineHost.Run(5f);
+			Assert.InRange(combat.Opponent.Units[0].Hp, 0, 35);
 			FightByTaps(combat);
 
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();

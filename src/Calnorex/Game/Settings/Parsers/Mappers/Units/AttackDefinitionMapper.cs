@@ -86,7 +86,7 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Units
                 damageTypes.Add(ResistancesDefinitionMapper.ParseDamageType(damageType));
             }
 
-            BuffDefinition buff = null;
+            BuffDefinition buff = BuffDefinition.Empty();
             if (source.Buff != null)
             {
                 BuffDto buffDto = source.Buff;
@@ -106,7 +106,7 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Units
                     MapperFactory.Get<ResistancesDefinitionMapper>().Map(buffDto.Resistances), modifiers);
             }
 
-            // A status applies every time and lasts until it ends on its own unless told otherwise;
+            // A status without a buff has the neutral one. A status applies every time and lasts until it ends on its own unless told otherwise;
             // it goes with the unit that dies.
             return new StatusDefinition(source.Name, source.StatusClass, source.Type, CsvHelper.GetLowerStringsSet(source.Overrides), damageTypes,
                 source.Chance ?? 100, source.Duration, source.RemoveOnDeath ?? true, ParseMinDamage(source.ApplyValue), ParseMaxDamage(source.ApplyValue),
