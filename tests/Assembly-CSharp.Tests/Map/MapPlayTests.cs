@@ -5,6 +5,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
@@ -189,6 +190,32 @@ namespace AssemblyCSharp.Tests.Map
 			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(20f);
 			Assert.Equal("Map", World);
+		}
+
+		[Fact]
+		public void ASeaFightAbandonedIsLostAndTheShipKept()
+		{
+			TapFlag("seaRoute201/mission20001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 2f);
+			Tap("btnAccept", 20f);
+
+			// Back on the map with the route still the enemy's, and no error to tell.
+			Assert.Equal("Map", World);
+			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
+		}
+
+		[Fact]
+		public void TheShipIsEquippedAtTheDockForCoins()
+		{
+			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
+			Assert.IsType<ShipPopup>(Popups.Current);
+			// The cannons, for 50 of the new player's 100 coins.
+			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)/btnBuy");
+
+			Assert.Equal(new[] { DockTests.Cannons }, Context.Instance.GetObject<ShipFacade>("shipFacade").GetEquippedItems());
+			Assert.Equal("50", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 		}
 	}
 }
