@@ -1,5 +1,6 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
@@ -23,6 +24,24 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>
+		/// Runs the body with the profile's switches replaced by these, and puts them back (the
+		/// profile loads once a process).
+		/// </summary>
+		internal static void WithSwitches(System.Action body, params string[] switches)
+		{
+			string[] kept = ProfileSettings.Switches;
+			ProfileSettings.Switches = switches;
+			try
+			{
+				body();
+			}
+			finally
+			{
+				ProfileSettings.Switches = kept;
+			}
+		}
+
 		/// <summary>A new player's start, through the main menu's Play, to the town.</summary>
 		internal static void PlayToTheTown()
 		{
@@ -31,8 +50,38 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>
+		/// Runs the fight until the user's turn.
+		/// </summary>
+		private static void RunToTheUsersTurn(CombatManager combat)
+		{
+			for (int i = 0; i < 100 && !(combat.IsUserTurn && combat.CanSelectCombatAction); i++)
+			{
+				EngineHost.Run(0.5f);
+			}
+		}
+
+		/// <summary>
+		/// On each of the user's turns, taps his first squad, then the opponent's first, until the
+		/// fight ends.
+		/// </summary>
+		internal static void FightByTaps(CombatManager combat)
+		{
+			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
+			{
+				EngineHost.Run(0.5f);
+				if (combat.IsUserTurn && combat.CanSelectCombatAction)
+				{
+					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+					EngineHost.Run(0.5f);
+					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+				}
+			}
+			EngineHost.Run(10f);
+		}
+
 		[Fact]
-		public void AMissionFoughtWithTheTrainedSamuraiEndsInItsResultPopupAndGoesBackToTheMap()
+		public void AMissionFoughtWithTheTrainedSamuraiAndAFireballEndsInItsResultPopupAndGoesBackToTheMap()
 		{
 			PlayToTheTown();
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
@@ -53,17 +102,17 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(1f);
 			Assert.Equal(new[] { 6101 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
 			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
-			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
-			{
-				EngineHost.Run(0.5f);
-				if (combat.IsUserTurn && combat.CanSelectCombatAction)
-				{
-					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
-					EngineHost.Run(0.5f);
-					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
-				}
-			}
-			EngineHost.Run(10f);
+
+			// On his first turn he buys a fireball and casts it on the bandit.
+			RunToTheUsersTurn(combat);
+			EngineHost.Tap(GameObject.Find("SelectSpellBtn"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+			EngineHost.Run(5f);
+			Assert.InRange(combat.Opponent.Units[0].Hp, 0, 35);
+			FightByTaps(combat);
 
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
 			Assert.True(result.Won);
