@@ -6,6 +6,7 @@ using Calnorex.Game.Loading;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
+using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
 using Calnorex.Game.Facades.Items;
@@ -197,20 +198,38 @@ namespace AssemblyCSharp.Tests.Meta
 
 		/// <summary>
 		/// Once the summon balls' tutorial raises its counter, the shrine draws its offer and
-		/// opens the shop with its three balls.
+		/// opens the shop with its three balls; one bought for gems plays its cinematic, whose
+		/// button shows the units summoned and then ends it, and the units go to the war temple.
 		/// </summary>
 		[Fact]
-		public void AfterItsTutorialTheSummonBallShrineOpensTheShop()
+		public void ASummonBallBoughtAtTheShrinePlaysItsCinematicAndSummonsItsUnits()
 		{
 			StartTown();
 			Context.Instance.GetObject<CounterFacade>("counterFacade").IncrementCounter(SummonBallFacade.TutorialCounter);
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<Stat>(StatUnit.Credits).Add(20);
+			statsService.UpdateStats(stats);
+			IStockService stock = Context.Instance.GetObject<IStockService>("stockService");
+			int units = stock.GetStorageUsedCapacity("warTemple");
 			EngineHost.Run(1f);
-
 			EngineHost.Tap(GameObject.Find("ItemsRoot/SummonBallShrine/SummonBallShrine(Clone)/MainCollider"));
 			EngineHost.Run(3f);
-
 			SummonBallsPopup shop = (SummonBallsPopup)popups.Current;
-			Assert.Equal(3, shop.SlotsGrid.GetComponentsInChildren<SummonBallSlotView>().Length);
+			SummonBallSlotView[] balls = shop.SlotsGrid.GetComponentsInChildren<SummonBallSlotView>();
+			Assert.Equal(3, balls.Length);
+
+			EngineHost.Tap(balls[0].BtnGO);
+			EngineHost.Run(5f);
+			SummonBallsCinematic cinematic = Object.FindObjectOfType<SummonBallsCinematic>();
+			EngineHost.Tap(cinematic.BtnOk);
+			EngineHost.Run(10f);
+			EngineHost.Tap(cinematic.BtnOk);
+			EngineHost.Run(10f);
+
+			Assert.Null(Object.FindObjectOfType<SummonBallsCinematic>());
+			Assert.True(statsService.GetStats().GetStat<IStat>(StatUnit.Credits).Value < 20);
+			Assert.True(stock.GetStorageUsedCapacity("warTemple") > units);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Daos.Stocks;
 using Calnorex.Commons.Events;
@@ -6,8 +7,10 @@ using Calnorex.Commons.Events.Stocks;
 using Calnorex.Commons.Models.Capabilities.Stocks;
 using Calnorex.Commons.Models.Items.Definitions;
 using Calnorex.Commons.Models.Stocks;
+using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Services.Commerce;
 using Calnorex.Commons.Services.Counters;
+using Calnorex.Commons.Services.States;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Items;
@@ -157,11 +160,14 @@ namespace Calnorex.Commons.Services.Stocks
 			return GetStorageFullCapacity (storageName) - GetStorageUsedCapacity (storageName);
 		}
 
+		/// <summary>
+		/// What the item gives goes in the context's rewards, where the command's result reads it.
+		/// </summary>
 		private void GiveConsumableReward (int code, int quantity, IOperationContext context)
 		{
 			IConsumable consumable = GetDefinition (code).GetCapability<IConsumable> ();
 			if (consumable != null && consumable.Reward != null) {
-				TradeService.ProcessReward (consumable.Reward, context, quantity);
+				context.Put (StateService.RewardsKey, new List<ITradeValue> (TradeService.ProcessReward (consumable.Reward, context, quantity)));
 			}
 		}
 
