@@ -15,7 +15,7 @@ namespace UnityEngine {
 		/// <summary>Made from a prefab or by the player's scene table: missing children and components are made blank on first use.</summary>
 		internal bool isPlaceholder;
 
-		/// <summary>A prefab whose file says <c>closed</c>: the objects under it are those the file names, none is made blank on a lookup.</summary>
+		/// <summary>A prefab whose file says <c>closed</c>: its components and the objects under it are those the file names, none is made blank on a lookup.</summary>
 		internal bool closed;
 
 		/// <summary>How many blank children made for serialized fields this one sits under (0: none).</summary>
@@ -134,10 +134,11 @@ namespace UnityEngine {
 			return GetComponentInChildren(type, false);
 		}
 
-		/// <summary>Depth first, this object first; only active objects unless <paramref name="includeInactive"/>.</summary>
+		/// <summary>Depth first, this object first; only active objects unless <paramref name="includeInactive"/>. A placeholder
+		/// makes engine and plugin parts on demand, not the game's scripts, which its prefab file names.</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive) {
 			Component found = FindInChildren(this, type, includeInactive);
-			return found != null ? found : Placeholders.MakeComponent(this, type);
+			return found != null || !Placeholders.StandIn(type) ? found : Placeholders.MakeComponent(this, type);
 		}
 
 		static Component FindInChildren(GameObject go, Type type, bool includeInactive) {

@@ -5,6 +5,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
@@ -76,6 +77,10 @@ namespace AssemblyCSharp.Tests.Map
 			Tap("btnContinue", 30f);
 
 			Assert.Equal("Map", World);
+			// The map's HUD alone: the combat's went with its world.
+			Transform hud = GameObject.Find("UI Root/hudPanel").transform;
+			Assert.Equal(1, hud.childCount);
+			Assert.Equal("MapHUD(Clone)", hud.GetChild(0).name);
 			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsMissionOwned(MapTest.Camp));
 			// The castle the camp discovers is in view.
 			Assert.True(GameObject.Find("Map/MapManager/territory1002/mission10003").activeInHierarchy);
@@ -92,10 +97,16 @@ namespace AssemblyCSharp.Tests.Map
 			// The castle's experience takes the player to level 2.
 			EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(2f);
-			TapFlag("territory1002/mission10003");
+			TapFlag("territory1001/mission10001");
+
+			// The camp's territory holds three missions in view: a card for each.
+			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
+			Assert.Equal(3, popup.GetComponentsInChildren<TerritoryInfoCardView>(true).Length);
+			Tap("UI Root/popups3DPanel/slot0/TerritoryInfoPopup(Clone)/CloseButton(Clone)");
+			Tap("Map/MapManager/territory1002/mission10003");
 
 			// The castle's territory holds the castle alone: its main mission, the player's.
-			TerritoryInfoPopup popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
+			popup = Assert.IsType<TerritoryInfoPopup>(Popups.Current);
 			TerritoryInfoCard card = (TerritoryInfoCard)Assert.Single(popup.GetComponentsInChildren<TerritoryInfoCardView>(true)).Card;
 			Assert.Equal(Team.Blue, card.Team);
 			Assert.True(card.BigIcon);
@@ -189,6 +200,32 @@ namespace AssemblyCSharp.Tests.Map
 			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(20f);
 			Assert.Equal("Map", World);
+		}
+
+		[Fact]
+		public void ASeaFightAbandonedIsLostAndTheShipKept()
+		{
+			TapFlag("seaRoute201/mission20001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 2f);
+			Tap("btnAccept", 20f);
+
+			// Back on the map with the route still the enemy's, and no error to tell.
+			Assert.Equal("Map", World);
+			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
+		}
+
+		[Fact]
+		public void TheShipIsEquippedAtTheDockForCoins()
+		{
+			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
+			Assert.IsType<ShipPopup>(Popups.Current);
+			// The cannons, for 50 of the new player's 100 coins.
+			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)/btnBuy");
+
+			Assert.Equal(new[] { DockTests.Cannons }, Context.Instance.GetObject<ShipFacade>("shipFacade").GetEquippedItems());
+			Assert.Equal("50", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 		}
 	}
 }
