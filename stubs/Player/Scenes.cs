@@ -72,7 +72,7 @@ namespace Player {
 			["CombatAnimationTest"] = new[] { "CombatAnimationTest: CombatAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["BuildingsTest"] = new[] { "BuildingsTest: BuildingsTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
 			["UnitsAnimationTest"] = new[] { "UnitsAnimationTest: UnitsAnimationTestController", "Camera: Camera #MainCamera", "ItemsRoot: ItemsRootController" },
-			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "Camera: Camera #MainCamera" },
+			["IntroTest"] = new[] { "IntroTest: IntroTestManager", "IntroTest/UnitsPlaceholder/Samurai: ActorViewController Animator", "Camera: Camera #MainCamera" },
 		};
 
 		/// <summary>What the editor wired between a scene's objects: the main menu's buttons call it; the combat
