@@ -335,7 +335,7 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
 
     protected virtual void OnUpgrade()
     {
-        if (CanUpgrade)
+        if (InUpgradeState)
         {
             Facade.TryInteract(Id, Trigger.upgrade, HandleTryUpgradeResult);
         }

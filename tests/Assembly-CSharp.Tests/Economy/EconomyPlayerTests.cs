@@ -127,5 +127,32 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
 		}
+
+		[Fact]
+		public void ASecondUpgradeWhileTheOnlyBuilderWorksOffersABuilderThatTheUnpaidStoreLeavesUnbought()
+		{
+			PlayToTheTown();
+			UILabel builders = GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topCenterAnchor/builders/count").GetComponent<UILabel>();
+			Assert.Equal("1/1", builders.text);
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAction");
+			Assert.Equal("0/1", builders.text);
+
+			// The second rice field (item 18): its upgrade finds no free builder.
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			EngineHost.Tap(((MonoBehaviour)items.GetItemControllerById(18)).transform.Find("RiceField(Clone)/MainCollider").gameObject);
+			EngineHost.Run(3f);
+			Tap("btnAction");
+			EngineHost.Tap(GameObject.Find("ConstructorAlert(Clone)").transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+
+			// A builder costs gems, and there are none: the gems popup; the store answers unpaid.
+			EngineHost.Tap(FirstGemsPack);
+			EngineHost.Run(3f);
+			Assert.Null(GameObject.Find("GetMoreDiamonds(Clone)"));
+			Assert.Equal("0", Credits);
+			Assert.Equal("0/1", builders.text);
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(18));
+		}
 	}
 }

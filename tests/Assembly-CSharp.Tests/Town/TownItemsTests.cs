@@ -55,7 +55,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(16, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(18, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
