@@ -59,7 +59,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(17, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(19, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -187,12 +187,12 @@ namespace AssemblyCSharp.Tests.Town
 
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
-			Assert.Equal("Producing", items.GetCurrentBaseStateName(18));
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(19));
 			EngineHost.Run(60f);
 			EngineHost.Tap(tower);
 			EngineHost.Run(5f);
 
-			Assert.Equal("Waiting", items.GetCurrentBaseStateName(18));
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(19));
 			Assert.Equal(1, items.GetItemStockQuantityByCode(6501));
 		}
 
