@@ -9,7 +9,7 @@ namespace AssemblyCSharp.Tests.Combat
 {
 	public class ArenaTests : CoreTest
 	{
-		private static void Tap(string name, float seconds)
+		internal static void Tap(string name, float seconds)
 		{
 			EngineHost.Tap(GameObject.Find(name));
 			EngineHost.Run(seconds);

@@ -1,0 +1,83 @@
+using AssemblyCSharp.Tests.Core;
+using Calnorex.Commons.Facades.Counters;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
+using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
+using Calnorex.Game.Combat;
+using Calnorex.Game.Facades.Dungeons;
+using Calnorex.Game.Models.Units;
+using UnityEngine;
+using Xunit;
+
+namespace AssemblyCSharp.Tests.Combat
+{
+	public class DungeonTests : CoreTest
+	{
+		private const string Gate = "ItemsRoot/UnderworldGate/UnderworldGate(Clone)/MainCollider";
+
+		private static PopupManager Popups
+		{
+			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
+		}
+
+		[Fact]
+		public void TheGateOpenedAtLevelFiveLeadsThroughTheSelectorAndTheDungeonsRoomsToItsCompletion()
+		{
+			// A saved game at level 5, its dungeons tutorial done.
+			SquadCombatTests.PlayToTheTown();
+			Context.Instance.GetObject<CounterFacade>("counterFacade").SetCounter(DungeonsFacade.TutorialCounter, 1);
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(500);
+			statsService.UpdateStats(stats);
+			EngineHost.Run(3f);
+			while (Popups.Current is LevelUpPopup)
+			{
+				EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
+				EngineHost.Run(2f);
+			}
+
+			// The gate's rocks cleared (its upgrade from its menu, then a tap once it is ready); the
+			// open gate leads to the selector, whose one floor is fought.
+			ArenaTests.Tap(Gate, 3f);
+			ArenaTests.Tap("btnAction", 61f);
+			ArenaTests.Tap(Gate, 10f);
+			ArenaTests.Tap(Gate, 5f);
+			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
+			ArenaTests.Tap("UI Root/popups3DPanel/slot0/DungeonSelectorPopup(Clone)/LevelsGrid/DungeonSelectorLevelItem(Clone)/btnFight", 30f);
+			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+			Assert.True(combat.MissionData.IsDungeon);
+
+			// Both samurai deployed for two rooms; the warning of too few units accepted.
+			ArenaTests.Tap("AddInfantryBtn", 1f);
+			ArenaTests.Tap("btnApply", 1f);
+			ArenaTests.Tap("AddInfantryBtn", 1f);
+			ArenaTests.Tap("btnApply", 1f);
+			ArenaTests.Tap("StartCombatBtn", 0.5f);
+			ArenaTests.Tap("btnAccept", 0.5f);
+
+			// Room after room, each squad of his on the first enemy standing.
+			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
+			{
+				EngineHost.Run(0.5f);
+				Unit enemy = combat.Opponent.Units.Find(unit => unit.Hp > 0);
+				if (combat.IsUserTurn && combat.CanSelectCombatAction && enemy != null)
+				{
+					foreach (Unit squad in combat.User.Units.FindAll(unit => unit.Hp > 0))
+					{
+						EngineHost.Tap(squad.squad.View.gameObject);
+						EngineHost.Run(0.2f);
+					}
+					EngineHost.Tap(enemy.squad.View.gameObject);
+				}
+			}
+			EngineHost.Run(10f);
+
+			// The boss of the second room beaten: the dungeon is completed and its chest stands there.
+			Assert.Equal(1, combat.Opponent.WaveIdx);
+			Assert.True(Context.Instance.GetObject<DungeonsFacade>("dungeonsFacade").IsDungeonCompleted(1));
+			Assert.NotNull(GameObject.Find("ItemsRoot/BigRewardChest"));
+		}
+	}
+}
