@@ -1,5 +1,8 @@
 // Stands in for the Unity engine: Animator, AnimatorStateInfo, AnimationCurve and ParticleSystem. They keep the
-// state the code sets and let it run its course in game time; nothing is drawn.
+// state the code sets and let it run its course in game time; nothing is drawn. The clips are missing art, so the
+// animation events a state's clip raises are named in its prefab file (a line `child/path.events = State:
+// Function(text), Function(text); State: ...`); the Animator raises them in order, spread evenly over the state's
+// length, after each frame's Update.
 using System;
 using System.Collections.Generic;
 
@@ -26,13 +29,22 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A state played lasts <see cref="StateLength"/> seconds of game time at speed 1, then the animator
-	/// goes back to its entry state (no name).</summary>
+	/// goes back to its entry state (no name). The n events of a state's clip fall at 1/(n+1), 2/(n+1), ... of it.</summary>
 	public class Animator : Behaviour {
 		internal const float StateLength = 1f;
+
+		static readonly List<Animator> raising = new List<Animator>();
+
+		/// <summary>The events of the states' clips, as a prefab file names them: <c>State: Function(text), Function; State: ...</c>.
+		/// Each calls that function with its text on the scripts of the animator's object, as a clip's AnimationEvent does.</summary>
+		[SerializeField]
+		internal string events;
 
 		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 		string state;
 		float stateStart;
+		int raised;
+		bool listed;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public bool applyRootMotion { get; set; }
@@ -49,6 +61,11 @@ namespace UnityEngine {
 		public void PlayInFixedTime(string stateName, int layer, float fixedTime) {
 			state = stateName;
 			stateStart = Time.time - (float.IsInfinity(fixedTime) ? 0f : fixedTime) / Mathf.Max(speed, 1E-4f);
+			raised = Due();
+			if (events != null && !listed) {
+				listed = true;
+				raising.Add(this);
+			}
 		}
 
 		public void CrossFade(string stateName, float normalizedTransitionDuration) {
@@ -61,6 +78,45 @@ namespace UnityEngine {
 				state = null;
 			}
 			return new AnimatorStateInfo(state, StateLength, state == null ? 0f : elapsed / StateLength);
+		}
+
+		/// <summary>Raises the events whose time has come in each animator's state; called by the frame after Update.</summary>
+		internal static void RaiseEvents() {
+			Animator[] all = raising.ToArray();
+			raising.Clear();
+			foreach (Animator animator in all) {
+				animator.listed = false;
+				if (animator != null && animator.state != null) {
+					string playing = animator.state;
+					string[] clip = animator.Clip(playing);
+					for (int due = animator.Due(); animator.raised < due && animator.state == playing; animator.raised++) {
+						string e = clip[animator.raised].Trim();
+						int open = e.IndexOf('(');
+						Messages.Send(animator.gameObject, open < 0 ? e : e.Substring(0, open).Trim(), open < 0 ? null : e.Substring(open + 1).TrimEnd(')').Trim());
+					}
+					if (!animator.listed && animator.raised < animator.Clip(animator.state).Length) {
+						animator.listed = true;
+						raising.Add(animator);
+					}
+				}
+			}
+		}
+
+		/// <summary>The events of that state's clip as the prefab file names them.</summary>
+		string[] Clip(string stateName) {
+			foreach (string clip in (events ?? string.Empty).Split(';')) {
+				int colon = clip.IndexOf(':');
+				if (colon > 0 && new AnimatorStateInfo(stateName, 0f, 0f).IsName(clip.Substring(0, colon).Trim())) {
+					return clip.Substring(colon + 1).Split(',');
+				}
+			}
+			return new string[0];
+		}
+
+		/// <summary>How many of the state's events its time has passed.</summary>
+		int Due() {
+			int count = Clip(state).Length;
+			return Mathf.Clamp((int)((Time.time - stateStart) * speed / StateLength * (count + 1)), 0, count);
 		}
 
 		public void SetInteger(string name, int value) {

@@ -17,7 +17,7 @@
 //   Roots()             the root objects of the loaded scene(s), in order, for printing
 //   QuitRequested       set once the game called Application.Quit
 //
-// Frame order: Start for new scripts, FixedUpdate and physics steps, Update, coroutines, LateUpdate, scene
+// Frame order: Start for new scripts, FixedUpdate and physics steps, Update, animation events, coroutines, LateUpdate, scene
 // loads, OnGUI, end-of-frame coroutines, destroys. Instantiate copies public and [SerializeField] fields, as Unity does (and, for the
 // engine's own components, the state behind their properties). On a placeholder, Transform.Find and
 // GetComponent(InChildren) make what they miss; GetComponents looks without making.

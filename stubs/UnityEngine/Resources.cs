@@ -10,7 +10,7 @@ namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
 	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
-	/// an array or list the inspector wires, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
+	/// an array or list the inspector wires, <c>child/path.events = State: Function(text), ...</c> for the events an Animator's missing clips raise, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
@@ -175,7 +175,8 @@ namespace UnityEngine {
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
-		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does.</summary>
+		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does
+		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();

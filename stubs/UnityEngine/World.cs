@@ -259,7 +259,7 @@ namespace UnityEngine {
 
 		#region Frame
 
-		/// <summary>One frame: Start, FixedUpdate and physics steps, Update, coroutines, LateUpdate, scene loads, OnGUI, end-of-frame coroutines, destroys.</summary>
+		/// <summary>One frame: Start, FixedUpdate and physics steps, Update, animation events, coroutines, LateUpdate, scene loads, OnGUI, end-of-frame coroutines, destroys.</summary>
 		internal static void Frame() {
 			Time.Advance();
 			Input.BeginFrame();
@@ -275,6 +275,7 @@ namespace UnityEngine {
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			Call("Update", true);
+			Animator.RaiseEvents();
 			Coroutines.Resume(false);
 			Call("LateUpdate", true);
 			SceneManagement.SceneManager.RunLoads();

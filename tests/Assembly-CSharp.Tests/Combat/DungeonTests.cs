@@ -22,7 +22,7 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		[Fact]
-		public void TheGateOpenedAtLevelFiveLeadsThroughTheSelectorAndTheDungeonsRoomsToItsCompletion()
+		public void TheGateOpenedAtLevelFiveLeadsThroughTheSelectorAndTheDungeonsRoomsToItsChestAndBackToTheSelector()
 		{
 			// A saved game at level 5, its dungeons tutorial done.
 			SquadCombatTests.PlayToTheTown();
@@ -78,6 +78,17 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.Equal(1, combat.Opponent.WaveIdx);
 			Assert.True(Context.Instance.GetObject<DungeonsFacade>("dungeonsFacade").IsDungeonCompleted(1));
 			Assert.NotNull(GameObject.Find("ItemsRoot/BigRewardChest"));
+
+			// The chest opened by a tap: its clip's events let its rewards out, then the result popup.
+			ArenaTests.Tap("ItemsRoot/BigRewardChest/BigRewardChest(Clone)/colliders/box", 5f);
+			CombatResultPopup result = Assert.IsType<CombatResultPopup>(Popups.Current);
+			Assert.True(result.Won && result.Dungeon);
+
+			// The completion's cinematic shows its first-time reward, then the selector is back.
+			ArenaTests.Tap("btnContinue", 3f);
+			Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
+			EngineHost.Run(15f);
+			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
 		}
 	}
 }
