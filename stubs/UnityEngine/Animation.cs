@@ -89,8 +89,8 @@ namespace UnityEngine {
 				if (animator != null && animator.state != null) {
 					string playing = animator.state;
 					string[] clip = animator.Clip(playing);
-					for (int due = animator.Due(); animator.raised < due && animator.state == playing; animator.raised++) {
-						string e = clip[animator.raised].Trim();
+					for (int due = animator.Due(); animator.raised < due && animator.state == playing;) {
+						string e = clip[animator.raised++].Trim();
 						int open = e.IndexOf('(');
 						Messages.Send(animator.gameObject, open < 0 ? e : e.Substring(0, open).Trim(), open < 0 ? null : e.Substring(open + 1).TrimEnd(')').Trim());
 					}
