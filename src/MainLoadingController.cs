@@ -1,6 +1,7 @@
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Loading;
 using Calnorex.Commons.Models.Views.Game;
+using Calnorex.Commons.Services.Switches;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Loading;
 
@@ -107,6 +108,11 @@ public class MainLoadingController : Actor
         if (Context.Instance.GetObject<FightModeFacade>("fightModeFacade").IsModeEnabled())
         {
             worldLoader.AddTask(WORLD, new TestFightModeLoadingTask());
+        }
+        // The training arena, likewise, with the switch "test.trainingMode".
+        else if (Context.Instance.GetObject<ISwitchService>("switchService").IsEnabled("test.trainingMode"))
+        {
+            worldLoader.AddTask(WORLD, new TrainingModeLoadingTask());
         }
         else if (ShowIntroTask.ShouldShowIntro())
         {

@@ -77,5 +77,32 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.True(EngineHost.QuitRequested);
 			}, "test.skipServer", "test.fightMode");
 		}
+
+		[Fact]
+		public void TheTrainingModeStartsFromPlayIntoTheTrainingArenaAndGoesBackToTheTown()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+				EngineHost.Run(30f);
+				WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
+				Assert.Equal("Combat", switcher.CurrentWorldId);
+				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+				Assert.Equal("trainingarena", combat.CustomCombatDef.Name);
+
+				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("btnApply"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("btnAccept"));
+				SquadCombatTests.FightByTaps(combat);
+				EngineHost.Tap(GameObject.Find("btnContinue"));
+				EngineHost.Run(30f);
+				Assert.Equal("Town", switcher.CurrentWorldId);
+			}, "test.skipServer", "test.trainingMode");
+		}
 	}
 }
