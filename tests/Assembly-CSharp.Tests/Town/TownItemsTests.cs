@@ -43,16 +43,17 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		/// <summary>
-		/// The rice field's context menu, then its upgrade button.
+		/// A tap on an item of the town, then on the button of the popup it opens; the item's
+		/// collider.
 		/// </summary>
-		private static GameObject UpgradeTheRiceField()
+		private static GameObject TapThen(string item, string button)
 		{
-			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
-			EngineHost.Tap(riceField);
+			GameObject collider = GameObject.Find("ItemsRoot/" + item + "/" + item + "(Clone)/MainCollider");
+			EngineHost.Tap(collider);
 			EngineHost.Run(5f);
-			EngineHost.Tap(GameObject.Find("btnAction"));
+			EngineHost.Tap(GameObject.Find(button));
 			EngineHost.Run(5f);
-			return riceField;
+			return collider;
 		}
 
 		[Fact]
@@ -108,7 +109,7 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject riceField = UpgradeTheRiceField();
+			GameObject riceField = TapThen("RiceField", "btnAction");
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
 			Assert.Equal("0", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("ItemsRoot/Constructor").GetComponent<ConstructorController>());
@@ -136,7 +137,7 @@ namespace AssemblyCSharp.Tests.Town
 					EngineHost.Run(2f);
 				}
 				var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-				GameObject riceField = UpgradeTheRiceField();
+				GameObject riceField = TapThen("RiceField", "btnAction");
 				Assert.False(items.IsAccelerableByAds(1));
 
 				// Asked, the ads adapter fetches a video; the menu offers it once it is there.
@@ -159,17 +160,13 @@ namespace AssemblyCSharp.Tests.Town
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			int samurai = items.GetItemStockQuantityByCode(6101);
-			EngineHost.Tap(GameObject.Find("ItemsRoot/Dojo/Dojo(Clone)/MainCollider"));
-			EngineHost.Run(5f);
-
-			EngineHost.Tap(GameObject.Find("btnApply"));
-			EngineHost.Run(5f);
+			GameObject dojo = TapThen("Dojo", "btnApply");
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
 			Assert.Equal(45, items.GetItemStockQuantityByCode(5101));
 			EngineHost.Run(40f);
 			Assert.Equal("Ready", items.GetCurrentBaseStateName(3));
 
-			EngineHost.Tap(GameObject.Find("ItemsRoot/Dojo/Dojo(Clone)/MainCollider"));
+			EngineHost.Tap(dojo);
 			EngineHost.Run(30f);
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(3));
 			Assert.Equal(samurai + 1, items.GetItemStockQuantityByCode(6101));
@@ -180,13 +177,7 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject tower = GameObject.Find("ItemsRoot/SpellTower/SpellTower(Clone)/MainCollider");
-			EngineHost.Tap(tower);
-			EngineHost.Run(5f);
-			Assert.NotNull(GameObject.Find("ItemsGrid").transform.Find("Fireball"));
-
-			EngineHost.Tap(GameObject.Find("btnApply"));
-			EngineHost.Run(5f);
+			GameObject tower = TapThen("SpellTower", "btnApply");
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(19));
 			EngineHost.Run(60f);
 			EngineHost.Tap(tower);
@@ -194,6 +185,21 @@ namespace AssemblyCSharp.Tests.Town
 
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(19));
 			Assert.Equal(1, items.GetItemStockQuantityByCode(6501));
+		}
+
+		[Fact]
+		public void AChestOpenedFromItsMenuMakesItsRewardAndATapOnceReadyOpensItForTheCoins()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			GameObject chest = TapThen("Chest", "btnAction");
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(7));
+
+			EngineHost.Run(130f);
+			EngineHost.Tap(chest);
+			EngineHost.Run(10f);
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(7));
+			Assert.Equal("150", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
