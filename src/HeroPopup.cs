@@ -309,7 +309,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 			// Weapon classes match without regard to case.
 			if (marketEquipment.EquipmentType == showingEquipmentType && (string.IsNullOrEmpty(categoryFilter) || marketEquipment.CategoryMod.Name.ToLower() == categoryFilter.ToLower()))
 			{
-				itemsInfo.Add(new HeroItemInfo(marketEquipment, heroLevel, newItem: false, infoBtnVisible: true, isUser: false, interactionEnabled: false));
+				itemsInfo.Add(new HeroItemInfo(marketEquipment, heroLevel, newItem: false, infoBtnVisible: true, isUser: true));
 			}
 		}
 		itemsInfo.Sort(EquipmentCardsSorter);
@@ -516,7 +516,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 			Dictionary<EquipmentType, Equipment> userEquippedItemsDict = GetUserEquippedItemsDict();
 			// With no selection, the item equipped in the shown slot is described; the indexer
 			// throws if that slot is empty.
-			heroItemInfo = new HeroItemInfo(userEquippedItemsDict[showingEquipmentType].Definition, heroLevel, newItem: false, infoBtnVisible: true, isUser: false, interactionEnabled: false);
+			heroItemInfo = new HeroItemInfo(userEquippedItemsDict[showingEquipmentType].Definition, heroLevel, newItem: false, infoBtnVisible: true, isUser: true);
 		}
 		SelectedEquipmentLockedContainer.SetActive(heroItemInfo.Locked && !heroItemInfo.ComingSoonLocked);
 		SelectedEquipmentComingSoonContainer.SetActive(heroItemInfo.Locked && heroItemInfo.ComingSoonLocked);

@@ -108,7 +108,7 @@ namespace AssemblyCSharp.Tests.Meta
 		{
 			HeroFacade hero = context.GetObject<HeroFacade>("heroFacade");
 			Assert.True(hero.IsHeroReady());
-			Assert.Equal(new[] { Katana }, hero.GetVisibleEquipmentItems().Select(equipment => equipment.Code));
+			Assert.Contains(Katana, hero.GetVisibleEquipmentItems().Select(equipment => equipment.Code));
 			bool? bought = null;
 
 			hero.TryBuyEquipmentItem(Katana, success => bought = success);

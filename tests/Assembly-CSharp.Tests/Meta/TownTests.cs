@@ -123,18 +123,22 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The katana equipped in the hero's popup completes an achievement, whose reward the
-		/// player collects from the sidebar, once.
+		/// The naginata bought in the hero's popup (its 50 coins paid) is equipped at once and
+		/// completes an achievement, whose 100 coins the player collects from the sidebar, once.
 		/// </summary>
 		[Fact]
 		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
 		{
 			HeroPopup hero = OpenTheHeroAtHisAltar();
 			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
-			EngineHost.Tap(hero.ItemsGrid.GetComponentInChildren<HeroPopupItem>().BtnMainContainer);
+			HeroPopupItem naginata = hero.ItemsGrid.GetComponentsInChildren<HeroPopupItem>().Single(item => !item.IsEmpty && item.ItemInfo.ViewDef.Name == "Naginata");
+			EngineHost.Tap(naginata.BtnMainContainer);
 			EngineHost.Run(1f);
-			EngineHost.Tap(hero.SelectedEquipmentEquipContainer.transform.Find("btnEquip").gameObject);
+			Assert.False(hero.SelectedEquipmentEquipContainer.activeSelf);
+			EngineHost.Tap(hero.SelectedEquipmentBuyContainer.transform.Find("btnBuy").gameObject);
 			EngineHost.Run(1f);
+			Assert.Equal(50, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
+			Assert.True(naginata.ItemInfo.Equipped);
 			hero.ApplyPressed();
 			EngineHost.Run(2f);
 			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
@@ -149,7 +153,7 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(collect);
 			EngineHost.Run(1f);
 
-			Assert.Equal(200, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
+			Assert.Equal(150, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
 			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
 		}
 

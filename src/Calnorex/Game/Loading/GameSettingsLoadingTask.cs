@@ -4,9 +4,11 @@ using Calnorex.Commons.Loading;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Parsers.Mappers;
 using Calnorex.Commons.Settings.Parsers.Mappers.Items;
+using Calnorex.Commons.Settings.Parsers.Mappers.Locks;
 using Calnorex.Commons.Settings.Parsers.Mappers.Trades;
 using Calnorex.Game.Settings.Parsers;
 using Calnorex.Game.Settings.Parsers.Mappers.Items;
+using Calnorex.Game.Settings.Parsers.Mappers.Locks;
 using Calnorex.Game.Settings.Parsers.Mappers.Trades;
 
 namespace Calnorex.Game.Loading
@@ -60,6 +62,7 @@ namespace Calnorex.Game.Loading
 			MapperFactory.Override<RewardMapper>(new GameRewardMapper());
 			MapperFactory.Override<UserStatTradeValueMapper>(new GameUserStatTradeValueMapper());
 			MapperFactory.Override<ItemDefinitionMapper>(new GameItemDefinitionMapper());
+			MapperFactory.Override<UserStatsUnlockConditionMapper>(new GameUserStatsUnlockConditionMapper());
 		}
 		#endregion
 	}
