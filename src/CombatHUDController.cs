@@ -31,6 +31,8 @@ using Calnorex.Commons.Events.States;
 using Calnorex.Commons;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Events;
+using Calnorex.Commons.Events.Stats;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Models.Capabilities.Rarities;
 using Calnorex.Commons.Settings;
@@ -183,6 +185,7 @@ public class CombatHUDController : UpdateableActor, IHUDController
 		heroPedestal = heroFacade.GetPedestal();
 		// Hero state changes are listened to only for this pedestal's id.
 		eventManager.AddHandler<ChangeStateEventArgs>(HandleHeroStateChanged, heroPedestal.Id);
+		eventManager.AddHandler<LevelUpEventArgs>(HandleLevelUp);
 
 		// Cost polling is needed only while the hero is awake but still recovering.
 		updateHeroHealingCost = heroFacade.IsHeroAwake() && !heroFacade.IsHeroReady();
@@ -1455,6 +1458,20 @@ public class CombatHUDController : UpdateableActor, IHUDController
 		return Vector3.zero;
 	}
 
+	/// <summary>
+	/// The XP of a mission won comes as the combat ends, before the map's HUD listens: the level
+	/// reached shows its popup here, as the town's HUD shows it.
+	/// </summary>
+	private void HandleLevelUp(object sender, LevelUpEventArgs evt)
+	{
+		if (evt.Unit == StatUnit.Xp)
+		{
+			LevelUpPopup popup = popupManager.Create<LevelUpPopup>("LevelUpPopup", null);
+			popup.CurrentLevel = evt.Level;
+			popupManager.Show(popup);
+		}
+	}
+
 	public Vector3 GetCenterPosition()
 	{
 		return PermanentCenterAnchor.transform.position;
@@ -1469,6 +1486,10 @@ public class CombatHUDController : UpdateableActor, IHUDController
 		if(keyController != null)
 		{
 			keyController.OnEscapePressed.RemoveHandler(EscapePressed);
+		}
+		if (eventManager != null)
+		{
+			eventManager.RemoveHandler<LevelUpEventArgs>(HandleLevelUp);
 		}
 		RemoveCharacterSelectorPopup();
 		base.Removing();

@@ -9,6 +9,7 @@ using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
+using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.SummonBalls;
 using Calnorex.Game.Facades.Users;
@@ -155,6 +156,63 @@ namespace AssemblyCSharp.Tests.Meta
 
 			Assert.Equal(150, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
 			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// The mission of that flag on the map fought by taps, the squad and the hero deployed: each
+		/// turn a ready one of the player's strikes the first enemy; the result's button ends it.
+		/// </summary>
+		private void FightTheMission(string flag)
+		{
+			EngineHost.Tap(GameObject.Find("Map/MapManager/" + flag));
+			EngineHost.Run(5f);
+			EngineHost.Tap(popups.Current.transform.Find("FrontFace/btn").gameObject);
+			EngineHost.Run(20f);
+			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			EngineHost.Run(1f);
+			if (popups.Current is GenericConfirmationPopup)
+			{
+				EngineHost.Tap(popups.Current.transform.Find("btConfirmation/btnAccept").gameObject);
+			}
+			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
+			{
+				if (combat.IsUserTurn && combat.CanSelectCombatAction)
+				{
+					EngineHost.Tap(combat.User.Units.First(unit => unit.CanAttack).squad.View.gameObject);
+					EngineHost.Run(0.5f);
+					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+				}
+				EngineHost.Run(0.5f);
+			}
+			EngineHost.Run(10f);
+			Assert.True(((CombatResultPopup)popups.Current).Won);
+			EngineHost.Tap(GameObject.Find("btnContinue"));
+			EngineHost.Run(30f);
+		}
+
+		/// <summary>
+		/// A new player with his hero awake wins the camp and then the castle it discovers; the
+		/// castle's XP takes him to level 2, whose popup he finds on the map.
+		/// </summary>
+		[Fact]
+		public void ThePlayerWinningTheCampAndItsCastleSeesTheLevelUpPopupOnTheMap()
+		{
+			OpenTheHeroAtHisAltar().ApplyPressed();
+			EngineHost.Run(2f);
+			EngineHost.Tap(GameObject.Find("btnMap"));
+			EngineHost.Run(20f);
+
+			FightTheMission("territory1001/mission10001");
+			Assert.Null(popups.Current);
+			FightTheMission("territory1002/mission10003");
+
+			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
+			Assert.Equal(2, ((LevelUpPopup)popups.Current).CurrentLevel);
 		}
 
 		/// <summary>
