@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using Calnorex.Commons.Facades.Items;
+using Calnorex.Commons.Geometry;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Game.Items;
 
 /// <summary>
@@ -8,6 +11,23 @@ using Calnorex.Game.Items;
 /// </summary>
 public class HouseBuildingController : BuildingController
 {
+    /// <summary>
+    /// Item code of the view of the townsfolk living in a house.
+    /// </summary>
+    private const int TOWNSFOLK_CODE = 5105;
+
+    /// <summary>
+    /// The house's townsfolk comes out at the house's tile once the house stands in the town.
+    /// </summary>
+    protected override void ItemConfigured()
+    {
+        base.ItemConfigured();
+
+        var townsfolk = Context.Instance.GetObject<ItemViewFactory>("itemViewFactory").CreateViewByCode(TOWNSFOLK_CODE, new Index2(GetTilePosition().x, GetTilePosition().y), null, null) as TownsfolkController;
+        townsfolk.transform.parent = ItemsRootController.Instance.transform;
+        townsfolk.SetHome(this);
+    }
+
     /// <summary>
     /// Collects the house's reward when it is ready.
     /// </summary>

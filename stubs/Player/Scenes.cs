@@ -103,7 +103,7 @@ namespace Player {
 				UnityEngine.Object.DontDestroyOnLoad(play.transform.root.gameObject);
 			},
 			// The spots the town's camera focuses on: one over each item of the starting town, named
-			// by the item's id.
+			// by the item's id; the waypoints' links.
 			["Resources/Scenes/Fortress"] = () => {
 				var camera = GameObject.Find("Town/CameraController").GetComponent<SphereCameraController>();
 				foreach (var item in Calnorex.Commons.Settings.SettingsModel.Instance.GetSettings<Calnorex.Commons.Settings.Items.InitialItemSettings>().GridItems) {
@@ -113,6 +113,13 @@ namespace Player {
 						Rotation = Quaternion.Euler(50f, 0f, 0f),
 					});
 				}
+				// The townsfolk's walk: the two waypoints on the street before the houses, each leading to the other.
+				WaypointView first = GameObject.Find("Town/Waypoints/waypoint1").GetComponent<WaypointView>();
+				WaypointView second = GameObject.Find("Town/Waypoints/waypoint2").GetComponent<WaypointView>();
+				first.Position = new Vector3(10f, 0f, 18f);
+				second.Position = new Vector3(16f, 0f, 18f);
+				first.Outers = new List<WaypointView> { second };
+				second.Outers = new List<WaypointView> { first };
 			},
 			// The buildings whose levels the test scene shows (GamePrefabs/<name>_Lvl<level>).
 			["BuildingsTest"] = () => {

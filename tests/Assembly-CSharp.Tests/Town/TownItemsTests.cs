@@ -60,7 +60,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(19, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(21, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -227,6 +227,24 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("ItemsRoot/Granary/Granary(Clone)/MainCollider"));
 			EngineHost.Run(5f);
 			Assert.NotNull(GameObject.Find("ContextualPopup(Clone)"));
+		}
+
+		[Fact]
+		public void EachHousesTownsfolkWalksBetweenTheWaypointsAndATapOnOneShowsItsTooltip()
+		{
+			PlayToTheTown();
+			var townsfolk = GameObject.Find("ItemsRoot/Townsfolk").GetComponent<TownsfolkController>();
+			Assert.NotNull(townsfolk.Home);
+			Vector3 before = townsfolk.GetPosition();
+			EngineHost.Run(1f);
+			Vector3 after = townsfolk.GetPosition();
+			Assert.NotEqual(before.x, after.x);
+			Assert.InRange(after.x, 10f, 16f);
+			Assert.Equal(18f, after.z, 3);
+
+			EngineHost.Tap(townsfolk.transform.Find("Townsfolk(Clone)/MainCollider").gameObject);
+			EngineHost.Run(1f);
+			Assert.NotNull(townsfolk.transform.Find("Townsfolk(Clone)/iconContainer/UpcomingFeatureTooltip"));
 		}
 	}
 }
