@@ -12,10 +12,9 @@ using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
-using Calnorex.Game.Loading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
 
 namespace AssemblyCSharp.Tests.Account
 {
@@ -25,29 +24,6 @@ namespace AssemblyCSharp.Tests.Account
 	/// </summary>
 	public class MainMenuTests : CoreTest
 	{
-		/// <summary>
-		/// The offline server's mocks go in once a process; the test starts without them.
-		/// </summary>
-		private class FirstMocks : MockHttpLoadingTask
-		{
-			public static void Forget()
-			{
-				done = false;
-				HttpFactory.MockFactory = null;
-			}
-		}
-
-		/// <summary>
-		/// The player's start, until the main menu shows.
-		/// </summary>
-		private static void StartToTheMenu()
-		{
-			FirstMocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-		}
-
 		/// <summary>
 		/// From the menu: Play, and the town's settings popup opened from its HUD.
 		/// </summary>
@@ -68,7 +44,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			var sounds = Context.Instance.GetObject<SoundManager>();
 			Assert.False(sounds.SoundsMuted);
 
@@ -83,7 +59,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void TheBackKeyAsksToQuitAndOnlyTheConfirmationQuits()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Run(0.5f);
@@ -103,7 +79,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void SigningInFromTheMenuOrTheSettingsAnswersNotSignedInAndThePlayerStaysAGuest()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").SendMessage("OnClick");
 			EngineHost.Run(1f);
 			Popups.Current.transform.Find("btnClose").SendMessage("OnClick");
@@ -121,7 +97,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void APlayerSignedInFromTheMenuSignsOutThereAndGoesOnAsTheGuest()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
 			Transform bottom = GameObject.Find("UI Root/MainMenu/Bottom").transform;
 			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
@@ -145,7 +121,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void APlayerSignedInFromTheSettingsSignsOutThere()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			Context.Instance.GetObject<SocialService>("socialService").FacebookAdapter = new SignInTests.SignedIn();
 			GameAuthenticationFacade authentication = Context.Instance.GetObject<GameAuthenticationFacade>();
 
@@ -169,7 +145,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void TheSettingsNotificationsToggleTurnsTheNotificationsOffAndOn()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			SettingsPopup settings = OpenTheSettings();
 			Assert.True(UserPrefs.NotificationsEnabled);
 
@@ -207,7 +183,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void AServerErrorShowsTheErrorFormThatSendsItAndReloads()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			RefusingServer server = new RefusingServer();
 			((HostHttpMockFactory)HttpFactory.MockFactory).Add(ProfileSettings.BackendBaseUrl, server);
 			GameObject.Find("UI Root/MainMenu/btnPlay").SendMessage("OnClick");
@@ -251,7 +227,7 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void TheSettingsOpenTheFanPageOnlyPastTheParentalGate()
 		{
-			StartToTheMenu();
+			LoadTheMainMenu();
 			SettingsPopup settings = OpenTheSettings();
 			string[] switches = ProfileSettings.Switches;
 			ProfileSettings.Switches = switches.Concat(new[] { "game.parentalControl" }).ToArray();

@@ -1,3 +1,4 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Profiles;
@@ -62,17 +63,17 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		/// <summary>
-		/// On each of the user's turns, taps his first squad, then the opponent's first, until the
-		/// fight ends.
+		/// On each of the user's turns, taps his first squad that can still attack (the hero, once he
+		/// has, waits for the others), then the opponent's first, until the fight ends.
 		/// </summary>
 		internal static void FightByTaps(CombatManager combat)
 		{
-			for (int i = 0; i < 200 && combat.State != CombatState.Finishing; i++)
+			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
 			{
 				EngineHost.Run(0.5f);
 				if (combat.IsUserTurn && combat.CanSelectCombatAction)
 				{
-					EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+					EngineHost.Tap(combat.User.Units.First(unit => unit.CanAttack).squad.View.gameObject);
 					EngineHost.Run(0.5f);
 					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
 				}

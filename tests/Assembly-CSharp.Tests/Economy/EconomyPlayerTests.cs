@@ -9,8 +9,8 @@ using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
 using Calnorex.Game.Services.Producers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
 
 namespace AssemblyCSharp.Tests.Economy
 {
@@ -20,16 +20,6 @@ namespace AssemblyCSharp.Tests.Economy
 	/// </summary>
 	public class EconomyPlayerTests : CoreTest
 	{
-		private static void PlayToTheTown()
-		{
-			Start.StartTests.FirstMocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
-			EngineHost.Run(30f);
-		}
-
 		private static void Tap(string path)
 		{
 			EngineHost.Tap(GameObject.Find(path));

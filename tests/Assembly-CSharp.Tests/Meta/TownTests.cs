@@ -2,19 +2,16 @@ using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
-using Calnorex.Game.Loading;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Services.Stocks;
-using Calnorex.Commons.Utils.Web;
 using Calnorex.Commons.World;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.SummonBalls;
 using Calnorex.Game.Facades.Users;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Meta
@@ -24,25 +21,11 @@ namespace AssemblyCSharp.Tests.Meta
 	/// </summary>
 	public class TownTests : CoreTest
 	{
-		private class Mocks : MockHttpLoadingTask
-		{
-			public static void Forget()
-			{
-				done = false;
-				HttpFactory.MockFactory = null;
-			}
-		}
-
 		private PopupManager popups;
 
 		private void StartTown()
 		{
-			Mocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
-			EngineHost.Run(30f);
+			Combat.SquadCombatTests.PlayToTheTown();
 			popups = Context.Instance.GetObject<PopupManager>("popupManager");
 		}
 
@@ -179,17 +162,7 @@ namespace AssemblyCSharp.Tests.Meta
 			{
 				EngineHost.Tap(popups.Current.transform.Find("btConfirmation/btnAccept").gameObject);
 			}
-			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
-			{
-				if (combat.IsUserTurn && combat.CanSelectCombatAction)
-				{
-					EngineHost.Tap(combat.User.Units.First(unit => unit.CanAttack).squad.View.gameObject);
-					EngineHost.Run(0.5f);
-					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
-				}
-				EngineHost.Run(0.5f);
-			}
-			EngineHost.Run(10f);
+			Combat.SquadCombatTests.FightByTaps(combat);
 			Assert.True(((CombatResultPopup)popups.Current).Won);
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(30f);

@@ -5,12 +5,10 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Profiles;
-using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Items;
-using Calnorex.Game.Loading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
 
 namespace AssemblyCSharp.Tests.Town
 {
@@ -20,28 +18,6 @@ namespace AssemblyCSharp.Tests.Town
 	/// </summary>
 	public class TownItemsTests : CoreTest
 	{
-		/// <summary>
-		/// The offline server's mocks go in once a process; each test starts without them.
-		/// </summary>
-		private class FirstMocks : MockHttpLoadingTask
-		{
-			public static void Forget()
-			{
-				done = false;
-				HttpFactory.MockFactory = null;
-			}
-		}
-
-		private static void PlayToTheTown()
-		{
-			FirstMocks.Forget();
-			EngineHost.SceneBuilder = Player.Scenes.Build;
-			SceneManager.LoadScene("MainLoading");
-			EngineHost.Run(30f);
-			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
-			EngineHost.Run(30f);
-		}
-
 		/// <summary>
 		/// A tap on an item of the town, then on the button of the popup it opens; the item's
 		/// collider.
