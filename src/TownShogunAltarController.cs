@@ -258,7 +258,7 @@ public class TownShogunAltarController : BuildingController
     void Press()
     {
         Facade.TryInteract(Id, "press");
-        ((TownInteractionStrategy)InteractionStrategy).RestorePreviousZoom();
+        RestoreFocus();
     }
 
     protected override void StateReady()
