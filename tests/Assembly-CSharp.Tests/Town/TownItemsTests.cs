@@ -36,7 +36,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(21, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(23, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -149,6 +149,25 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		[Fact]
+		public void TheWorkshopBuildsTheCatapultChosenInItsSelectorShowsItOnceReadyAndHandsItToTheWarTemple()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			int workshop = GameObject.Find("ItemsRoot/Workshop").GetComponent<WorkshopController>().Id;
+			GameObject collider = TapThen("Workshop", "btnApply");
+			Transform unitAnchor = GameObject.Find("ItemsRoot/Workshop/Workshop(Clone)/unitAnchor").transform;
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(workshop));
+			EngineHost.Run(40f);
+			Assert.NotNull(unitAnchor.GetComponentInChildren<TownSiegeUnitController>());
+
+			EngineHost.Tap(collider);
+			EngineHost.Run(5f);
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(workshop));
+			Assert.Equal(1, items.GetItemStockQuantityByCode(6201));
+			Assert.Equal(0, unitAnchor.childCount);
+		}
+
+		[Fact]
 		public void TheSpellTowerPreparesTheSpellChosenInItsSelectorAndHandsItOverOnceReady()
 		{
 			PlayToTheTown();
@@ -186,9 +205,10 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 
 			Transform cards = GameObject.Find("ItemsGrid").transform;
-			Assert.Equal(2, cards.childCount);
+			Assert.Equal(3, cards.childCount);
 			Assert.NotNull(cards.Find("Samurai"));
 			Assert.NotNull(cards.Find("Archer"));
+			Assert.NotNull(cards.Find("Catapult"));
 		}
 
 		[Fact]
