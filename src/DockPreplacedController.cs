@@ -26,7 +26,7 @@ using Calnorex.Commons.Facades.Stocks;
 /// Controller for a dock placed in advance, which shows a temporary bamboo dock while upgrading and
 /// removes it after the upgrade press.
 /// </summary>
-public class DockPreplacedController : ItemController<GameItemFacade> ,IPreplacedController
+public class DockPreplacedController : FortressItemController ,IPreplacedController
 {
 
         protected PopupManager popupManager;
@@ -79,6 +79,14 @@ public class DockPreplacedController : ItemController<GameItemFacade> ,IPreplace
         }
 
 
+
+    private void StateWaiting()
+    {
+        if (fsm.GetTrigger("upgrade"))
+        {
+            Facade.TryInteract(Id, "upgrade");
+        }
+    }
 
     private void StateUpgrading()
     {

@@ -643,6 +643,15 @@ public class TownHUDController : Actor, IHUDController, IMetersController, ISwit
 
 	}
 
+	public void WarehousePressed() {
+
+		popupManager = Context.Instance.GetObject<PopupManager>("popupManager");
+		WarehousePopup warehouse = popupManager.Create<WarehousePopup>("Warehouse/WarehousePopup", null);
+
+		popupManager.Show(warehouse);
+
+	}
+
 	#region Hero and builders
 
 	/// <summary>

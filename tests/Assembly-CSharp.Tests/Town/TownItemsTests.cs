@@ -4,6 +4,7 @@ using Calnorex.Commons.Events;
 using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Game.Facades.Items;
 using UnityEngine;
@@ -36,7 +37,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(21, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(22, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -203,6 +204,56 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("ItemsRoot/Granary/Granary(Clone)/MainCollider"));
 			EngineHost.Run(5f);
 			Assert.NotNull(GameObject.Find("ContextualPopup(Clone)"));
+		}
+
+		/// <summary>
+		/// The dock's spot chosen in the warehouse of the town's HUD; the spot's view.
+		/// </summary>
+		private static Transform ChooseTheDockSpotInTheWarehouse()
+		{
+			EngineHost.Tap(GameObject.Find("btnWarehouse"));
+			EngineHost.Run(3f);
+			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/WarehousePopup(Clone)/ItemsGrid/DockPreplaced/btnBuy"));
+			EngineHost.Run(3f);
+			return GameObject.Find("ItemsRoot/DockPreplaced/DockPreplaced(Clone)").transform;
+		}
+
+		[Fact]
+		public void TheDockSpotChosenInTheWarehouseShowsTheDockToBeAndATapOnItBuildsTheDockThroughItsUpgrade()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			Transform spot = ChooseTheDockSpotInTheWarehouse();
+			Assert.True(spot.Find("fake").gameObject.activeSelf);
+
+			// The tap takes the preview back and opens the spot's menu.
+			GameObject collider = TapThen("DockPreplaced", "btnAction");
+			Assert.False(spot.Find("fake").gameObject.activeSelf);
+			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(30));
+			Assert.True(spot.Find("bambooDock").gameObject.activeSelf);
+
+			EngineHost.Run(60f);
+			EngineHost.Tap(collider);
+			EngineHost.Run(5f);
+			Assert.IsType<DockController>(items.GetItemControllerById(30));
+
+			// Two docks stand, as many as the spot's lock allows: the warehouse no longer offers it.
+			EngineHost.Tap(GameObject.Find("btnWarehouse"));
+			EngineHost.Run(3f);
+			var warehouse = Assert.IsType<WarehousePopup>(Context.Instance.GetObject<PopupManager>("popupManager").Current);
+			Assert.Equal(0, warehouse.ItemsGrid.transform.childCount);
+		}
+
+		[Fact]
+		public void TheWarehouseOpenedAgainTakesThePreviewOfTheSpotBack()
+		{
+			PlayToTheTown();
+			Transform spot = ChooseTheDockSpotInTheWarehouse();
+			EngineHost.Tap(GameObject.Find("btnWarehouse"));
+			EngineHost.Run(3f);
+
+			Assert.False(spot.Find("fake").gameObject.activeSelf);
+			Assert.Null(spot.parent.GetComponent<BuyPreplacedInteractionStrategy>());
 		}
 
 		[Fact]
