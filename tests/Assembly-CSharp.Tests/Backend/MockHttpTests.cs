@@ -89,7 +89,7 @@ namespace AssemblyCSharp.Tests.Backend
 			World world = context.GetObject<World>("backendService");
 			Assert.True(world.Synchronize(data));
 			Assert.Equal(1, world.Populated.GetObject("user").GetLong("id"));
-			Assert.Equal(19, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
+			Assert.Equal(21, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
 			Assert.False(world.GetVersioningData().HasNewBundleVersion);
 			Assert.True(UserPrefs.Synchronized);
 		}

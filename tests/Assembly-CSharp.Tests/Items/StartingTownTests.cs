@@ -46,7 +46,7 @@ namespace AssemblyCSharp.Tests.Items
 			Assert.Equal("ProducerController", model.GetSettings<ViewSettings>().GetViewDefinition(1101).Controller);
 			Assert.Equal(1, model.GetSettings<CounterSettings>().GetCounterDefinition(5050).InitialValue);
 			InitialItemSettings town = model.GetSettings<InitialItemSettings>();
-			Assert.Equal(16, town.GridItems.Count);
+			Assert.Equal(18, town.GridItems.Count);
 			Assert.All(town.GridItems, item => Assert.True(model.GetSettings<ViewSettings>().HasViewDefinition(item.Code)));
 		}
 	}

@@ -5,7 +5,9 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Facades.Items;
 using UnityEngine;
 using Xunit;
@@ -37,7 +39,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(22, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(23, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -254,6 +256,34 @@ namespace AssemblyCSharp.Tests.Town
 
 			Assert.False(spot.Find("fake").gameObject.activeSelf);
 			Assert.Null(spot.parent.GetComponent<BuyPreplacedInteractionStrategy>());
+		}
+
+		[Fact]
+		public void ALockedDockTellsTheLevelThatOpensItAndAtThatLevelItsBuildMenuBuildsTheDock()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			var popups = Context.Instance.GetObject<PopupManager>("popupManager");
+			GameObject collider = GameObject.Find("ItemsRoot/LockedDock/LockedDock(Clone)/MainCollider");
+			EngineHost.Tap(collider);
+			EngineHost.Run(5f);
+			Assert.IsType<BuildingUnlockPopup>(popups.Current);
+			EngineHost.Tap(popups.Current.transform.Find("CloseButton(Clone)").gameObject);
+
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(50);
+			statsService.UpdateStats(stats);
+			EngineHost.Run(3f);
+			EngineHost.Tap(popups.Current.transform.Find("btnContinue").gameObject);
+			EngineHost.Run(2f);
+
+			TapThen("LockedDock", "btnAction");
+			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(31));
+			EngineHost.Run(60f);
+			EngineHost.Tap(collider);
+			EngineHost.Run(10f);
+			Assert.IsType<DockController>(items.GetItemControllerById(31));
 		}
 
 		[Fact]
