@@ -239,7 +239,8 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 			Assert.IsType<DockController>(items.GetItemControllerById(30));
 
-			// Two docks stand, as many as the spot's lock allows: the warehouse no longer offers it.
+			// The docks (the locked one counted) are as many as the spot's lock allows: the warehouse no
+			// longer offers it.
 			EngineHost.Tap(GameObject.Find("btnWarehouse"));
 			EngineHost.Run(3f);
 			var warehouse = Assert.IsType<WarehousePopup>(Context.Instance.GetObject<PopupManager>("popupManager").Current);
