@@ -58,7 +58,7 @@ namespace Player {
 			GameObject go = target == null ? null : Find(target);
 			if (go != null) {
 				EngineHost.Tap(go);
-			} else if (target != null && EngineHost.GuiButtons.Contains(target)) {
+			} else if (target != null && EngineHost.GuiButtons.Contains(target.Split('#')[0])) {
 				EngineHost.TapGuiButton(target);
 			} else {
 				Console.WriteLine("tap: nothing active called " + target);

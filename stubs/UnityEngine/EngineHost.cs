@@ -88,8 +88,11 @@ namespace UnityEngine {
 			get { return GUI.LastButtons; }
 		}
 
+		/// <summary>"text#n" taps the n-th button of that text.</summary>
 		public static void TapGuiButton(string text) {
-			GUI.pendingButton = text;
+			string[] parts = text.Split('#');
+			GUI.pendingButton = parts[0];
+			GUI.pendingSkip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
 		}
 
 		public static IList<GameObject> Roots() {

@@ -52,6 +52,8 @@ namespace UnityEngine {
 		static GUISkin currentSkin;
 
 		internal static string pendingButton;
+		internal static int pendingSkip;
+		static int armedSkip;
 
 		public static GUISkin skin {
 			get { return currentSkin ?? (currentSkin = new GUISkin()); }
@@ -62,10 +64,11 @@ namespace UnityEngine {
 		public static Color contentColor { get; set; } = Color.white;
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
-		/// <summary>True in the OnGUI of the frame after the player tapped a button with this text.</summary>
+		/// <summary>True in the OnGUI of the frame after the player tapped a button with this text (the n-th of that text
+		/// with "text#n").</summary>
 		public static bool Button(Rect position, string text) {
 			drawn.Add(text);
-			if (armedButton != null && armedButton == text) {
+			if (armedButton != null && armedButton == text && armedSkip-- == 0) {
 				armedButton = null;
 				return true;
 			}
@@ -97,6 +100,7 @@ namespace UnityEngine {
 		internal static void BeginFrame() {
 			drawn.Clear();
 			armedButton = pendingButton;
+			armedSkip = pendingSkip;
 			pendingButton = null;
 		}
 
