@@ -20,7 +20,7 @@ namespace UnityEngine {
 			[SerializeField] internal string method;
 
 			void OnClick() {
-				Transform t = transform.parent;
+				Transform t = gameObject == target ? transform : transform.parent;
 				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null)) {
 					t = t.parent;
 				}

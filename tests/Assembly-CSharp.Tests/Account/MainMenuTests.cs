@@ -57,6 +57,20 @@ namespace AssemblyCSharp.Tests.Account
 		}
 
 		[Fact]
+		public void AFlagTappedInTheMenusLanguageListChangesTheLanguageAndTheMenusFlag()
+		{
+			LoadTheMainMenu();
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/Right/btnLanguage"));
+			EngineHost.Run(1f);
+			// The second flag of the list, Spanish: its root is the button.
+			EngineHost.Tap(Popups.Current.transform.Find("holder").GetChild(1).gameObject);
+			EngineHost.Run(1f);
+
+			Assert.Equal("es", AppPrefs.Language);
+			Assert.Equal("flag_es", GameObject.Find("UI Root/MainMenu/Right/btnLanguage/flagPanel/flag").GetComponent<UISprite>().spriteName);
+		}
+
+		[Fact]
 		public void TheBackKeyAsksToQuitAndOnlyTheConfirmationQuits()
 		{
 			LoadTheMainMenu();
