@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Injection;
@@ -5,6 +6,7 @@ using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Profiles.Parsers;
 using Calnorex.Commons.Services.Backend;
+using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Loading;
@@ -89,6 +91,8 @@ namespace AssemblyCSharp.Tests.Backend
 			World world = context.GetObject<World>("backendService");
 			Assert.True(world.Synchronize(data));
 			Assert.Equal(1, world.Populated.GetObject("user").GetLong("id"));
+			// A new user, made now: the daily bonus starts on its first day.
+			Assert.True(DateTimeHelper.ExecutionTime() - DateTimeHelper.GetDateTime(world.Populated.GetObject("user").GetLong("createdOn")) < TimeSpan.FromMinutes(1));
 			Assert.Equal(19, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
 			Assert.False(world.GetVersioningData().HasNewBundleVersion);
 			Assert.True(UserPrefs.Synchronized);

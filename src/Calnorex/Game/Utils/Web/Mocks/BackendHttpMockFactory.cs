@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Calnorex.Commons.Utils;
 using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 
@@ -23,7 +24,13 @@ namespace Calnorex.Game.Utils.Web.Mocks
 
         public BackendHttpMockFactory()
         {
-            answers["com.calnorex.game.flex.command.InitRemoteCommand"] = message => LoadWorld();
+            answers["com.calnorex.game.flex.command.InitRemoteCommand"] = message =>
+            {
+                // The starting world's user is made now, as the server makes a new user.
+                JSONObject world = LoadWorld();
+                world.GetObject("user").Add("createdOn", DateTimeHelper.GetTimestamp(DateTimeHelper.ExecutionTime()));
+                return world;
+            };
             answers["com.calnorex.game.flex.command.config.GetConfigCommand"] = message =>
             {
                 JSONObject data = new JSONObject();
