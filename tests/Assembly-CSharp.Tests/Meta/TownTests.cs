@@ -8,6 +8,7 @@ using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.World;
 using Calnorex.Game.Combat;
+using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.SummonBalls;
 using Calnorex.Game.Facades.Users;
@@ -189,7 +190,8 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The hero's customization, from his popup, refuses an empty name and keeps the one given.
+		/// The hero's customization, from his popup, refuses an empty name and keeps the one given,
+		/// and the heroine chosen.
 		/// </summary>
 		[Fact]
 		public void TheHeroesCustomizationRefusesAnEmptyName()
@@ -205,11 +207,14 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(2f);
 			Assert.Same(customization, popups.Current);
 			customization.UserNickname.value = "Kenji";
+			EngineHost.Tap(customization.transform.Find("FemaleSelector").gameObject);
+			EngineHost.Run(1f);
 			EngineHost.Tap(apply);
 			EngineHost.Run(3f);
 
 			Assert.Same(hero, popups.Current);
 			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
+			Assert.Equal(HeroGender.Female, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCustomizationInfo().Gender);
 		}
 
 		/// <summary>
