@@ -1,10 +1,12 @@
 using System;
 using UnityEngine;
 using Calnorex.Commons.Events;
+using Calnorex.Commons.Injection;
+using Calnorex.Commons.Popups;
 
 /// <summary>
-/// Watches the device keys: the back key (Escape) raises OnEscapePressed while the keys are
-/// enabled.
+/// Watches the device keys: the back key (Escape) goes to the popup showing (Popup.OnEscapePressed),
+/// or else raises OnEscapePressed, while the keys are enabled.
 /// </summary>
 public class KeyController : MonoBehaviour
 {
@@ -26,7 +28,11 @@ public class KeyController : MonoBehaviour
 	{
 		if (KeysEnabled && Input.GetKeyUp(ESCAPE))
 		{
-			OnEscapePressed.Dispatch(this, EventArgs.Empty);
+			Popup popup = Context.Instance.GetObject<PopupManager>("popupManager").Current;
+			if (popup != null)
+				popup.OnEscapePressed();
+			else
+				OnEscapePressed.Dispatch(this, EventArgs.Empty);
 		}
 	}
 }

@@ -79,6 +79,15 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(0.5f);
 			Popup popup = Popups.Current;
 			Assert.IsType<GenericConfirmationPopup>(popup);
+			// The back key again goes to the confirmation, which it closes; it asks no second time.
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Assert.Null(Popups.Current);
+			Assert.False(Popups.HasQueuedPopups);
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			popup = Popups.Current;
 			popup.transform.Find("btConfirmation/btnCancel").SendMessage("OnClick");
 			EngineHost.Frame();
 			Assert.False(EngineHost.QuitRequested);
