@@ -99,6 +99,31 @@ namespace AssemblyCSharp.Tests.Account
 			Assert.True(EngineHost.QuitRequested);
 		}
 
+		/// <summary>
+		/// A new player's guide waits for the town's welcome: none behind the menu, it talks in the town,
+		/// and once its three messages are tapped the next tutorial waits for its own welcome (not the
+		/// settings opening).
+		/// </summary>
+		[Fact]
+		public void ANewPlayersGuideTalksInTheTownOnlyOnItsWelcome()
+		{
+			LoadTheMainMenu();
+			Assert.Null(GameObject.Find("TutorialCharacterPopUp(Clone)"));
+
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Tap(GameObject.Find("TutorialCharacterPopUp(Clone)/blocker"));
+				EngineHost.Run(2f);
+			}
+			Assert.Null(GameObject.Find("TutorialCharacterPopUp(Clone)"));
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(2f);
+			Assert.IsType<SettingsPopup>(Popups.Current);
+			Assert.Null(GameObject.Find("TutorialCharacterPopUp(Clone)"));
+		}
+
 		[Fact]
 		public void SigningInFromTheMenuOrTheSettingsAnswersNotSignedInAndThePlayerStaysAGuest()
 		{
