@@ -119,7 +119,7 @@ namespace AssemblyCSharp.Tests.Economy
 		}
 
 		[Fact]
-		public void ASecondUpgradeWhileTheOnlyBuilderWorksOffersABuilderThatTheUnpaidStoreLeavesUnbought()
+		public void ASecondUpgradeWhileTheOnlyBuilderWorksOffersABuilderBoughtOnlyOnceTheStorePays()
 		{
 			PlayToTheTown();
 			UILabel builders = GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topCenterAnchor/builders/count").GetComponent<UILabel>();
@@ -143,6 +143,17 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Equal("0", Credits);
 			Assert.Equal("0/1", builders.text);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(18));
+
+			// Once the store pays, the builder bought is free and one more of all the builders.
+			EngineHost.Tap(((MonoBehaviour)items.GetItemControllerById(18)).transform.Find("RiceField(Clone)/MainCollider").gameObject);
+			EngineHost.Run(3f);
+			Tap("btnAction");
+			EngineHost.Tap(GameObject.Find("ConstructorAlert(Clone)").transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
+			EngineHost.Tap(FirstGemsPack);
+			EngineHost.Run(3f);
+			Assert.Equal("1/2", builders.text);
 		}
 	}
 }
