@@ -1,8 +1,10 @@
 using System.Linq;
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
+using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Results;
@@ -20,6 +22,10 @@ namespace AssemblyCSharp.Tests.Combat
 		internal static void LoadTheMainMenu()
 		{
 			Start.StartTests.FirstMocks.Forget();
+			// A new start, as a new process's: no pooled prefab of an earlier one (the first scene, Downloading,
+			// clears them), and the town welcomes the player again (once a process).
+			PrefabsPoolManager.Instance.Clear();
+			typeof(TownWorld).GetField("welcomeWasShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			EngineHost.SceneBuilder = Player.Scenes.Build;
 			SceneManager.LoadScene("MainLoading");
 			EngineHost.Run(30f);

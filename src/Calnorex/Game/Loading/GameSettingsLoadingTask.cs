@@ -63,6 +63,7 @@ namespace Calnorex.Game.Loading
 			MapperFactory.Override<UserStatTradeValueMapper>(new GameUserStatTradeValueMapper());
 			MapperFactory.Override<ItemDefinitionMapper>(new GameItemDefinitionMapper());
 			MapperFactory.Override<UserStatsUnlockConditionMapper>(new GameUserStatsUnlockConditionMapper());
+			MapperFactory.Override<MultipleUnlockConditionMapper>(new GameMultipleUnlockConditionMapper());
 		}
 		#endregion
 	}
