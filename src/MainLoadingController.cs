@@ -125,8 +125,12 @@ public class MainLoadingController : Actor
         worldLoader.Start();
     }
 
+    /// <summary>
+    /// The menu is done with: the world's HUD takes the back key from here on.
+    /// </summary>
     private void OnWorldLoaded()
     {
         log.Info("First world loaded");
+        mainMenu.Remove();
     }
 }

@@ -77,6 +77,15 @@ namespace AssemblyCSharp.Tests.Account
 		}
 
 		[Fact]
+		public void InTheTownTheBackKeyAsksToQuitOnce()
+		{
+			PlayToTheTown();
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Run(0.5f);
+			Assert.Single(Object.FindObjectsOfType<GenericConfirmationPopup>());
+		}
+
+		[Fact]
 		public void SigningInFromTheMenuOrTheSettingsAnswersNotSignedInAndThePlayerStaysAGuest()
 		{
 			LoadTheMainMenu();
