@@ -141,6 +141,12 @@ namespace Player {
 				Debug.LogError("Scene '" + name + "' couldn't be loaded: the player has no such scene.");
 				return;
 			}
+			// A reload starts again from the first scene: the UI root kept through the worlds' loads goes too.
+			if (key == First) {
+				foreach (UIRoot kept in UnityEngine.Object.FindObjectsOfType<UIRoot>()) {
+					UnityEngine.Object.Destroy(kept.gameObject);
+				}
+			}
 			foreach (string line in objects) {
 				Make(line);
 			}
