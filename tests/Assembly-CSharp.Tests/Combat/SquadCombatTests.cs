@@ -57,6 +57,21 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>A new player in the town enters the first mission, to its deployment.</summary>
+		private static CombatManager PlayToTheFirstMission()
+		{
+			PlayToTheTown();
+			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
+			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
+			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
+			Assert.True(setUp.Success);
+			Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
+			EngineHost.Run(30f);
+			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+			Assert.Equal(CombatState.Deploying, combat.State);
+			return combat;
+		}
+
 		/// <summary>
 		/// Runs the fight until the user's turn.
 		/// </summary>
@@ -90,17 +105,8 @@ namespace AssemblyCSharp.Tests.Combat
 		[Fact]
 		public void AMissionFoughtWithTheTrainedSamuraiAndAFireballEndsInItsResultPopupAndGoesBackToTheMap()
 		{
-			PlayToTheTown();
+			CombatManager combat = PlayToTheFirstMission();
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
-
-			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
-			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
-			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
-			Assert.True(setUp.Success);
-			switcher.SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
-			EngineHost.Run(30f);
-			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
-			Assert.Equal(CombatState.Deploying, combat.State);
 
 			// A new player deploys the samurai the barracks trains, then fights: his squad, then the bandit.
 			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
@@ -128,6 +134,24 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(30f);
 			Assert.Equal("Map", switcher.CurrentWorldId);
+		}
+
+		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a
+		/// tap on its background, which puts the pause back.</summary>
+		[Fact]
+		public void TheCombatHUDsInfoOpensTheCategoriesPausedAndATapOnTheirBackgroundClosesThem()
+		{
+			CombatManager combat = PlayToTheFirstMission();
+			EngineHost.Tap(GameObject.Find("InfoBtnContainer"));
+			EngineHost.Run(2f);
+			GameObject popup = GameObject.Find("CategoriesPopup(Clone)");
+			Assert.NotNull(popup);
+			Assert.True(combat.CombatPaused);
+
+			EngineHost.Tap(popup.transform.Find("ScreenBlocker").GetChild(0).gameObject);
+			EngineHost.Run(2f);
+			Assert.Null(GameObject.Find("CategoriesPopup(Clone)"));
+			Assert.False(combat.CombatPaused);
 		}
 	}
 }
