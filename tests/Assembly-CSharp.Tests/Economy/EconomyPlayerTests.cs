@@ -45,8 +45,11 @@ namespace AssemblyCSharp.Tests.Economy
 			PlayToTheTown();
 			Tap("btnSideRight");
 
-			// The starting world stocks 50 rice (the food) in the granary's 100; nothing else.
-			Transform grid = GameObject.Find("SidebarCollectPopup(Clone)").transform.Find("ItemGrid");
+			// It shows (its BeforeShow registers its interaction filter); the starting world stocks 50 rice (the
+			// food) in the granary's 100; nothing else.
+			GameObject sidebar = GameObject.Find("SidebarCollectPopup(Clone)");
+			Assert.True(sidebar.GetComponent<SidebarCollect>().IsShowing);
+			Transform grid = sidebar.transform.Find("ItemGrid");
 			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
 			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
 		}
