@@ -2,12 +2,14 @@ using System.Linq;
 using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Results;
+using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Settings.Maps;
 using UnityEngine;
@@ -152,6 +154,25 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(2f);
 			Assert.Null(GameObject.Find("CategoriesPopup(Clone)"));
 			Assert.False(combat.CombatPaused);
+		}
+
+		/// <summary>The deploy's infantry out of stock: the new player's two samurai deployed, a third is bought for its
+		/// coins (item-config) and deployed.</summary>
+		[Fact]
+		public void AnInfantrySquadDeployedWithNoneInStockIsBoughtForItsCoins()
+		{
+			CombatManager combat = PlayToTheFirstMission();
+			GameUserStatsFacade stats = Context.Instance.GetObject<GameUserStatsFacade>("userStatsFacade");
+			int coins = stats.GetValue(StatUnit.Coins);
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("btnApply"));
+				EngineHost.Run(1f);
+			}
+			Assert.Equal(3, combat.User.Units.Count);
+			Assert.Equal(coins - 10, stats.GetValue(StatUnit.Coins));
 		}
 	}
 }
