@@ -2,12 +2,14 @@ using System.Linq;
 using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Results;
+using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Settings.Maps;
 using UnityEngine;
@@ -57,6 +59,21 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(30f);
 		}
 
+		/// <summary>A new player in the town enters the first mission, to its deployment.</summary>
+		private static CombatManager PlayToTheFirstMission()
+		{
+			PlayToTheTown();
+			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
+			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
+			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
+			Assert.True(setUp.Success);
+			Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
+			EngineHost.Run(30f);
+			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
+			Assert.Equal(CombatState.Deploying, combat.State);
+			return combat;
+		}
+
 		/// <summary>
 		/// Runs the fight until the user's turn.
 		/// </summary>
@@ -90,17 +107,8 @@ namespace AssemblyCSharp.Tests.Combat
 		[Fact]
 		public void AMissionFoughtWithTheTrainedSamuraiAndAFireballEndsInItsResultPopupAndGoesBackToTheMap()
 		{
-			PlayToTheTown();
+			CombatManager combat = PlayToTheFirstMission();
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
-
-			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
-			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
-			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
-			Assert.True(setUp.Success);
-			switcher.SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
-			EngineHost.Run(30f);
-			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
-			Assert.Equal(CombatState.Deploying, combat.State);
 
 			// A new player deploys the samurai the barracks trains, then fights: his squad, then the bandit.
 			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
@@ -128,6 +136,43 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(30f);
 			Assert.Equal("Map", switcher.CurrentWorldId);
+		}
+
+		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a
+		/// tap on its background, which puts the pause back.</summary>
+		[Fact]
+		public void TheCombatHUDsInfoOpensTheCategoriesPausedAndATapOnTheirBackgroundClosesThem()
+		{
+			CombatManager combat = PlayToTheFirstMission();
+			EngineHost.Tap(GameObject.Find("InfoBtnContainer"));
+			EngineHost.Run(2f);
+			GameObject popup = GameObject.Find("CategoriesPopup(Clone)");
+			Assert.NotNull(popup);
+			Assert.True(combat.CombatPaused);
+
+			EngineHost.Tap(popup.transform.Find("ScreenBlocker").GetChild(0).gameObject);
+			EngineHost.Run(2f);
+			Assert.Null(GameObject.Find("CategoriesPopup(Clone)"));
+			Assert.False(combat.CombatPaused);
+		}
+
+		/// <summary>The deploy's infantry out of stock: the new player's two samurai deployed, a third is bought for its
+		/// coins (item-config) and deployed.</summary>
+		[Fact]
+		public void AnInfantrySquadDeployedWithNoneInStockIsBoughtForItsCoins()
+		{
+			CombatManager combat = PlayToTheFirstMission();
+			GameUserStatsFacade stats = Context.Instance.GetObject<GameUserStatsFacade>("userStatsFacade");
+			int coins = stats.GetValue(StatUnit.Coins);
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("btnApply"));
+				EngineHost.Run(1f);
+			}
+			Assert.Equal(3, combat.User.Units.Count);
+			Assert.Equal(coins - 10, stats.GetValue(StatUnit.Coins));
 		}
 	}
 }
