@@ -1,9 +1,7 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
-using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Dungeons;
 using Calnorex.Game.Models.Units;
@@ -27,16 +25,7 @@ namespace AssemblyCSharp.Tests.Combat
 			// A saved game at level 5, its dungeons tutorial done.
 			SquadCombatTests.PlayToTheTown();
 			Context.Instance.GetObject<CounterFacade>("counterFacade").SetCounter(DungeonsFacade.TutorialCounter, 1);
-			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
-			UserStats stats = statsService.GetStats();
-			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(500);
-			statsService.UpdateStats(stats);
-			EngineHost.Run(3f);
-			while (Popups.Current is LevelUpPopup)
-			{
-				EngineHost.Tap(Popups.Current.transform.Find("btnContinue").gameObject);
-				EngineHost.Run(2f);
-			}
+			SquadCombatTests.EarnXpInTheTown(500);
 
 			// The gate's rocks cleared (its upgrade from its menu, then a tap once it is ready); the
 			// open gate leads to the selector, whose one floor is fought.

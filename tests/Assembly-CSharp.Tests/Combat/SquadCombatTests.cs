@@ -3,7 +3,9 @@ using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Stats;
+using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
@@ -57,6 +59,22 @@ namespace AssemblyCSharp.Tests.Combat
 			LoadTheMainMenu();
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
 			EngineHost.Run(30f);
+		}
+
+		/// <summary>A saved game's progress: the player in the town earns this XP and closes each level's popup.</summary>
+		internal static void EarnXpInTheTown(int xp)
+		{
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(xp);
+			statsService.UpdateStats(stats);
+			EngineHost.Run(3f);
+			PopupManager popups = Context.Instance.GetObject<PopupManager>("popupManager");
+			while (popups.Current is LevelUpPopup)
+			{
+				EngineHost.Tap(popups.Current.transform.Find("btnContinue").gameObject);
+				EngineHost.Run(2f);
+			}
 		}
 
 		/// <summary>A new player in the town enters the first mission, to its deployment.</summary>

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
-using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Profiles;
-using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Facades.Items;
 using UnityEngine;
 using Xunit;
@@ -291,13 +289,7 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.IsType<BuildingUnlockPopup>(popups.Current);
 			EngineHost.Tap(popups.Current.transform.Find("CloseButton(Clone)").gameObject);
 
-			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
-			UserStats stats = statsService.GetStats();
-			stats.GetStat<LeveledStat>(StatUnit.Xp).Add(50);
-			statsService.UpdateStats(stats);
-			EngineHost.Run(3f);
-			EngineHost.Tap(popups.Current.transform.Find("btnContinue").gameObject);
-			EngineHost.Run(2f);
+			EarnXpInTheTown(50);
 
 			TapThen("LockedDock", "btnAction");
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(31));
