@@ -1,5 +1,6 @@
 // Stands in for the engine's player: builds the first scene (or the one named), runs frames, and reads commands
-// from standard input: tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, show [PATH], wait SECONDS, quit. The game's log goes to standard error.
+// from standard input: tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, drag X1 Y1 X2 Y2 [SECONDS], zoom N, pause SECONDS,
+// show [PATH], wait SECONDS, quit. The game's log goes to standard error.
 using System;
 using System.Globalization;
 using System.IO;
@@ -42,10 +43,22 @@ namespace Player {
 					case "wait":
 						EngineHost.Run(float.Parse(argument ?? "1", CultureInfo.InvariantCulture));
 						break;
+					case "drag":
+						Drag(argument);
+						break;
+					case "zoom":
+						EngineHost.TurnWheel(Number(argument ?? "1"));
+						EngineHost.Run(1f);
+						break;
+					case "pause":
+						EngineHost.Pause(Number(argument ?? "1"));
+						EngineHost.Frame();
+						EngineHost.Frame();
+						break;
 					case "quit":
 						return 0;
 					default:
-						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, show [PATH], wait SECONDS, quit)");
+						Console.WriteLine("? " + line + " (tap PATH-OR-NAME, type PATH-OR-NAME TEXT, key KEY, drag X1 Y1 X2 Y2 [SECONDS], zoom N, pause SECONDS, show [PATH], wait SECONDS, quit)");
 						break;
 				}
 			}
@@ -66,6 +79,24 @@ namespace Player {
 			}
 			EngineHost.Frame();
 			EngineHost.Frame();
+		}
+
+		static float Number(string text) {
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>A finger drawn over the screen from X1 Y1 to X2 Y2 (screen points, from the bottom left) in SECONDS (a
+		/// quarter of a second if not given); the frames that deliver it run, and a second after, in which the camera
+		/// settles.</summary>
+		static void Drag(string line) {
+			string[] numbers = (line ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (numbers.Length < 4) {
+				Console.WriteLine("drag: X1 Y1 X2 Y2 [SECONDS]");
+				return;
+			}
+			float seconds = numbers.Length > 4 ? Number(numbers[4]) : 0.25f;
+			EngineHost.Drag(new Vector2(Number(numbers[0]), Number(numbers[1])), new Vector2(Number(numbers[2]), Number(numbers[3])), seconds);
+			EngineHost.Run(seconds + 1f);
 		}
 
 		/// <summary>A press of the key of that name (the device's back key is Escape); the frames that deliver it run.</summary>
@@ -169,6 +200,13 @@ namespace Player {
 			}
 			text.Append("popups:").Append(popups.Length == 0 ? " none" : popups.ToString()).AppendLine();
 			text.Append("buttons:").Append(EngineHost.GuiButtons.Count == 0 ? " none" : " " + string.Join(" | ", EngineHost.GuiButtons)).AppendLine();
+			Camera main = Camera.main;
+			if (main != null) {
+				Vector3 at = main.transform.position;
+				ICameraController controller = main.GetComponentInParent<ICameraController>();
+				text.Append(string.Format(CultureInfo.InvariantCulture, "camera: {0} at ({1:0.##}, {2:0.##}, {3:0.##})", main.name, at.x, at.y, at.z));
+				text.Append(controller == null ? "" : string.Format(CultureInfo.InvariantCulture, ", zoom {0:0.##}", controller.GetCurrentLinearZoom())).AppendLine();
+			}
 			return text.ToString();
 		}
 

@@ -12,6 +12,10 @@
 //                       its collider, and Tapped is raised with it (NGUI's UICamera delivers OnPress/OnClick);
 //                       the touch ends the frame after
 //   PressKey(key)       the key is down in the next frame and up in the one after (a device's back key is Escape)
+//   Drag(from, to, s)   next frame: a touch begins at the screen point from, moves on each frame over s seconds (with its
+//                       deltaPosition) and ends at to; it is over no object (Hovered is raised with none)
+//   TurnWheel(amount)   next frame: the mouse wheel's axis ("Mouse ScrollWheel") is amount, over no object
+//   Pause(s)            OnApplicationPause(true) to the scripts, s seconds of real time away, OnApplicationPause(false)
 //   GuiButtons          texts of the GUI buttons drawn in the last frame's OnGUI
 //   TapGuiButton(text)  that GUI.Button returns true in the next frame's OnGUI
 //   Roots()             the root objects of the loaded scene(s), in order, for printing
@@ -45,6 +49,9 @@ namespace UnityEngine {
 
 		/// <summary>Raised at the start of the frame in which a tap begins, with the tapped object.</summary>
 		public static event Action<GameObject> Tapped;
+
+		/// <summary>Raised when the pointer comes over an object (none: a drag or a wheel turn over the world).</summary>
+		public static event Action<GameObject> Hovered;
 
 		/// <summary>Game time of one frame at timeScale 1.</summary>
 		public static float FrameTime {
@@ -84,6 +91,25 @@ namespace UnityEngine {
 			Input.pendingKey = key;
 		}
 
+		public static void Drag(Vector2 from, Vector2 to, float seconds) {
+			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Time.FrameStep));
+			for (int i = 0; i <= frames; i++) {
+				Input.pendingDrag.Enqueue(Vector2.Lerp(from, to, (float)i / frames));
+			}
+		}
+
+		public static void TurnWheel(float amount) {
+			Input.pendingWheel = amount;
+		}
+
+		/// <summary>The application goes to the background for that many seconds of real time, in which no frame runs, and
+		/// comes back.</summary>
+		public static void Pause(float seconds) {
+			World.Broadcast("OnApplicationPause", true);
+			Time.Suspend(seconds);
+			World.Broadcast("OnApplicationPause", false);
+		}
+
 		public static IList<string> GuiButtons {
 			get { return GUI.LastButtons; }
 		}
@@ -97,6 +123,12 @@ namespace UnityEngine {
 
 		public static IList<GameObject> Roots() {
 			return World.Roots();
+		}
+
+		internal static void RaiseHovered(GameObject target) {
+			if (Hovered != null) {
+				Hovered(target);
+			}
 		}
 
 		internal static void RaiseTapped(GameObject target) {

@@ -1,4 +1,7 @@
-// Stands in for the Unity engine: UnityEngine.Input, touches, the mouse and keys, fed by the player's taps and key presses.
+// Stands in for the Unity engine: UnityEngine.Input, touches, the mouse and keys, fed by the player's taps, drags, wheel
+// turns and key presses.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public enum TouchPhase {
 		Began,
@@ -41,6 +44,14 @@ namespace UnityEngine {
 
 		/// <summary>The object under the current touch: raycasts hit its collider.</summary>
 		internal static GameObject tapped;
+
+		/// <summary>A drag from the player: the touch's screen point in each of its frames, from where it begins to where it
+		/// ends.</summary>
+		internal static readonly Queue<Vector2> pendingDrag = new Queue<Vector2>();
+
+		/// <summary>A turn of the mouse wheel from the player: the scroll wheel's axis in the next frame.</summary>
+		internal static float pendingWheel;
+		static float wheel;
 
 		public static Vector3 mousePosition {
 			get { return mouse; }
@@ -91,15 +102,35 @@ namespace UnityEngine {
 			return key != KeyCode.None && key == up;
 		}
 
+		/// <summary>The mouse wheel's turn ("Mouse ScrollWheel") in the frame the player turned it; no other axis moves.</summary>
 		public static float GetAxis(string axisName) {
-			return 0f;
+			return axisName == "Mouse ScrollWheel" ? wheel : 0f;
 		}
 
-		/// <summary>Moves a key press and a touch on: a pending one begins, a begun one ends, an ended one is gone.</summary>
+		/// <summary>Moves a key press, a wheel turn and a touch on: a pending one begins, a begun one ends, an ended one is
+		/// gone; a drag's touch moves to its next point, and ends at its last.</summary>
 		internal static void BeginFrame() {
 			up = down;
 			down = pendingKey;
 			pendingKey = KeyCode.None;
+			wheel = pendingWheel;
+			pendingWheel = 0f;
+			if (wheel != 0f) {
+				EngineHost.RaiseHovered(null);
+			}
+			if (pendingDrag.Count > 0) {
+				Vector2 at = pendingDrag.Dequeue();
+				bool begins = !touch.HasValue || touch.Value.phase == TouchPhase.Ended;
+				// A drag touches no object: raycasts hit nothing under it.
+				tapped = null;
+				if (begins) {
+					EngineHost.RaiseHovered(null);
+				}
+				mouse = at;
+				touch = new Touch { fingerId = 0, position = at, deltaPosition = begins ? Vector2.zero : at - touch.Value.position, deltaTime = Time.deltaTime, tapCount = 1,
+					phase = begins ? TouchPhase.Began : pendingDrag.Count == 0 ? TouchPhase.Ended : TouchPhase.Moved };
+				return;
+			}
 			if (touch.HasValue && touch.Value.phase == TouchPhase.Began) {
 				Touch t = touch.Value;
 				t.phase = TouchPhase.Ended;
@@ -134,6 +165,8 @@ namespace UnityEngine {
 			tapped = null;
 			pendingTap = null;
 			pendingKey = down = up = KeyCode.None;
+			pendingDrag.Clear();
+			pendingWheel = wheel = 0f;
 			mouse = Vector3.zero;
 		}
 	}

@@ -46,6 +46,11 @@ namespace UnityEngine {
 			time += deltaTime;
 		}
 
+		/// <summary>Real time passes with no frame, as while the application is in the background.</summary>
+		internal static void Suspend(float seconds) {
+			frameRealtime = realtimeSinceStartup + seconds;
+		}
+
 		internal static void Reset() {
 			time = deltaTime = unscaledTime = unscaledDeltaTime = realtime = frameRealtime = levelLoadTime = 0f;
 			frameWatch.Restart();

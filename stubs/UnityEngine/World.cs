@@ -286,6 +286,15 @@ namespace UnityEngine {
 			RunDestroys();
 		}
 
+		/// <summary>A message with its value to every active script, as the engine sends OnApplicationPause.</summary>
+		internal static void Broadcast(string message, object value) {
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				if (!mb.destroyed && mb.isActiveAndEnabled) {
+					Messages.Invoke(mb, message, value);
+				}
+			}
+		}
+
 		static void Call(string message, bool startedOnly) {
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {
 				if (!mb.destroyed && (mb.started || !startedOnly) && mb.isActiveAndEnabled) {

@@ -16,7 +16,8 @@ public class UICamera : MonoBehaviour
 	private static bool listening;
 
 	/// <summary>
-	/// The object last tapped; the pointer stays on it.
+	/// The object last tapped; the pointer stays on it until it is over another, or over none (a drag or a wheel turn
+	/// over the world).
 	/// </summary>
 	public static GameObject hoveredObject;
 
@@ -40,6 +41,7 @@ public class UICamera : MonoBehaviour
 		{
 			listening = true;
 			EngineHost.Tapped += OnTapped;
+			EngineHost.Hovered += go => hoveredObject = go;
 		}
 	}
 

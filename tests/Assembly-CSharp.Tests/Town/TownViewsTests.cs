@@ -109,6 +109,27 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.False(camera.IsKinematic);
 		}
 
+		/// <summary>
+		/// In the town a finger drawn over the screen turns the camera round, and a turn of the
+		/// mouse wheel towards the player zooms it in.
+		/// </summary>
+		[Fact]
+		public void ADragTurnsTheTownsCameraAndTheWheelZoomsIt()
+		{
+			Combat.SquadCombatTests.PlayToTheTown();
+			Camera camera = Camera.main;
+			Vector3 before = camera.transform.position;
+			EngineHost.Drag(new Vector2(600f, 300f), new Vector2(300f, 300f), 0.5f);
+			EngineHost.Run(2f);
+			Assert.NotEqual(before, camera.transform.position);
+
+			ICameraController controller = camera.GetComponentInParent<ICameraController>();
+			float zoom = controller.GetCurrentLinearZoom();
+			EngineHost.TurnWheel(-1f);
+			EngineHost.Run(1f);
+			Assert.True(controller.GetCurrentLinearZoom() > zoom);
+		}
+
 		[Fact]
 		public void TheBuildingsTestSceneShowsTheChosenBuildingAtTheLevelOfTheButtonTapped()
 		{
