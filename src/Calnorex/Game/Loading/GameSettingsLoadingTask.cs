@@ -52,6 +52,7 @@ namespace Calnorex.Game.Loading
 			yield return new HeroCustomizationSettingsParser("Data/hero-customization-config");
 			yield return new CinematicsSettingsParser("Data/cinematics-config");
 			yield return new EventSettingsParser("Data/event-config");
+			yield return new NotificationSettingsParser("Data/notification-config");
 		}
 
 		/// <summary>

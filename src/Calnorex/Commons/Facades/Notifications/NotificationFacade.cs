@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Notifications;
+using Calnorex.Commons.Models.Notifications.Definitions;
 using Calnorex.Commons.Models.Preferences;
 using Calnorex.Commons.Profiles;
 using Calnorex.Commons.Services.Notifications;
 using Calnorex.Commons.Services.Notifications.Providers;
+using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Notifications;
+using Calnorex.Commons.Utils.Reflection;
 
 namespace Calnorex.Commons.Facades.Notifications
 {
@@ -17,10 +22,27 @@ namespace Calnorex.Commons.Facades.Notifications
 	{
 		protected ILocalNotificationService LocalNotificationService { get; set; }
 
+		private IList<INotificationProvider> providers;
+
 		/// <summary>
-		/// The providers of the notifications, each with its definition.
+		/// The providers of the notifications, each with its definition: unless set, one of each
+		/// kind that the notification settings define, of the class it names.
 		/// </summary>
-		public IList<INotificationProvider> Providers { get; set; }
+		public IList<INotificationProvider> Providers {
+			get { return providers ?? (providers = CreateProviders ()); }
+			set { providers = value; }
+		}
+
+		private static IList<INotificationProvider> CreateProviders ()
+		{
+			List<INotificationProvider> created = new List<INotificationProvider> ();
+			foreach (NotificationDefinition definition in SettingsModel.Instance.GetSettings<NotificationSettings> ().GetDefinitions ()) {
+				INotificationProvider provider = (INotificationProvider)Activator.CreateInstance (definition.ClassName.GetCustomType (), definition);
+				Context.Instance.InitObject (provider);
+				created.Add (provider);
+			}
+			return created;
+		}
 
 		public void ClearNotifications ()
 		{
@@ -35,7 +57,7 @@ namespace Calnorex.Commons.Facades.Notifications
 		/// </summary>
 		public void ScheduleNotifications (DateTime until)
 		{
-			if (!UserPrefs.NotificationsEnabled || Providers == null) {
+			if (!UserPrefs.NotificationsEnabled) {
 				return;
 			}
 			foreach (INotificationProvider provider in Providers) {

@@ -1,42 +1,34 @@
-using System.Collections.Generic;
 using Calnorex.Commons.Models.Notifications;
+using Calnorex.Commons.Services.Notifications.Adapters;
 
 namespace Calnorex.Commons.Services.Notifications
 {
 	/// <summary>
-	/// The device's notifications scheduled by the game, and the number on the game's icon.
+	/// The device's notifications scheduled by the game, and the number on the game's icon,
+	/// through the device's adapter.
 	/// </summary>
 	public class LocalNotificationService : ILocalNotificationService
 	{
-		private readonly List<LocalNotificationInfo> scheduled = new List<LocalNotificationInfo> ();
-
-		public IList<LocalNotificationInfo> Scheduled {
-			get { return scheduled; }
-		}
-
-		public int BadgeNumber { get; private set; }
+		public ILocalNotificationAdapter Adapter { get; set; }
 
 		public void Schedule (LocalNotificationInfo notification)
 		{
-			scheduled.Add (notification);
-			BadgeNumber++;
+			Adapter.Schedule (notification);
 		}
 
 		public void CancelAll ()
 		{
-			scheduled.Clear ();
+			Adapter.CancelAll ();
 		}
 
-		/// <summary>
-		/// Clears the notifications shown; the scheduled ones stay.
-		/// </summary>
 		public void Clear ()
 		{
+			Adapter.Clear ();
 		}
 
 		public void ClearBadgeNumber ()
 		{
-			BadgeNumber = 0;
+			Adapter.ClearBadgeNumber ();
 		}
 	}
 }

@@ -9,6 +9,7 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Utils;
 using Calnorex.Game.Models.Activities;
 using Calnorex.Game.Services.Activities;
 using Calnorex.Game.Services.Commands;
@@ -41,8 +42,8 @@ namespace Calnorex.Game.Facades.Activities
         public void ResumeSession()
         {
             // Resumes only after more than 60 seconds since the last pause, so short pauses grant
-            // nothing.
-            if (DateTime.Now > pauseTime.Add(MinResumeTime))
+            // nothing; the time is the game's clock, which keeps up with the engine's.
+            if (DateTimeHelper.Current() > pauseTime.Add(MinResumeTime))
             {
                 var result = CommandService.ResumeSession();
                 HandleResult(result);
@@ -73,7 +74,7 @@ namespace Calnorex.Game.Facades.Activities
 
         public void OnApplicationPaused(object sender, EventArgs args)
         {
-            pauseTime = DateTime.Now;
+            pauseTime = DateTimeHelper.Current();
         }
 
         public IEnumerable<ComeBackImpulse> GetComeBackImpulses()
