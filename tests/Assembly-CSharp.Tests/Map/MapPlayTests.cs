@@ -6,6 +6,7 @@ using Calnorex.Commons.Popups;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
+using Calnorex.Game.Models.Reports;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
@@ -142,10 +143,19 @@ namespace AssemblyCSharp.Tests.Map
 			EngineHost.Tap(items.GetChild(3).gameObject);
 			EngineHost.Run(5f);
 
-			// A new player's log is empty, and says so.
+			// A new player's log shows the starting world's notices: an arena defense and a
+			// tournament's reward; the tournament's row, read, stays off the log opened again.
 			Assert.IsType<GameReportPopup>(Popups.Current);
 			Assert.True(Popups.Current.IsShowing);
-			Assert.True(Popups.Current.transform.Find("noMessages").gameObject.activeSelf);
+			MultiplayerReportSlotView defense = Popups.Current.GetComponentInChildren<MultiplayerReportSlotView>();
+			Assert.Equal("Kenshin", ((DefenseReport)defense.Slot.Data).Opponent.Nickname);
+			EngineHost.Tap(Popups.Current.GetComponentInChildren<TournamentReportSlotView>().transform.Find("tournament/btn").gameObject);
+			EngineHost.Run(1f);
+			Tap("UI Root/popups3DPanel/slot1/LogPopup(Clone)/btnClose");
+			Tap("btnSideLeft");
+			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/SidebarPopup(Clone)/ItemGrid").transform.GetChild(3).gameObject);
+			EngineHost.Run(5f);
+			Assert.Single(Popups.Current.GetComponentsInChildren<AbstractReportSlotView>());
 		}
 
 		[Fact]

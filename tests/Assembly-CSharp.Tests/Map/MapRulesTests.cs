@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Calnorex.Commons.Contexts;
+using Calnorex.Commons.Models.Flags;
+using Calnorex.Commons.Models.Notices;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Services.Counters;
+using Calnorex.Commons.Services.Notices;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Models.Reports;
@@ -73,6 +78,30 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.False(facade.IsMissionOwned(Tower));
 			var report = Assert.IsType<LostTowerReport>(Assert.Single(context.GetObject<IReportService>("reportService").GetReports()));
 			Assert.Equal(Tower, report.TowerCode);
+		}
+
+		/// <summary>
+		/// The server's notices in the battle log: an arena defense, read when the log opens,
+		/// stays until its rewards are claimed; a tournament's reward until it is read; a
+		/// marketing notice is no report.
+		/// </summary>
+		[Fact]
+		public void TheLogReportsADefenseUntilClaimedAndATournamentUntilRead()
+		{
+			INoticeService notices = context.GetObject<INoticeService>("noticeService");
+			var attacker = new Dictionary<string, object> { { "nickname", "Kenshin" }, { "army", new Dictionary<string, object> { { "units", new List<object>() } } } };
+			notices.SaveNotices(new[] {
+				new Notice(1, NoticeType.GameMarketingPopup, new BitmaskFlagSet(), null),
+				new Notice(2, NoticeType.TOWER_DEFENSE, new BitmaskFlagSet(NoticeFlag.Processed), new Dictionary<string, object> { { "opponentDto", attacker } }),
+				new Notice(3, 9, new BitmaskFlagSet(), null)
+			});
+			IReportService reports = context.GetObject<IReportService>("reportService");
+			Assert.Equal(new[] { typeof(DefenseReport), typeof(TournamentReport) }, reports.GetReports().Select(report => report.GetType()));
+			Assert.Equal("Kenshin", ((DefenseReport)reports.GetReports().First()).Opponent.Nickname);
+
+			notices.ReadNotice(2, true);
+			notices.ReadNotice(3, false);
+			Assert.Empty(reports.GetReports());
 		}
 
 		[Fact]

@@ -83,6 +83,9 @@ namespace AssemblyCSharp.Tests.Map
   <object id='mapFacade' class='Calnorex.Game.Facades.Maps.MapFacade'/>
   <object id='reportDao' class='Calnorex.Game.Daos.Reports.CacheReportDao'/>
   <object id='reportService' class='Calnorex.Game.Services.Reports.ReportService'/>
+  <object id='noticeDao' class='Calnorex.Commons.Daos.Notices.CacheNoticeDao'/>
+  <object id='noticeService' class='Calnorex.Commons.Services.Notices.NoticeService'/>
+  <object id='unitService' class='Calnorex.Game.Services.Units.UnitService'/>
 </context>";
 
 		protected readonly Context context;

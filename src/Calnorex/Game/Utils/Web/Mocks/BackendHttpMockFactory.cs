@@ -10,8 +10,8 @@ namespace Calnorex.Game.Utils.Web.Mocks
     /// <summary>
     /// The game's offline server: answers each message of a request to the game's backend by the
     /// name of its remote command, from the starting world. Init gets the starting world (with its
-    /// versioning), GetConfig the versioning, the arena's opponent and ranking the world's, and every
-    /// other command the plainest success, an answer with empty data.
+    /// versioning), GetConfig the versioning, the arena's opponent and ranking the world's, GetNotices
+    /// the world's notices, and every other command the plainest success, an answer with empty data.
     /// </summary>
     public class BackendHttpMockFactory : HttpMockFactory
     {
@@ -44,6 +44,34 @@ namespace Calnorex.Game.Utils.Web.Mocks
                 return data;
             };
             answers["com.calnorex.game.flex.command.multiplayer.GetMultiplayerRankingRemoteCommand"] = message => LoadWorld().GetObject("arena").GetObject("ranking");
+
+            // The starting world's notices; a notice read keeps its flags for the run, as the
+            // server keeps them (processed, and accepted when its rewards were claimed).
+            answers["com.calnorex.game.flex.command.notice.GetNoticesRemoteCommand"] = message =>
+            {
+                JSONObject data = new JSONObject();
+                data.Add("notices", Notices);
+                return data;
+            };
+            answers["com.calnorex.game.flex.command.notice.ReadNoticeRemoteCommand"] = message =>
+            {
+                JSONObject body = message.GetObject("body");
+                foreach (JSONValue notice in Notices)
+                {
+                    if (notice.Obj.GetLong("id") == body.GetLong("notice"))
+                    {
+                        notice.Obj.Add("flags", notice.Obj.GetLong("flags") | 1L | (body.GetBoolean("accepted") ? 2L : 0L));
+                    }
+                }
+                return new JSONObject();
+            };
+        }
+
+        private JSONArray notices;
+
+        private JSONArray Notices
+        {
+            get { return notices ?? (notices = LoadWorld().GetArray("notices")); }
         }
 
         /// <summary>
