@@ -312,6 +312,13 @@ public class DownloadingController : Actor, IPopupController
         while (!Caching.ready)
             yield return null;
 
+        // The main menu's clear-bundles button asks for the cached bundles to go first.
+        if (CleanCache)
+        {
+            CleanCache = false;
+            log.InfoFormat("Clean cache: {0}", Caching.CleanCache());
+        }
+
         Dictionary<string, int> bundles = bundlesData.GetBundlesUrl();
         log.InfoFormat("{0} bundles to download ", bundles.Keys.Count);
 

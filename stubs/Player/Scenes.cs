@@ -37,6 +37,7 @@ namespace Player {
 				"UI Root/MainMenu/Right/btnLanguage: UIButton BoxCollider",
 				"UI Root/MainMenu/Bottom/btnSocial: UIButton BoxCollider",
 				"UI Root/MainMenu/Bottom/btnLogOut: UIButton BoxCollider",
+				"UI Root/MainMenu/clearBundlesBtn: UIButton BoxCollider",
 				"MainMenuPreLoading: MainMenuPreLoadingController",
 				"MainLoading: MainLoadingController",
 			},
@@ -94,7 +95,7 @@ namespace Player {
 				var buttons = new Dictionary<string, string> {
 					["btnPlay"] = "OnPlayPressed", ["Right/btnSound"] = "OnSoundPressed", ["Right/btnMusic"] = "OnMusicPressed",
 					["Right/btnLanguage"] = "OnLanguagePressed", ["Bottom/btnSocial"] = "OnSocialNetworkLogin",
-					["Bottom/btnLogOut"] = "OnSocialNetworkLogout",
+					["Bottom/btnLogOut"] = "OnSocialNetworkLogout", ["clearBundlesBtn"] = "OnClearBundlesBtn",
 				};
 				foreach (var button in buttons) {
 					EventDelegate.Add(menu.transform.Find(button.Key).GetComponent<UIButton>().onClick, () => menu.SendMessage(button.Value));

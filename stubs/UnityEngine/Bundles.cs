@@ -121,7 +121,8 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Keeps a record of the bundle versions fetched in this run; nothing takes disk space.</summary>
+	/// <summary>Keeps a record of the bundle versions fetched in this run; each takes the space of the Resources folder its
+	/// assets load from.</summary>
 	public static class Caching {
 		static readonly HashSet<string> cached = new HashSet<string>();
 
@@ -130,11 +131,17 @@ namespace UnityEngine {
 		}
 
 		public static long spaceOccupied {
-			get { return 0L; }
+			get {
+				long size = 0L;
+				foreach (FileInfo file in new DirectoryInfo(EngineHost.ResourcesPath).GetFiles("*", SearchOption.AllDirectories)) {
+					size += file.Length;
+				}
+				return size * cached.Count;
+			}
 		}
 
 		public static long spaceFree {
-			get { return maximumAvailableDiskSpace; }
+			get { return maximumAvailableDiskSpace - spaceOccupied; }
 		}
 
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;

@@ -13,6 +13,7 @@ using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
 
@@ -197,6 +198,24 @@ namespace AssemblyCSharp.Tests.Account
 			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
 			EngineHost.Run(2f);
 			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		/// <summary>
+		/// The menu's clear-bundles button (a sandbox's) reloads the game from its first scene,
+		/// whose download pass clears the cached bundles and gets them again, to the menu.
+		/// </summary>
+		[Fact]
+		public void TheMenusClearBundlesButtonClearsTheCachedBundlesAndReloads()
+		{
+			Start.StartTests.FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene(Player.Scenes.First);
+			EngineHost.Run(60f);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/clearBundlesBtn"));
+			EngineHost.Run(60f);
+
+			Assert.False(DownloadingController.CleanCache);
+			Assert.True(GameObject.Find("UI Root/MainMenu").GetComponent<MainMenuController>().IsVisible());
 		}
 
 		[Fact]
