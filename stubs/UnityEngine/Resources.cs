@@ -175,7 +175,8 @@ namespace UnityEngine {
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
-		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does
+		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, or an asset's field to
+		/// the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), as the inspector does
 		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
@@ -185,7 +186,8 @@ namespace UnityEngine {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
-						field.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), field.FieldType, CultureInfo.InvariantCulture));
+						string text = line.Substring(equals + 1).Trim();
+						field.SetValue(component, typeof(Object).IsAssignableFrom(field.FieldType) ? Load(text, field.FieldType) : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
 					}
 				}
 				return;

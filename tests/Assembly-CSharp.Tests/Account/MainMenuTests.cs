@@ -12,6 +12,7 @@ using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
+using Calnorex.Game.Facades.Gaming;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -198,6 +199,23 @@ namespace AssemblyCSharp.Tests.Account
 			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
 			EngineHost.Run(2f);
 			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		/// <summary>
+		/// The settings' gaming network button: the device's Play Games, on which nobody is signed
+		/// in; a tap tries to sign in, and the button stays to try again.
+		/// </summary>
+		[Fact]
+		public void TheSettingsGamingNetworkButtonTriesToSignInToPlayGames()
+		{
+			LoadTheMainMenu();
+			GameObject button = OpenTheSettings().transform.Find("btnGamingNetwork").gameObject;
+			Assert.True(button.activeSelf);
+
+			EngineHost.Tap(button);
+			EngineHost.Run(1f);
+			Assert.False(Context.Instance.GetObject<GameGamingFacade>("gamingFacade").IsLoggedIn());
+			Assert.True(button.activeSelf);
 		}
 
 		/// <summary>
