@@ -218,6 +218,24 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
+		/// The hero's share button opens his level-up screen, whose own share button shares a
+		/// picture of the screen through the device, and closes the screen.
+		/// </summary>
+		[Fact]
+		public void TheHerosShareButtonSharesAPictureOfHisLevelUpScreen()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			Assert.True(hero.BtnScreenshot.activeSelf);
+			EngineHost.Tap(hero.BtnScreenshot);
+			EngineHost.Run(5f);
+
+			EngineHost.Tap(Object.FindObjectOfType<ShogunLevelUp>().BtnScreenshot);
+			EngineHost.Run(15f);
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "share.png")));
+			Assert.Null(Object.FindObjectOfType<ShogunLevelUp>());
+		}
+
+		/// <summary>
 		/// The summon ball shrine of a new game, whose territories are not conquered yet, shows
 		/// the locked feature's promo, which its button closes.
 		/// </summary>

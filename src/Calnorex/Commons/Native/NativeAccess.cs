@@ -10,7 +10,7 @@ namespace Calnorex.Commons.Native
 {
     /// <summary>
     /// The device as the engine shows it, with no native plugin: the profile is the local property
-    /// game.profile, permissions are granted, and nothing can be shared.
+    /// game.profile, permissions are granted, and what is shared goes to the log.
     /// </summary>
     public class NativeAccess : INativeAccess
     {
@@ -72,12 +72,17 @@ namespace Calnorex.Commons.Native
 
         public bool SupportsSharing
         {
-            get { return false; }
+            get { return true; }
         }
 
+        /// <summary>
+        /// The device's share sheet stands in as the log: what is shared is written there, and the
+        /// share is done.
+        /// </summary>
         public AsyncResult<bool> Share(string chooserTitle, string subject, string text, string imagePath, string url)
         {
-            return new AsyncResult<bool>("share", "Sharing is not supported");
+            log.InfoFormat("Shared ({0}): {1} - {2} {3} [{4}]", chooserTitle, subject, text, url, imagePath);
+            return new AsyncResult<bool>(true);
         }
 
         public bool OpenUrl(string url, string fallbackUrl)
