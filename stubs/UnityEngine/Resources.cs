@@ -28,6 +28,11 @@ namespace UnityEngine {
 					target.SendMessage(method);
 				}
 			}
+
+			/// <summary>An input field's change (NGUI's UIInput raises its onChange so) goes on as its click would.</summary>
+			void OnChange() {
+				OnClick();
+			}
 		}
 
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
@@ -143,7 +148,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A prefab line <c>child/path: Component, Component &gt; Method</c>: the child at that path with those
-		/// components, and a click on it (the OnClick message) sent on to <c>Method</c> of the nearest scripts that have it
+		/// components, and a click on it (the OnClick message; an input field's change, OnChange) sent on to <c>Method</c> of the nearest scripts that have it
 		/// on the way up to the root (the root's, or a slot's own), as a button wired in the inspector would; either part
 		/// may be left out.</summary>
 		static void Child(GameObject root, string line, string path) {

@@ -190,8 +190,8 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The hero's customization, from his popup, refuses an empty name and keeps the one given,
-		/// and the heroine chosen.
+		/// The hero's customization, from his popup, refuses an empty name, and warns of it while the
+		/// name typed is empty; it keeps the one given, and the heroine chosen.
 		/// </summary>
 		[Fact]
 		public void TheHeroesCustomizationRefusesAnEmptyName()
@@ -203,10 +203,12 @@ namespace AssemblyCSharp.Tests.Meta
 			GameObject apply = customization.transform.Find("btnApply").gameObject;
 
 			customization.UserNickname.value = "";
+			Assert.True(customization.EmptyNicknameContainer.activeSelf);
 			EngineHost.Tap(apply);
 			EngineHost.Run(2f);
 			Assert.Same(customization, popups.Current);
 			customization.UserNickname.value = "Kenji";
+			Assert.False(customization.EmptyNicknameContainer.activeSelf);
 			EngineHost.Tap(customization.transform.Find("FemaleSelector").gameObject);
 			EngineHost.Run(1f);
 			EngineHost.Tap(apply);
