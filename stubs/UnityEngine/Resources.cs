@@ -28,6 +28,11 @@ namespace UnityEngine {
 					target.SendMessage(method);
 				}
 			}
+
+			/// <summary>An input field's change (NGUI's UIInput raises its onChange so) goes on as its click would.</summary>
+			void OnChange() {
+				OnClick();
+			}
 		}
 
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
@@ -143,7 +148,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>A prefab line <c>child/path: Component, Component &gt; Method</c>: the child at that path with those
-		/// components, and a click on it (the OnClick message) sent on to <c>Method</c> of the nearest scripts that have it
+		/// components, and a click on it (the OnClick message; an input field's change, OnChange) sent on to <c>Method</c> of the nearest scripts that have it
 		/// on the way up to the root (the root's, or a slot's own), as a button wired in the inspector would; either part
 		/// may be left out.</summary>
 		static void Child(GameObject root, string line, string path) {
@@ -175,7 +180,8 @@ namespace UnityEngine {
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
-		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does
+		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, or an asset's field to
+		/// the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), as the inspector does
 		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
@@ -185,7 +191,8 @@ namespace UnityEngine {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
-						field.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), field.FieldType, CultureInfo.InvariantCulture));
+						string text = line.Substring(equals + 1).Trim();
+						field.SetValue(component, typeof(Object).IsAssignableFrom(field.FieldType) ? Load(text, field.FieldType) : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
 					}
 				}
 				return;

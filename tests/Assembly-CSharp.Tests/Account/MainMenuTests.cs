@@ -12,7 +12,9 @@ using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
+using Calnorex.Game.Facades.Gaming;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
 
@@ -197,6 +199,41 @@ namespace AssemblyCSharp.Tests.Account
 			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
 			EngineHost.Run(2f);
 			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		/// <summary>
+		/// The settings' gaming network button: the device's Play Games, on which nobody is signed
+		/// in; a tap tries to sign in, and the button stays to try again.
+		/// </summary>
+		[Fact]
+		public void TheSettingsGamingNetworkButtonTriesToSignInToPlayGames()
+		{
+			LoadTheMainMenu();
+			GameObject button = OpenTheSettings().transform.Find("btnGamingNetwork").gameObject;
+			Assert.True(button.activeSelf);
+
+			EngineHost.Tap(button);
+			EngineHost.Run(1f);
+			Assert.False(Context.Instance.GetObject<GameGamingFacade>("gamingFacade").IsLoggedIn());
+			Assert.True(button.activeSelf);
+		}
+
+		/// <summary>
+		/// The menu's clear-bundles button (a sandbox's) reloads the game from its first scene,
+		/// whose download pass clears the cached bundles and gets them again, to the menu.
+		/// </summary>
+		[Fact]
+		public void TheMenusClearBundlesButtonClearsTheCachedBundlesAndReloads()
+		{
+			Start.StartTests.FirstMocks.Forget();
+			EngineHost.SceneBuilder = Player.Scenes.Build;
+			SceneManager.LoadScene(Player.Scenes.First);
+			EngineHost.Run(60f);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/clearBundlesBtn"));
+			EngineHost.Run(60f);
+
+			Assert.False(DownloadingController.CleanCache);
+			Assert.True(GameObject.Find("UI Root/MainMenu").GetComponent<MainMenuController>().IsVisible());
 		}
 
 		[Fact]

@@ -190,8 +190,8 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The hero's customization, from his popup, refuses an empty name and keeps the one given,
-		/// and the heroine chosen.
+		/// The hero's customization, from his popup, refuses an empty name, and warns of it while the
+		/// name typed is empty; it keeps the one given, and the heroine chosen.
 		/// </summary>
 		[Fact]
 		public void TheHeroesCustomizationRefusesAnEmptyName()
@@ -203,10 +203,12 @@ namespace AssemblyCSharp.Tests.Meta
 			GameObject apply = customization.transform.Find("btnApply").gameObject;
 
 			customization.UserNickname.value = "";
+			Assert.True(customization.EmptyNicknameContainer.activeSelf);
 			EngineHost.Tap(apply);
 			EngineHost.Run(2f);
 			Assert.Same(customization, popups.Current);
 			customization.UserNickname.value = "Kenji";
+			Assert.False(customization.EmptyNicknameContainer.activeSelf);
 			EngineHost.Tap(customization.transform.Find("FemaleSelector").gameObject);
 			EngineHost.Run(1f);
 			EngineHost.Tap(apply);
@@ -215,6 +217,24 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Same(hero, popups.Current);
 			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
 			Assert.Equal(HeroGender.Female, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCustomizationInfo().Gender);
+		}
+
+		/// <summary>
+		/// The hero's share button opens his level-up screen, whose own share button shares a
+		/// picture of the screen through the device, and closes the screen.
+		/// </summary>
+		[Fact]
+		public void TheHerosShareButtonSharesAPictureOfHisLevelUpScreen()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			Assert.True(hero.BtnScreenshot.activeSelf);
+			EngineHost.Tap(hero.BtnScreenshot);
+			EngineHost.Run(5f);
+
+			EngineHost.Tap(Object.FindObjectOfType<ShogunLevelUp>().BtnScreenshot);
+			EngineHost.Run(15f);
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "share.png")));
+			Assert.Null(Object.FindObjectOfType<ShogunLevelUp>());
 		}
 
 		/// <summary>
