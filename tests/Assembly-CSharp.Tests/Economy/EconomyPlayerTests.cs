@@ -1,9 +1,11 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Services.Billing.Adapters;
 using Calnorex.Commons.Services.Items;
+using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
@@ -119,6 +121,26 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+
+		[Fact]
+		public void TrainingPastTheRiceInStockShowsTheRiceMissingAndItsBuyOffersTheGemsItCosts()
+		{
+			PlayToTheTown();
+			// The rice spent on earlier trainings: 2 of the 5 that a samurai costs are left.
+			Context.Instance.GetObject<IStockService>("stockService").RemoveItems(5101, 48);
+			Tap("ItemsRoot/Dojo/Dojo(Clone)/MainCollider");
+			Tap("btnApply");
+			StockAlertPopup alert = GameObject.Find("StockAlert(Clone)").GetComponent<StockAlertPopup>();
+			Assert.Equal("rice", Assert.Single(alert.ResourcesGrid.transform.Cast<Transform>()).Find("iconSize/icon").GetComponent<UISprite>().spriteName);
+
+			// No gems to buy the rice with: the gems popup; once the store pays, the samurai trains.
+			EngineHost.Tap(alert.transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
+			EngineHost.Tap(FirstGemsPack);
+			EngineHost.Run(3f);
+			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(3));
 		}
 
 		[Fact]

@@ -336,9 +336,20 @@ namespace Calnorex.Commons.Facades.Items
 		public InteractResult TryInteract (int id, string action, AbstractPostponementCommandDelegate postponement,
 			AbstractPostponementCommandDelegate failurePostponement)
 		{
-			InteractResult result = TryInteract (id, action, new OperationFlag[0]);
+			return TryInteract (id, action, postponement, failurePostponement, new OperationFlag[0]);
+		}
+
+		/// <summary>
+		/// The retry pays what is missing (PayBribe) and comes back here: what it still lacks
+		/// (the gems) is told in turn.
+		/// </summary>
+		private InteractResult TryInteract (int id, string action, AbstractPostponementCommandDelegate postponement,
+			AbstractPostponementCommandDelegate failurePostponement, OperationFlag[] flags)
+		{
+			InteractResult result = TryInteract (id, action, flags);
 			if (!result.Success && !(result.CanInteractResult is LockedResult)) {
-				var retry = new InteractPostponementCommandDelegate (TryInteract, GetItem (id), action, postponement, failurePostponement, OperationFlag.PayBribe);
+				var retry = new InteractPostponementCommandDelegate ((item, name, retryFlags) => TryInteract (item.Id, name, postponement, failurePostponement, retryFlags),
+					GetItem (id), action, postponement, failurePostponement, OperationFlag.PayBribe);
 				NotifyMissingRequirements (result.CanInteractResult, retry, failurePostponement);
 			}
 			return result;
