@@ -144,6 +144,8 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.Equal("Ready", items.GetCurrentBaseStateName(3));
 
 			EngineHost.Tap(dojo);
+			EngineHost.Run(0.5f);
+			Assert.NotNull(GameObject.Find("DragonCollect(Clone)"));
 			EngineHost.Run(30f);
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(3));
 			Assert.Equal(samurai + 1, items.GetItemStockQuantityByCode(6101));
