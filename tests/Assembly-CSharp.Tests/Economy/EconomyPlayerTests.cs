@@ -106,8 +106,10 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			Tap("btnAccelerate");
 
-			// No gems: the gems popup offers its packs; the store answers unpaid.
+			// No gems: the gems popup offers its packs, in their atlases; the store answers unpaid.
 			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			Assert.Equal("buyDiamonds", FirstGemsPack.transform.parent.Find("iconBig/icon").GetComponent<UISprite>().atlas.name);
+			Assert.Equal("icons", FirstGemsPack.transform.parent.Find("iconSmall/icon").GetComponent<UISprite>().atlas.name);
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
