@@ -215,6 +215,16 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		[Fact]
+		public void ATapOnTheForgeEntersItAndTellsThatTheForgeIsLocked()
+		{
+			PlayToTheTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Forge/Forge(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			Assert.Equal("Forge", Assert.IsType<LockedFeaturesPopup>(Context.Instance.GetObject<PopupManager>("popupManager").Current).Features);
+		}
+
+		[Fact]
 		public void ATapOnTheSleepingShogunsAltarWakesHimAndTheCameraComesBackForTheNextTap()
 		{
 			PlayToTheTown();
