@@ -129,8 +129,9 @@ namespace UnityEngine {
 				copy = items;
 				return true;
 			}
-			if (actual.IsDefined(typeof(SerializableAttribute), false) && !actual.IsAbstract && actual.GetConstructor(Type.EmptyTypes) != null) {
-				copy = Activator.CreateInstance(actual);
+			if (actual.IsDefined(typeof(SerializableAttribute), false) && !actual.IsAbstract) {
+				// One with no constructor without parameters is made as Unity's serializer makes it, running none.
+				copy = actual.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(actual) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(actual);
 				CopyFields(value, copy, map);
 				return true;
 			}

@@ -176,7 +176,7 @@ namespace UnityEngine {
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
 		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does
-		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
+		/// (a field of serialized objects takes them in JSON; <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
@@ -185,7 +185,10 @@ namespace UnityEngine {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
-						field.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), field.FieldType, CultureInfo.InvariantCulture));
+						string text = line.Substring(equals + 1).Trim();
+						field.SetValue(component, typeof(IConvertible).IsAssignableFrom(field.FieldType)
+							? Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture)
+							: System.Text.Json.JsonSerializer.Deserialize(text, field.FieldType, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
 					}
 				}
 				return;

@@ -104,6 +104,9 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			Tap("btnAction");
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			// Speeding up is the menu's only button: no video is offered.
+			Assert.Null(GameObject.Find("btnAction"));
+			Assert.Null(GameObject.Find("btnAds"));
 			Tap("btnAccelerate");
 
 			// No gems: the gems popup offers its packs, in their atlases; the store answers unpaid.
