@@ -102,11 +102,12 @@ namespace AssemblyCSharp.Tests.Town
 		[Fact]
 		public void AnUpgradeSpedUpByTheVideoTheMenuOffersEndsWhenTheVideoHasPlayed()
 		{
-			PlayToTheTown();
 			string[] switches = ProfileSettings.Switches;
 			ProfileSettings.Switches = new[] { "test.skipServer", "rewardingAds.accelerateBuildings", "rewardingAds.adapters.editor" };
 			try
 			{
+				// The ads service fetches a video as it starts: the menu's first opening offers it.
+				PlayToTheTown();
 				// The first tutorial ends after three taps on its guide.
 				for (int i = 0; i < 3; i++)
 				{
@@ -115,10 +116,6 @@ namespace AssemblyCSharp.Tests.Town
 				}
 				var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 				GameObject riceField = TapThen("RiceField", "btnAction");
-				Assert.False(items.IsAccelerableByAds(1));
-
-				// Asked, the ads adapter fetches a video; the menu offers it once it is there.
-				EngineHost.Run(5f);
 				EngineHost.Tap(riceField);
 				EngineHost.Run(5f);
 				EngineHost.Tap(GameObject.Find("btnAds"));

@@ -22,6 +22,14 @@ namespace Calnorex.Commons.Services.Ads
 
 		public IList<IRewardingAdsAdapter> Adapters { get; set; }
 
+		/// <summary>
+		/// Fetches a video when the service starts, so that one is there when first asked for.
+		/// </summary>
+		public void Init ()
+		{
+			Fetch (DefaultTag);
+		}
+
 		public bool IsAvailable ()
 		{
 			return IsAvailable (DefaultTag);
