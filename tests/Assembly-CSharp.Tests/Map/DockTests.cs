@@ -42,8 +42,9 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal(50, facade.GetEquipmentItemCost(Cannons).quantity);
 
 			bool? bought = null;
+			// Too few coins: the purchase waits on the alerts that offer them.
 			facade.TryBuyEquipmentItem(Cannons, done => bought = done);
-			Assert.False(bought);
+			Assert.Null(bought);
 			Assert.Empty(facade.GetEquippedItems());
 
 			context.GetObject<ITradeService>("tradeService").ProcessReward(new UserStatTradeValue(StatUnit.Coins, 60), new BasicOperationContext());

@@ -7,6 +7,7 @@ using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Users;
+using Calnorex.Game.Popups;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
 using Xunit;
@@ -226,6 +227,12 @@ namespace AssemblyCSharp.Tests.Map
 
 			Assert.Equal(new[] { DockTests.Cannons }, Context.Instance.GetObject<ShipFacade>("shipFacade").GetEquippedItems());
 			Assert.Equal("50", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
+
+			// The armor's 80 coins are missing: the alerts offer them, as for the other purchases.
+			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid").transform.GetChild(1).Find("btnBuy").gameObject);
+			EngineHost.Run(5f);
+			Assert.IsType<BuyStatsPopup>(Popups.Current);
+			Assert.Equal(new[] { DockTests.Cannons }, Context.Instance.GetObject<ShipFacade>("shipFacade").GetEquippedItems());
 		}
 	}
 }

@@ -228,7 +228,7 @@ namespace Calnorex.Game.Facades.Commands
 		/// What is missing goes to the alerts with the retry; a full storage to the storage
 		/// alert; anything else fails at once.
 		/// </summary>
-		private void OnMissing (ICanDoItResult result, AbstractPostponementCommandDelegate retry, Action<bool> callback)
+		public void OnMissing (ICanDoItResult result, AbstractPostponementCommandDelegate retry, Action<bool> callback)
 		{
 			if (result is InsufficientStockResult || result is InsufficientStatsResult) {
 				NotifyMissingRequirements (result, retry);

@@ -6,7 +6,7 @@ using Calnorex.Commons.Facades;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Settings;
-using Calnorex.Game.Facades.Commerce;
+using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Models.Ships.Definitions;
 using Calnorex.Game.Services.Commands;
@@ -32,7 +32,7 @@ namespace Calnorex.Game.Facades.Ships
 
         private GameItemFacade ItemFacade { get; set; }
 
-        private BuyFacade BuyFacade { get; set; }
+        private GameCommandFacade CommandFacade { get; set; }
 
         public int GetUserShipCode()
         {
@@ -59,14 +59,24 @@ namespace Calnorex.Game.Facades.Ships
         }
 
         /// <summary>
-        /// Buys the piece and takes it aboard; the callback tells whether it was done.
+        /// Buys the piece and takes it aboard; the callback tells whether it was done. What it
+        /// lacks goes to the alerts, as for the other purchases, and the purchase is tried again
+        /// once it is got.
         /// </summary>
         public void TryBuyEquipmentItem(int code, Action<bool> callback)
         {
-            ICanDoItResult canBuy = BuyFacade.CanBuyItem(code, 1, "default");
-            bool done = canBuy.Success
-                && CommandService.SetShipEquipments(GetEquippedItems().Concat(new[] { code }), new OperationFlag[0]).Success;
-            callback(done);
+            TryBuyEquipmentItem(code, new OperationFlag[0], callback);
+        }
+
+        private void TryBuyEquipmentItem(int code, OperationFlag[] flags, Action<bool> callback)
+        {
+            ICanDoItResult canBuy = CommandFacade.CanBuyItem(code, 1, "default", flags);
+            if (!canBuy.Success)
+            {
+                CommandFacade.OnMissing(canBuy, new BuyEquipmentPostponementCommandDelegate(TryBuyEquipmentItem, code, new[] { OperationFlag.PayBribe }, callback), callback);
+                return;
+            }
+            callback(CommandService.SetShipEquipments(GetEquippedItems().Concat(new[] { code }), flags).Success);
         }
 
         /// <summary>
