@@ -707,6 +707,10 @@ public class TownHUDController : Actor, IHUDController, IMetersController, ISwit
 		if (KeyController != null)
 			KeyController.OnEscapePressed.RemoveHandler(EscapePressed);
 
+		// The collect sidebar it made, kept for its next opening, goes with it: the next HUD makes its own.
+		if (collectSideBar != null)
+			Destroy(collectSideBar.gameObject);
+
 	}
 	#endregion
 	#region Private Functions

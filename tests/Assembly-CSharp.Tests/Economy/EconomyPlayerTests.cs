@@ -45,6 +45,12 @@ namespace AssemblyCSharp.Tests.Economy
 		public void TheCollectSidebarShowsEachResourceAgainstItsStorage()
 		{
 			PlayToTheTown();
+			// The town's HUD made again (the map's, then the town's): one collect sidebar waits for its opening.
+			EngineHost.Tap(GameObject.Find("btnMap"));
+			EngineHost.Run(20f);
+			EngineHost.Tap(GameObject.Find("btnTown"));
+			EngineHost.Run(20f);
+			Assert.Single(GameObject.Find("UI Root/NotVisible3DPanel").transform.Cast<Transform>(), child => child.name == "SidebarCollectPopup(Clone)");
 			Tap("btnSideRight");
 
 			// It shows (its BeforeShow registers its interaction filter); the starting world stocks 50 rice (the
