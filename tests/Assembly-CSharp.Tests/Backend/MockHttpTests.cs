@@ -93,7 +93,7 @@ namespace AssemblyCSharp.Tests.Backend
 			Assert.Equal(1, world.Populated.GetObject("user").GetLong("id"));
 			// A new user, made now: the daily bonus starts on its first day.
 			Assert.True(DateTimeHelper.ExecutionTime() - DateTimeHelper.GetDateTime(world.Populated.GetObject("user").GetLong("createdOn")) < TimeSpan.FromMinutes(1));
-			Assert.Equal(23, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
+			Assert.Equal(25, world.Populated.GetArray("grids")[0].Obj.GetArray("items").Length);
 			Assert.False(world.GetVersioningData().HasNewBundleVersion);
 			Assert.True(UserPrefs.Synchronized);
 		}

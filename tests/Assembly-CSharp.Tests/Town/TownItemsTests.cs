@@ -37,7 +37,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(25, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(27, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -149,6 +149,24 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		[Fact]
+		public void TheDragonNestHatchesTheDragonFromItsEggAndHandsItToTheWarTemple()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			GameObject nest = TapThen("DragonNest", "btnApply");
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(22));
+			Assert.NotNull(GameObject.Find("dragonEgg1(Clone)"));
+			EngineHost.Run(40f);
+			Assert.Null(GameObject.Find("dragonEgg1(Clone)"));
+			Assert.NotNull(nest.transform.parent.Find("unitAnchor").GetComponentInChildren<TownDragonUnitController>());
+
+			EngineHost.Tap(nest);
+			EngineHost.Run(5f);
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(22));
+			Assert.Equal(1, items.GetItemStockQuantityByCode(6301));
+		}
+
+		[Fact]
 		public void TheWorkshopBuildsTheCatapultChosenInItsSelectorShowsItOnceReadyAndHandsItToTheWarTemple()
 		{
 			PlayToTheTown();
@@ -205,10 +223,11 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 
 			Transform cards = GameObject.Find("ItemsGrid").transform;
-			Assert.Equal(3, cards.childCount);
+			Assert.Equal(4, cards.childCount);
 			Assert.NotNull(cards.Find("Samurai"));
 			Assert.NotNull(cards.Find("Archer"));
 			Assert.NotNull(cards.Find("Catapult"));
+			Assert.NotNull(cards.Find("Dragon"));
 		}
 
 		[Fact]
