@@ -182,7 +182,7 @@ namespace UnityEngine {
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
 		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, or an asset's field to
 		/// the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), as the inspector does
-		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
+		/// (a field of serialized objects takes them in JSON; <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
@@ -192,7 +192,9 @@ namespace UnityEngine {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
 						string text = line.Substring(equals + 1).Trim();
-						field.SetValue(component, typeof(Object).IsAssignableFrom(field.FieldType) ? Load(text, field.FieldType) : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
+						field.SetValue(component, typeof(Object).IsAssignableFrom(field.FieldType) ? Load(text, field.FieldType)
+							: typeof(IConvertible).IsAssignableFrom(field.FieldType) ? Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture)
+							: System.Text.Json.JsonSerializer.Deserialize(text, field.FieldType, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
 					}
 				}
 				return;

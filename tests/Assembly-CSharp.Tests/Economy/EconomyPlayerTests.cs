@@ -1,9 +1,11 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Services.Billing.Adapters;
 using Calnorex.Commons.Services.Items;
+using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
@@ -43,6 +45,12 @@ namespace AssemblyCSharp.Tests.Economy
 		public void TheCollectSidebarShowsEachResourceAgainstItsStorage()
 		{
 			PlayToTheTown();
+			// The town's HUD made again (the map's, then the town's): one collect sidebar waits for its opening.
+			EngineHost.Tap(GameObject.Find("btnMap"));
+			EngineHost.Run(20f);
+			EngineHost.Tap(GameObject.Find("btnTown"));
+			EngineHost.Run(20f);
+			Assert.Single(GameObject.Find("UI Root/NotVisible3DPanel").transform.Cast<Transform>(), child => child.name == "SidebarCollectPopup(Clone)");
 			Tap("btnSideRight");
 
 			// It shows (its BeforeShow registers its interaction filter); the starting world stocks 50 rice (the
@@ -102,10 +110,15 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			Tap("btnAction");
 			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			// Speeding up is the menu's only button: no video is offered.
+			Assert.Null(GameObject.Find("btnAction"));
+			Assert.Null(GameObject.Find("btnAds"));
 			Tap("btnAccelerate");
 
-			// No gems: the gems popup offers its packs; the store answers unpaid.
+			// No gems: the gems popup offers its packs, in their atlases; the store answers unpaid.
 			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			Assert.Equal("buyDiamonds", FirstGemsPack.transform.parent.Find("iconBig/icon").GetComponent<UISprite>().atlas.name);
+			Assert.Equal("icons", FirstGemsPack.transform.parent.Find("iconSmall/icon").GetComponent<UISprite>().atlas.name);
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
@@ -119,6 +132,26 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+
+		[Fact]
+		public void TrainingPastTheRiceInStockShowsTheRiceMissingAndItsBuyOffersTheGemsItCosts()
+		{
+			PlayToTheTown();
+			// The rice spent on earlier trainings: 2 of the 5 that a samurai costs are left.
+			Context.Instance.GetObject<IStockService>("stockService").RemoveItems(5101, 48);
+			Tap("ItemsRoot/Dojo/Dojo(Clone)/MainCollider");
+			Tap("btnApply");
+			StockAlertPopup alert = GameObject.Find("StockAlert(Clone)").GetComponent<StockAlertPopup>();
+			Assert.Equal("rice", Assert.Single(alert.ResourcesGrid.transform.Cast<Transform>()).Find("iconSize/icon").GetComponent<UISprite>().spriteName);
+
+			// No gems to buy the rice with: the gems popup; once the store pays, the samurai trains.
+			EngineHost.Tap(alert.transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+			Context.Instance.GetObject<FakeStoreAdapter>("storeAdapter").Pays = true;
+			EngineHost.Tap(FirstGemsPack);
+			EngineHost.Run(3f);
+			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(3));
 		}
 
 		[Fact]

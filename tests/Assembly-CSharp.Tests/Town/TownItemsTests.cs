@@ -37,7 +37,7 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheTownReachedFromPlayShowsEachOfItsItemsAndATapOnABuildingFocusesTheCameraOnIt()
 		{
 			PlayToTheTown();
-			Assert.Equal(25, GameObject.Find("ItemsRoot").transform.childCount);
+			Assert.Equal(27, GameObject.Find("ItemsRoot").transform.childCount);
 			var camera = (Camera3DController)CameraControllerProxy.Instance.GetController();
 			Assert.False(camera.ShowingInterestPoint);
 
@@ -102,11 +102,12 @@ namespace AssemblyCSharp.Tests.Town
 		[Fact]
 		public void AnUpgradeSpedUpByTheVideoTheMenuOffersEndsWhenTheVideoHasPlayed()
 		{
-			PlayToTheTown();
 			string[] switches = ProfileSettings.Switches;
 			ProfileSettings.Switches = new[] { "test.skipServer", "rewardingAds.accelerateBuildings", "rewardingAds.adapters.editor" };
 			try
 			{
+				// The ads service fetches a video as it starts: the menu's first opening offers it.
+				PlayToTheTown();
 				// The first tutorial ends after three taps on its guide.
 				for (int i = 0; i < 3; i++)
 				{
@@ -115,10 +116,6 @@ namespace AssemblyCSharp.Tests.Town
 				}
 				var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 				GameObject riceField = TapThen("RiceField", "btnAction");
-				Assert.False(items.IsAccelerableByAds(1));
-
-				// Asked, the ads adapter fetches a video; the menu offers it once it is there.
-				EngineHost.Run(5f);
 				EngineHost.Tap(riceField);
 				EngineHost.Run(5f);
 				EngineHost.Tap(GameObject.Find("btnAds"));
@@ -144,9 +141,29 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.Equal("Ready", items.GetCurrentBaseStateName(3));
 
 			EngineHost.Tap(dojo);
+			EngineHost.Run(0.5f);
+			Assert.NotNull(GameObject.Find("DragonCollect(Clone)"));
 			EngineHost.Run(30f);
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(3));
 			Assert.Equal(samurai + 1, items.GetItemStockQuantityByCode(6101));
+		}
+
+		[Fact]
+		public void TheDragonNestHatchesTheDragonFromItsEggAndHandsItToTheWarTemple()
+		{
+			PlayToTheTown();
+			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			GameObject nest = TapThen("DragonNest", "btnApply");
+			Assert.Equal("Producing", items.GetCurrentBaseStateName(22));
+			Assert.NotNull(GameObject.Find("dragonEgg1(Clone)"));
+			EngineHost.Run(40f);
+			Assert.Null(GameObject.Find("dragonEgg1(Clone)"));
+			Assert.NotNull(nest.transform.parent.Find("unitAnchor").GetComponentInChildren<TownDragonUnitController>());
+
+			EngineHost.Tap(nest);
+			EngineHost.Run(5f);
+			Assert.Equal("Waiting", items.GetCurrentBaseStateName(22));
+			Assert.Equal(1, items.GetItemStockQuantityByCode(6301));
 		}
 
 		[Fact]
@@ -206,10 +223,21 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 
 			Transform cards = GameObject.Find("ItemsGrid").transform;
-			Assert.Equal(3, cards.childCount);
+			Assert.Equal(4, cards.childCount);
 			Assert.NotNull(cards.Find("Samurai"));
 			Assert.NotNull(cards.Find("Archer"));
 			Assert.NotNull(cards.Find("Catapult"));
+			Assert.NotNull(cards.Find("Dragon"));
+		}
+
+		[Fact]
+		public void ATapOnTheForgeEntersItAndTellsThatTheForgeIsLocked()
+		{
+			PlayToTheTown();
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Forge/Forge(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+
+			Assert.Equal("Forge", Assert.IsType<LockedFeaturesPopup>(Context.Instance.GetObject<PopupManager>("popupManager").Current).Features);
 		}
 
 		[Fact]
