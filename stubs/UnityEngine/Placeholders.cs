@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: blank parts made on first use on objects built from prefab files or the player's scene table.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -8,9 +9,12 @@ namespace UnityEngine {
 		/// <summary>How deep blank children made for serialized fields may nest under one another.</summary>
 		const int MaxFieldDepth = 3;
 
-		/// <summary>A blank component of that type on a placeholder; null on other objects, on a closed root or for types that can't be made.</summary>
+		/// <summary>A blank component of that type on a placeholder; null on other objects, on a closed root or for types that can't be made,
+		/// and for a script's own class that its code asks for: it asks whether the prefab holds another (LocaleFiller.SearchLabels
+		/// stops at a nested filler), which the prefab file names where there is one.</summary>
 		internal static Component MakeComponent(GameObject go, Type type) {
-			if (!go.isPlaceholder || go.destroyed || go.closed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) {
+			if (!go.isPlaceholder || go.destroyed || go.closed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
+				|| AskedByItsOwnClass(type)) {
 				return null;
 			}
 			// One the prefab held would have started with the object's scripts: made for a lookup after they
@@ -25,6 +29,17 @@ namespace UnityEngine {
 				Messages.Call(mb, "Start");
 			}
 			return made;
+		}
+
+		/// <summary>True when the first caller outside the engine is code of that class.</summary>
+		static bool AskedByItsOwnClass(Type type) {
+			foreach (StackFrame frame in new StackTrace(2).GetFrames()) {
+				Type caller = frame.GetMethod()?.DeclaringType;
+				if (caller != null && caller.Assembly != typeof(Placeholders).Assembly) {
+					return type.IsAssignableFrom(caller);
+				}
+			}
+			return false;
 		}
 
 		/// <summary>A blank child of that name under a placeholder; null under other objects and under a closed one.</summary>
