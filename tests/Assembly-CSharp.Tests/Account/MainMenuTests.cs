@@ -41,6 +41,14 @@ namespace AssemblyCSharp.Tests.Account
 			get { return Context.Instance.GetObject<PopupManager>("popupManager"); }
 		}
 
+		/// <summary>
+		/// The text of the label at that path under the popup.
+		/// </summary>
+		private static string Text(Component popup, string label)
+		{
+			return popup.transform.Find(label).GetComponent<UILabel>().text;
+		}
+
 		[Fact]
 		public void TheMenusSoundAndMusicTogglesMuteAndKeepTheMute()
 		{
@@ -79,6 +87,7 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(0.5f);
 			Popup popup = Popups.Current;
 			Assert.IsType<GenericConfirmationPopup>(popup);
+			Assert.Equal("Do you want to quit the game?", Text(popup, "message"));
 			// The back key again goes to the confirmation, which it closes; it asks no second time.
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Run(0.5f);
@@ -139,6 +148,8 @@ namespace AssemblyCSharp.Tests.Account
 			LoadTheMainMenu();
 			GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").SendMessage("OnClick");
 			EngineHost.Run(1f);
+			const string noServer = "The game server can't be reached right now. Please try again.";
+			Assert.Equal(noServer, Text(Popups.Current, "message"));
 			Popups.Current.transform.Find("btnClose").SendMessage("OnClick");
 			EngineHost.Run(1f);
 			Assert.True(GameObject.Find("UI Root/MainMenu/Bottom/btnSocial").activeSelf);
@@ -147,7 +158,7 @@ namespace AssemblyCSharp.Tests.Account
 			SettingsPopup settings = OpenTheSettings();
 			settings.transform.Find("btnFacebook").SendMessage("OnClick");
 			EngineHost.Run(1f);
-			Assert.IsType<GenericConfirmationPopup>(Popups.Current);
+			Assert.Equal(noServer, Text(Assert.IsType<GenericConfirmationPopup>(Popups.Current), "message"));
 			Assert.Equal(SocialNetwork.Anonymous, Context.Instance.GetObject<GameAuthenticationFacade>().GetCurrentSocialNetwork());
 		}
 
@@ -197,6 +208,39 @@ namespace AssemblyCSharp.Tests.Account
 			Popups.Current.transform.Find("btConfirmation/btnAccept").SendMessage("OnClick");
 			EngineHost.Run(2f);
 			Assert.Equal(SocialNetwork.Anonymous, authentication.GetCurrentSocialNetwork());
+		}
+
+		/// <summary>
+		/// The settings' About, then again once Spanish is chosen in the settings' language list.
+		/// </summary>
+		[Fact]
+		public void TheSettingsAboutShowsThePlayersIdsTheLanguageAndTheVersionInTheLanguageChosen()
+		{
+			LoadTheMainMenu();
+			OpenTheSettings().transform.Find("btnAbout").SendMessage("OnClick");
+			EngineHost.Run(1f);
+
+			AboutPopup about = Assert.IsType<AboutPopup>(Popups.Current);
+			Assert.Equal("User ID: 1", Text(about, "userId"));
+			Assert.Equal("Network ID: 1", Text(about, "vgnId"));
+			Assert.StartsWith("Account: Anonymous ", Text(about, "social"));
+			Assert.Equal("Language: en", Text(about, "language"));
+			Assert.Equal("Version: " + ProfileSettings.FullVersion, Text(about, "version"));
+			about.Close();
+			EngineHost.Run(1f);
+
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btnLanguage").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			EngineHost.Tap(Popups.Current.transform.Find("holder").GetChild(1).gameObject);
+			EngineHost.Run(1f);
+			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Popups.Current.transform.Find("btnAbout").SendMessage("OnClick");
+			EngineHost.Run(1f);
+			Assert.Equal("ID de usuario: 1", Text(Popups.Current, "userId"));
+			Assert.Equal("Idioma: es", Text(Popups.Current, "language"));
 		}
 
 		[Fact]
@@ -269,13 +313,18 @@ namespace AssemblyCSharp.Tests.Account
 		}
 
 		/// <summary>
-		/// The answer a pick of the parental gate's six gives: the sum it asks for, or another.
+		/// The answer a pick of the parental gate's six gives: the sum it asks for, or another; the
+		/// gate shows the sum it asks and its six answers.
 		/// </summary>
 		private static void Answer(ParentalGatePopup gate, bool right)
 		{
 			BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
-			int sum = (int)typeof(ParentalGatePopup).GetField("x", field).GetValue(gate) + (int)typeof(ParentalGatePopup).GetField("y", field).GetValue(gate);
+			int x = (int)typeof(ParentalGatePopup).GetField("x", field).GetValue(gate);
+			int y = (int)typeof(ParentalGatePopup).GetField("y", field).GetValue(gate);
+			int sum = x + y;
 			List<int> answers = (List<int>)typeof(ParentalGatePopup).GetField("answers", field).GetValue(gate);
+			Assert.Equal("Ask an adult: how much is " + x + " + " + y + "?", Text(gate, "question"));
+			Assert.Equal(answers.Select(answer => answer.ToString()), Enumerable.Range(1, 6).Select(i => Text(gate, "btnOption" + i)));
 			int option = right ? answers.IndexOf(sum) : answers.FindIndex(answer => answer != sum);
 			gate.transform.Find("btnOption" + (option + 1)).SendMessage("OnClick");
 			EngineHost.Run(1f);

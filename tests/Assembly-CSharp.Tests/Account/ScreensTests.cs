@@ -73,6 +73,7 @@ namespace AssemblyCSharp.Tests.Account
 				"<object id='supportService' class='Calnorex.Commons.Services.Support.SupportService'/>");
 			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
 			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
+			Assert.Equal("Your e-mail", form.transform.Find("Mail").GetComponent<UILabel>().text);
 			Transform mailMark = form.transform.Find("MailRedMark");
 			form.transform.Find("Comment").GetComponent<UIInput>().value = "The farm does not produce";
 

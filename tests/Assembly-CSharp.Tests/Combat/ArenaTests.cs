@@ -40,6 +40,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
 				Tap("btnFight2", 5f);
 				// Fewer units than an attack wants: the game asks first.
+				Assert.Equal("Your army is very small. Attack anyway?", GameObject.Find("message").GetComponent<UILabel>().text);
 				Tap("btnAccept", 30f);
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);

@@ -208,6 +208,7 @@ namespace AssemblyCSharp.Tests.Map
 			TapFlag("seaRoute201/mission20001");
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 2f);
+			Assert.Equal("Leave the battle? It will count as a defeat.", Popups.Current.transform.Find("message").GetComponent<UILabel>().text);
 			Tap("btnAccept", 20f);
 
 			// Back on the map with the route still the enemy's, and no error to tell.
