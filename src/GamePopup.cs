@@ -160,6 +160,8 @@ public class GamePopup : Popup
         replace.Add("name", HelpId);
 
         var popup = popupManager.Create<GamePopup>("helpPopup", replace);
+        // Its texts are the help of that name.
+        popup.RefreshLocalization();
         popupManager.Show(popup, PopupShowOption.Over);
     }
 }

@@ -17,9 +17,9 @@ namespace AssemblyCSharp.Tests.Meta
 	public class HelpTests : CoreTest
 	{
 		/// <summary>
-		/// The summon balls' shop gets its help button; a press shows the help over it, and closing
-		/// the help goes back to the shop. A locked feature's promo takes its texts from its locale
-		/// group and hides the bullets that have no text.
+		/// The summon balls' shop gets its help button; a press shows the shop's help over it, and
+		/// closing the help goes back to the shop. A locked feature's promo shows the feature and the
+		/// territories conquered of those it asks for, and hides the bullets that have no text.
 		/// </summary>
 		[Fact]
 		public void TheShopsHelpOpensOverItAndALockedFeaturesPromoShowsItsTexts()
@@ -59,6 +59,8 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(help.gameObject);
 			EngineHost.Run(1f);
 			Assert.Equal("helpPopup", popups.Current.PopUpName);
+			Assert.Equal("Summon balls", popups.Current.transform.Find("title").GetComponent<UILabel>().text);
+			Assert.StartsWith("Buy a summon ball to call new warriors", popups.Current.transform.Find("text").GetComponent<UILabel>().text);
 
 			popups.Current.Close();
 			EngineHost.Run(2f);
@@ -74,6 +76,8 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(1f);
 			Assert.Same(promo, popups.Current);
 			Assert.Equal("UI.Popup.LockedFeatures", promo.GetComponent<LocaleFiller>().localeGroupId);
+			Assert.Equal("Summon balls", promo.transform.Find("title").GetComponent<UILabel>().text);
+			Assert.Equal("Conquer 3 territories to open the summon ball shrine. You have 1/3.", promo.transform.Find("message").GetComponent<UILabel>().text);
 			Assert.False(promo.bullet1Txt.transform.parent.gameObject.activeSelf);
 		}
 	}

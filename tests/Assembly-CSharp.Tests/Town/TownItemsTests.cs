@@ -20,6 +20,14 @@ namespace AssemblyCSharp.Tests.Town
 	public class TownItemsTests : CoreTest
 	{
 		/// <summary>
+		/// The text of the label at that path under the popup shown.
+		/// </summary>
+		private static string Text(string label)
+		{
+			return Context.Instance.GetObject<PopupManager>("popupManager").Current.transform.Find(label).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>
 		/// A tap on an item of the town, then on the button of the popup it opens; the item's
 		/// collider.
 		/// </summary>
@@ -287,6 +295,7 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(collider);
 			EngineHost.Run(5f);
 			Assert.IsType<BuildingUnlockPopup>(popups.Current);
+			Assert.Equal("Reach level 2 to unlock this building.", Text("message"));
 			EngineHost.Tap(popups.Current.transform.Find("CloseButton(Clone)").gameObject);
 
 			EarnXpInTheTown(50);
