@@ -94,7 +94,12 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject riceField = TapThen("RiceField", "btnAction");
+			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			EngineHost.Tap(riceField);
+			EngineHost.Run(5f);
+			Assert.Equal("5m", Text("btnAction/upgradeTime"));
+			EngineHost.Tap(GameObject.Find("btnAction"));
+			EngineHost.Run(5f);
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(1));
 			Assert.Equal("0", GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("ItemsRoot/Constructor").GetComponent<ConstructorController>());
@@ -129,6 +134,8 @@ namespace AssemblyCSharp.Tests.Town
 				EngineHost.Run(5f);
 				EngineHost.Tap(riceField);
 				EngineHost.Run(5f);
+				Assert.Equal(items.GetSpeedUpCost(1, "accelerate").ToString(), Text("btnAccelerate/cost"));
+				Assert.Matches(@"^4m \d+s$", Text("btnAccelerate/time"));
 				EngineHost.Tap(GameObject.Find("btnAds"));
 				EngineHost.Run(10f);
 				Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
@@ -145,7 +152,14 @@ namespace AssemblyCSharp.Tests.Town
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			int samurai = items.GetItemStockQuantityByCode(6101);
-			GameObject dojo = TapThen("Dojo", "btnApply");
+			GameObject dojo = GameObject.Find("ItemsRoot/Dojo/Dojo(Clone)/MainCollider");
+			EngineHost.Tap(dojo);
+			EngineHost.Run(5f);
+			Assert.Equal("x" + samurai, Text("ItemsGrid/Samurai/count"));
+			Assert.Equal("Samurai", Text("ItemView/name"));
+			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
 			Assert.Equal(45, items.GetItemStockQuantityByCode(5101));
 			EngineHost.Run(40f);
@@ -181,7 +195,14 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject tower = TapThen("SpellTower", "btnApply");
+			GameObject tower = GameObject.Find("ItemsRoot/SpellTower/SpellTower(Clone)/MainCollider");
+			EngineHost.Tap(tower);
+			EngineHost.Run(5f);
+			Assert.Equal("Fireball", Text("ItemView/name"));
+			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			Assert.Equal("1m", Text("ItemView/cost/timeHolder/time"));
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(19));
 			EngineHost.Run(60f);
 			EngineHost.Tap(tower);
@@ -215,9 +236,9 @@ namespace AssemblyCSharp.Tests.Town
 
 			Transform cards = GameObject.Find("ItemsGrid").transform;
 			Assert.Equal(3, cards.childCount);
-			Assert.NotNull(cards.Find("Samurai"));
-			Assert.NotNull(cards.Find("Archer"));
-			Assert.NotNull(cards.Find("Catapult"));
+			Assert.Equal("x" + Context.Instance.GetObject<GameItemFacade>("itemFacade").GetItemStockQuantityByCode(6101), cards.Find("Samurai/count").GetComponent<UILabel>().text);
+			Assert.Equal("x0", cards.Find("Archer/count").GetComponent<UILabel>().text);
+			Assert.Equal("x0", cards.Find("Catapult/count").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
@@ -241,6 +262,10 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			EngineHost.Tap(GameObject.Find("btnWarehouse"));
 			EngineHost.Run(3f);
+			Assert.Equal("Dock", Text("ItemsGrid/DockPreplaced/Title"));
+			Assert.Equal("Build a dock to send your ships to sea.", Text("ItemsGrid/DockPreplaced/Description"));
+			Assert.Equal("2/3", Text("ItemsGrid/DockPreplaced/Quantity"));
+			Assert.Equal("50", Text("ItemsGrid/DockPreplaced/btnBuy/cost"));
 			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/WarehousePopup(Clone)/ItemsGrid/DockPreplaced/btnBuy"));
 			EngineHost.Run(3f);
 			return GameObject.Find("ItemsRoot/DockPreplaced/DockPreplaced(Clone)").transform;

@@ -19,8 +19,9 @@ namespace Calnorex.Game.UI.Parts.Cards
 		{
 			this.model = model;
 			// Costs are taken once here, so the list stays fixed for the life of this decorator
-			// even if the model's prices change.
-			costs = model.GetCosts();
+			// even if the model's prices change. A card shown without a building to make it (the
+			// war temple's army, a storage's spells) has none to list.
+			costs = model.GetCosts() ?? new List<ItemInfo>();
 		}
 
 		public bool HasProducingTime {

@@ -150,6 +150,7 @@ namespace Calnorex.Game.UI.Parts.Cards
                 returnValue.Add("time", DateTimeHelper.RoundFloorFormat((int)ProductionTimeSecs, I18n));
             returnValue.Add("buttonType", button.ToString());
             returnValue.Add("rarityType", ItemFacade.GetRarityCategory(ItemCode).Name);
+            returnValue.Add("unitCount", CurrentStock);
             return returnValue;
         }
 
