@@ -151,7 +151,7 @@ namespace Player {
 			return null;
 		}
 
-		/// <summary>The screen: active objects indented by depth with their labels' text and sprites' names, then the
+		/// <summary>The screen: active objects indented by depth with their labels' text, toggles' state and sprites' names, then the
 		/// open popups and the GUI buttons.</summary>
 		public static string Show(string path) {
 			StringBuilder text = new StringBuilder();
@@ -180,8 +180,11 @@ namespace Player {
 			foreach (Component component in t.GetComponents<Component>()) {
 				UILabel label = component as UILabel;
 				UISprite sprite = component as UISprite;
+				UIToggle toggle = component as UIToggle;
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) {
 					text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+				} else if (toggle != null) {
+					text.Append(toggle.value ? " (on)" : " (off)");
 				} else if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) {
 					text.Append(" [").Append(sprite.spriteName).Append(']');
 				}

@@ -160,8 +160,8 @@ namespace UnityEngine {
 					Type type = FindType(part.Trim());
 					if (type == null) {
 						Debug.LogError("Prefab " + path + " names an unknown class: " + part.Trim());
-					} else if (child.GetComponent(type) == null) {
-						child.AddComponent(type);
+					} else {
+						BlankFonts(child.GetComponent(type) ?? child.AddComponent(type));
 					}
 				}
 			}
@@ -169,6 +169,18 @@ namespace UnityEngine {
 				ClickRelay relay = child.AddComponent<ClickRelay>();
 				relay.target = root;
 				relay.method = method;
+			}
+		}
+
+		/// <summary>A font is missing art: a component that a prefab file names (a label) has a blank placeholder one.</summary>
+		static void BlankFonts(Component component) {
+			if (component == null) {
+				return;
+			}
+			foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				if (field.FieldType == typeof(Font) && field.GetValue(component) == null) {
+					field.SetValue(component, Art(field.Name, typeof(Font)));
+				}
 			}
 		}
 

@@ -11,7 +11,7 @@ public class UILabel : UIWidget
 	public Color effectColor = Color.black;
 
 	/// <summary>
-	/// The dynamic font the text is set in.
+	/// The dynamic font the text is set in: on a label that a prefab file names, the missing art's blank one.
 	/// </summary>
 	public Font trueTypeFont;
 
