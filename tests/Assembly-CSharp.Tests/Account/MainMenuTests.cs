@@ -56,8 +56,12 @@ namespace AssemblyCSharp.Tests.Account
 			Assert.True(sounds.MusicsMuted && UserPrefs.MusicMuted);
 		}
 
+		/// <summary>
+		/// Spanish chosen in the menu's language list: its flag on the menu, and the guide greets the
+		/// new player in Spanish (no key shows).
+		/// </summary>
 		[Fact]
-		public void AFlagTappedInTheMenusLanguageListChangesTheLanguageAndTheMenusFlag()
+		public void ASpanishFlagTappedInTheMenusLanguageListChangesTheMenusFlagAndTheGuideSpeaksSpanish()
 		{
 			LoadTheMainMenu();
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/Right/btnLanguage"));
@@ -68,6 +72,9 @@ namespace AssemblyCSharp.Tests.Account
 
 			Assert.Equal("es", AppPrefs.Language);
 			Assert.Equal("flag_es", GameObject.Find("UI Root/MainMenu/Right/btnLanguage/flagPanel/flag").GetComponent<UISprite>().spriteName);
+			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/btnPlay"));
+			EngineHost.Run(30f);
+			Assert.Equal("¡Bienvenido, mi señor! Esta ciudad es tuya para reconstruirla.", GameObject.Find("TutorialCharacterPopUp(Clone)/text").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
