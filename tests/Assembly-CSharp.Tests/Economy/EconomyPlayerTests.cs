@@ -106,6 +106,8 @@ namespace AssemblyCSharp.Tests.Economy
 
 			// No gems: the gems popup offers its packs; the store answers unpaid.
 			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			Assert.Equal("100 gems", FirstGemsPack.transform.parent.Find("amount").GetComponent<UILabel>().text);
+			Assert.Equal("USD 4.99", FirstGemsPack.transform.Find("price").GetComponent<UILabel>().text);
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
@@ -119,6 +121,22 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+
+		/// <summary>
+		/// The HUD's promotion badge opens the special offer: the coins of the store's best promoted
+		/// pack, its price and the time left.
+		/// </summary>
+		[Fact]
+		public void TheSpecialOfferFromTheHUDShowsItsCoinsPriceAndTimeLeft()
+		{
+			PlayToTheTown();
+			Tap("btnPromo");
+
+			Transform offer = GameObject.Find("SpecialOfferPopup(Clone)").transform;
+			Assert.Equal("1500 coins", offer.Find("Container/amount").GetComponent<UILabel>().text);
+			Assert.Equal("Only USD 2.99", offer.Find("Container/price").GetComponent<UILabel>().text);
+			Assert.Equal("Ends in 1d 23h", offer.Find("timer").GetComponent<UILabel>().text);
 		}
 
 		[Fact]

@@ -221,6 +221,9 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
 			Assert.IsType<ShipPopup>(Popups.Current);
+			Transform cannons = GameObject.Find("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)").transform;
+			Assert.Equal("Cannons", cannons.Find("name").GetComponent<UILabel>().text);
+			Assert.Equal("50", cannons.Find("btnBuy/price").GetComponent<UILabel>().text);
 			// The cannons, for 50 of the new player's 100 coins.
 			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)/btnBuy");
 
