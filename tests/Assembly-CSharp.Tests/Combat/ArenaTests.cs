@@ -1,3 +1,4 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Arena;
@@ -48,11 +49,18 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("StartCombatBtn", 0f);
 				SquadCombatTests.FightByTaps(combat);
 
-				Assert.True(GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>().Won);
+				Transform result = GameObject.Find("CombatResultPopup(Clone)").transform;
+				Assert.True(result.GetComponent<CombatResultPopup>().Won);
+				Assert.Equal("You win!", result.Find("title").GetComponent<UILabel>().text);
+				Assert.Equal("+15 battle points", result.Find("PVPWinHolder/_points").GetComponent<UILabel>().text);
 				Tap("btnContinue", 3f);
-				Tap("btnContinue", 150f);
+				Tap("btnContinue", 3f);
+				Transform wheel = GameObject.Find("fortuneWheelPopup(Clone)").transform;
+				Assert.Equal(new[] { "x20", "x50", "x5", "x10" }, new[] { 1, 2, 3, 4 }.Select(slot => wheel.Find("cost" + slot + "/_amount").GetComponent<UILabel>().text));
+				EngineHost.Run(147f);
 				WinPrizePopup prize = GameObject.Find("WinPrizePopup(Clone)").GetComponent<WinPrizePopup>();
 				Assert.Equal(50, prize.Reward.quantity);
+				Assert.Equal("x50", prize.transform.Find("prize").GetComponent<UILabel>().text);
 				Tap("btnOk", 30f);
 				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");

@@ -149,11 +149,25 @@ namespace AssemblyCSharp.Tests.Combat
 
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
 			Assert.True(result.Won);
+			Assert.Equal("Victory!", result.transform.Find("title").GetComponent<UILabel>().text);
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(3f);
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(30f);
 			Assert.Equal("Map", switcher.CurrentWorldId);
+		}
+
+		/// <summary>A fight started with no squad deployed is lost at once: the result says so.</summary>
+		[Fact]
+		public void AFightStartedWithNoSquadDeployedIsLostAndItsResultSaysDefeat()
+		{
+			PlayToTheFirstMission();
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			EngineHost.Run(60f);
+
+			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
+			Assert.False(result.Won);
+			Assert.Equal("Defeat", result.transform.Find("title").GetComponent<UILabel>().text);
 		}
 
 		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a
