@@ -77,7 +77,10 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnStats", 10f);
 
 				Transform ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
-				Assert.Equal(2, ranking.Find("Container/PanelTab0/ranking/holder/grid").childCount);
+				Transform grid = ranking.Find("Container/PanelTab0/ranking/holder/grid");
+				Assert.Equal(2, grid.childCount);
+				Assert.Equal("Ronin", grid.GetChild(0).Find("name").GetComponent<UILabel>().text);
+				Assert.Equal("40 points", grid.GetChild(0).Find("points").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
 				EngineHost.Run(3f);
 				Assert.Null(GameObject.Find("ArenaRankingPopup(Clone)"));

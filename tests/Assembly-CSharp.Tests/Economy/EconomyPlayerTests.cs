@@ -52,6 +52,8 @@ namespace AssemblyCSharp.Tests.Economy
 			Transform grid = sidebar.transform.Find("ItemGrid");
 			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
 			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
+			Assert.Equal("50/100", grid.Find("SidebarCollectItemFood/capacityBar/_amount").GetComponent<UILabel>().text);
+			Assert.Equal("0/10", grid.Find("SidebarCollectItemFood/fillBar/_amount").GetComponent<UILabel>().text);
 		}
 
 		[Fact]

@@ -48,10 +48,43 @@ namespace AssemblyCSharp.Tests.Meta
 			LevelUpPopup popup = popups.Current as LevelUpPopup;
 			Assert.NotNull(popup);
 			Assert.Equal(2, popup.CurrentLevel);
-			Assert.Single(popup.RewardsGrid.GetComponentsInChildren<LevelUpItem>());
+			Assert.Equal("Level 2", popup.transform.Find("level").GetComponent<UILabel>().text);
+			Assert.Equal("x10", Assert.Single(popup.RewardsGrid.GetComponentsInChildren<LevelUpItem>()).transform.Find("count").GetComponent<UILabel>().text);
 			popup.ContinuePressed();
 			EngineHost.Run(2f);
 			Assert.False(popups.Current is LevelUpPopup);
+		}
+
+		/// <summary>
+		/// The town's sidebar, and its item of that name tapped.
+		/// </summary>
+		private void OpenFromTheSidebar(string name)
+		{
+			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+			EngineHost.Run(2f);
+			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == name).gameObject);
+			EngineHost.Run(3f);
+		}
+
+		/// <summary>
+		/// The sidebar's daily reward shows each day's reward; today's, the first day's, is
+		/// collected there.
+		/// </summary>
+		[Fact]
+		public void TheSidebarsDailyRewardShowsEachDaysRewardAndTodaysIsCollected()
+		{
+			StartTown();
+			OpenFromTheSidebar("DailyReward");
+
+			DailyRewardItemView[] days = popups.Current.GetComponentsInChildren<DailyRewardItemView>();
+			Assert.Equal(7, days.Length);
+			Assert.Equal("Day 1", days[0].transform.Find("DayCollect").GetComponent<UILabel>().text);
+			Assert.Equal("x50", days[0].transform.Find("CostCollect").GetComponent<UILabel>().text);
+			Assert.Equal("Day 2", days[1].transform.Find("Day").GetComponent<UILabel>().text);
+			EngineHost.Tap(days[0].CollectBtn);
+			EngineHost.Run(1f);
+			Assert.True(days[0].Slot.Collected);
+			Assert.True(days[0].transform.Find("Day").gameObject.activeSelf);
 		}
 
 		/// <summary>
@@ -62,11 +95,7 @@ namespace AssemblyCSharp.Tests.Meta
 		public void TheIntroIsReplayedFromTheSidebarsCinematics()
 		{
 			StartTown();
-			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
-			EngineHost.Run(2f);
-			SidebarItemView item = popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Cinematics");
-			EngineHost.Tap(item.gameObject);
-			EngineHost.Run(2f);
+			OpenFromTheSidebar("Cinematics");
 			CinematicsPopup cinematics = (CinematicsPopup)popups.Current;
 			CinematicsPopupItem intro = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>().Single();
 			Assert.Equal("Intro", intro.ItemInfo.LocalizationReplaceObj["cinematicName"]);
@@ -126,11 +155,10 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.True(naginata.ItemInfo.Equipped);
 			hero.ApplyPressed();
 			EngineHost.Run(2f);
-			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
-			EngineHost.Run(2f);
-			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Achievements").gameObject);
-			EngineHost.Run(3f);
+			OpenFromTheSidebar("Achievements");
 			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
+			Assert.Equal("Well equipped", first.transform.Find("title").GetComponent<UILabel>().text);
+			Assert.Equal("100%", first.transform.Find("progressBar/_amount").GetComponent<UILabel>().text);
 			GameObject collect = first.transform.Find("collectGroup/btnCollect").gameObject;
 
 			EngineHost.Tap(collect);

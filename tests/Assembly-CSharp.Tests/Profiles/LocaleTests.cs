@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Locale;
 using Xunit;
@@ -27,6 +28,8 @@ namespace AssemblyCSharp.Tests.Profiles
 			Assert.Equal("Cargando...", i18n.GetText("Text.Misc.Loading", 256));
 			Assert.Equal("es", Started().Language);
 			Assert.All(GameI18n.LANGS, lang => Assert.True(GameI18n.IsValidLang(lang)));
+			// Each language has a text for every key, so none shows its key.
+			Assert.All(GameI18n.LANGS, lang => Assert.Equal(GameI18n.LoadFromResources("en").Keys.OrderBy(key => key), GameI18n.LoadFromResources(lang).Keys.OrderBy(key => key)));
 			Assert.False(GameI18n.IsValidLang("xx"));
 		}
 
