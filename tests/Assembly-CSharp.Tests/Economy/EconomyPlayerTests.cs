@@ -54,12 +54,14 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("btnSideRight");
 
 			// It shows (its BeforeShow registers its interaction filter); the starting world stocks 50 rice (the
-			// food) in the granary's 100; nothing else.
+			// food) in the granary's 100; nothing else; the village has made its 10 in the round trip.
 			GameObject sidebar = GameObject.Find("SidebarCollectPopup(Clone)");
 			Assert.True(sidebar.GetComponent<SidebarCollect>().IsShowing);
 			Transform grid = sidebar.transform.Find("ItemGrid");
 			Assert.Equal(0.5f, grid.Find("SidebarCollectItemFood/capacityBar/front").GetComponent<UISprite>().fillAmount);
 			Assert.Equal(0f, grid.Find("SidebarCollectItemGold/capacityBar/front").GetComponent<UISprite>().fillAmount);
+			Assert.Equal("50/100", grid.Find("SidebarCollectItemFood/capacityBar/_amount").GetComponent<UILabel>().text);
+			Assert.Equal("10/10", grid.Find("SidebarCollectItemFood/fillBar/_amount").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
@@ -119,6 +121,9 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
 			Assert.Equal("buyDiamonds", FirstGemsPack.transform.parent.Find("iconBig/icon").GetComponent<UISprite>().atlas.name);
 			Assert.Equal("icons", FirstGemsPack.transform.parent.Find("iconSmall/icon").GetComponent<UISprite>().atlas.name);
+
+			Assert.Equal("100 gems", FirstGemsPack.transform.parent.Find("amount").GetComponent<UILabel>().text);
+			Assert.Equal("USD 4.99", FirstGemsPack.transform.Find("price").GetComponent<UILabel>().text);
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
@@ -132,6 +137,22 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+
+		/// <summary>
+		/// The HUD's promotion badge opens the special offer: the coins of the store's best promoted
+		/// pack, its price and the time left.
+		/// </summary>
+		[Fact]
+		public void TheSpecialOfferFromTheHUDShowsItsCoinsPriceAndTimeLeft()
+		{
+			PlayToTheTown();
+			Tap("btnPromo");
+
+			Transform offer = GameObject.Find("SpecialOfferPopup(Clone)").transform;
+			Assert.Equal("1500 coins", offer.Find("Container/amount").GetComponent<UILabel>().text);
+			Assert.Equal("Only USD 2.99", offer.Find("Container/price").GetComponent<UILabel>().text);
+			Assert.Equal("Ends in 1d 23h", offer.Find("timer").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
