@@ -10,7 +10,7 @@ namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
 	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
-	/// an array or list the inspector wires, <c>child/path.events = State: Function(text), ...</c> for the events an Animator's missing clips raise, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
+	/// an array or list the inspector wires, <c>child/path.events = State: Function(text), ...</c> for the events an Animator's missing clips raise, <c>child/path.field = value</c> and <c>field = value</c> for a value the inspector sets, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
@@ -175,17 +175,19 @@ namespace UnityEngine {
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
-		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, as the inspector does
+		/// <c>child/path.field = value</c> sets a number, flag, text, enum or vector (<c>x, y, z</c>) field of that child's
+		/// components, and <c>field = value</c> one of the root's, as the inspector does
 		/// (<c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
+			string text = line.Substring(equals + 1).Trim();
 			int dot = name.LastIndexOf('.');
 			if (dot >= 0) {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
-						field.SetValue(component, Convert.ChangeType(line.Substring(equals + 1).Trim(), field.FieldType, CultureInfo.InvariantCulture));
+						field.SetValue(component, Value(text, field.FieldType));
 					}
 				}
 				return;
@@ -194,6 +196,10 @@ namespace UnityEngine {
 				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				bool list = field != null && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
 				if (field == null) {
+					continue;
+				}
+				if (field.FieldType.IsValueType || field.FieldType == typeof(string)) {
+					field.SetValue(component, Value(text, field.FieldType));
 					continue;
 				}
 				string[] paths = line.Substring(equals + 1).Split(',');
@@ -210,6 +216,14 @@ namespace UnityEngine {
 				}
 				field.SetValue(component, list ? Activator.CreateInstance(field.FieldType, value) : value);
 			}
+		}
+
+		static object Value(string text, Type type) {
+			if (type == typeof(Vector3)) {
+				string[] xyz = text.Split(',');
+				return new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
+			}
+			return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
 		static TextAsset Text(string path) {
