@@ -63,6 +63,7 @@ namespace Player {
 				"SeaCombatManager: SeaCombatManager",
 				"LoadSeaCombatScope: LoadSeaCombatScope",
 				"ItemsRoot: ItemsRootController",
+				"Water: BoxCollider CollisionTrigger SeaWaterController",
 			},
 			["Resources/Scenes/Map"] = new[] {
 				"Map: TerritoriesMapWorld",
@@ -120,6 +121,16 @@ namespace Player {
 				second.Position = new Vector3(16f, 0f, 18f);
 				first.Outers = new List<WaypointView> { second };
 				second.Outers = new List<WaypointView> { first };
+			},
+			// The sea: a trigger below the ships' waterline, over the whole fight; the camera looks down on it.
+			["Resources/Scenes/SeaCombat"] = () => {
+				GameObject.Find("SeaCombat/cameraController").transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+				GameObject water = GameObject.Find("Water");
+				water.GetComponent<CollisionTrigger>().collisionType = CollisionTargetType.Water;
+				BoxCollider sea = water.GetComponent<BoxCollider>();
+				sea.isTrigger = true;
+				sea.center = new Vector3(0f, -6f, 0f);
+				sea.size = new Vector3(1000f, 10f, 1000f);
 			},
 			// The buildings whose levels the test scene shows (GamePrefabs/<name>_Lvl<level>).
 			["BuildingsTest"] = () => {

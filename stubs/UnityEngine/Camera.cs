@@ -92,10 +92,13 @@ namespace UnityEngine {
 
 		#endregion
 
-		/// <summary>Where the object shows on screen: through the front camera that draws its layer, else the screen's centre.</summary>
+		/// <summary>Where the object shows on screen: through the main camera, else the front one, that draws its layer;
+		/// else the screen's centre.</summary>
 		internal static Vector3 ScreenPointOf(GameObject go) {
-			foreach (Camera camera in allCameras) {
-				if ((camera.cullingMask & (1 << go.layer)) != 0) {
+			List<Camera> cameras = new List<Camera>(allCameras);
+			cameras.Insert(0, main);
+			foreach (Camera camera in cameras) {
+				if (camera != null && (camera.cullingMask & (1 << go.layer)) != 0) {
 					Vector3 p = camera.WorldToScreenPoint(go.transform.position);
 					return new Vector3(p.x, p.y, 0f);
 				}

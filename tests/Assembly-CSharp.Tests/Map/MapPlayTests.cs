@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
@@ -6,6 +7,7 @@ using Calnorex.Commons.Popups;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
+using Calnorex.Game.Models.Ships;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
@@ -178,35 +180,113 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal("Map", World);
 		}
 
-		[Fact]
-		public void TheShipMissionIsFoughtAtSeaToItsResultAndBackToTheMap()
+		/// <summary>
+		/// The ship mission's fight, from its flag on the map.
+		/// </summary>
+		private static SeaCombatManager SailToTheShipMission()
 		{
 			TapFlag("seaRoute201/mission20001");
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
-			Assert.Equal("SeaCombat", World);
+			return Context.Instance.GetObject<SeaCombatManager>("seaCombatManager");
+		}
 
-			SeaCombatManager manager = Context.Instance.GetObject<SeaCombatManager>("seaCombatManager");
+		/// <summary>
+		/// The fight at sea to its result: when the player fires, a tap on the enemy's ship steers at it, then one on
+		/// the side guns fires them.
+		/// </summary>
+		private static CombatResultPopup FightAtSea(SeaCombatManager manager, bool fire)
+		{
+			float end = Time.time + 900f;
+			while (!(Popups.Current is CombatResultPopup) && Time.time < end)
+			{
+				if (fire && manager.opponentShip.Hp > 0 && manager.userShip.Hp > 0)
+				{
+					EngineHost.Tap(manager.opponentShip.ViewController.MainCollider.gameObject);
+					EngineHost.Run(0.3f);
+					EngineHost.Tap(GameObject.Find("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton"));
+				}
+				EngineHost.Run(0.3f);
+			}
+			EngineHost.Run(2f);
+			return Assert.IsType<CombatResultPopup>(Popups.Current);
+		}
+
+		[Fact]
+		public void TheShipMissionIsFoughtAtSeaToItsResultAndBackToTheMap()
+		{
+			SeaCombatManager manager = SailToTheShipMission();
+			Assert.Equal("SeaCombat", World);
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);
 			Assert.False(manager.userShip.SideWeaponIsReady());
 
-			// Sunk, the enemy's ship gives the mission to the player; the result's continue leads
-			// back to the map.
-			manager.opponentShip.ApplyDamage(manager.opponentShip.Hp);
-			EngineHost.Run(1f);
-			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
-			EngineHost.Run(5f);
-			CombatResultPopup result = Assert.IsType<CombatResultPopup>(Popups.Current);
+			// The cannon balls hit the enemy's ship till it sinks: the mission is the player's, with its reward, and
+			// the result's continue leads back to the map.
+			CombatResultPopup result = FightAtSea(manager, true);
 			Assert.True(result.Won);
+			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
 			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
 			EngineHost.Run(20f);
 			Assert.Equal("Map", World);
+			Assert.Equal("150", GameObject.Find("UI Root/hudPanel/MapHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
+		public void ASeaFightWithoutFiringIsLost()
+		{
+			SeaCombatManager manager = SailToTheShipMission();
+
+			// The enemy's guns sink the player's ship, which never fires back.
+			Assert.False(FightAtSea(manager, false).Won);
+			Assert.Equal(0f, manager.userShip.Hp);
+			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+		}
+
+		[Fact]
+		public void TheCannonsBoughtAtTheDockHitHarder()
+		{
+			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
+			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/slots/grid/ShipPopupItem(Clone)/btnBuy");
+			Tap("UI Root/popups3DPanel/slot0/ShipPopup(Clone)/ScreenBlocker/ScreenBlocker(Clone)");
+			SeaCombatManager manager = SailToTheShipMission();
+
+			// The player's balls hit the enemy's ship with the cannons' damage (30 to 45; the hull's is 20 to 30).
+			List<float> hits = new List<float>();
+			EventHandler<CollisionEventArgs> onHit = (sender, e) => {
+				ProjectileController ball = e.Target.GetComponent<ProjectileController>();
+				if (ball != null && ball.team == manager.userShip.Team)
+				{
+					hits.Add(ball.damage);
+				}
+			};
+			manager.opponentShip.GetComponent<CollisionTrigger>().OnCollision += onHit;
+			Assert.True(FightAtSea(manager, true).Won);
+			GC.KeepAlive(onHit);
+			Assert.NotEmpty(hits);
+			Assert.All(hits, damage => Assert.InRange(damage, 30f, 45f));
+		}
+
+		[Fact]
+		public void TheEnemyFiresOnlyWithThePlayersShipInItsGunsLine()
+		{
+			SeaCombatManager manager = SailToTheShipMission();
+			BaseShipController enemy = manager.opponentShip;
+			manager.userShip.Paused = enemy.Paused = true;
+			EngineHost.Run(5f);
+
+			// Behind the enemy's ship the player's is out of its guns' line: loaded, they hold their fire.
+			manager.userShip.Position = enemy.transform.position - enemy.transform.forward * 30f;
+			enemy.ai.UpdateBehaviour();
+			Assert.True(enemy.SideWeaponIsReady());
+			// Ahead of it, they fire.
+			manager.userShip.Position = enemy.transform.position + enemy.transform.forward * 30f;
+			enemy.ai.UpdateBehaviour();
+			Assert.False(enemy.SideWeaponIsReady());
 		}
 
 		[Fact]
 		public void ASeaFightAbandonedIsLostAndTheShipKept()
 		{
-			TapFlag("seaRoute201/mission20001");
-			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
+			SailToTheShipMission();
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 2f);
 			Tap("btnAccept", 20f);
 

@@ -63,7 +63,7 @@ namespace Calnorex.Game.Models.Ships
         private void Fire(BaseShipController ship, IShipEnviroment enviroment, HashSet<ShipResources> reserved)
         {
             ShipInfo self = ((BaseAIEnviroment)enviroment).self;
-            if (self.sideFire && self.sideInSightDistance != float.MaxValue && reserved.Add(ShipResources.SideFire))
+            if (self.sideFire && self.sideInSightDistance < 1000 && reserved.Add(ShipResources.SideFire))
             {
                 ship.SideFire(GetOpponent().Position);
             }

@@ -1,8 +1,8 @@
 namespace Calnorex.Game.Models.Ships.Enviroments
 {
     /// <summary>
-    /// One ship as its AI sees it: how far its weapons are from bearing on the opponent (MaxValue
-    /// while they do not), whether they are loaded, and the seconds since it last hit and was
+    /// One ship as its AI sees it: how far its weapons are from bearing on the opponent (1000 or
+    /// more while they do not), whether they are loaded, and the seconds since it last hit and was
     /// hit.
     /// </summary>
     public class ShipInfo
