@@ -76,6 +76,7 @@ public class SeaCombatHUDController : UpdateableActor, IHUDController {
 	public void StartFight() {
         sideFireButton.gameObject.SetActive(true);
         sideFireButton.CooldownDuration = seaCombatManager.GetSideFireDuration();      
+        autoCombatToggleButton.gameObject.SetActive(true);
 		
 		if(seaCombatManager.HasSpecialWeapon()) {
             specialFireButton.gameObject.SetActive(true);

@@ -122,7 +122,8 @@ namespace Player {
 				first.Outers = new List<WaypointView> { second };
 				second.Outers = new List<WaypointView> { first };
 			},
-			// The sea: a trigger below the ships' waterline, over the whole fight; the camera looks down on it.
+			// The sea: a trigger below the ships' waterline, over the whole fight; the camera looks down on it. The
+			// world's HUD is the one its Enable makes: the editor left the field empty.
 			["Resources/Scenes/SeaCombat"] = () => {
 				GameObject.Find("SeaCombat/cameraController").transform.rotation = Quaternion.Euler(60f, 0f, 0f);
 				GameObject water = GameObject.Find("Water");
@@ -131,6 +132,9 @@ namespace Player {
 				sea.isTrigger = true;
 				sea.center = new Vector3(0f, -6f, 0f);
 				sea.size = new Vector3(1000f, 10f, 1000f);
+				SeaCombatWorld world = GameObject.Find("SeaCombat").GetComponent<SeaCombatWorld>();
+				UnityEngine.Object.Destroy(world.hudController.gameObject);
+				world.hudController = null;
 			},
 			// The buildings whose levels the test scene shows (GamePrefabs/<name>_Lvl<level>).
 			["BuildingsTest"] = () => {

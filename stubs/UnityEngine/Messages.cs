@@ -27,10 +27,12 @@ namespace UnityEngine {
 			return found;
 		}
 
-		static MethodInfo Pick(MethodInfo[] methods, object value, bool withValue) {
+		/// <summary>A null value fits a parameter of a class, or any parameter when the wiring leaves it unbound (it gets its
+		/// default).</summary>
+		static MethodInfo Pick(MethodInfo[] methods, object value, bool withValue, bool unbound = false) {
 			foreach (MethodInfo m in methods) {
 				ParameterInfo[] p = m.GetParameters();
-				if (withValue && p.Length == 1 && (value == null ? !p[0].ParameterType.IsValueType : p[0].ParameterType.IsInstanceOfType(value))) {
+				if (withValue && p.Length == 1 && (value == null ? unbound || !p[0].ParameterType.IsValueType : p[0].ParameterType.IsInstanceOfType(value))) {
 					return m;
 				}
 				if (p.Length == 0) {
@@ -56,15 +58,16 @@ namespace UnityEngine {
 			return m == null ? null : Run(mb, m, value);
 		}
 
-		/// <summary>SendMessage: the method on every script of an active object, disabled ones included.</summary>
-		internal static bool Send(GameObject go, string name, object value) {
+		/// <summary>SendMessage: the method on every script of an active object, disabled ones included; <paramref name="unbound"/>:
+		/// as an event wired in the inspector calls it, a parameter it leaves unbound getting its default.</summary>
+		internal static bool Send(GameObject go, string name, object value, bool unbound = false) {
 			if (!go.activeInHierarchy) {
 				return false;
 			}
 			bool received = false;
 			foreach (Component c in go.components.ToArray()) {
 				if (c is MonoBehaviour mb && !mb.destroyed) {
-					MethodInfo m = Pick(Find(mb.GetType(), name), value, true);
+					MethodInfo m = Pick(Find(mb.GetType(), name), value, true, unbound);
 					if (m != null) {
 						received = true;
 						object result = Run(mb, m, value);

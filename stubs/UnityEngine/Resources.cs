@@ -21,11 +21,11 @@ namespace UnityEngine {
 
 			void OnClick() {
 				Transform t = gameObject == target ? transform : transform.parent;
-				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null)) {
+				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null, true)) {
 					t = t.parent;
 				}
-				if (target != null && t.gameObject == target) {
-					target.SendMessage(method);
+				if (target != null && t.gameObject == target && !Messages.Send(target, method, null, true)) {
+					Debug.LogError("SendMessage " + method + " has no receiver!");
 				}
 			}
 		}

@@ -266,6 +266,17 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
+		public void AutoCombatFightsOnItsOwn()
+		{
+			SeaCombatManager manager = SailToTheShipMission();
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/autoCombatToggleButton", 1f);
+
+			// The player's ship steers and fires by itself till the enemy's sinks.
+			Assert.IsType<AIShipController>(manager.userShip.ai);
+			Assert.True(FightAtSea(manager, false).Won);
+		}
+
+		[Fact]
 		public void TheEnemyFiresOnlyWithThePlayersShipInItsGunsLine()
 		{
 			SeaCombatManager manager = SailToTheShipMission();
