@@ -10,7 +10,7 @@ namespace UnityEngine {
 	/// <summary>Loads <c>Resources/&lt;path&gt;.*</c>: a TextAsset from a text file, a prefab (a GameObject) from
 	/// <c>&lt;path&gt;.prefab</c>, a file naming the component classes of its root, one a line (and lines
 	/// <c>child/path: Components &gt; Method</c> for its children and their clicks, <c>field = child/path, ...</c> for
-	/// an array or list the inspector wires, <c>child/path.events = State: Function(text), ...</c> for the events an Animator's missing clips raise, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
+	/// an array or list the inspector wires, <c>child/path.events = State: Function(text), ...</c> for the events an Animator's missing clips raise, <c>child/path.field = value</c> and <c>field = value</c> for a value the inspector sets, <c>closed</c> for a root that has only the components and the objects under it that the file names); art (textures, sprites,
 	/// materials, sounds, clips) is a blank placeholder that keeps its name. Each asset is loaded once.</summary>
 	public static class Resources {
 		/// <summary>Sends a click on its object on to a method of another object's scripts: the inspector's wiring
@@ -21,11 +21,11 @@ namespace UnityEngine {
 
 			void OnClick() {
 				Transform t = gameObject == target ? transform : transform.parent;
-				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null)) {
+				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null, true)) {
 					t = t.parent;
 				}
-				if (target != null && t.gameObject == target) {
-					target.SendMessage(method);
+				if (target != null && t.gameObject == target && !Messages.Send(target, method, null, true)) {
+					Debug.LogError("SendMessage " + method + " has no receiver!");
 				}
 			}
 
@@ -192,21 +192,20 @@ namespace UnityEngine {
 		/// <summary>A prefab line <c>field = child/path, child/path</c>: the array or list field of that name on the root's scripts
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
-		/// <c>child/path.field = value</c> sets a number, flag or text field of that child's components, or an asset's field to
-		/// the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), as the inspector does
-		/// (a field of serialized objects takes them in JSON; <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
+		/// <c>child/path.field = value</c> sets a number, flag, text, enum or vector (<c>x, y, z</c>) field of that child's
+		/// components, or an asset's field to the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), and
+		/// <c>field = value</c> one of the root's, as the inspector does (a field of serialized objects takes them in JSON;
+		/// <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
+			string text = line.Substring(equals + 1).Trim();
 			int dot = name.LastIndexOf('.');
 			if (dot >= 0) {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (field != null) {
-						string text = line.Substring(equals + 1).Trim();
-						field.SetValue(component, typeof(Object).IsAssignableFrom(field.FieldType) ? Load(text, field.FieldType)
-							: typeof(IConvertible).IsAssignableFrom(field.FieldType) ? Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture)
-							: System.Text.Json.JsonSerializer.Deserialize(text, field.FieldType, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
+						field.SetValue(component, Value(text, field.FieldType));
 					}
 				}
 				return;
@@ -215,6 +214,10 @@ namespace UnityEngine {
 				FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				bool list = field != null && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>);
 				if (field == null) {
+					continue;
+				}
+				if (field.FieldType.IsValueType || field.FieldType == typeof(string)) {
+					field.SetValue(component, Value(text, field.FieldType));
 					continue;
 				}
 				string[] paths = line.Substring(equals + 1).Split(',');
@@ -231,6 +234,17 @@ namespace UnityEngine {
 				}
 				field.SetValue(component, list ? Activator.CreateInstance(field.FieldType, value) : value);
 			}
+		}
+
+		static object Value(string text, Type type) {
+			if (type == typeof(Vector3)) {
+				string[] xyz = text.Split(',');
+				return new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
+			}
+			return typeof(Object).IsAssignableFrom(type) ? Load(text, type)
+				: type.IsEnum ? Enum.Parse(type, text)
+				: typeof(IConvertible).IsAssignableFrom(type) ? Convert.ChangeType(text, type, CultureInfo.InvariantCulture)
+				: System.Text.Json.JsonSerializer.Deserialize(text, type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
 		}
 
 		static TextAsset Text(string path) {
