@@ -155,6 +155,7 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.Equal("x" + samurai, Text("ItemsGrid/Samurai/count"));
 			Assert.Equal("Samurai", Text("ItemView/name"));
 			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			Assert.Equal("30s", Text("ItemView/cost/timeHolder/time"));
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));

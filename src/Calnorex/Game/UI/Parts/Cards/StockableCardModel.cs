@@ -161,9 +161,9 @@ namespace Calnorex.Game.UI.Parts.Cards
 
         private int GetProductionTime(int itemCode, int buildingCode)
         {
-            // The producing state key is "{itemCode}-{CurrentLevel}", for example "42-3". A unit
-            // that cannot level has CurrentLevel -1, which gives "42--1".
-            return ItemFacade.StateTransitionTimeByCode(buildingCode, ItemStates.GetState("Producing", string.Format("{0}-{1}", itemCode, CurrentLevel)));
+            // The producing state key is "{itemCode}-{level}", for example "42-3"; a unit that
+            // cannot level (CurrentLevel -1) is produced at level 1, as its producer asks.
+            return ItemFacade.StateTransitionTimeByCode(buildingCode, ItemStates.GetState("Producing", string.Format("{0}-{1}", itemCode, CanImproveLevels ? CurrentLevel : 1)));
         }
 
         #region Mesh Portrait
