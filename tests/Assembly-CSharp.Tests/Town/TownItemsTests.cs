@@ -178,7 +178,7 @@ namespace AssemblyCSharp.Tests.Town
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			GameObject nest = TapThen("DragonNest", "btnApply");
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(22));
-			Assert.NotNull(GameObject.Find("dragonEgg1(Clone)"));
+			Assert.Equal(1, nest.transform.parent.Find("eggAnchor").childCount);
 			EngineHost.Run(40f);
 			Assert.Null(GameObject.Find("dragonEgg1(Clone)"));
 			Assert.NotNull(nest.transform.parent.Find("unitAnchor").GetComponentInChildren<TownDragonUnitController>());
