@@ -176,7 +176,10 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject nest = TapThen("DragonNest", "btnApply");
+			GameObject nest = TapThen("DragonNest", "ItemsGrid/Dragon");
+			Assert.Equal("Dragon", Text("ItemView/name"));
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(22));
 			Assert.Equal(1, nest.transform.parent.Find("eggAnchor").childCount);
 			EngineHost.Run(40f);
