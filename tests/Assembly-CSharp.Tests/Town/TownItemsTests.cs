@@ -28,16 +28,16 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		/// <summary>
-		/// A tap on an item of the town, then on the button of the popup it opens; the item's
-		/// collider.
+		/// A tap on an item of the town, then on the button of the popup it opens, and seconds run;
+		/// the item's collider.
 		/// </summary>
-		private static GameObject TapThen(string item, string button)
+		private static GameObject TapThen(string item, string button, float seconds = 5f)
 		{
 			GameObject collider = GameObject.Find("ItemsRoot/" + item + "/" + item + "(Clone)/MainCollider");
 			EngineHost.Tap(collider);
 			EngineHost.Run(5f);
 			EngineHost.Tap(GameObject.Find(button));
-			EngineHost.Run(5f);
+			EngineHost.Run(seconds);
 			return collider;
 		}
 
@@ -93,8 +93,14 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheUpgradeOfABuildingsContextMenuTakesItsCostSendsABuilderAndEndsInTheNextLevel()
 		{
 			PlayToTheTown();
+			// The granary's upgrade waits on the rice field's: a notice tells so.
+			TapThen("Granary", "btnAction", 0.5f);
+			Assert.NotNull(GameObject.Find("NotificationLabel(Clone)"));
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			// The first tap brings the camera back to the rice field.
+			EngineHost.Tap(riceField);
+			EngineHost.Run(5f);
 			EngineHost.Tap(riceField);
 			EngineHost.Run(5f);
 			Assert.Equal("5m", Text("btnAction/upgradeTime"));
