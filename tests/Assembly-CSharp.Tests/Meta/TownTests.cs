@@ -259,7 +259,10 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(hero.BtnScreenshot);
 			EngineHost.Run(5f);
 
-			EngineHost.Tap(Object.FindObjectOfType<ShogunLevelUp>().BtnScreenshot);
+			ShogunLevelUp screen = Object.FindObjectOfType<ShogunLevelUp>();
+			// The hero's level 1 compares with itself: no stat went up.
+			Assert.False(screen.HealthArrow.gameObject.activeSelf);
+			EngineHost.Tap(screen.BtnScreenshot);
 			EngineHost.Run(15f);
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "share.png")));
 			Assert.Null(Object.FindObjectOfType<ShogunLevelUp>());

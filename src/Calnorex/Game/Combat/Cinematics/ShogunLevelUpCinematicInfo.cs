@@ -29,9 +29,10 @@ namespace Calnorex.Game.Combat.Cinematics {
 			List<Equipment> equippedItems = heroFacade.GetEquippedEquipments();
 
 			// The old unit uses the same equipment and customization as the new one, so the arrows
-			// show only what leveling changed. At NewLevel 1 this asks for level 0.
-			OldLevelUnit = new Unit(unitSettings.ShogunDefinition, NewLevel - 1,UnitTeam.Attacker, equippedItems, heroFacade.GetCustomizationInfo());
+			// show only what leveling changed. Level 1 has none before it: it compares with itself,
+			// as a unit's presentation does.
             NewLevelUnit = new Unit(unitSettings.ShogunDefinition, NewLevel, UnitTeam.Attacker, equippedItems, heroFacade.GetCustomizationInfo());
+			OldLevelUnit = NewLevel != 1 ? new Unit(unitSettings.ShogunDefinition, NewLevel - 1,UnitTeam.Attacker, equippedItems, heroFacade.GetCustomizationInfo()) : NewLevelUnit;
 
 			// The false argument is passed as it stands; what it filters is decided by the facade.
 			UnlockedEquipments = heroFacade.GetEquipmentsByLevel(NewLevel, false);
