@@ -10,6 +10,7 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Models.Maps.Definitions;
@@ -168,6 +169,26 @@ namespace AssemblyCSharp.Tests.Combat
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
 			Assert.False(result.Won);
 			Assert.Equal("Defeat", result.transform.Find("title").GetComponent<UILabel>().text);
+		}
+
+		/// <summary>
+		/// The reward of a chest collected in a fight is a row of the result popup, shown as the combat shows it
+		/// (no mission of the starting world drops a chest): its count, faded in.
+		/// </summary>
+		[Fact]
+		public void AChestsRewardIsARowOfTheResultPopup()
+		{
+			PlayToTheTown();
+			PopupManager popups = Context.Instance.GetObject<PopupManager>("popupManager");
+			CombatResultPopup result = popups.Create<CombatResultPopup>("Combat/CombatResultPopup");
+			result.Won = true;
+			result.AddReward(Context.Instance.GetObject<GameItemFacade>("itemFacade").GetItemTradeValueInfo(5101, 20));
+			popups.Show(result);
+			EngineHost.Run(5f);
+
+			CombatResultItem row = Assert.Single(result.RewardsGrid.GetComponentsInChildren<CombatResultItem>());
+			Assert.Equal("x20", row.transform.Find("count").GetComponent<UILabel>().text);
+			Assert.False(row.Fading);
 		}
 
 		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a
