@@ -69,6 +69,10 @@ namespace Player {
 		/// deliver it run.</summary>
 		static void Tap(string target) {
 			GameObject go = target == null ? null : Find(target);
+			if (go != null && NotShown(go)) {
+				Console.WriteLine("tap: " + target + " is on no screen (under a layer the game keeps out of view)");
+				return;
+			}
 			if (go != null) {
 				EngineHost.Tap(go);
 			} else if (target != null && EngineHost.GuiButtons.Contains(target.Split('#')[0])) {
@@ -79,6 +83,14 @@ namespace Player {
 			}
 			EngineHost.Frame();
 			EngineHost.Frame();
+		}
+
+		/// <summary>Under a layer that the game keeps out of view, where no finger reaches: a popup waiting for its turn
+		/// (NotVisible3DPanel), or kept for its next opening.</summary>
+		static bool NotShown(GameObject go) {
+			LayerManager layers = go.GetComponentInParent<LayerManager>();
+			return layers != null && (go.transform.IsChildOf(layers.NotVisiblePanel.transform)
+				|| go.transform.IsChildOf(layers.NotVisible3DPanel.transform) || go.transform.IsChildOf(layers.DisabledPanel.transform));
 		}
 
 		static float Number(string text) {
