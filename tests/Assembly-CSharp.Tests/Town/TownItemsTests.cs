@@ -28,16 +28,16 @@ namespace AssemblyCSharp.Tests.Town
 		}
 
 		/// <summary>
-		/// A tap on an item of the town, then on the button of the popup it opens; the item's
-		/// collider.
+		/// A tap on an item of the town, then on the button of the popup it opens, and seconds run;
+		/// the item's collider.
 		/// </summary>
-		private static GameObject TapThen(string item, string button)
+		private static GameObject TapThen(string item, string button, float seconds = 5f)
 		{
 			GameObject collider = GameObject.Find("ItemsRoot/" + item + "/" + item + "(Clone)/MainCollider");
 			EngineHost.Tap(collider);
 			EngineHost.Run(5f);
 			EngineHost.Tap(GameObject.Find(button));
-			EngineHost.Run(5f);
+			EngineHost.Run(seconds);
 			return collider;
 		}
 
@@ -93,8 +93,14 @@ namespace AssemblyCSharp.Tests.Town
 		public void TheUpgradeOfABuildingsContextMenuTakesItsCostSendsABuilderAndEndsInTheNextLevel()
 		{
 			PlayToTheTown();
+			// The granary's upgrade waits on the rice field's: a notice tells so.
+			TapThen("Granary", "btnAction", 0.5f);
+			Assert.NotNull(GameObject.Find("NotificationLabel(Clone)"));
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			// The first tap brings the camera back to the rice field.
+			EngineHost.Tap(riceField);
+			EngineHost.Run(5f);
 			EngineHost.Tap(riceField);
 			EngineHost.Run(5f);
 			Assert.Equal("5m", Text("btnAction/upgradeTime"));
@@ -155,6 +161,7 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.Equal("x" + samurai, Text("ItemsGrid/Samurai/count"));
 			Assert.Equal("Samurai", Text("ItemView/name"));
 			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			Assert.Equal("30s", Text("ItemView/cost/timeHolder/time"));
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
@@ -175,9 +182,12 @@ namespace AssemblyCSharp.Tests.Town
 		{
 			PlayToTheTown();
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			GameObject nest = TapThen("DragonNest", "btnApply");
+			GameObject nest = TapThen("DragonNest", "ItemsGrid/Dragon");
+			Assert.Equal("Dragon", Text("ItemView/name"));
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(22));
-			Assert.NotNull(GameObject.Find("dragonEgg1(Clone)"));
+			Assert.Equal(1, nest.transform.parent.Find("eggAnchor").childCount);
 			EngineHost.Run(40f);
 			Assert.Null(GameObject.Find("dragonEgg1(Clone)"));
 			Assert.NotNull(nest.transform.parent.Find("unitAnchor").GetComponentInChildren<TownDragonUnitController>());
