@@ -49,12 +49,13 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// While a UICamera is enabled, a tap sends OnPress(true), OnPress(false) and OnClick to the tapped object.
+	/// While a UICamera is enabled, a tap sends OnPress(true), OnPress(false) and OnClick to the tapped object;
+	/// an object whose collider is off (a disabled button) takes none, as NGUI's raycast misses it.
 	/// </summary>
 	private static void OnTapped(GameObject go)
 	{
 		list.RemoveAll(cam => cam == null || !cam.isActiveAndEnabled);
-		if (list.Count == 0 || go == null)
+		if (list.Count == 0 || go == null || System.Array.Exists(go.GetComponents<Collider>(), col => !col.enabled))
 		{
 			return;
 		}

@@ -94,7 +94,7 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
 				EngineHost.Run(1f);
 				EngineHost.Tap(GameObject.Find("btnApply"));
-				EngineHost.Run(1f);
+				EngineHost.Run(10f);
 				EngineHost.Tap(GameObject.Find("StartCombatBtn"));
 				EngineHost.Run(1f);
 				EngineHost.Tap(GameObject.Find("btnAccept"));

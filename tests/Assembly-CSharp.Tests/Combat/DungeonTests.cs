@@ -42,7 +42,7 @@ namespace AssemblyCSharp.Tests.Combat
 			ArenaTests.Tap("AddInfantryBtn", 1f);
 			ArenaTests.Tap("btnApply", 1f);
 			ArenaTests.Tap("AddInfantryBtn", 1f);
-			ArenaTests.Tap("btnApply", 1f);
+			ArenaTests.Tap("btnApply", 10f);
 			ArenaTests.Tap("StartCombatBtn", 0.5f);
 			ArenaTests.Tap("btnAccept", 0.5f);
 

@@ -134,6 +134,10 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(1f);
 			Assert.Equal(new[] { 6101 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
+			// The start is locked while his squad walks in: a tap on it starts nothing.
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			EngineHost.Run(9f);
+			Assert.Equal(CombatState.Deploying, combat.State);
 			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
 
 			// On his first turn he buys a fireball and casts it on the bandit.

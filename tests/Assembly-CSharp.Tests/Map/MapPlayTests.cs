@@ -59,7 +59,7 @@ namespace AssemblyCSharp.Tests.Map
 			// The samurai deployed fights the bandit, turn after turn, until one side falls.
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 			Tap("AddInfantryBtn", 1f);
-			Tap("btnApply", 1f);
+			Tap("btnApply", 10f);
 			Tap("StartCombatBtn", 0.5f);
 			while (combat.State != CombatState.Finishing && Time.time < 1000f)
 			{

@@ -156,7 +156,7 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
 			EngineHost.Run(1f);
 			EngineHost.Tap(GameObject.Find("btnApply"));
-			EngineHost.Run(1f);
+			EngineHost.Run(10f);
 			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
 			EngineHost.Run(1f);
 			if (popups.Current is GenericConfirmationPopup)
