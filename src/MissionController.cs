@@ -11,6 +11,7 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Tasks;
 using Calnorex.Game.Facades.Combat;
+using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Results;
@@ -240,7 +241,7 @@ public class MissionController : Actor
 	/// </summary>
 	protected void Fight()
 	{
-		SetUpMissionResult result = CombatFacade.TrySetUpMission(mission.Code, null);
+		SetUpMissionResult result = CombatFacade.TrySetUpMission(mission.Code, new SetupMissionPostponementCommandDelegate(delegate { Fight(); }, mission.Code));
 		if (result.Success)
 		{
 			EnterMission(new MissionData(mission, result.EnemyArmy, Owned));

@@ -2,11 +2,14 @@ using System;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
 using Calnorex.Game.Models.Users;
+using Calnorex.Game.Popups;
 using Calnorex.Game.Services.Maps;
 using UnityEngine;
 using Xunit;
@@ -110,6 +113,31 @@ namespace AssemblyCSharp.Tests.Map
 			TerritoryInfoCard card = (TerritoryInfoCard)Assert.Single(popup.GetComponentsInChildren<TerritoryInfoCardView>(true)).Card;
 			Assert.Equal(Team.Blue, card.Team);
 			Assert.True(card.BigIcon);
+		}
+
+		/// <summary>
+		/// What the player can't pay is answered by the missing-requirements alert: the camp's fight
+		/// without its coins, the tower's attack paid off without the gems.
+		/// </summary>
+		[Fact]
+		public void AFightWithoutItsCoinsAndAnAmbushWithoutItsGemsShowTheAlertOfWhatIsMissing()
+		{
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<IStat>(StatUnit.Coins).Substract(stats.GetStat<IStat>(StatUnit.Coins).Value);
+			statsService.UpdateStats(stats);
+			TapFlag("territory1001/mission10001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn");
+			Assert.Equal("Map", World);
+			Assert.IsType<BuyStatsPopup>(Popups.Current);
+
+			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-60));
+			EngineHost.Tap(Popups.Current.transform.Find("CloseButton(Clone)").gameObject);
+			EngineHost.Run(5f);
+			Tap("Map/MapManager/territory1001/mission10002");
+			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnAmbush");
+			Assert.IsType<BuyStatsPopup>(Popups.Current);
+			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsTowerUnderAttack(MapTest.Tower));
 		}
 
 		[Fact]

@@ -3,6 +3,7 @@ using Calnorex.Commons.Backend.Results;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades;
+using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Models.Incidents;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Incidents;
@@ -13,7 +14,9 @@ using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Utils.Collections;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Commands;
+using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
+using Calnorex.Game.Items;
 using Calnorex.Game.Models.Armies;
 using Calnorex.Game.Models.Combat;
 using Calnorex.Game.Models.Combat.Events;
@@ -22,6 +25,7 @@ using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Popups;
 using Calnorex.Game.Services.Commands;
 using Calnorex.Game.Services.Units;
+using Calnorex.Game.Settings.Maps;
 using Calnorex.Game.Settings.Units;
 
 namespace Calnorex.Game.Facades.Combat
@@ -49,6 +53,8 @@ namespace Calnorex.Game.Facades.Combat
         #region Facades and managers
 
         private GameCommandFacade CommandFacade { get; set; }
+
+        private GameItemFacade ItemFacade { get; set; }
 
         private GamePopupManager PopupManager { get; set; }
 
@@ -146,6 +152,13 @@ namespace Calnorex.Game.Facades.Combat
         /// </summary>
         public SetUpMissionResult TrySetUpMission(int missionCode, AbstractPostponementCommandDelegate postponement, params OperationFlag[] flags)
         {
+            // What the set up costs and the user lacks goes to the alerts with the retry.
+            ICanDoItResult canSetUp = ItemFacade.CanInteract(SettingsModel.Instance.GetSettings<MapSettings>().GetMission(missionCode).ItemId, ItemActions.BuyCombat, flags);
+            if (canSetUp is InsufficientStockResult || canSetUp is InsufficientStatsResult)
+            {
+                CommandFacade.NotifyMissingRequirements(canSetUp, postponement);
+                return new SetUpMissionResult(canSetUp, null);
+            }
             OperationResult result = CommandService.SetUpMission(missionCode, flags);
             if (result.Success)
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Facades;
+using Calnorex.Commons.Facades.Commands.Delegate;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Models.Counters;
@@ -13,6 +14,7 @@ using Calnorex.Commons.Services.Locks;
 using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Settings;
 using Calnorex.Game.Daos.Counters;
+using Calnorex.Game.Facades.Commands;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Items;
@@ -49,6 +51,8 @@ namespace Calnorex.Game.Facades.Maps
         private ICombatService CombatService { get; set; }
 
         private GameItemFacade ItemFacade { get; set; }
+
+        private GameCommandFacade CommandFacade { get; set; }
 
         private ICounterService CounterService { get; set; }
 
@@ -225,6 +229,11 @@ namespace Calnorex.Game.Facades.Maps
             ICanDoItResult canBuy = ItemFacade.CanInteract(Settings.GetMission(missionCode).ItemId, ItemActions.Ambush);
             if (!canBuy.Success)
             {
+                // What it costs and the user lacks goes to the alerts, which pay it off once got.
+                if (canBuy is InsufficientStockResult || canBuy is InsufficientStatsResult)
+                {
+                    CommandFacade.NotifyMissingRequirements(canBuy, new GenericPostponementCommandDelegate(delegate { TryBuyMission(missionCode); }, null));
+                }
                 return new BuyMissionResult(canBuy);
             }
             return new BuyMissionResult(CommandService.BuyMission(missionCode));
