@@ -73,6 +73,11 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.False(facade.IsMissionOwned(Tower));
 			var report = Assert.IsType<LostTowerReport>(Assert.Single(context.GetObject<IReportService>("reportService").GetReports()));
 			Assert.Equal(Tower, report.TowerCode);
+
+			// A defense set up before it fell and won after is won all the same: the tower is kept, no loss reported.
+			context.GetObject<IMapService>("mapService").WinMission(Tower, new BasicOperationContext());
+			Assert.True(facade.IsMissionOwned(Tower));
+			Assert.Empty(context.GetObject<IReportService>("reportService").GetReports());
 		}
 
 		[Fact]
