@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using AssemblyCSharp.Tests.Core;
@@ -13,6 +14,8 @@ using Calnorex.Game.Facades.Combat;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Models.Maps.Definitions;
+using Calnorex.Game.Models.Units;
+using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Maps;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -81,8 +84,14 @@ namespace AssemblyCSharp.Tests.Combat
 		private static CombatManager PlayToTheFirstMission()
 		{
 			PlayToTheTown();
+			return EnterTheMission(10001);
+		}
+
+		/// <summary>The player in the town enters the mission of that code, to its deployment.</summary>
+		private static CombatManager EnterTheMission(int code)
+		{
 			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
-			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(10001);
+			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(code);
 			SetUpMissionResult setUp = Context.Instance.GetObject<CombatFacade>("combatFacade").TrySetUpMission(mission.Code, null);
 			Assert.True(setUp.Success);
 			Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").SwitchTo("Combat", new MissionData(mission, setUp.EnemyArmy, false));
@@ -105,7 +114,7 @@ namespace AssemblyCSharp.Tests.Combat
 
 		/// <summary>
 		/// On each of the user's turns, taps his first squad that can still attack (the hero, once he
-		/// has, waits for the others), then the opponent's first, until the fight ends.
+		/// has, waits for the others), then the opponent's first standing, until the fight ends.
 		/// </summary>
 		internal static void FightByTaps(CombatManager combat)
 		{
@@ -116,7 +125,7 @@ namespace AssemblyCSharp.Tests.Combat
 				{
 					EngineHost.Tap(combat.User.Units.First(unit => unit.CanAttack).squad.View.gameObject);
 					EngineHost.Run(0.5f);
-					EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+					EngineHost.Tap(combat.Opponent.Units.First(unit => !unit.Dead).squad.View.gameObject);
 				}
 			}
 			EngineHost.Run(10f);
@@ -176,6 +185,67 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(2f);
 			Assert.Null(GameObject.Find("CategoriesPopup(Clone)"));
 			Assert.False(combat.CombatPaused);
+		}
+
+		/// <summary>
+		/// A squad of the player's fallen in the tower, once the first tutorial is over: on his next turn its
+		/// balloon opens the revive popup; refused, the squad stays fallen; accepted with the gems, it stands
+		/// again, and the fight goes on to its result.
+		/// </summary>
+		[Fact]
+		public void AFallenSquadsBalloonOffersToReviveItForGemsAndTheFightGoesOn()
+		{
+			PlayToTheTown();
+			for (int i = 0; i < 3; i++)
+			{
+				EngineHost.Tap(GameObject.Find("TutorialCharacterPopUp(Clone)/blocker"));
+				EngineHost.Run(3f);
+			}
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<IStat>(StatUnit.Credits).Add(5);
+			statsService.UpdateStats(stats);
+			CombatManager combat = EnterTheMission(10002);
+			for (int i = 0; i < 2; i++)
+			{
+				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
+				EngineHost.Run(1f);
+				EngineHost.Tap(GameObject.Find("btnApply"));
+				EngineHost.Run(10f);
+			}
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+
+			// On his first turn a bandit's blow fells his second samurai (it has no lives left); he attacks with
+			// the first.
+			RunToTheUsersTurn(combat);
+			Unit fallen = combat.User.Units[1];
+			fallen.ReceiveDamage(fallen.Hp);
+			fallen.squad.GetHit(new HitResult { Succeded = true, Damage = 1 }, new HashSet<DamageType> { DamageType.Physical }, false);
+			EngineHost.Tap(combat.User.Units[0].squad.View.gameObject);
+			EngineHost.Run(0.5f);
+			EngineHost.Tap(combat.Opponent.Units[0].squad.View.gameObject);
+			EngineHost.Run(1f);
+			RunToTheUsersTurn(combat);
+			Transform balloon = fallen.squad.View.ResurrectBalloon.transform;
+			Assert.True(balloon.Find("Container").gameObject.activeInHierarchy);
+
+			EngineHost.Tap(balloon.Find("Container/ResurrectBtn").gameObject);
+			EngineHost.Run(2f);
+			Assert.True(combat.CombatPaused);
+			PopupManager popups = Context.Instance.GetObject<PopupManager>("popupManager");
+			EngineHost.Tap(Assert.IsType<ResurrectConfirmationPopup>(popups.Current).transform.Find("btnCancel").gameObject);
+			EngineHost.Run(2f);
+			Assert.True(fallen.Dead);
+			Assert.False(combat.CombatPaused);
+
+			EngineHost.Tap(balloon.Find("Container/ResurrectBtn").gameObject);
+			EngineHost.Run(2f);
+			EngineHost.Tap(popups.Current.transform.Find("btnAccept").gameObject);
+			EngineHost.Run(2f);
+			Assert.False(fallen.Dead);
+			Assert.Equal(3, statsService.GetStats().GetStat<IStat>(StatUnit.Credits).Value);
+			FightByTaps(combat);
+			Assert.NotNull(GameObject.Find("CombatResultPopup(Clone)"));
 		}
 
 		/// <summary>The deploy's infantry out of stock: the new player's two samurai deployed, a third is bought for its

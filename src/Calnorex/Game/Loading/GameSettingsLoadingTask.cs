@@ -35,6 +35,7 @@ namespace Calnorex.Game.Loading
 			yield return new CounterSettingsParser("Data/counter-config");
 			yield return new GridSettingsParser("Data/grid-config");
 			yield return new ViewSettingsParser("Data/view-config");
+			yield return new RarityViewSettingsParser("Data/rarity-view-config");
 			yield return new GameInitialItemSettingsParser("Data/initial-items-config");
 			yield return new GameItemSettingsParser("Data/item-config");
 			yield return new ItemSortSettingsParser("Data/item-sort-config");
