@@ -1,6 +1,8 @@
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Arena;
+using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Models.Armies;
 using UnityEngine;
 using Xunit;
@@ -35,8 +37,13 @@ namespace AssemblyCSharp.Tests.Combat
 			{
 				Tap("UI Root/MainMenu/btnPlay", 30f);
 				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				// The change answers another of the server's opponents.
+				ArenaLauncherPopup launcher = GameObject.Find("ArenaLauncherPopup(Clone)").GetComponent<ArenaLauncherPopup>();
+				FieldInfo selected = typeof(ArenaLauncherPopup).GetField("selectedOpponent", BindingFlags.NonPublic | BindingFlags.Instance);
 				Tap("btnAttack", 5f);
+				string first = ((ArenaPlayer)selected.GetValue(launcher)).Nickname;
 				Tap("btnChangeOpponent", 5f);
+				Assert.NotEqual(first, ((ArenaPlayer)selected.GetValue(launcher)).Nickname);
 				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
 				Tap("btnFight2", 5f);
 				// Fewer units than an attack wants: the game asks first.
@@ -44,7 +51,7 @@ namespace AssemblyCSharp.Tests.Combat
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
 				Tap("AddInfantryBtn", 1f);
-				Tap("btnApply", 1f);
+				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);
 				SquadCombatTests.FightByTaps(combat);
 
@@ -52,7 +59,8 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnContinue", 3f);
 				Tap("btnContinue", 150f);
 				WinPrizePopup prize = GameObject.Find("WinPrizePopup(Clone)").GetComponent<WinPrizePopup>();
-				Assert.Equal(50, prize.Reward.quantity);
+				// The winning slot is drawn among the wheel's four (20, 50 or 10 coins, 5 gems).
+				Assert.Contains(prize.Reward.quantity, new[] { 20, 50, 10, 5 });
 				Tap("btnOk", 30f);
 				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
@@ -74,6 +82,20 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Run(3f);
 				Assert.Null(GameObject.Find("ArenaRankingPopup(Clone)"));
 				Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
+
+				// The rewards' info opens it on the rewards' tab (a row for the first place's), whose hall of fame tab
+				// holds the server's two; the categories' info on the categories' tab (bronze, silver, gold).
+				Tap("btnRewardsInfo", 10f);
+				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
+				Assert.Equal(1, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
+				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
+				EngineHost.Run(3f);
+				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
+				EngineHost.Tap(ranking.Find("btnClose").gameObject);
+				EngineHost.Run(3f);
+				Tap("btnCategoriesInfo", 10f);
+				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
+				Assert.Equal(3, ranking.Find("Container/PanelTab3/info/holder/grid").childCount);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 
@@ -88,7 +110,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnDefense", 30f);
 				Assert.True(Context.Instance.GetObject<CombatManager>("combatManager").DeployingDefense);
 				Tap("AddInfantryBtn", 1f);
-				Tap("btnApply", 1f);
+				Tap("btnApply", 10f);
 				Tap("SetDefenseBtn", 30f);
 
 				Assert.Equal("Town", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);

@@ -22,6 +22,12 @@ namespace Calnorex.Game.Utils.Web.Mocks
 
         private readonly Dictionary<string, Func<JSONObject, JSONObject>> answers = new Dictionary<string, Func<JSONObject, JSONObject>>();
 
+        /// <summary>
+        /// Which of the starting world's arena opponents is the player's now: a change of opponent
+        /// gives the next one.
+        /// </summary>
+        private int opponent;
+
         public BackendHttpMockFactory()
         {
             answers["com.calnorex.game.flex.command.InitRemoteCommand"] = message =>
@@ -39,9 +45,19 @@ namespace Calnorex.Game.Utils.Web.Mocks
             };
             answers["com.calnorex.game.flex.command.multiplayer.GetOpponentRemoteCommand"] = message =>
             {
+                JSONArray opponents = LoadWorld().GetObject("arena").GetArray("opponents");
+                JSONObject found = opponents[opponent % opponents.Length].Obj;
+                // The wheel's winning slot is drawn among its slots.
+                JSONArray slots = found.GetArray("wheelSlots");
+                found.Add("winnerSlot", slots[UnityEngine.Random.Range(0, slots.Length)]);
                 JSONObject data = new JSONObject();
-                data.Add("opponentDto", LoadWorld().GetObject("arena").GetObject("opponent"));
+                data.Add("opponentDto", found);
                 return data;
+            };
+            answers["com.calnorex.game.flex.command.multiplayer.ChangeOpponentRemoteCommand"] = message =>
+            {
+                opponent++;
+                return new JSONObject();
             };
             answers["com.calnorex.game.flex.command.multiplayer.GetMultiplayerRankingRemoteCommand"] = message => LoadWorld().GetObject("arena").GetObject("ranking");
         }
