@@ -7,7 +7,10 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
+	/// <summary>The animator's controller: it holds the events of its states' clips, so an Animator given this controller
+	/// raises them (not a Unity member).</summary>
 	public class RuntimeAnimatorController : Object {
+		internal string events;
 	}
 
 	public struct AnimatorStateInfo {
@@ -46,7 +49,20 @@ namespace UnityEngine {
 		int raised;
 		bool listed;
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		RuntimeAnimatorController controller;
+
+		/// <summary>The controller holds the events of its clips: set on another Animator, it brings them along (a controller
+		/// loaded as art has none, and leaves the animator's own).</summary>
+		public RuntimeAnimatorController runtimeAnimatorController {
+			get { return controller ?? (controller = new RuntimeAnimatorController { events = events }); }
+			set {
+				controller = value;
+				if (value != null && value.events != null) {
+					events = value.events;
+				}
+			}
+		}
+
 		public bool applyRootMotion { get; set; }
 		public float speed { get; set; } = 1f;
 

@@ -44,6 +44,17 @@ namespace AssemblyCSharp.Tests.Combat
 			TapButton("Swap Teams");
 
 			Assert.NotNull(ShownView("SamuraiLvl2-Blue(Clone)").GetComponent<ActorViewController>());
+
+			// With an archer facing him, the attack and its reaction play over and over: each attack's clips raise
+			// their start and end (the combat controller's events, which the test's animator takes on).
+			TapButton("Archer#2");
+			int starts = 0;
+			foreach (AnimationEventController clips in ItemsRootController.Instance.GetComponentsInChildren<AnimationEventController>())
+			{
+				clips.OnAnimationEvent += e => starts += e == "start" ? 1 : 0;
+			}
+			EngineHost.Run(20f);
+			Assert.InRange(starts, 6, 100);
 		}
 
 		[Fact]
