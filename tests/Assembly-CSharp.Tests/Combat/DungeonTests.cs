@@ -1,8 +1,13 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
+using Calnorex.Game.Combat.Cinematics;
+using Calnorex.Game.Combat.Cinematics.Tasks;
 using Calnorex.Game.Facades.Dungeons;
 using Calnorex.Game.Models.Units;
 using UnityEngine;
@@ -78,6 +83,41 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
 			EngineHost.Run(15f);
 			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
+		}
+
+		/// <summary>
+		/// With the switch that unlocks every cinematic, the sidebar's cinematics list the dungeons' rewards'
+		/// completions too (magatamas and the items their dungeons unlock), and each plays.
+		/// </summary>
+		[Fact]
+		public void TheSwitchOfAllCinematicsListsTheDungeonsRewardsWhichPlay()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				ArenaTests.Tap("UI Root/MainMenu/btnPlay", 30f);
+				// A saved game whose hero is at level 2 (the list's shogun level-up shows his last level's).
+				IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+				UserStats stats = statsService.GetStats();
+				stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(100);
+				statsService.UpdateStats(stats);
+				((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+				EngineHost.Run(2f);
+				EngineHost.Tap(Popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Cinematics").gameObject);
+				EngineHost.Run(2f);
+				CinematicsPopup cinematics = Assert.IsType<CinematicsPopup>(Popups.Current);
+				CinematicsPopupItem[] rewards = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>()
+					.Where(item => item.ItemInfo.TaskParams is CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>).ToArray();
+				Assert.Equal(new[] { 5105, 5316, 5319, 5223, 5224, 5225, 5226 },
+					rewards.Select(item => ((CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>)item.ItemInfo.TaskParams).Info.RewardCode));
+				foreach (CinematicsPopupItem reward in rewards)
+				{
+					reward.PlayPressed();
+					EngineHost.Run(3f);
+					Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
+					EngineHost.Run(20f);
+				}
+			}, "test.skipServer", "game.unlockAllCinematics");
 		}
 	}
 }
