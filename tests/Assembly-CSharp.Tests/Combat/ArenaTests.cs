@@ -17,8 +17,12 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(seconds);
 		}
 
+		/// <summary>
+		/// The arena of a new player is locked until his hero is awake (the shipped sandbox turns the arena on):
+		/// the altar tapped and his minute of waking up waited, the arena opens its launcher.
+		/// </summary>
 		[Fact]
-		public void TheArenaTappedInTheTownOfANewPlayerShowsThatTheArenaIsLocked()
+		public void TheArenaTappedInTheTownOfANewPlayerIsLockedUntilHisHeroIsAwake()
 		{
 			SquadCombatTests.PlayToTheTown();
 
@@ -27,6 +31,12 @@ namespace AssemblyCSharp.Tests.Combat
 			GameObject popup = GameObject.Find("lockedFeaturesPopup(Clone)");
 			Assert.Equal("Arena", popup.GetComponent<LockedFeaturesPopup>().Features);
 			Assert.True(popup.activeInHierarchy);
+
+			EngineHost.Tap(popup.transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+			Tap("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider", 65f);
+			Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+			Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
 		}
 
 		[Fact]

@@ -25,12 +25,12 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		[Fact]
-		public void TheGateOpenedAtLevelFiveLeadsThroughTheSelectorAndTheDungeonsRoomsToItsChestAndBackToTheSelector()
+		public void TheGateOpenedAtLevelTwoLeadsThroughTheSelectorAndTheDungeonsRoomsToItsChestAndBackToTheSelector()
 		{
-			// A saved game at level 5, its dungeons tutorial done.
+			// A saved game at level 2 (the map's three missions won), its dungeons tutorial done.
 			SquadCombatTests.PlayToTheTown();
 			Context.Instance.GetObject<CounterFacade>("counterFacade").SetCounter(DungeonsFacade.TutorialCounter, 1);
-			SquadCombatTests.EarnXpInTheTown(500);
+			SquadCombatTests.EarnXpInTheTown(100);
 
 			// The gate's rocks cleared (its upgrade from its menu, then a tap once it is ready); the
 			// open gate leads to the selector, whose one floor is fought.

@@ -8,6 +8,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Services.Tutorials;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Utils.Unity;
+using Calnorex.Game.Events;
 using Calnorex.Game.Events.Misc;
 using UnityEngine;
 using Xunit;
@@ -114,13 +115,15 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.False(guide.gameObject.activeSelf);
 			Assert.True(tutorials.InitialTutorialCompleted());
 			Assert.False(tutorials.IsExecutingTutorial);
-			events.Dispatch(this, new WelcomeEventArgs());
+			// The town's items made again (the player back in the town) wake the hero, in the same run.
+			events.Dispatch(this, new InitialItemsReadyEventArgs());
 			Assert.Equal("HeroAwakening", tutorials.GetCurrentTutorialName());
 
 			TutorialService service = context.GetObject<TutorialService>("tutorialService");
 			Assert.DoesNotContain(service.GetAvailableTutorials(new WelcomeEventArgs()), tutorial => tutorial.Name == "ArenaReady");
-			context.GetObject<CounterFacade>("counterFacade").SetCounter(5012, 3);
-			Assert.Equal(new[] { "ArenaReady", "ShowSummonBallTown" },
+			// The map's two territories open the town's features.
+			context.GetObject<CounterFacade>("counterFacade").SetCounter(5012, 2);
+			Assert.Equal(new[] { "ArenaReady", "ShowSummonBallTown", "ShowDungeonsTown", "ShowForgeTown" },
 				service.GetAvailableTutorials(new WelcomeEventArgs()).Where(tutorial => tutorial.Name.StartsWith("Show") || tutorial.Name == "ArenaReady").Select(tutorial => tutorial.Name));
 		}
 	}

@@ -29,7 +29,7 @@ namespace AssemblyCSharp.Tests.Profiles
 
 			Assert.True(completed);
 			Assert.Same(Profile.Sandbox, ProfileSettings.CurrentProfile);
-			Assert.Equal(new[] { "test.skipServer", "game.showPromos" }, ProfileSettings.Switches);
+			Assert.Equal(new[] { "test.skipServer", "game.showPromos", "game.multiplayerEnabled" }, ProfileSettings.Switches);
 			var logs = (Hierarchy)LogManager.GetRepository();
 			Assert.Equal(Level.Info, logs.Root.Level);
 			Assert.Contains(logs.GetAppenders(), appender => appender is NativeAppender);
