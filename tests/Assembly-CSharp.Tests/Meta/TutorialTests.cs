@@ -120,11 +120,11 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Equal("HeroAwakening", tutorials.GetCurrentTutorialName());
 
 			TutorialService service = context.GetObject<TutorialService>("tutorialService");
-			Assert.DoesNotContain(service.GetAvailableTutorials(new WelcomeEventArgs()), tutorial => tutorial.Name == "ArenaReady");
-			// The map's two territories open the town's features.
+			Assert.DoesNotContain(service.GetAvailableTutorials(new InitialItemsReadyEventArgs()), tutorial => tutorial.Name == "ArenaReady");
+			// The map's two territories open the town's features, the player back in the town.
 			context.GetObject<CounterFacade>("counterFacade").SetCounter(5012, 2);
 			Assert.Equal(new[] { "ArenaReady", "ShowSummonBallTown", "ShowDungeonsTown", "ShowForgeTown" },
-				service.GetAvailableTutorials(new WelcomeEventArgs()).Where(tutorial => tutorial.Name.StartsWith("Show") || tutorial.Name == "ArenaReady").Select(tutorial => tutorial.Name));
+				service.GetAvailableTutorials(new InitialItemsReadyEventArgs()).Where(tutorial => tutorial.Name.StartsWith("Show") || tutorial.Name == "ArenaReady").Select(tutorial => tutorial.Name));
 		}
 	}
 }
