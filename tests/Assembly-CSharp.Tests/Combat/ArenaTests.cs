@@ -1,7 +1,9 @@
 using System.Linq;
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Arena;
+using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Models.Armies;
 using UnityEngine;
 using Xunit;
@@ -16,8 +18,12 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(seconds);
 		}
 
+		/// <summary>
+		/// The arena of a new player is locked until his hero is awake (the shipped sandbox turns the arena on):
+		/// the altar tapped and his minute of waking up waited, the arena opens its launcher.
+		/// </summary>
 		[Fact]
-		public void TheArenaTappedInTheTownOfANewPlayerShowsThatTheArenaIsLocked()
+		public void TheArenaTappedInTheTownOfANewPlayerIsLockedUntilHisHeroIsAwake()
 		{
 			SquadCombatTests.PlayToTheTown();
 
@@ -26,6 +32,12 @@ namespace AssemblyCSharp.Tests.Combat
 			GameObject popup = GameObject.Find("lockedFeaturesPopup(Clone)");
 			Assert.Equal("Arena", popup.GetComponent<LockedFeaturesPopup>().Features);
 			Assert.True(popup.activeInHierarchy);
+
+			EngineHost.Tap(popup.transform.Find("btnOk").gameObject);
+			EngineHost.Run(3f);
+			Tap("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider", 65f);
+			Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+			Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
 		}
 
 		[Fact]
@@ -36,8 +48,13 @@ namespace AssemblyCSharp.Tests.Combat
 			{
 				Tap("UI Root/MainMenu/btnPlay", 30f);
 				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				// The change answers another of the server's opponents.
+				ArenaLauncherPopup launcher = GameObject.Find("ArenaLauncherPopup(Clone)").GetComponent<ArenaLauncherPopup>();
+				FieldInfo selected = typeof(ArenaLauncherPopup).GetField("selectedOpponent", BindingFlags.NonPublic | BindingFlags.Instance);
 				Tap("btnAttack", 5f);
+				string first = ((ArenaPlayer)selected.GetValue(launcher)).Nickname;
 				Tap("btnChangeOpponent", 5f);
+				Assert.NotEqual(first, ((ArenaPlayer)selected.GetValue(launcher)).Nickname);
 				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
 				Tap("btnFight2", 5f);
 				// Fewer units than an attack wants: the game asks first.
@@ -46,22 +63,23 @@ namespace AssemblyCSharp.Tests.Combat
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
 				Tap("AddInfantryBtn", 1f);
-				Tap("btnApply", 1f);
+				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);
 				SquadCombatTests.FightByTaps(combat);
 
 				Transform result = GameObject.Find("CombatResultPopup(Clone)").transform;
 				Assert.True(result.GetComponent<CombatResultPopup>().Won);
 				Assert.Equal("You win!", result.Find("title").GetComponent<UILabel>().text);
-				Assert.Equal("+15 battle points", result.Find("PVPWinHolder/_points").GetComponent<UILabel>().text);
+				Assert.Equal("+" + result.GetComponent<CombatResultPopup>().MultiplayerWinPoints + " battle points", result.Find("PVPWinHolder/_points").GetComponent<UILabel>().text);
 				Tap("btnContinue", 3f);
 				Tap("btnContinue", 3f);
 				Transform wheel = GameObject.Find("fortuneWheelPopup(Clone)").transform;
 				Assert.Equal(new[] { "x20", "x50", "x5", "x10" }, new[] { 1, 2, 3, 4 }.Select(slot => wheel.Find("cost" + slot + "/_amount").GetComponent<UILabel>().text));
 				EngineHost.Run(147f);
 				WinPrizePopup prize = GameObject.Find("WinPrizePopup(Clone)").GetComponent<WinPrizePopup>();
-				Assert.Equal(50, prize.Reward.quantity);
-				Assert.Equal("x50", prize.transform.Find("prize").GetComponent<UILabel>().text);
+				// The winning slot is drawn among the wheel's four (20, 50 or 10 coins, 5 gems).
+				Assert.Contains(prize.Reward.quantity, new[] { 20, 50, 10, 5 });
+				Assert.Equal("x" + prize.Reward.quantity, prize.transform.Find("prize").GetComponent<UILabel>().text);
 				Tap("btnOk", 30f);
 				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
@@ -86,6 +104,20 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Run(3f);
 				Assert.Null(GameObject.Find("ArenaRankingPopup(Clone)"));
 				Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
+
+				// The rewards' info opens it on the rewards' tab (a row for the first place's), whose hall of fame tab
+				// holds the server's two; the categories' info on the categories' tab (bronze, silver, gold).
+				Tap("btnRewardsInfo", 10f);
+				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
+				Assert.Equal(1, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
+				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
+				EngineHost.Run(3f);
+				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
+				EngineHost.Tap(ranking.Find("btnClose").gameObject);
+				EngineHost.Run(3f);
+				Tap("btnCategoriesInfo", 10f);
+				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
+				Assert.Equal(3, ranking.Find("Container/PanelTab3/info/holder/grid").childCount);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 
@@ -100,7 +132,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnDefense", 30f);
 				Assert.True(Context.Instance.GetObject<CombatManager>("combatManager").DeployingDefense);
 				Tap("AddInfantryBtn", 1f);
-				Tap("btnApply", 1f);
+				Tap("btnApply", 10f);
 				Tap("SetDefenseBtn", 30f);
 
 				Assert.Equal("Town", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);

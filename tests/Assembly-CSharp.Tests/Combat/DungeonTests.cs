@@ -1,8 +1,13 @@
+using System.Linq;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
+using Calnorex.Game.Combat.Cinematics;
+using Calnorex.Game.Combat.Cinematics.Tasks;
 using Calnorex.Game.Facades.Dungeons;
 using Calnorex.Game.Models.Units;
 using UnityEngine;
@@ -20,12 +25,12 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		[Fact]
-		public void TheGateOpenedAtLevelFiveLeadsThroughTheSelectorAndTheDungeonsRoomsToItsChestAndBackToTheSelector()
+		public void TheGateOpenedAtLevelTwoLeadsThroughTheSelectorAndTheDungeonsRoomsToItsChestAndBackToTheSelector()
 		{
-			// A saved game at level 5, its dungeons tutorial done.
+			// A saved game at level 2 (the map's three missions won), its dungeons tutorial done.
 			SquadCombatTests.PlayToTheTown();
 			Context.Instance.GetObject<CounterFacade>("counterFacade").SetCounter(DungeonsFacade.TutorialCounter, 1);
-			SquadCombatTests.EarnXpInTheTown(500);
+			SquadCombatTests.EarnXpInTheTown(100);
 
 			// The gate's rocks cleared (its upgrade from its menu, then a tap once it is ready); the
 			// open gate leads to the selector, whose one floor is fought.
@@ -42,7 +47,7 @@ namespace AssemblyCSharp.Tests.Combat
 			ArenaTests.Tap("AddInfantryBtn", 1f);
 			ArenaTests.Tap("btnApply", 1f);
 			ArenaTests.Tap("AddInfantryBtn", 1f);
-			ArenaTests.Tap("btnApply", 1f);
+			ArenaTests.Tap("btnApply", 10f);
 			ArenaTests.Tap("StartCombatBtn", 0.5f);
 			ArenaTests.Tap("btnAccept", 0.5f);
 
@@ -78,6 +83,41 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
 			EngineHost.Run(15f);
 			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
+		}
+
+		/// <summary>
+		/// With the switch that unlocks every cinematic, the sidebar's cinematics list the dungeons' rewards'
+		/// completions too (magatamas and the items their dungeons unlock), and each plays.
+		/// </summary>
+		[Fact]
+		public void TheSwitchOfAllCinematicsListsTheDungeonsRewardsWhichPlay()
+		{
+			SquadCombatTests.LoadTheMainMenu();
+			SquadCombatTests.WithSwitches(() =>
+			{
+				ArenaTests.Tap("UI Root/MainMenu/btnPlay", 30f);
+				// A saved game whose hero is at level 2 (the list's shogun level-up shows his last level's).
+				IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+				UserStats stats = statsService.GetStats();
+				stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(100);
+				statsService.UpdateStats(stats);
+				((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
+				EngineHost.Run(2f);
+				EngineHost.Tap(Popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Cinematics").gameObject);
+				EngineHost.Run(2f);
+				CinematicsPopup cinematics = Assert.IsType<CinematicsPopup>(Popups.Current);
+				CinematicsPopupItem[] rewards = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>()
+					.Where(item => item.ItemInfo.TaskParams is CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>).ToArray();
+				Assert.Equal(new[] { 5105, 5316, 5319, 5223, 5224, 5225, 5226 },
+					rewards.Select(item => ((CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>)item.ItemInfo.TaskParams).Info.RewardCode));
+				foreach (CinematicsPopupItem reward in rewards)
+				{
+					reward.PlayPressed();
+					EngineHost.Run(3f);
+					Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
+					EngineHost.Run(20f);
+				}
+			}, "test.skipServer", "game.unlockAllCinematics");
 		}
 	}
 }

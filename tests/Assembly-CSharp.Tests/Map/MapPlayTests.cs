@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
+using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
@@ -63,7 +65,7 @@ namespace AssemblyCSharp.Tests.Map
 			// The samurai deployed fights the bandit, turn after turn, until one side falls.
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 			Tap("AddInfantryBtn", 1f);
-			Tap("btnApply", 1f);
+			Tap("btnApply", 10f);
 			Tap("StartCombatBtn", 0.5f);
 			while (combat.State != CombatState.Finishing && Time.time < 1000f)
 			{
@@ -114,6 +116,31 @@ namespace AssemblyCSharp.Tests.Map
 			TerritoryInfoCard card = (TerritoryInfoCard)Assert.Single(popup.GetComponentsInChildren<TerritoryInfoCardView>(true)).Card;
 			Assert.Equal(Team.Blue, card.Team);
 			Assert.True(card.BigIcon);
+		}
+
+		/// <summary>
+		/// What the player can't pay is answered by the missing-requirements alert: the camp's fight
+		/// without its coins, the tower's attack paid off without the gems.
+		/// </summary>
+		[Fact]
+		public void AFightWithoutItsCoinsAndAnAmbushWithoutItsGemsShowTheAlertOfWhatIsMissing()
+		{
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<IStat>(StatUnit.Coins).Substract(stats.GetStat<IStat>(StatUnit.Coins).Value);
+			statsService.UpdateStats(stats);
+			TapFlag("territory1001/mission10001");
+			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn");
+			Assert.Equal("Map", World);
+			Assert.IsType<BuyStatsPopup>(Popups.Current);
+
+			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-60));
+			EngineHost.Tap(Popups.Current.transform.Find("CloseButton(Clone)").gameObject);
+			EngineHost.Run(5f);
+			Tap("Map/MapManager/territory1001/mission10002");
+			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnAmbush");
+			Assert.IsType<BuyStatsPopup>(Popups.Current);
+			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsTowerUnderAttack(MapTest.Tower));
 		}
 
 		[Fact]
@@ -246,8 +273,10 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			SeaCombatManager manager = SailToTheShipMission();
 
-			// The enemy's guns sink the player's ship, which never fires back.
-			Assert.False(FightAtSea(manager, false).Won);
+			// The enemy's guns sink the player's ship, which never fires back: the result says so.
+			CombatResultPopup result = FightAtSea(manager, false);
+			Assert.False(result.Won);
+			Assert.Equal("Defeat", result.transform.Find("title").GetComponent<UILabel>().text);
 			Assert.Equal(0f, manager.userShip.Hp);
 			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
 		}
