@@ -71,11 +71,12 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.True(result.GetComponent<CombatResultPopup>().Won);
 				Assert.Equal("You win!", result.Find("title").GetComponent<UILabel>().text);
 				Assert.Equal("+" + result.GetComponent<CombatResultPopup>().MultiplayerWinPoints + " battle points", result.Find("PVPWinHolder/_points").GetComponent<UILabel>().text);
-				Tap("btnContinue", 3f);
+				// The wheel follows the result and spins some 6 s (10 turns slowing down) before it closes on its
+				// prize: its slots are read while it spins.
 				Tap("btnContinue", 3f);
 				Transform wheel = GameObject.Find("fortuneWheelPopup(Clone)").transform;
 				Assert.Equal(new[] { "x20", "x50", "x5", "x10" }, new[] { 1, 2, 3, 4 }.Select(slot => wheel.Find("cost" + slot + "/_amount").GetComponent<UILabel>().text));
-				EngineHost.Run(147f);
+				EngineHost.Run(150f);
 				WinPrizePopup prize = GameObject.Find("WinPrizePopup(Clone)").GetComponent<WinPrizePopup>();
 				// The winning slot is drawn among the wheel's four (20, 50 or 10 coins, 5 gems).
 				Assert.Contains(prize.Reward.quantity, new[] { 20, 50, 10, 5 });
