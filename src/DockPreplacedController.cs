@@ -9,9 +9,11 @@ using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Facades.Results;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Locale;
 using Calnorex.Commons.Models.Trades;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Tasks;
+using Calnorex.Commons.Utils;
 using Calnorex.Game.Tasks.Misc;
 using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Effects;
@@ -39,9 +41,17 @@ public class DockPreplacedController : FortressItemController ,IPreplacedControl
         get { return Facade.IsAccelerable(Id); }
     }
 
+    /// <summary>
+    /// The info card's values and, as a building's menu shows it, the time of its upgrade.
+    /// </summary>
     public override System.Collections.Generic.Dictionary<string, object> LocReplaceObj
     {
-        get { return CreateInfoCard().GetLocReplaceObject(); }
+        get
+        {
+            var context = CreateInfoCard().GetLocReplaceObject();
+            context.Add("upgradeTime", DateTimeHelper.RoundFloorFormat(UpgradingTotalTime, Context.Instance.GetObject<I18n>("i18n")));
+            return context;
+        }
     }
 
     /// <summary>

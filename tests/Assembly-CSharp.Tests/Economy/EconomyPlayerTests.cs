@@ -165,6 +165,8 @@ namespace AssemblyCSharp.Tests.Economy
 			Tap("btnApply");
 			StockAlertPopup alert = GameObject.Find("StockAlert(Clone)").GetComponent<StockAlertPopup>();
 			Assert.Equal("rice", Assert.Single(alert.ResourcesGrid.transform.Cast<Transform>()).Find("iconSize/icon").GetComponent<UISprite>().spriteName);
+			Assert.Equal("Not enough resources", alert.transform.Find("title").GetComponent<UILabel>().text);
+			Assert.Equal("2", alert.transform.Find("btnOk/cost").GetComponent<UILabel>().text);
 
 			// No gems to buy the rice with: the gems popup; once the store pays, the samurai trains.
 			EngineHost.Tap(alert.transform.Find("btnOk").gameObject);
@@ -190,7 +192,10 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(((MonoBehaviour)items.GetItemControllerById(18)).transform.Find("RiceField(Clone)/MainCollider").gameObject);
 			EngineHost.Run(3f);
 			Tap("btnAction");
-			EngineHost.Tap(GameObject.Find("ConstructorAlert(Clone)").transform.Find("btnOk").gameObject);
+			Transform alert = GameObject.Find("ConstructorAlert(Clone)").transform;
+			Assert.Equal("All builders are busy", alert.Find("title").GetComponent<UILabel>().text);
+			Assert.Equal("Hire one more builder for 10 gems and start now?", alert.Find("message").GetComponent<UILabel>().text);
+			EngineHost.Tap(alert.Find("btnOk").gameObject);
 			EngineHost.Run(3f);
 
 			// A builder costs gems, and there are none: the gems popup; the store answers unpaid.

@@ -19,7 +19,7 @@ namespace AssemblyCSharp.Tests.Meta
 		/// <summary>
 		/// The summon balls' shop gets its help button; a press shows the shop's help over it, and
 		/// closing the help goes back to the shop. A locked feature's promo shows the feature and the
-		/// territories conquered of those it asks for, and hides the bullets that have no text.
+		/// territories conquered of those it asks for, its points, and hides the bullets left empty.
 		/// </summary>
 		[Fact]
 		public void TheShopsHelpOpensOverItAndALockedFeaturesPromoShowsItsTexts()
@@ -78,7 +78,10 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Equal("UI.Popup.LockedFeatures", promo.GetComponent<LocaleFiller>().localeGroupId);
 			Assert.Equal("Summon balls", promo.transform.Find("title").GetComponent<UILabel>().text);
 			Assert.Equal("Conquer 3 territories to open the summon ball shrine. You have 1/3.", promo.transform.Find("message").GetComponent<UILabel>().text);
-			Assert.False(promo.bullet1Txt.transform.parent.gameObject.activeSelf);
+			// Its two points show; the third and fourth, left empty, hide.
+			Assert.Equal("Summon new warriors for your army", promo.bullet1Txt.text);
+			Assert.True(promo.bullet2Txt.transform.parent.gameObject.activeSelf);
+			Assert.False(promo.bullet3Txt.transform.parent.gameObject.activeSelf);
 		}
 	}
 }

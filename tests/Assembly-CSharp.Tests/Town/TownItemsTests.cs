@@ -95,7 +95,7 @@ namespace AssemblyCSharp.Tests.Town
 			PlayToTheTown();
 			// The granary's upgrade waits on the rice field's: a notice tells so.
 			TapThen("Granary", "btnAction", 0.5f);
-			Assert.NotNull(GameObject.Find("NotificationLabel(Clone)"));
+			Assert.Equal("First upgrade the Rice field to level 2", GameObject.Find("NotificationLabel(Clone)/message").GetComponent<UILabel>().text);
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			GameObject riceField = GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
 			// The first tap brings the camera back to the rice field.
@@ -103,6 +103,8 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 			EngineHost.Tap(riceField);
 			EngineHost.Run(5f);
+			Assert.Equal("Rice field", Text("title"));
+			Assert.Equal("Level 1", Text("level"));
 			Assert.Equal("5m", Text("btnAction/upgradeTime"));
 			EngineHost.Tap(GameObject.Find("btnAction"));
 			EngineHost.Run(5f);
@@ -162,6 +164,7 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.Equal("Samurai", Text("ItemView/name"));
 			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
 			Assert.Equal("30s", Text("ItemView/cost/timeHolder/time"));
+			Assert.Equal("Train", Text("ItemView/btnApply/_label"));
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
@@ -317,8 +320,13 @@ namespace AssemblyCSharp.Tests.Town
 			Transform spot = ChooseTheDockSpotInTheWarehouse();
 			Assert.True(spot.Find("fake").gameObject.activeSelf);
 
-			// The tap takes the preview back and opens the spot's menu.
-			GameObject collider = TapThen("DockPreplaced", "btnAction");
+			// The tap takes the preview back and opens the spot's menu, which tells the upgrade's time.
+			GameObject collider = GameObject.Find("ItemsRoot/DockPreplaced/DockPreplaced(Clone)/MainCollider");
+			EngineHost.Tap(collider);
+			EngineHost.Run(5f);
+			Assert.Equal("1m", Text("btnAction/upgradeTime"));
+			EngineHost.Tap(GameObject.Find("btnAction"));
+			EngineHost.Run(5f);
 			Assert.False(spot.Find("fake").gameObject.activeSelf);
 			Assert.Equal("Upgrading", items.GetCurrentBaseStateName(30));
 			Assert.True(spot.Find("bambooDock").gameObject.activeSelf);
