@@ -255,13 +255,17 @@ namespace AssemblyCSharp.Tests.Account
 		}
 
 		/// <summary>
-		/// The settings' About, then again once Spanish is chosen in the settings' language list.
+		/// The settings and their About, then again once Spanish is chosen in the settings' language
+		/// list.
 		/// </summary>
 		[Fact]
 		public void TheSettingsAboutShowsThePlayersIdsTheLanguageAndTheVersionInTheLanguageChosen()
 		{
 			LoadTheMainMenu();
-			OpenTheSettings().transform.Find("btnAbout").SendMessage("OnClick");
+			SettingsPopup settings = OpenTheSettings();
+			Assert.Equal("Settings", Text(settings, "title"));
+			Assert.Equal("Log in with Facebook", Text(settings, "btnFacebook/_label"));
+			settings.transform.Find("btnAbout").SendMessage("OnClick");
 			EngineHost.Run(1f);
 
 			AboutPopup about = Assert.IsType<AboutPopup>(Popups.Current);
@@ -277,10 +281,13 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Run(1f);
 			Popups.Current.transform.Find("btnLanguage").SendMessage("OnClick");
 			EngineHost.Run(1f);
+			Assert.Equal("Language", Text(Popups.Current, "title"));
 			EngineHost.Tap(Popups.Current.transform.Find("holder").GetChild(1).gameObject);
 			EngineHost.Run(1f);
 			GameObject.Find("UI Root/hudPanel/TownHUD(Clone)/topRightAnchor/btnSettings").SendMessage("OnClick");
 			EngineHost.Run(1f);
+			Assert.Equal("Ajustes", Text(Popups.Current, "title"));
+			Assert.Equal("Sonido", Text(Popups.Current, "btnSound/_label"));
 			Popups.Current.transform.Find("btnAbout").SendMessage("OnClick");
 			EngineHost.Run(1f);
 			Assert.Equal("ID de usuario: 1", Text(Popups.Current, "userId"));

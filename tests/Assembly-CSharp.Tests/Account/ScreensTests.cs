@@ -74,6 +74,7 @@ namespace AssemblyCSharp.Tests.Account
 			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
 			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
 			Assert.Equal("Your e-mail", form.transform.Find("Mail").GetComponent<UILabel>().text);
+			Assert.Equal("Contact us", form.transform.Find("title").GetComponent<UILabel>().text);
 			Transform mailMark = form.transform.Find("MailRedMark");
 			form.transform.Find("Comment").GetComponent<UIInput>().value = "The farm does not produce";
 

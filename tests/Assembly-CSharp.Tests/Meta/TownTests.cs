@@ -56,13 +56,13 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The town's sidebar, and its item of that name tapped.
+		/// The town's sidebar, and its item that shows that text tapped.
 		/// </summary>
-		private void OpenFromTheSidebar(string name)
+		private void OpenFromTheSidebar(string text)
 		{
 			((TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud).ShowSidebarPopup();
 			EngineHost.Run(2f);
-			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == name).gameObject);
+			EngineHost.Tap(popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.transform.Find("label").GetComponent<UILabel>().text == text).gameObject);
 			EngineHost.Run(3f);
 		}
 
@@ -74,7 +74,7 @@ namespace AssemblyCSharp.Tests.Meta
 		public void TheSidebarsDailyRewardShowsEachDaysRewardAndTodaysIsCollected()
 		{
 			StartTown();
-			OpenFromTheSidebar("DailyReward");
+			OpenFromTheSidebar("Daily reward");
 
 			DailyRewardItemView[] days = popups.Current.GetComponentsInChildren<DailyRewardItemView>();
 			Assert.Equal(7, days.Length);
@@ -99,6 +99,7 @@ namespace AssemblyCSharp.Tests.Meta
 			CinematicsPopup cinematics = (CinematicsPopup)popups.Current;
 			CinematicsPopupItem intro = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>().Single();
 			Assert.Equal("Intro", intro.ItemInfo.LocalizationReplaceObj["cinematicName"]);
+			Assert.Equal("The beginning", intro.transform.Find("name").GetComponent<UILabel>().text);
 
 			intro.PlayPressed();
 			EngineHost.Run(3f);
