@@ -147,9 +147,12 @@ namespace AssemblyCSharp.Tests.Meta
 			HeroPopup hero = OpenTheHeroAtHisAltar();
 			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
 			HeroPopupItem naginata = hero.ItemsGrid.GetComponentsInChildren<HeroPopupItem>().Single(item => !item.IsEmpty && item.ItemInfo.ViewDef.Name == "Naginata");
+			Assert.Equal("Level 1", hero.transform.Find("level").GetComponent<UILabel>().text);
 			EngineHost.Tap(naginata.BtnMainContainer);
 			EngineHost.Run(1f);
 			Assert.False(hero.SelectedEquipmentEquipContainer.activeSelf);
+			Assert.Equal("Naginata", hero.transform.Find("selectedEquipment").GetComponent<UILabel>().text);
+			Assert.Equal("50", hero.SelectedEquipmentBuyContainer.transform.Find("cost/costHolder/cardCostIconPrefab(Clone)/quantity").GetComponent<UILabel>().text);
 			EngineHost.Tap(hero.SelectedEquipmentBuyContainer.transform.Find("btnBuy").gameObject);
 			EngineHost.Run(1f);
 			Assert.Equal(50, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
@@ -169,6 +172,23 @@ namespace AssemblyCSharp.Tests.Meta
 
 			Assert.Equal(150, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
 			Assert.False(first.transform.Find("collectGroup").gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// The info of the hero's katana, from his popup: its name, rarity and bonuses.
+		/// </summary>
+		[Fact]
+		public void TheInfoOfTheHerosGearShowsItsNameRarityAndBonuses()
+		{
+			HeroPopup hero = OpenTheHeroAtHisAltar();
+			HeroPopupItem katana = hero.ItemsGrid.GetComponentsInChildren<HeroPopupItem>().Single(item => !item.IsEmpty && item.ItemInfo.ViewDef.Name == "Katana");
+			EngineHost.Tap(katana.BtnInfoContainer);
+			EngineHost.Run(3f);
+
+			Transform info = Assert.IsType<HeroEquipmentInfoPopup>(popups.Current).transform;
+			Assert.Equal("Katana", info.Find("name").GetComponent<UILabel>().text);
+			Assert.Equal("Common", info.Find("rarity").GetComponent<UILabel>().text);
+			Assert.Equal("Damage 1-2", info.Find("Bonuses/damage").GetComponent<UILabel>().text);
 		}
 
 		/// <summary>
@@ -233,6 +253,7 @@ namespace AssemblyCSharp.Tests.Meta
 
 			customization.UserNickname.value = "";
 			Assert.True(customization.EmptyNicknameContainer.activeSelf);
+			Assert.Equal("Enter a name", customization.EmptyNicknameContainer.transform.Find("_label").GetComponent<UILabel>().text);
 			EngineHost.Tap(apply);
 			EngineHost.Run(2f);
 			Assert.Same(customization, popups.Current);
@@ -263,6 +284,7 @@ namespace AssemblyCSharp.Tests.Meta
 			ShogunLevelUp screen = Object.FindObjectOfType<ShogunLevelUp>();
 			// The hero's level 1 compares with itself: no stat went up.
 			Assert.False(screen.HealthArrow.gameObject.activeSelf);
+			Assert.Equal("Level 1", screen.transform.Find("texts/level").GetComponent<UILabel>().text);
 			EngineHost.Tap(screen.BtnScreenshot);
 			EngineHost.Run(15f);
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "share.png")));
