@@ -38,7 +38,11 @@ namespace AssemblyCSharp.Tests.Combat
 			ArenaTests.Tap("btnAction", 61f);
 			ArenaTests.Tap(Gate, 10f);
 			ArenaTests.Tap(Gate, 5f);
-			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
+			Transform selector = Assert.IsType<DungeonSelectorPopup>(Popups.Current).transform;
+			Assert.Equal("Crypt", selector.Find("DungeonsGrid/DungeonSelectorDungeonItem(Clone)/name").GetComponent<UILabel>().text);
+			Assert.Equal("Reward: Fireball", selector.Find("DungeonsGrid/DungeonSelectorDungeonItem(Clone)/RewardContainer/reward").GetComponent<UILabel>().text);
+			Assert.Equal("Floor 1", selector.Find("LevelsGrid/DungeonSelectorLevelItem(Clone)/floor").GetComponent<UILabel>().text);
+			Assert.Equal("10", selector.Find("LevelsGrid/DungeonSelectorLevelItem(Clone)/FightCostHolder/cost").GetComponent<UILabel>().text);
 			ArenaTests.Tap("UI Root/popups3DPanel/slot0/DungeonSelectorPopup(Clone)/LevelsGrid/DungeonSelectorLevelItem(Clone)/btnFight", 30f);
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 			Assert.True(combat.MissionData.IsDungeon);

@@ -332,6 +332,8 @@ namespace AssemblyCSharp.Tests.Meta
 			SummonBallsPopup shop = (SummonBallsPopup)popups.Current;
 			SummonBallSlotView[] balls = shop.SlotsGrid.GetComponentsInChildren<SummonBallSlotView>();
 			Assert.Equal(3, balls.Length);
+			// Each ball's name and price in gems (the offer comes in a random order).
+			Assert.Equal("Bronze ball 5, Gold ball 20, Silver ball 10", string.Join(", ", balls.Select(ball => ball.transform.Find("name").GetComponent<UILabel>().text + " " + ball.transform.Find("BtnGO/cost").GetComponent<UILabel>().text).OrderBy(text => text)));
 
 			EngineHost.Tap(balls[0].BtnGO);
 			EngineHost.Run(5f);
