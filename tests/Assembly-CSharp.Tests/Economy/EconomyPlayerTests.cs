@@ -98,7 +98,10 @@ namespace AssemblyCSharp.Tests.Economy
 		{
 			PlayToTheTown();
 			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
-			EngineHost.Tap(GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container/btnBuy").gameObject);
+			Transform offer = GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container");
+			Assert.Equal("Gems made every hour: 1", offer.Find("description").GetComponent<UILabel>().text);
+			Assert.Equal("Try now", offer.Find("btnBuy/_label").GetComponent<UILabel>().text);
+			EngineHost.Tap(offer.Find("btnBuy").gameObject);
 			EngineHost.Run(3f);
 
 			Assert.Null(GameObject.Find("BuyFountainPopup(Clone)"));
