@@ -40,6 +40,8 @@ public class CombatHUDRulesInfo : Actor
     {
         replaceObj["rule"] = ruleId;
         Refresh();
+        // The rule comes once the combat deploys: its container shows now.
+        UpdateRulesState();
     }
 
     public void SetMaxWaves(int waves)

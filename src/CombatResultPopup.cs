@@ -216,6 +216,7 @@ public class CombatResultPopup : GamePopup
 
         SetReplaceValue("missionRewardQuantity", reward.quantity);
         SetReplaceValue("missionRewardName", reward.name);
+        RefreshLocalization();
     }
 
     protected void SetSkinsInfo()

@@ -173,7 +173,8 @@ namespace AssemblyCSharp.Tests.Combat
 
 		/// <summary>
 		/// The reward of a chest collected in a fight is a row of the result popup, shown as the combat shows it
-		/// (no mission of the starting world drops a chest): its count, faded in.
+		/// (no mission of the starting world drops a chest, nor gives a stock): its count, faded in; the mission's
+		/// stock reward shows in its holder.
 		/// </summary>
 		[Fact]
 		public void AChestsRewardIsARowOfTheResultPopup()
@@ -182,13 +183,16 @@ namespace AssemblyCSharp.Tests.Combat
 			PopupManager popups = Context.Instance.GetObject<PopupManager>("popupManager");
 			CombatResultPopup result = popups.Create<CombatResultPopup>("Combat/CombatResultPopup");
 			result.Won = true;
-			result.AddReward(Context.Instance.GetObject<GameItemFacade>("itemFacade").GetItemTradeValueInfo(5101, 20));
+			GameItemFacade items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
+			result.AddReward(items.GetItemTradeValueInfo(5101, 20));
+			result.AddMissionRewards(new List<Calnorex.Commons.Facades.Items.ItemInfo> { items.GetItemTradeValueInfo(new Calnorex.Commons.Models.Trades.StockTradeValue(6101, 2, Calnorex.Commons.Models.Stocks.StockStrategy.Exact)) });
 			popups.Show(result);
 			EngineHost.Run(5f);
 
 			CombatResultItem row = Assert.Single(result.RewardsGrid.GetComponentsInChildren<CombatResultItem>());
 			Assert.Equal("x20", row.transform.Find("count").GetComponent<UILabel>().text);
 			Assert.False(row.Fading);
+			Assert.Equal("Samurai x2", result.MissionRewardHolder.transform.Find("_label").GetComponent<UILabel>().text);
 		}
 
 		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a

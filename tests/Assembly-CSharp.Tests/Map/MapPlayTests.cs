@@ -58,14 +58,18 @@ namespace AssemblyCSharp.Tests.Map
 		public void ACampsFlagLeadsIntoItsCombatAndBackToTheMapWithTheCampWon()
 		{
 			TapFlag("territory1001/mission10001");
-			Assert.IsType<Mission2DPopup>(Popups.Current);
+			// The camp's card: its name and the fight's 10 coins, in the colour of coins the player has.
+			Transform card = Assert.IsType<Mission2DPopup>(Popups.Current).transform.Find("FrontFace");
+			Assert.Equal("Bandit camp", card.Find("window/title").GetComponent<UILabel>().text);
+			Assert.Equal("[FFFFFF]10[-]", card.Find("btn/cost/cost1/_amount").GetComponent<UILabel>().text);
 			Tap("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn", 20f);
 			Assert.Equal("Combat", World);
 
-			// The samurai deployed fights the bandit, turn after turn, until one side falls.
+			// The samurai deployed under the camp's rule fights the bandit, turn after turn, until one side falls.
 			CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 			Tap("AddInfantryBtn", 1f);
 			Tap("btnApply", 10f);
+			Assert.Equal("Free battle: bring any army", GameObject.Find("UI Root/hudPanel/CombatHUD(Clone)/RulesInfo/RuleContainer/rule").GetComponent<UILabel>().text);
 			Tap("StartCombatBtn", 0.5f);
 			while (combat.State != CombatState.Finishing && Time.time < 1000f)
 			{
@@ -254,6 +258,7 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			SeaCombatManager manager = SailToTheShipMission();
 			Assert.Equal("SeaCombat", World);
+			Assert.Equal("Broadside", GameObject.Find("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton/_label").GetComponent<UILabel>().text);
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);
 			Assert.False(manager.userShip.SideWeaponIsReady());
 
