@@ -195,12 +195,17 @@ namespace UnityEngine {
 		/// <c>child/path.field = value</c> sets a number, flag, text, enum or vector (<c>x, y, z</c>) field of that child's
 		/// components, or an asset's field to the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), and
 		/// <c>field = value</c> one of the root's, as the inspector does (a field of serialized objects takes them in JSON;
-		/// <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
+		/// <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise;
+		/// <c>child/path.active = False</c>: a child the prefab holds hidden).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
 			string text = line.Substring(equals + 1).Trim();
 			int dot = name.LastIndexOf('.');
+			if (dot >= 0 && name.Substring(dot + 1) == "active") {
+				root.transform.Find(name.Substring(0, dot)).gameObject.SetActive(bool.Parse(text));
+				return;
+			}
 			if (dot >= 0) {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
