@@ -55,6 +55,7 @@ namespace AssemblyCSharp.Tests.Combat
 				string first = ((ArenaPlayer)selected.GetValue(launcher)).Nickname;
 				Tap("btnChangeOpponent", 5f);
 				Assert.NotEqual(first, ((ArenaPlayer)selected.GetValue(launcher)).Nickname);
+				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("opponentName").GetComponent<UILabel>().text);
 				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
 				Tap("btnFight2", 5f);
 				// Fewer units than an attack wants: the game asks first.
@@ -94,6 +95,7 @@ namespace AssemblyCSharp.Tests.Combat
 			{
 				Tap("UI Root/MainMenu/btnPlay", 30f);
 				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
+				Assert.Equal("Player", GameObject.Find("ArenaLauncherPopup(Clone)").transform.Find("userName").GetComponent<UILabel>().text);
 				Tap("btnStats", 10f);
 
 				Transform ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
@@ -114,11 +116,13 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
+				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
 				EngineHost.Run(3f);
 				Tap("btnCategoriesInfo", 10f);
 				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
 				Assert.Equal(3, ranking.Find("Container/PanelTab3/info/holder/grid").childCount);
+				Assert.Equal("Up to 100 points", ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(0).Find("slot1/info").GetComponent<UILabel>().text);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 
