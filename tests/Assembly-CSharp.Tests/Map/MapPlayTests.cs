@@ -9,7 +9,6 @@ using Calnorex.Commons.Services.Stats;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
-using Calnorex.Game.Models.Reports;
 using Calnorex.Game.Models.Ships;
 using Calnorex.Game.Models.Users;
 using Calnorex.Game.Popups;
@@ -178,7 +177,7 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.IsType<GameReportPopup>(Popups.Current);
 			Assert.True(Popups.Current.IsShowing);
 			MultiplayerReportSlotView defense = Popups.Current.GetComponentInChildren<MultiplayerReportSlotView>();
-			Assert.Equal("Kenshin", ((DefenseReport)defense.Slot.Data).Opponent.Nickname);
+			Assert.Equal("Kenshin attacked your arena defense", defense.transform.Find("defense/_message").GetComponent<UILabel>().text);
 			EngineHost.Tap(Popups.Current.GetComponentInChildren<TournamentReportSlotView>().transform.Find("tournament/btn").gameObject);
 			EngineHost.Run(1f);
 			Tap("UI Root/popups3DPanel/slot1/LogPopup(Clone)/btnClose");
