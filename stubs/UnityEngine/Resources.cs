@@ -193,23 +193,27 @@ namespace UnityEngine {
 		/// holds those children (or their components of the array's type), as the inspector wires a list, and a field of one
 		/// object or component holds the one named (<c>field =</c> with no path: the root's); a line
 		/// <c>child/path.field = value</c> sets a number, flag, text, enum or vector (<c>x, y, z</c>) field of that child's
-		/// components, or an asset's field to the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>), and
+		/// components, or an object's field to the child of the root at that path that the file names (<c>RulesInfo.Locale =
+		/// RulesInfo</c>), else to the asset of that path (an atlas: <c>icon.atlas = Atlases/HUDAtlas</c>);
+		/// <c>child/path.active = False</c> leaves that child inactive until the code shows it; and
 		/// <c>field = value</c> one of the root's, as the inspector does (a field of serialized objects takes them in JSON;
-		/// <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise;
-		/// <c>child/path.active = False</c>: a child the prefab holds hidden).</summary>
+		/// <c>child/path.events = State: Function(text), ...; State: ...</c>: the events its Animator's missing clips raise).</summary>
 		static void Wire(GameObject root, string line) {
 			int equals = line.IndexOf('=');
 			string name = line.Substring(0, equals).Trim();
 			string text = line.Substring(equals + 1).Trim();
 			int dot = name.LastIndexOf('.');
 			if (dot >= 0 && name.Substring(dot + 1) == "active") {
-				root.transform.Find(name.Substring(0, dot)).gameObject.SetActive(bool.Parse(text));
+				root.transform.Find(name.Substring(0, dot)).gameObject.activeSelfValue = bool.Parse(text);
 				return;
 			}
 			if (dot >= 0) {
 				foreach (Component component in root.transform.Find(name.Substring(0, dot)).GetComponents<Component>()) {
 					FieldInfo field = component.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (field != null) {
+					Transform named = typeof(Object).IsAssignableFrom(field?.FieldType) ? Named(root.transform, text) : null;
+					if (named != null) {
+						field.SetValue(component, field.FieldType == typeof(GameObject) ? named.gameObject : (object)named.GetComponent(field.FieldType));
+					} else if (field != null) {
 						field.SetValue(component, Value(text, field.FieldType));
 					}
 				}
@@ -239,6 +243,14 @@ namespace UnityEngine {
 				}
 				field.SetValue(component, list ? Activator.CreateInstance(field.FieldType, value) : value);
 			}
+		}
+
+		/// <summary>The child at that path that is there already, none made blank for the lookup.</summary>
+		static Transform Named(Transform t, string path) {
+			foreach (string part in path.Split('/')) {
+				t = t?.children.Find(child => child.name == part);
+			}
+			return t;
 		}
 
 		static object Value(string text, Type type) {
