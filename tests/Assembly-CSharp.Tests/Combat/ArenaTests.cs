@@ -63,6 +63,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnAccept", 30f);
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
+				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);
@@ -138,6 +139,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.True(Context.Instance.GetObject<CombatManager>("combatManager").DeployingDefense);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
+				Assert.Equal("Set defense", GameObject.Find("SetDefenseBtn").transform.Find("_label").GetComponent<UILabel>().text);
 				Tap("SetDefenseBtn", 30f);
 
 				Assert.Equal("Town", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
