@@ -55,10 +55,12 @@ namespace AssemblyCSharp.Tests.Combat
 			ArenaTests.Tap("StartCombatBtn", 0.5f);
 			ArenaTests.Tap("btnAccept", 0.5f);
 
-			// Room after room, each squad of his on the first enemy standing.
+			// Room after room, each squad of his on the first enemy standing; the next room's message says which.
+			string roomMessage = null;
 			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
 			{
 				EngineHost.Run(0.5f);
+				roomMessage = Popups.Current is CombatMessagePopup message ? message.transform.Find("message").GetComponent<UILabel>().text : roomMessage;
 				Unit enemy = combat.Opponent.Units.Find(unit => unit.Hp > 0);
 				if (combat.IsUserTurn && combat.CanSelectCombatAction && enemy != null)
 				{
@@ -74,6 +76,7 @@ namespace AssemblyCSharp.Tests.Combat
 
 			// The boss of the second room beaten: the dungeon is completed and its chest stands there.
 			Assert.Equal(1, combat.Opponent.WaveIdx);
+			Assert.Equal("Room 2 of 2", roomMessage);
 			Assert.True(Context.Instance.GetObject<DungeonsFacade>("dungeonsFacade").IsDungeonCompleted(1));
 			Assert.NotNull(GameObject.Find("ItemsRoot/BigRewardChest"));
 
@@ -81,10 +84,11 @@ namespace AssemblyCSharp.Tests.Combat
 			ArenaTests.Tap("ItemsRoot/BigRewardChest/BigRewardChest(Clone)/colliders/box", 5f);
 			CombatResultPopup result = Assert.IsType<CombatResultPopup>(Popups.Current);
 			Assert.True(result.Won && result.Dungeon);
+			Assert.Equal("x30 x60", string.Join(" ", result.DungeonRewards.Select(reward => reward.transform.Find("count").GetComponent<UILabel>().text)));
 
 			// The completion's cinematic shows its first-time reward, then the selector is back.
 			ArenaTests.Tap("btnContinue", 3f);
-			Assert.NotNull(Object.FindObjectOfType<DungeonCompleteReward>());
+			Assert.Equal("Fireball", Object.FindObjectOfType<DungeonCompleteReward>().transform.Find("texts/reward").GetComponent<UILabel>().text);
 			EngineHost.Run(15f);
 			Assert.IsType<DungeonSelectorPopup>(Popups.Current);
 		}
