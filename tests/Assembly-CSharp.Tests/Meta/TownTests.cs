@@ -220,7 +220,8 @@ namespace AssemblyCSharp.Tests.Meta
 
 		/// <summary>
 		/// A new player with his hero awake wins the camp and then the castle it discovers; the
-		/// castle's XP takes him to level 2, whose popup he finds on the map.
+		/// castle's XP takes him to level 2, whose popup he finds on the map. His hero, a kill short
+		/// of level 3 (a saved game's), reaches it in the camp and fights the castle at that level.
 		/// </summary>
 		[Fact]
 		public void ThePlayerWinningTheCampAndItsCastleSeesTheLevelUpPopupOnTheMap()
@@ -230,8 +231,13 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Tap(GameObject.Find("btnMap"));
 			EngineHost.Run(20f);
 
+			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
+			UserStats stats = statsService.GetStats();
+			stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(298);
+			statsService.UpdateStats(stats);
 			FightTheMission("territory1001/mission10001");
 			Assert.Null(popups.Current);
+			Assert.Equal(3, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
 			FightTheMission("territory1002/mission10003");
 
 			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
