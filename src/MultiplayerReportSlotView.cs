@@ -46,6 +46,9 @@ public class MultiplayerReportSlotView : AbstractReportSlotView
 				if (success)
 				{
 					Close();
+					// As the arena's launcher goes on from its set up: the fight against that opponent.
+					Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").SwitchTo("Combat", new MissionData(((DefenseReport)Slot.Data).Opponent, !ArenaLauncherPopup.ArenaPresented));
+					ArenaLauncherPopup.ArenaPresented = true;
 				}
 			});
 		}

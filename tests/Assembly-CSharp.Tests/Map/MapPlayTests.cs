@@ -186,6 +186,9 @@ namespace AssemblyCSharp.Tests.Map
 			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/SidebarPopup(Clone)/ItemGrid").transform.GetChild(3).gameObject);
 			EngineHost.Run(5f);
 			Assert.Single(Popups.Current.GetComponentsInChildren<AbstractReportSlotView>());
+			// The defense's button fights its attacker again, in the arena's combat.
+			Tap("UI Root/popups3DPanel/slot1/LogPopup(Clone)/Panel/holder/logReportBar/defense/btn", 20f);
+			Assert.Equal("Kenshin", Context.Instance.GetObject<CombatManager>("combatManager").MissionData.OpponentPlayer.Nickname);
 		}
 
 		[Fact]
