@@ -115,13 +115,18 @@ namespace AssemblyCSharp.Tests.Combat
 
 		/// <summary>
 		/// On each of the user's turns, taps his first squad that can still attack (the hero, once he
-		/// has, waits for the others), then the opponent's first standing, until the fight ends.
+		/// has, waits for the others), then the opponent's first standing, until the fight ends; a
+		/// chest that a fallen enemy leaves is opened by a tap.
 		/// </summary>
 		internal static void FightByTaps(CombatManager combat)
 		{
 			for (int i = 0; i < 400 && combat.State != CombatState.Finishing; i++)
 			{
 				EngineHost.Run(0.5f);
+				foreach (SquadRewardChestController chest in Object.FindObjectsOfType<SquadRewardChestController>())
+				{
+					EngineHost.Tap(chest.View.CollidersContainer.transform.GetChild(0).gameObject);
+				}
 				if (combat.IsUserTurn && combat.CanSelectCombatAction)
 				{
 					EngineHost.Tap(combat.User.Units.First(unit => unit.CanAttack).squad.View.gameObject);
@@ -172,9 +177,8 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		/// <summary>
-		/// The reward of a chest collected in a fight is a row of the result popup, shown as the combat shows it
-		/// (no mission of the starting world drops a chest, nor gives a stock): its count, faded in; the mission's
-		/// stock reward shows in its holder.
+		/// The reward of a chest collected in a fight is a row of the result popup, shown as the combat shows it:
+		/// its count, faded in; the mission's stock reward shows in its holder.
 		/// </summary>
 		[Fact]
 		public void AChestsRewardIsARowOfTheResultPopup()

@@ -221,7 +221,8 @@ namespace AssemblyCSharp.Tests.Meta
 		/// <summary>
 		/// A new player with his hero awake wins the camp and then the castle it discovers; the
 		/// castle's XP takes him to level 2, whose popup he finds on the map. His hero, a kill short
-		/// of level 3 (a saved game's), reaches it in the camp and fights the castle at that level.
+		/// of level 3 (a saved game's), reaches it in the camp and fights the castle at that level. The
+		/// camp's bandit leaves a chest, whose rice the player gets.
 		/// </summary>
 		[Fact]
 		public void ThePlayerWinningTheCampAndItsCastleSeesTheLevelUpPopupOnTheMap()
@@ -235,7 +236,10 @@ namespace AssemblyCSharp.Tests.Meta
 			UserStats stats = statsService.GetStats();
 			stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(298);
 			statsService.UpdateStats(stats);
+			IStockService stock = Context.Instance.GetObject<IStockService>("stockService");
+			int rice = stock.GetQuantity(5101);
 			FightTheMission("territory1001/mission10001");
+			Assert.InRange(stock.GetQuantity(5101), rice + 10, rice + 20);
 			Assert.Null(popups.Current);
 			Assert.Equal(3, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
 			FightTheMission("territory1002/mission10003");
