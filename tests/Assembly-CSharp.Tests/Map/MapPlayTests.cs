@@ -91,8 +91,10 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal(1, hud.childCount);
 			Assert.Equal("MapHUD(Clone)", hud.GetChild(0).name);
 			Assert.True(Context.Instance.GetObject<MapFacade>("mapFacade").IsMissionOwned(MapTest.Camp));
-			// The castle the camp discovers is in view.
+			// The castle the camp discovers is in view; its card names it by its lord.
 			Assert.True(GameObject.Find("Map/MapManager/territory1002/mission10003").activeInHierarchy);
+			Tap("Map/MapManager/territory1002/mission10003");
+			Assert.Equal("Bandit castle", Assert.IsType<Mission3DPopup>(Popups.Current).transform.Find("FrontFace/window/title").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
