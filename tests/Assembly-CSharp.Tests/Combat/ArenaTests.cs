@@ -64,6 +64,8 @@ namespace AssemblyCSharp.Tests.Combat
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
 				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
+				// No amulet in stock: its button shows its price.
+				Assert.Equal("2", GameObject.Find("amuletCost").GetComponent<UILabel>().text);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);
@@ -83,6 +85,7 @@ namespace AssemblyCSharp.Tests.Combat
 				// The winning slot is drawn among the wheel's four (20, 50 or 10 coins, 5 gems).
 				Assert.Contains(prize.Reward.quantity, new[] { 20, 50, 10, 5 });
 				Assert.Equal("x" + prize.Reward.quantity, prize.transform.Find("prize").GetComponent<UILabel>().text);
+				Assert.Equal(prize.Reward.quantity == 5 ? "Gems" : "Coins", prize.transform.Find("name").GetComponent<UILabel>().text);
 				Tap("btnOk", 30f);
 				Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
@@ -140,6 +143,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
 				Assert.Equal("Set defense", GameObject.Find("SetDefenseBtn").transform.Find("_label").GetComponent<UILabel>().text);
+				Assert.Equal("Infantry army", GameObject.Find("armyType").GetComponent<UILabel>().text);
 				Tap("SetDefenseBtn", 30f);
 
 				Assert.Equal("Town", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
