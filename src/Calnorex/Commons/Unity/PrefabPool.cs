@@ -55,8 +55,9 @@ namespace Calnorex.Commons.Unity
             }
 
             // Reuses an existing child with the same name, so two pools sharing a name share one
-            // container.
-            GameObject poolGO = UnityUtils.GetGameObjectByName(defaultParent.gameObject, this.PoolName);
+            // container; a child of the root only, not one of another pool's idle instances.
+            Transform found = defaultParent.Find(this.PoolName);
+            GameObject poolGO = found == null ? null : found.gameObject;
             if (poolGO == null)
             {
                 poolGO = new GameObject();
