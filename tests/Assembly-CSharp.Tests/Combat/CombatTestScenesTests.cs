@@ -102,13 +102,7 @@ namespace AssemblyCSharp.Tests.Combat
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.Equal("trainingarena", combat.CustomCombatDef.Name);
 
-				EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
-				EngineHost.Run(1f);
-				EngineHost.Tap(GameObject.Find("btnApply"));
-				EngineHost.Run(10f);
-				EngineHost.Tap(GameObject.Find("StartCombatBtn"));
-				EngineHost.Run(1f);
-				EngineHost.Tap(GameObject.Find("btnAccept"));
+				SquadCombatTests.DeployAndStart("AddInfantryBtn");
 				SquadCombatTests.FightByTaps(combat);
 				EngineHost.Tap(GameObject.Find("btnContinue"));
 				EngineHost.Run(30f);

@@ -18,6 +18,10 @@ using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
 using Calnorex.Game.Settings.Maps;
+using log4net;
+using log4net.Appender;
+using log4net.Core;
+using log4net.Repository.Hierarchy;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -89,7 +93,7 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		/// <summary>The player in the town enters the mission of that code, to its deployment.</summary>
-		private static CombatManager EnterTheMission(int code)
+		internal static CombatManager EnterTheMission(int code)
 		{
 			// As MissionController.Fight enters a mission: set up through the combat facade, then the world.
 			MissionDefinition mission = SettingsModel.Instance.GetSettings<MapSettings>().GetMission(code);
@@ -132,10 +136,27 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Run(10f);
 		}
 
+		/// <summary>
+		/// The squad of that deploy button deployed from its selector and walked in, then the fight started (its
+		/// warning of few squads deployed accepted, where it shows).
+		/// </summary>
+		internal static void DeployAndStart(string button)
+		{
+			EngineHost.Tap(GameObject.Find(button));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnApply"));
+			EngineHost.Run(10f);
+			EngineHost.Tap(GameObject.Find("StartCombatBtn"));
+			EngineHost.Run(1f);
+			EngineHost.Tap(GameObject.Find("btnAccept"));
+		}
+
 		[Fact]
 		public void AMissionFoughtWithTheTrainedSamuraiAndAFireballEndsInItsResultPopupAndGoesBackToTheMap()
 		{
 			CombatManager combat = PlayToTheFirstMission();
+			MemoryAppender errors = new MemoryAppender { Threshold = Level.Error };
+			((Hierarchy)LogManager.GetRepository()).Root.AddAppender(errors);
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 
 			// A new player deploys the samurai the barracks trains, then fights: his squad, then the bandit.
@@ -169,6 +190,14 @@ namespace AssemblyCSharp.Tests.Combat
 			EngineHost.Tap(GameObject.Find("btnContinue"));
 			EngineHost.Run(30f);
 			Assert.Equal("Map", switcher.CurrentWorldId);
+
+			// Then the castle the camp discovers, with one samurai, to its result; no step of the fights failed.
+			combat = EnterTheMission(10003);
+			DeployAndStart("AddInfantryBtn");
+			FightByTaps(combat);
+			Assert.NotNull(GameObject.Find("CombatResultPopup(Clone)"));
+			((Hierarchy)LogManager.GetRepository()).Root.RemoveAppender(errors);
+			Assert.Empty(errors.GetEvents());
 		}
 
 		/// <summary>

@@ -199,6 +199,13 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 			Assert.Equal("Waiting", items.GetCurrentBaseStateName(22));
 			Assert.Equal(1, items.GetItemStockQuantityByCode(6301));
+
+			// The dragon deploys in a mission's fight and wins it.
+			CombatManager combat = EnterTheMission(10001);
+			DeployAndStart("AddDragonBtn");
+			Assert.Equal(new[] { 6301 }, combat.User.Units.ConvertAll(unit => unit.Definition.Code));
+			FightByTaps(combat);
+			Assert.True(GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>().Won);
 		}
 
 		[Fact]
