@@ -221,7 +221,8 @@ namespace AssemblyCSharp.Tests.Meta
 		/// <summary>
 		/// A new player with his hero awake wins the camp and then the castle it discovers; the
 		/// castle's XP takes him to level 2, whose popup he finds on the map. His hero, a kill short
-		/// of level 3 (a saved game's), reaches it in the camp and fights the castle at that level. The
+		/// of level 6 (a saved game's), reaches it in the camp and fights the castle at that level, his
+		/// stats past the table's last level (5) going on by its loop. The
 		/// camp's bandit leaves a chest, whose rice the player gets.
 		/// </summary>
 		[Fact]
@@ -234,14 +235,14 @@ namespace AssemblyCSharp.Tests.Meta
 
 			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
 			UserStats stats = statsService.GetStats();
-			stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(298);
+			stats.GetStat<LeveledStat>(StatUnit.HeroXp).Add(1498);
 			statsService.UpdateStats(stats);
 			IStockService stock = Context.Instance.GetObject<IStockService>("stockService");
 			int rice = stock.GetQuantity(5101);
 			FightTheMission("territory1001/mission10001");
 			Assert.InRange(stock.GetQuantity(5101), rice + 10, rice + 20);
 			Assert.Null(popups.Current);
-			Assert.Equal(3, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
+			Assert.Equal(6, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
 			FightTheMission("territory1002/mission10003");
 
 			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
