@@ -106,6 +106,11 @@ namespace AssemblyCSharp.Tests.Economy
 
 			Assert.Null(GameObject.Find("BuyFountainPopup(Clone)"));
 			Assert.Equal("Producing", Context.Instance.GetObject<GameItemFacade>("itemFacade").GetCurrentBaseStateName(8));
+			// The trial's gem collected, the fountain is offered for its price.
+			EngineHost.Run(60f);
+			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
+			Tap("ItemsRoot/Fountain/BrokenFountain(Clone)/MainCollider");
+			Assert.Equal("USD 9.99", GameObject.Find("BuyFountainPopup(Clone)").transform.Find("container/btnBuy/price").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
