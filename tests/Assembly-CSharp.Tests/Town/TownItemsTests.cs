@@ -394,7 +394,11 @@ namespace AssemblyCSharp.Tests.Town
 
 			EngineHost.Tap(townsfolk.transform.Find("Townsfolk(Clone)/MainCollider").gameObject);
 			EngineHost.Run(1f);
-			Assert.NotNull(townsfolk.transform.Find("Townsfolk(Clone)/iconContainer/UpcomingFeatureTooltip"));
+			Assert.Equal("Good day, my lord!", townsfolk.transform.Find("Townsfolk(Clone)/iconContainer/UpcomingFeatureTooltip/message").GetComponent<UILabel>().text);
+			// An idle builder's tap shows his.
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Constructor/Constructor(Clone)/MainCollider"));
+			EngineHost.Run(1f);
+			Assert.Equal("At your service, my lord!", GameObject.Find("ItemsRoot/Constructor").transform.Find("Constructor(Clone)/iconContainer/UpcomingFeatureTooltip/message").GetComponent<UILabel>().text);
 		}
 	}
 }
