@@ -290,6 +290,10 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider"));
 			EngineHost.Run(5f);
 			Assert.Equal("WakingUp", items.GetCurrentBaseStateName(5));
+			// His menu tells the time left to his waking.
+			EngineHost.Tap(GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+			Assert.Matches(@"^5\ds$", Text("progress/time"));
 
 			EngineHost.Tap(GameObject.Find("ItemsRoot/Granary/Granary(Clone)/MainCollider"));
 			EngineHost.Run(5f);
