@@ -297,6 +297,10 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider"));
 			EngineHost.Run(5f);
 			Assert.Equal("WakingUp", items.GetCurrentBaseStateName(5));
+			// His menu tells the time left to his waking.
+			EngineHost.Tap(GameObject.Find("ItemsRoot/ShogunAltar/ShogunAltar(Clone)/MainCollider"));
+			EngineHost.Run(5f);
+			Assert.Matches(@"^5\ds$", Text("progress/time"));
 
 			EngineHost.Tap(GameObject.Find("ItemsRoot/Granary/Granary(Clone)/MainCollider"));
 			EngineHost.Run(5f);
@@ -401,7 +405,11 @@ namespace AssemblyCSharp.Tests.Town
 
 			EngineHost.Tap(townsfolk.transform.Find("Townsfolk(Clone)/MainCollider").gameObject);
 			EngineHost.Run(1f);
-			Assert.NotNull(townsfolk.transform.Find("Townsfolk(Clone)/iconContainer/UpcomingFeatureTooltip"));
+			Assert.Equal("Good day, my lord!", townsfolk.transform.Find("Townsfolk(Clone)/iconContainer/UpcomingFeatureTooltip/message").GetComponent<UILabel>().text);
+			// An idle builder's tap shows his.
+			EngineHost.Tap(GameObject.Find("ItemsRoot/Constructor/Constructor(Clone)/MainCollider"));
+			EngineHost.Run(1f);
+			Assert.Equal("At your service, my lord!", GameObject.Find("ItemsRoot/Constructor").transform.Find("Constructor(Clone)/iconContainer/UpcomingFeatureTooltip/message").GetComponent<UILabel>().text);
 		}
 	}
 }
