@@ -238,9 +238,9 @@ namespace AssemblyCSharp.Tests.Map
 
 		/// <summary>
 		/// The fight at sea to its result: when the player fires, a tap on the enemy's ship steers at it, then one on
-		/// the side guns fires them.
+		/// the side guns fires them (and one on the special shot fires it, where asked).
 		/// </summary>
-		private static CombatResultPopup FightAtSea(SeaCombatManager manager, bool fire)
+		private static CombatResultPopup FightAtSea(SeaCombatManager manager, bool fire, bool special = false)
 		{
 			float end = Time.time + 900f;
 			while (!(Popups.Current is CombatResultPopup) && Time.time < end)
@@ -250,6 +250,10 @@ namespace AssemblyCSharp.Tests.Map
 					EngineHost.Tap(manager.opponentShip.ViewController.MainCollider.gameObject);
 					EngineHost.Run(0.3f);
 					EngineHost.Tap(GameObject.Find("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton"));
+					if (special)
+					{
+						EngineHost.Tap(GameObject.Find("UI Root/hudPanel/SeaCombatHUD(Clone)/specialFireButton"));
+					}
 				}
 				EngineHost.Run(0.3f);
 			}
@@ -263,12 +267,19 @@ namespace AssemblyCSharp.Tests.Map
 			SeaCombatManager manager = SailToTheShipMission();
 			Assert.Equal("SeaCombat", World);
 			Assert.Equal("Broadside", GameObject.Find("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton/_label").GetComponent<UILabel>().text);
+			// Each ship's balloon tells its health.
+			Assert.All(UnityEngine.Object.FindObjectsOfType<ShipHealthBalloon>(), balloon => Assert.Equal(balloon.Health + " HP", balloon.Localization.transform.Find("health").GetComponent<UILabel>().text));
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/sideFireButton", 0.1f);
 			Assert.False(manager.userShip.SideWeaponIsReady());
 
-			// The cannon balls hit the enemy's ship till it sinks: the mission is the player's, with its reward, and
-			// the result's continue leads back to the map.
-			CombatResultPopup result = FightAtSea(manager, true);
+			// The cannon balls and the special shot's fire bullets hit the enemy's ship till it sinks: the mission is
+			// the player's, with its reward, and the result's continue leads back to the map.
+			int burns = 0;
+			EventHandler<CollisionEventArgs> onHit = (sender, e) => burns += e.Target.GetComponent<FireBulletController>() != null ? 1 : 0;
+			manager.opponentShip.GetComponent<CollisionTrigger>().OnCollision += onHit;
+			CombatResultPopup result = FightAtSea(manager, true, true);
+			GC.KeepAlive(onHit);
+			Assert.NotEqual(0, burns);
 			Assert.True(result.Won);
 			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
 			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
