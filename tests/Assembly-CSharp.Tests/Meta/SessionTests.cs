@@ -46,10 +46,13 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(1f);
 			Assert.Equal(100, Coins);
 
+			Context.Instance.GetObject<Calnorex.Game.Locale.GameI18n>("i18n").Language = "es";
 			EngineHost.Pause(61f);
 			EngineHost.Frame();
 			Assert.Equal("CollectProductStatusPopup(Clone)", Assert.IsType<BuyProductStatusPopup>(popups.Current).name);
 			Assert.Equal(150, Coins);
+			EngineHost.Run(0.5f);
+			Assert.Equal("Recibes 50 monedas por volver.", popups.Current.transform.Find("message").GetComponent<UILabel>().text);
 			EngineHost.Run(3f);
 			Assert.Null(popups.Current);
 
