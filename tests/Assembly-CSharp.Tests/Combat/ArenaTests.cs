@@ -127,6 +127,8 @@ namespace AssemblyCSharp.Tests.Combat
 				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
 				Assert.Equal(3, ranking.Find("Container/PanelTab3/info/holder/grid").childCount);
 				Assert.Equal("Up to 100 points", ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(0).Find("slot1/info").GetComponent<UILabel>().text);
+				Assert.True(ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(0).Find("slot1/highlighted").gameObject.activeSelf);
+				Assert.False(ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(1).Find("slot1/highlighted").gameObject.activeSelf);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 
