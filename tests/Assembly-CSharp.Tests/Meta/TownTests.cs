@@ -49,6 +49,7 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.NotNull(popup);
 			Assert.Equal(2, popup.CurrentLevel);
 			Assert.Equal("Level 2", popup.transform.Find("level").GetComponent<UILabel>().text);
+			Assert.Equal("Continue", popup.transform.Find("btnContinue/_label").GetComponent<UILabel>().text);
 			Assert.Equal("x10", Assert.Single(popup.RewardsGrid.GetComponentsInChildren<LevelUpItem>()).transform.Find("count").GetComponent<UILabel>().text);
 			popup.ContinuePressed();
 			EngineHost.Run(2f);
