@@ -120,6 +120,7 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
+				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
 				EngineHost.Run(3f);

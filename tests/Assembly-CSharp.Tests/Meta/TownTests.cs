@@ -164,6 +164,7 @@ namespace AssemblyCSharp.Tests.Meta
 			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
 			Assert.Equal("Well equipped", first.transform.Find("title").GetComponent<UILabel>().text);
 			Assert.Equal("100%", first.transform.Find("progressBar/_amount").GetComponent<UILabel>().text);
+			Assert.True(popups.Current.transform.Find("Tab0").GetComponent<UIToggle>().value);
 			Assert.True(popups.Current.transform.Find("Tab0/sign").gameObject.activeSelf);
 			Assert.False(popups.Current.transform.Find("Tab2/sign").gameObject.activeSelf);
 			GameObject collect = first.transform.Find("collectGroup/btnCollect").gameObject;
