@@ -120,6 +120,7 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
+				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
 				EngineHost.Run(3f);
@@ -127,6 +128,8 @@ namespace AssemblyCSharp.Tests.Combat
 				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
 				Assert.Equal(3, ranking.Find("Container/PanelTab3/info/holder/grid").childCount);
 				Assert.Equal("Up to 100 points", ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(0).Find("slot1/info").GetComponent<UILabel>().text);
+				Assert.True(ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(0).Find("slot1/highlighted").gameObject.activeSelf);
+				Assert.False(ranking.Find("Container/PanelTab3/info/holder/grid").GetChild(1).Find("slot1/highlighted").gameObject.activeSelf);
 			}, "test.skipServer", "game.ignoreMultiplayerLocks");
 		}
 

@@ -49,6 +49,7 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.NotNull(popup);
 			Assert.Equal(2, popup.CurrentLevel);
 			Assert.Equal("Level 2", popup.transform.Find("level").GetComponent<UILabel>().text);
+			Assert.Equal("Continue", popup.transform.Find("btnContinue/_label").GetComponent<UILabel>().text);
 			Assert.Equal("x10", Assert.Single(popup.RewardsGrid.GetComponentsInChildren<LevelUpItem>()).transform.Find("count").GetComponent<UILabel>().text);
 			popup.ContinuePressed();
 			EngineHost.Run(2f);
@@ -163,6 +164,9 @@ namespace AssemblyCSharp.Tests.Meta
 			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
 			Assert.Equal("Well equipped", first.transform.Find("title").GetComponent<UILabel>().text);
 			Assert.Equal("100%", first.transform.Find("progressBar/_amount").GetComponent<UILabel>().text);
+			Assert.True(popups.Current.transform.Find("Tab0").GetComponent<UIToggle>().value);
+			Assert.True(popups.Current.transform.Find("Tab0/sign").gameObject.activeSelf);
+			Assert.False(popups.Current.transform.Find("Tab2/sign").gameObject.activeSelf);
 			GameObject collect = first.transform.Find("collectGroup/btnCollect").gameObject;
 
 			EngineHost.Tap(collect);
