@@ -60,7 +60,7 @@ namespace UnityEngine {
 
 		/// <summary>SendMessage: the method on every script of an active object, disabled ones included; <paramref name="unbound"/>:
 		/// as an event wired in the inspector calls it, a parameter it leaves unbound getting its default.</summary>
-		internal static bool Send(GameObject go, string name, object value, bool unbound = false) {
+		internal static bool Send(GameObject go, string name, object value, bool unbound = false, GameObject sender = null) {
 			if (!go.activeInHierarchy) {
 				return false;
 			}
@@ -70,7 +70,7 @@ namespace UnityEngine {
 					MethodInfo m = Pick(Find(mb.GetType(), name), value, true, unbound);
 					if (m != null) {
 						received = true;
-						object result = Run(mb, m, value);
+						object result = Run(mb, m, value ?? Own(sender, m));
 						if (result is IEnumerator routine) {
 							mb.StartCoroutine(routine);
 						}
@@ -78,6 +78,13 @@ namespace UnityEngine {
 				}
 			}
 			return received;
+		}
+
+		/// <summary>A click wired in the inspector to a method of one component parameter passes the clicked object's own
+		/// (a tab its toggle).</summary>
+		static object Own(GameObject sender, MethodInfo m) {
+			Type type = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+			return sender != null && typeof(Component).IsAssignableFrom(type) ? sender.GetComponent(type) : null;
 		}
 
 		static object Run(MonoBehaviour mb, MethodInfo m, object value) {

@@ -21,10 +21,10 @@ namespace UnityEngine {
 
 			void OnClick() {
 				Transform t = gameObject == target ? transform : transform.parent;
-				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null, true)) {
+				while (target != null && t.gameObject != target && !Messages.Send(t.gameObject, method, null, true, gameObject)) {
 					t = t.parent;
 				}
-				if (target != null && t.gameObject == target && !Messages.Send(target, method, null, true)) {
+				if (target != null && t.gameObject == target && !Messages.Send(target, method, null, true, gameObject)) {
 					Debug.LogError("SendMessage " + method + " has no receiver!");
 				}
 			}

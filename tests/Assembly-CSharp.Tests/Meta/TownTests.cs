@@ -138,15 +138,24 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
-		/// The naginata bought in the hero's popup (its 50 coins paid) is equipped at once and
-		/// completes an achievement, whose 100 coins the player collects from the sidebar, once.
+		/// The hero's armor tab shows the armor he wears; the naginata, the heavy weapon, bought in
+		/// the hero's popup (its 50 coins paid) is equipped at once and completes an achievement,
+		/// whose 100 coins the player collects from the sidebar, once.
 		/// </summary>
 		[Fact]
 		public void TheHeroEquippedAtHisAltarCompletesAnAchievementCollectedFromTheSidebar()
 		{
 			HeroPopup hero = OpenTheHeroAtHisAltar();
 			IUserStatsService statsService = Context.Instance.GetObject<IUserStatsService>("userStatsService");
-			HeroPopupItem naginata = hero.ItemsGrid.GetComponentsInChildren<HeroPopupItem>().Single(item => !item.IsEmpty && item.ItemInfo.ViewDef.Name == "Naginata");
+			EngineHost.Tap(hero.EquipmentTypeToggles[1].gameObject);
+			EngineHost.Run(1f);
+			Assert.Equal("Haramaki", hero.transform.Find("selectedEquipment").GetComponent<UILabel>().text);
+			EngineHost.Tap(hero.EquipmentTypeToggles[0].gameObject);
+			EngineHost.Run(1f);
+			EngineHost.Tap(hero.WeaponFilterToggles[2].gameObject);
+			EngineHost.Run(1f);
+			HeroPopupItem naginata = Assert.Single(hero.ItemsGrid.GetComponentsInChildren<HeroPopupItem>(), item => !item.IsEmpty);
+			Assert.Equal("Naginata", naginata.ItemInfo.ViewDef.Name);
 			Assert.Equal("Level 1", hero.transform.Find("level").GetComponent<UILabel>().text);
 			EngineHost.Tap(naginata.BtnMainContainer);
 			EngineHost.Run(1f);
