@@ -119,6 +119,8 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal(1, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
+				// The tabs are one group: the rewards' goes off as the hall of fame's goes on.
+				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
 				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
