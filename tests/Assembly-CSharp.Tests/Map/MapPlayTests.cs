@@ -202,7 +202,11 @@ namespace AssemblyCSharp.Tests.Map
 			// The tower held, and under attack for a minute, as a saved world holds it.
 			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-60));
 			TapFlag("territory1001/mission10002");
-			Assert.IsType<DefendTowerPopup>(Popups.Current);
+			// The card pages through the first wave's enemies and prices the ambush.
+			Transform card = Assert.IsType<DefendTowerPopup>(Popups.Current).transform.Find("FrontFace");
+			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/window/btnNext", 1f);
+			Assert.Equal("Enemy 2 of 2", card.Find("window/enemy").GetComponent<UILabel>().text);
+			Assert.Equal("5", card.Find("btns/costAmbush/cost1/ambushCost").GetComponent<UILabel>().text);
 
 			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnDefend", 20f);
 			Assert.Equal("Combat", World);
