@@ -66,6 +66,9 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
 				// No amulet in stock: its button shows its price.
 				Assert.Equal("2", GameObject.Find("amuletCost").GetComponent<UILabel>().text);
+				Tap("ProtectionAmuletBtn", 1f);
+				Assert.Equal("Activate the protection amulet?", GameObject.Find("message").GetComponent<UILabel>().text);
+				Tap("btnCancel", 1f);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);

@@ -69,6 +69,8 @@ namespace AssemblyCSharp.Tests.Map
 			Tap("AddInfantryBtn", 1f);
 			Tap("btnApply", 10f);
 			Assert.Equal("Free battle: bring any army", GameObject.Find("UI Root/hudPanel/CombatHUD(Clone)/RulesInfo/RuleContainer/rule").GetComponent<UILabel>().text);
+			// The arena defense's button is no part of a mission's deployment.
+			Assert.Null(GameObject.Find("SetDefenseBtn"));
 			Tap("StartCombatBtn", 0.5f);
 			while (combat.State != CombatState.Finishing && Time.time < 1000f)
 			{
