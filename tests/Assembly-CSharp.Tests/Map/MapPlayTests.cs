@@ -170,6 +170,7 @@ namespace AssemblyCSharp.Tests.Map
 			Transform rows = popup.ItemsHolder.transform;
 			Assert.Equal(10, rows.childCount);
 			Assert.Equal(0f, rows.GetChild(0).Find("bar/bar").GetComponent<UISprite>().fillAmount);
+			Assert.Equal("Camps 0/2", rows.GetChild(9).Find("name").GetComponent<UILabel>().text + " " + rows.GetChild(9).Find("count").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
