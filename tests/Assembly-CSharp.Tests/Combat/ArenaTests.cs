@@ -66,6 +66,9 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
 				// No amulet in stock: its button shows its price.
 				Assert.Equal("2", GameObject.Find("amuletCost").GetComponent<UILabel>().text);
+				Tap("ProtectionAmuletBtn", 1f);
+				Assert.Equal("Activate the protection amulet?", GameObject.Find("message").GetComponent<UILabel>().text);
+				Tap("btnCancel", 1f);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
 				Tap("StartCombatBtn", 0f);
@@ -119,6 +122,8 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal(1, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
+				// The tabs are one group: the rewards' goes off as the hall of fame's goes on.
+				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
 				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);

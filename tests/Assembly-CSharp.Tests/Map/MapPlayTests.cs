@@ -69,6 +69,8 @@ namespace AssemblyCSharp.Tests.Map
 			Tap("AddInfantryBtn", 1f);
 			Tap("btnApply", 10f);
 			Assert.Equal("Free battle: bring any army", GameObject.Find("UI Root/hudPanel/CombatHUD(Clone)/RulesInfo/RuleContainer/rule").GetComponent<UILabel>().text);
+			// The arena defense's button is no part of a mission's deployment.
+			Assert.Null(GameObject.Find("SetDefenseBtn"));
 			Tap("StartCombatBtn", 0.5f);
 			while (combat.State != CombatState.Finishing && Time.time < 1000f)
 			{
@@ -168,6 +170,7 @@ namespace AssemblyCSharp.Tests.Map
 			Transform rows = popup.ItemsHolder.transform;
 			Assert.Equal(10, rows.childCount);
 			Assert.Equal(0f, rows.GetChild(0).Find("bar/bar").GetComponent<UISprite>().fillAmount);
+			Assert.Equal("Camps 0/2", rows.GetChild(9).Find("name").GetComponent<UILabel>().text + " " + rows.GetChild(9).Find("count").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
@@ -202,7 +205,11 @@ namespace AssemblyCSharp.Tests.Map
 			// The tower held, and under attack for a minute, as a saved world holds it.
 			MapTest.SetState(Context.Instance, MapTest.Tower, 4, DateTime.Now.AddSeconds(-60));
 			TapFlag("territory1001/mission10002");
-			Assert.IsType<DefendTowerPopup>(Popups.Current);
+			// The card pages through the first wave's enemies and prices the ambush.
+			Transform card = Assert.IsType<DefendTowerPopup>(Popups.Current).transform.Find("FrontFace");
+			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/window/btnNext", 1f);
+			Assert.Equal("Enemy 2 of 2", card.Find("window/enemy").GetComponent<UILabel>().text);
+			Assert.Equal("5", card.Find("btns/costAmbush/cost1/ambushCost").GetComponent<UILabel>().text);
 
 			Tap("UI Root/popups3DPanel/slot0/DefendTowerPopup(Clone)/FrontFace/btns/btnDefend", 20f);
 			Assert.Equal("Combat", World);
