@@ -77,7 +77,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Equal("+" + result.GetComponent<CombatResultPopup>().MultiplayerWinPoints + " battle points", result.Find("PVPWinHolder/_points").GetComponent<UILabel>().text);
 				// The wheel follows the result and spins some 6 s (10 turns slowing down) before it closes on its
 				// prize: its slots are read while it spins.
-				Tap("btnContinue", 3f);
+				Tap("btnSingleContinue", 3f);
 				Transform wheel = GameObject.Find("fortuneWheelPopup(Clone)").transform;
 				Assert.Equal(new[] { "x20", "x50", "x5", "x10" }, new[] { 1, 2, 3, 4 }.Select(slot => wheel.Find("cost" + slot + "/_amount").GetComponent<UILabel>().text));
 				EngineHost.Run(150f);

@@ -104,7 +104,7 @@ namespace AssemblyCSharp.Tests.Combat
 
 				SquadCombatTests.DeployAndStart("AddInfantryBtn");
 				SquadCombatTests.FightByTaps(combat);
-				EngineHost.Tap(GameObject.Find("btnContinue"));
+				EngineHost.Tap(GameObject.Find("btnSingleContinue"));
 				EngineHost.Run(30f);
 				Assert.Equal("Town", switcher.CurrentWorldId);
 			}, "test.skipServer", "test.trainingMode");

@@ -87,7 +87,7 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.Equal("x30 x60", string.Join(" ", result.DungeonRewards.Select(reward => reward.transform.Find("count").GetComponent<UILabel>().text)));
 
 			// The completion's cinematic shows its first-time reward, then the selector is back.
-			ArenaTests.Tap("btnContinue", 3f);
+			ArenaTests.Tap("btnSingleContinue", 3f);
 			Assert.Equal("Fireball", Object.FindObjectOfType<DungeonCompleteReward>().transform.Find("texts/reward").GetComponent<UILabel>().text);
 			EngineHost.Run(15f);
 			Assert.IsType<DungeonSelectorPopup>(Popups.Current);

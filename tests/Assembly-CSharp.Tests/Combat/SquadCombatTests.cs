@@ -190,9 +190,10 @@ namespace AssemblyCSharp.Tests.Combat
 			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
 			Assert.True(result.Won);
 			Assert.Equal("Victory!", result.transform.Find("title").GetComponent<UILabel>().text);
-			EngineHost.Tap(GameObject.Find("btnContinue"));
+			Assert.Equal("Continue", result.transform.Find("BtnsCont/btnSingleContinue/_label").GetComponent<UILabel>().text);
+			EngineHost.Tap(GameObject.Find("btnSingleContinue"));
 			EngineHost.Run(3f);
-			EngineHost.Tap(GameObject.Find("btnContinue"));
+			EngineHost.Tap(GameObject.Find("btnSingleContinue"));
 			EngineHost.Run(30f);
 			Assert.Equal("Map", switcher.CurrentWorldId);
 

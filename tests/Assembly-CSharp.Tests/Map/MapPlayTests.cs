@@ -82,8 +82,8 @@ namespace AssemblyCSharp.Tests.Map
 			}
 			EngineHost.Run(10f);
 			Assert.True(Assert.IsType<CombatResultPopup>(Popups.Current).Won);
-			Tap("btnContinue", 3f);
-			Tap("btnContinue", 30f);
+			Tap("btnSingleContinue", 3f);
+			Tap("btnSingleContinue", 30f);
 
 			Assert.Equal("Map", World);
 			// The map's HUD alone: the combat's went with its world.
@@ -282,7 +282,7 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.NotEqual(0, burns);
 			Assert.True(result.Won);
 			Assert.Equal("Own", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
-			EngineHost.Tap(result.transform.Find("btnContinue").gameObject);
+			EngineHost.Tap(result.transform.Find("BtnsCont/btnSingleContinue").gameObject);
 			EngineHost.Run(20f);
 			Assert.Equal("Map", World);
 			Assert.Equal("150", GameObject.Find("UI Root/hudPanel/MapHUD(Clone)/HUDCurrencyController/coins").GetComponent<UILabel>().text);

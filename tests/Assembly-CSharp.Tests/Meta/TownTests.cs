@@ -227,7 +227,7 @@ namespace AssemblyCSharp.Tests.Meta
 			}
 			Combat.SquadCombatTests.FightByTaps(combat);
 			Assert.True(((CombatResultPopup)popups.Current).Won);
-			EngineHost.Tap(GameObject.Find("btnContinue"));
+			EngineHost.Tap(GameObject.Find("btnSingleContinue"));
 			EngineHost.Run(30f);
 		}
 
