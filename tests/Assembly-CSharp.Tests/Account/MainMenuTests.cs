@@ -97,6 +97,7 @@ namespace AssemblyCSharp.Tests.Account
 			Popup popup = Popups.Current;
 			Assert.IsType<GenericConfirmationPopup>(popup);
 			Assert.Equal("Do you want to quit the game?", Text(popup, "message"));
+			Assert.Equal("Accept", Text(popup, "btConfirmation/btnAccept/_label"));
 			// The back key again goes to the confirmation, which it closes; it asks no second time.
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Run(0.5f);
