@@ -125,7 +125,6 @@ namespace AssemblyCSharp.Tests.Combat
 				// The tabs are one group: the rewards' goes off as the hall of fame's goes on.
 				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal(2, ranking.Find("Container/PanelTab2/hall/Container/holder/grid").childCount);
-				Assert.False(ranking.Find("Container/Tab1").GetComponent<UIToggle>().value);
 				Assert.Equal("Ronin", ranking.Find("Container/PanelTab2/hall/Container/holder/grid").GetChild(0).Find("container/name").GetComponent<UILabel>().text);
 				EngineHost.Tap(ranking.Find("btnClose").gameObject);
 				EngineHost.Run(3f);
