@@ -233,9 +233,9 @@ namespace AssemblyCSharp.Tests.Meta
 
 		/// <summary>
 		/// A new player with his hero awake wins the camp and then the castle it discovers; the
-		/// castle's XP takes him to level 2, whose popup he finds on the map. His hero, a kill short
-		/// of level 6 (a saved game's), reaches it in the camp and fights the castle at that level, his
-		/// stats past the table's last level (5) going on by its loop. The
+		/// castle's XP takes him to level 2, whose popup he finds on the map, and whose coins he gets.
+		/// His hero, a kill short of level 6 (a saved game's), reaches it in the camp and fights the
+		/// castle at that level, his stats past the table's last level (5) going on by its loop. The
 		/// camp's bandit leaves a chest, whose rice the player gets.
 		/// </summary>
 		[Fact]
@@ -256,10 +256,13 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.InRange(stock.GetQuantity(5101), rice + 10, rice + 20);
 			Assert.Null(popups.Current);
 			Assert.Equal(6, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
+			int coins = statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value;
 			FightTheMission("territory1002/mission10003");
 
 			Assert.Equal("Map", Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentWorldId);
 			Assert.Equal(2, ((LevelUpPopup)popups.Current).CurrentLevel);
+			// The castle's 20 paid, its 100 and level 2's 10 given.
+			Assert.Equal(coins - 20 + 100 + 10, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);
 		}
 
 		/// <summary>

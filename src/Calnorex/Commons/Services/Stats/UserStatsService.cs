@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using Calnorex.Commons.Contexts;
 using Calnorex.Commons.Daos.Stats;
 using Calnorex.Commons.Events;
 using Calnorex.Commons.Events.Stats;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Models.Stats.Definitions;
+using Calnorex.Commons.Models.Trades;
+using Calnorex.Commons.Services.Trades;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Stats;
 
@@ -11,13 +14,16 @@ namespace Calnorex.Commons.Services.Stats
 {
 	/// <summary>
 	/// The player's stats. Changes are made on the stats GetStats hands out and kept by
-	/// UpdateStats, which tells what was earned, spent and levelled up.
+	/// UpdateStats, which tells what was earned, spent and levelled up, and gives each level
+	/// reached its reward.
 	/// </summary>
 	public class UserStatsService : IUserStatsService
 	{
 		protected IUserStatsDao UserStatsDao { get; set; }
 
 		protected BasicEventManager EventManager { get; set; }
+
+		protected ITradeService TradeService { get; set; }
 
 		/// <summary>
 		/// A simple or leveled stat the player has no value of yet starts at its definition's
@@ -49,6 +55,7 @@ namespace Calnorex.Commons.Services.Stats
 		public void UpdateStats (UserStats stats)
 		{
 			var events = new List<BasicEventArgs> ();
+			var rewards = new List<ITradeValue> ();
 			foreach (IStat stat in stats.GetStats ()) {
 				if (!stat.HasChanges ()) {
 					continue;
@@ -58,6 +65,9 @@ namespace Calnorex.Commons.Services.Stats
 				LeveledStat leveled = stat as LeveledStat;
 				if (leveled != null) {
 					int level = leveled.GetLevel ().Num;
+					for (int num = leveled.GetLevelByValue (leveled.Initial).Num + 1; num <= level; num++) {
+						rewards.Add (leveled.LeveledStatDefinition.GetLevelByNum (num).Reward);
+					}
 					if (level > leveled.GetLevelByValue (leveled.Initial).Num) {
 						events.Add (new LevelUpEventArgs (unit, level));
 					}
@@ -72,6 +82,9 @@ namespace Calnorex.Commons.Services.Stats
 				EventManager.Dispatch (this, args);
 			}
 			EventManager.Dispatch (this, new StatsUpdateEventArgs (stats));
+			foreach (ITradeValue reward in rewards) {
+				TradeService.ProcessReward (reward, new BasicOperationContext ());
+			}
 		}
 	}
 }
