@@ -94,11 +94,11 @@ namespace AssemblyCSharp.Tests.Combat
 		}
 
 		/// <summary>
-		/// With the switch that unlocks every cinematic, the sidebar's cinematics list the dungeons' rewards'
-		/// completions too (magatamas and the items their dungeons unlock), and each plays.
+		/// With the switch that unlocks every cinematic, the sidebar's cinematics list the conquests and the
+		/// dungeons' rewards' completions too (magatamas and the items their dungeons unlock), and each plays.
 		/// </summary>
 		[Fact]
-		public void TheSwitchOfAllCinematicsListsTheDungeonsRewardsWhichPlay()
+		public void TheSwitchOfAllCinematicsListsTheConquestsAndTheDungeonsRewardsWhichPlay()
 		{
 			SquadCombatTests.LoadTheMainMenu();
 			SquadCombatTests.WithSwitches(() =>
@@ -114,6 +114,14 @@ namespace AssemblyCSharp.Tests.Combat
 				EngineHost.Tap(Popups.Current.GetComponentsInChildren<SidebarItemView>().Single(view => view.Item.Name == "Cinematics").gameObject);
 				EngineHost.Run(2f);
 				CinematicsPopup cinematics = Assert.IsType<CinematicsPopup>(Popups.Current);
+				CinematicsPopupItem tower = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>()
+					.Single(item => item.transform.Find("name").GetComponent<UILabel>().text == "A tower conquered");
+				tower.PlayPressed();
+				EngineHost.Run(3f);
+				Assert.NotNull(Object.FindObjectOfType<BaseCinematic>());
+				EngineHost.Run(20f);
+				Assert.Null(Object.FindObjectOfType<BaseCinematic>());
+				Assert.True(cinematics.MainContainer.activeSelf);
 				CinematicsPopupItem[] rewards = cinematics.ItemsGrid.GetComponentsInChildren<CinematicsPopupItem>()
 					.Where(item => item.ItemInfo.TaskParams is CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>).ToArray();
 				Assert.Equal(new[] { 5105, 5316, 5319, 5223, 5224, 5225, 5226 },
