@@ -14,7 +14,7 @@ public class HouseBuildingController : BuildingController
     /// <summary>
     /// Item code of the view of the townsfolk living in a house.
     /// </summary>
-    private const int TOWNSFOLK_CODE = 5105;
+    private const int TOWNSFOLK_CODE = 5107;
 
     /// <summary>
     /// The house's townsfolk comes out at the house's tile once the house stands in the town.

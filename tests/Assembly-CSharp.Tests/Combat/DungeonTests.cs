@@ -126,6 +126,7 @@ namespace AssemblyCSharp.Tests.Combat
 					.Where(item => item.ItemInfo.TaskParams is CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>).ToArray();
 				Assert.Equal(new[] { 5105, 5316, 5319, 5223, 5224, 5225, 5226 },
 					rewards.Select(item => ((CinematicTaskWithParamsParams<DungeonCompleteRewardInfo, string>)item.ItemInfo.TaskParams).Info.RewardCode));
+				Assert.Equal("Dungeon treasure: Magatama", rewards[0].transform.Find("name").GetComponent<UILabel>().text);
 				foreach (CinematicsPopupItem reward in rewards)
 				{
 					reward.PlayPressed();
