@@ -125,12 +125,13 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Null(GameObject.Find("btnAds"));
 			Tap("btnAccelerate");
 
-			// No gems: the gems popup offers its packs, in their atlases; the store answers unpaid.
-			Assert.Equal(4, GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer").childCount);
+			// No gems: the gems popup offers its packs of gems alone, each its amount (its bonus aside), in their
+			// atlases; the store answers unpaid.
+			Transform cards = GameObject.Find("GetMoreDiamonds(Clone)").transform.Find("GridContainer");
+			Assert.Equal(new[] { "100 gems", "350 gems", "800 gems" }, Enumerable.Range(0, cards.childCount).Select(i => cards.GetChild(i).Find("amount").GetComponent<UILabel>().text));
 			Assert.Equal("buyDiamonds", FirstGemsPack.transform.parent.Find("iconBig/icon").GetComponent<UISprite>().atlas.name);
 			Assert.Equal("icons", FirstGemsPack.transform.parent.Find("iconSmall/icon").GetComponent<UISprite>().atlas.name);
 
-			Assert.Equal("100 gems", FirstGemsPack.transform.parent.Find("amount").GetComponent<UILabel>().text);
 			Assert.Equal("USD 4.99", FirstGemsPack.transform.Find("price").GetComponent<UILabel>().text);
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);

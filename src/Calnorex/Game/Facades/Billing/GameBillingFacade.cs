@@ -22,7 +22,7 @@ namespace Calnorex.Game.Facades.Billing
 		/// </summary>
 		public AsyncResult<IList<IBillingProduct>> GetGemsProducts ()
 		{
-			return GetProducts (product => !product.IsPromo && product.Reward is UserStatTradeValue);
+			return GetProducts (product => !product.IsPromo && product.Type == StatUnit.Credits.Name);
 		}
 
 		/// <summary>
