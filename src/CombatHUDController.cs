@@ -978,11 +978,13 @@ public class CombatHUDController : UpdateableActor, IHUDController
 
 	private void ShowHighlanderRuleMessage()
 	{
+		ShowFlyingMessage("HighlanderRule", Vector3.zero);
 		tutorialCombatReporter.HighlanderRuleActive();
 	}
 
 	private void ShowMaxUnitsMessage()
 	{
+		ShowFlyingMessage("MaxUnits", Vector3.zero);
 		tutorialCombatReporter.MaxUnitsDeploymentReached();
 	}
 

@@ -71,6 +71,11 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnCancel", 1f);
 				Tap("AddInfantryBtn", 1f);
 				Tap("btnApply", 10f);
+				// A second samurai is refused by the arena's one squad of each unit, and the combat says why.
+				Tap("AddInfantryBtn", 1f);
+				Tap("btnApply", 0.5f);
+				Assert.Equal("One squad of each unit: this one is already deployed", GameObject.Find("UI Root/front3DPanel/NotificationLabel/message").GetComponent<UILabel>().text);
+				Tap("UI Root/popups3DPanel/slot0/CharSelector(Clone)/CloseButton(Clone)", 1f);
 				Tap("StartCombatBtn", 0f);
 				SquadCombatTests.FightByTaps(combat);
 
