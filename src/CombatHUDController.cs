@@ -669,6 +669,7 @@ public class CombatHUDController : UpdateableActor, IHUDController
 		SetDefenseContainer.SetActive(combatManager.DeployingDefense);
 
 		DefenseInfoContainer.SetActive(combatManager.DeployingDefense);
+		MPOpponentInfo.gameObject.SetActive(combatManager.ShouldShowOpponentPlayerInfo);
 		InfoBtnContainer.SetActive(true);
 		// During defense deployment, the back button is hidden until at least one unit is placed.
 		BackBtnContainer.SetActive(!combatManager.DeployingDefense || combatManager.User.Units.Count > 0);

@@ -63,7 +63,9 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnAccept", 30f);
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
-				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
+				Transform card = GameObject.Find("MPOpponentInfo").transform;
+				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, card.Find("name").GetComponent<UILabel>().text);
+				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).BattlePoints + " battle points", card.Find("points").GetComponent<UILabel>().text);
 				// No amulet in stock: its button shows its price.
 				Assert.Equal("2", GameObject.Find("amuletCost").GetComponent<UILabel>().text);
 				Tap("ProtectionAmuletBtn", 1f);

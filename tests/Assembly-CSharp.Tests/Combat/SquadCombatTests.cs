@@ -163,6 +163,8 @@ namespace AssemblyCSharp.Tests.Combat
 			MemoryAppender errors = new MemoryAppender { Threshold = Level.Error };
 			((Hierarchy)LogManager.GetRepository()).Root.AddAppender(errors);
 			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
+			// The arena opponent's card is no part of a mission's HUD.
+			Assert.Null(GameObject.Find("MPOpponentInfo"));
 
 			// A new player deploys the samurai the barracks trains, then fights: his squad, then the bandit.
 			EngineHost.Tap(GameObject.Find("AddInfantryBtn"));
