@@ -141,7 +141,7 @@ namespace Player {
 			Console.WriteLine("type: no active input field in " + line);
 		}
 
-		/// <summary>An active object by path from a root ("UI Root/MainMenu", "…/ItemGrid/ItemPrefab(Clone)#3"), or the first by name, searching the scene
+		/// <summary>An active object by path from a root ("UI Root/MainMenu", "…/ItemGrid/SidebarItem(Clone)#3"), or the first by name, searching the scene
 		/// breadth first. Looks without making: a lookup on a placeholder must not add to it.</summary>
 		static GameObject Find(string target) {
 			string[] parts = target.Trim('/').Split('/');

@@ -162,7 +162,7 @@ namespace AssemblyCSharp.Tests.Meta
 			EngineHost.Run(1f);
 			Assert.False(hero.SelectedEquipmentEquipContainer.activeSelf);
 			Assert.Equal("Naginata", hero.transform.Find("selectedEquipment").GetComponent<UILabel>().text);
-			Assert.Equal("50", hero.SelectedEquipmentBuyContainer.transform.Find("cost/costHolder/cardCostIconPrefab(Clone)/quantity").GetComponent<UILabel>().text);
+			Assert.Equal("50", hero.SelectedEquipmentBuyContainer.transform.Find("cost/costHolder/CardCostIcon(Clone)/quantity").GetComponent<UILabel>().text);
 			EngineHost.Tap(hero.SelectedEquipmentBuyContainer.transform.Find("btnBuy").gameObject);
 			EngineHost.Run(1f);
 			Assert.Equal(50, statsService.GetStats().GetStat<IStat>(StatUnit.Coins).Value);

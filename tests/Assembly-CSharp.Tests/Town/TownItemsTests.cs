@@ -162,7 +162,7 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Run(5f);
 			Assert.Equal("x" + samurai, Text("ItemsGrid/Samurai/count"));
 			Assert.Equal("Samurai", Text("ItemView/name"));
-			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			Assert.Equal("5", Text("ItemView/cost/costHolder/CardCostIcon(Clone)/quantity"));
 			Assert.Equal("30s", Text("ItemView/cost/timeHolder/time"));
 			Assert.Equal("Train", Text("ItemView/btnApply/_label"));
 			EngineHost.Tap(GameObject.Find("btnApply"));
@@ -236,7 +236,7 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(tower);
 			EngineHost.Run(5f);
 			Assert.Equal("Fireball", Text("ItemView/name"));
-			Assert.Equal("5", Text("ItemView/cost/costHolder/cardCostIconPrefab(Clone)/quantity"));
+			Assert.Equal("5", Text("ItemView/cost/costHolder/CardCostIcon(Clone)/quantity"));
 			Assert.Equal("1m", Text("ItemView/cost/timeHolder/time"));
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
