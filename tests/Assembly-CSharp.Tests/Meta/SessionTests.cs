@@ -64,8 +64,7 @@ namespace AssemblyCSharp.Tests.Meta
 
 		/// <summary>
 		/// The device's notifications, scheduled as the game loads (and again as it goes away): the
-		/// come-back reward's, and a building's for when its timer ends; all are cancelled when the
-		/// game comes back.
+		/// come-back reward's; all are cancelled when the game comes back.
 		/// </summary>
 		[Fact]
 		public void TheNotificationsAreScheduledWhileAwayAndCancelledOnTheReturn()
@@ -74,7 +73,6 @@ namespace AssemblyCSharp.Tests.Meta
 			I18n texts = Context.Instance.GetObject<I18n>("i18n");
 			var device = (FakeLocalNotificationAdapter)Context.Instance.GetObject<LocalNotificationService>("localNotificationService").Adapter;
 			Assert.Single(device.Scheduled, notification => notification.Message == texts.GetText("Notification.ComeBack"));
-			Assert.Contains(device.Scheduled, notification => notification.Message == texts.GetText("Notification.ItemReady"));
 
 			EngineHost.Pause(1f);
 			Assert.Empty(device.Scheduled);

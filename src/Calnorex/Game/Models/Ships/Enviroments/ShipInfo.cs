@@ -1,17 +1,45 @@
+using UnityEngine;
+
 namespace Calnorex.Game.Models.Ships.Enviroments
 {
     /// <summary>
-    /// One ship as its AI sees it: how far its weapons are from bearing on the opponent (1000 or
-    /// more while they do not), whether they are loaded, and the seconds since it last hit and was
-    /// hit.
+    /// Snapshot of one ship that the AI selectors read.
     /// </summary>
-    public class ShipInfo
+    public struct ShipInfo
     {
+        public Vector3 position;
+        public Vector3 direction;
+        public float hp;
+        /// <summary>
+        /// Health scaled to the 0-to-1 range.
+        /// </summary>
+        public float normalizedHp;
         public float sideInSightDistance;
         public float specialInSightDistance;
+        public float lastTimeGettingHit;
+        public float lastTimeOpponentHit;
         public bool sideFire;
         public bool specialFire;
-        public float lastTimeOpponentHit;
-        public float lastTimeGettingHit;
+
+        /// <summary>
+        /// The constructor takes the two hit times in reverse order compared with the field order,
+        /// so pass arguments by position with care.
+        /// </summary>
+        public ShipInfo(Vector3 position, Vector3 direction, float hp, float normalizedHp, float sideInsightsDistance, float specialInsightDistace, 
+                        bool sideFire, bool specialFire, float lastTimeOpponentHit, float lastTimeGettingHit)
+        {
+            this.position = position;
+            this.direction = direction;
+            this.hp = hp;
+            this.normalizedHp = normalizedHp;
+            this.sideInSightDistance = sideInsightsDistance;
+            this.specialInSightDistance = specialInsightDistace;
+            this.sideFire = sideFire;
+            this.specialFire = specialFire;
+            this.lastTimeOpponentHit = lastTimeOpponentHit;
+            this.lastTimeGettingHit = lastTimeGettingHit;
+
+        }
+        
     }
 }
