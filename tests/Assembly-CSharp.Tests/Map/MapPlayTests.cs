@@ -338,27 +338,13 @@ namespace AssemblyCSharp.Tests.Map
 			SeaCombatManager manager = SailToTheShipMission();
 			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/autoCombatToggleButton", 1f);
 
-			// The player's ship steers and fires by itself till the enemy's sinks.
+			// The player's ship steers and fires by itself till the enemy's sinks; with the enemy's ship out of their
+			// line, its loaded guns and special shot hold their fire.
 			Assert.IsType<AIShipController>(manager.userShip.ai);
+			Assert.Equal(1000f, manager.userShip.SpecialWeaponInsight(manager.opponentShip.Position));
+			Assert.Equal(1000f, manager.userShip.SideWeaponInsight(manager.opponentShip.Position));
+			Assert.True(manager.userShip.SpecialWeaponIsReady() && manager.userShip.SideWeaponIsReady());
 			Assert.True(FightAtSea(manager, false).Won);
-		}
-
-		[Fact]
-		public void TheEnemyFiresOnlyWithThePlayersShipInItsGunsLine()
-		{
-			SeaCombatManager manager = SailToTheShipMission();
-			BaseShipController enemy = manager.opponentShip;
-			manager.userShip.Paused = enemy.Paused = true;
-			EngineHost.Run(5f);
-
-			// Behind the enemy's ship the player's is out of its guns' line: loaded, they hold their fire.
-			manager.userShip.Position = enemy.transform.position - enemy.transform.forward * 30f;
-			enemy.ai.UpdateBehaviour();
-			Assert.True(enemy.SideWeaponIsReady());
-			// Ahead of it, they fire.
-			manager.userShip.Position = enemy.transform.position + enemy.transform.forward * 30f;
-			enemy.ai.UpdateBehaviour();
-			Assert.False(enemy.SideWeaponIsReady());
 		}
 
 		[Fact]

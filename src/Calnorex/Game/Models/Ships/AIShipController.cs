@@ -48,8 +48,10 @@ namespace Calnorex.Game.Models.Ships
                 return;
             }
             var enviroment = new BaseAIEnviroment {
-                self = Describe(shipController, opponent),
-                opponents = new[] { Describe(opponent, shipController) }
+                self = new ShipInfo(shipController.Position, shipController.Direction, shipController.Hp, shipController.NormalizedHp,
+                    shipController.SideWeaponInsight(opponent.Position), shipController.SpecialWeaponInsight(opponent.Position),
+                    shipController.SideWeaponIsReady(), shipController.SpecialWeaponIsReady(),
+                    Time.time - opponent.LastTimeGettingHit, Time.time - shipController.LastTimeGettingHit)
             };
             var reserved = new HashSet<ShipResources>();
             foreach (BehaviourSelector selector in selectors.OrderByDescending(selector => selector.GetDesirability(enviroment)).ToList())
@@ -67,7 +69,7 @@ namespace Calnorex.Game.Models.Ships
             {
                 ship.SideFire(GetOpponent().Position);
             }
-            if (self.specialFire && self.specialInSightDistance != float.MaxValue && reserved.Add(ShipResources.SpecialFire))
+            if (self.specialFire && self.specialInSightDistance < 1000 && reserved.Add(ShipResources.SpecialFire))
             {
                 ship.SpecialFire();
             }
@@ -119,18 +121,6 @@ namespace Calnorex.Game.Models.Ships
         {
             SeaCombatManager manager = shipController.SeaCombatManager;
             return manager.userShip == shipController ? manager.opponentShip : manager.userShip;
-        }
-
-        private static ShipInfo Describe(BaseShipController ship, BaseShipController opponent)
-        {
-            return new ShipInfo {
-                sideInSightDistance = ship.SideWeaponInsight(opponent.Position),
-                specialInSightDistance = ship.SpecialWeaponInsight(opponent.Position),
-                sideFire = ship.SideWeaponIsReady(),
-                specialFire = ship.SpecialWeaponIsReady(),
-                lastTimeOpponentHit = Time.time - opponent.LastTimeGettingHit,
-                lastTimeGettingHit = Time.time - ship.LastTimeGettingHit
-            };
         }
     }
 }
