@@ -12,7 +12,6 @@ using Calnorex.Commons.Utils.Json;
 using Calnorex.Commons.Utils.Web.Mocks;
 using Calnorex.Commons.Utils.Web;
 using Calnorex.Game.Facades.Authentication;
-using Calnorex.Game.Facades.Gaming;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -222,19 +221,20 @@ namespace AssemblyCSharp.Tests.Account
 
 		/// <summary>
 		/// The settings' gaming network button: the device's Play Games, on which nobody is signed
-		/// in; a tap tries to sign in, and the button stays to try again.
+		/// in; a tap tries to sign in, and once it fails the button is enabled again and still
+		/// offers the sign-in.
 		/// </summary>
 		[Fact]
 		public void TheSettingsGamingNetworkButtonTriesToSignInToPlayGames()
 		{
 			LoadTheMainMenu();
-			GameObject button = OpenTheSettings().transform.Find("btnGamingNetwork").gameObject;
-			Assert.True(button.activeSelf);
+			SettingsPopup settings = OpenTheSettings();
+			GameObject button = settings.transform.Find("btnGamingNetwork").gameObject;
 
 			EngineHost.Tap(button);
 			EngineHost.Run(1f);
-			Assert.False(Context.Instance.GetObject<GameGamingFacade>("gamingFacade").IsLoggedIn());
-			Assert.True(button.activeSelf);
+			Assert.True(button.GetComponent<UIButton>().enabled);
+			Assert.Equal("Sign in to the games network", Text(settings, "btnGamingNetwork/_label"));
 		}
 
 		/// <summary>
@@ -245,13 +245,16 @@ namespace AssemblyCSharp.Tests.Account
 		public void TheMenusClearBundlesButtonClearsTheCachedBundlesAndReloads()
 		{
 			Start.StartTests.FirstMocks.Forget();
+			// The device holds an older version of the game's bundle.
+			WWW.LoadFromCacheOrDownload("Bundles/android/ETC/main-0.unity3d", 0);
 			EngineHost.SceneBuilder = Player.Scenes.Build;
 			SceneManager.LoadScene(Player.Scenes.First);
 			EngineHost.Run(60f);
 			EngineHost.Tap(GameObject.Find("UI Root/MainMenu/clearBundlesBtn"));
 			EngineHost.Run(60f);
 
-			Assert.False(DownloadingController.CleanCache);
+			Assert.False(Caching.IsVersionCached("Bundles/android/ETC/main-0.unity3d", 0));
+			Assert.True(Caching.IsVersionCached("Bundles/android/ETC/main-1.unity3d", 1));
 			Assert.True(GameObject.Find("UI Root/MainMenu").GetComponent<MainMenuController>().IsVisible());
 		}
 
