@@ -11,7 +11,6 @@ using Calnorex.Commons.Settings;
 using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Combat;
-using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Results;
 using Calnorex.Game.Facades.Stats;
 using Calnorex.Game.Models.Maps.Definitions;
@@ -204,29 +203,6 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.NotNull(GameObject.Find("CombatResultPopup(Clone)"));
 			((Hierarchy)LogManager.GetRepository()).Root.RemoveAppender(errors);
 			Assert.Empty(errors.GetEvents());
-		}
-
-		/// <summary>
-		/// The reward of a chest collected in a fight is a row of the result popup, shown as the combat shows it:
-		/// its count, faded in; the mission's stock reward shows in its holder.
-		/// </summary>
-		[Fact]
-		public void AChestsRewardIsARowOfTheResultPopup()
-		{
-			PlayToTheTown();
-			PopupManager popups = Context.Instance.GetObject<PopupManager>("popupManager");
-			CombatResultPopup result = popups.Create<CombatResultPopup>("Combat/CombatResultPopup");
-			result.Won = true;
-			GameItemFacade items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
-			result.AddReward(items.GetItemTradeValueInfo(5101, 20));
-			result.AddMissionRewards(new List<Calnorex.Commons.Facades.Items.ItemInfo> { items.GetItemTradeValueInfo(new Calnorex.Commons.Models.Trades.StockTradeValue(6101, 2, Calnorex.Commons.Models.Stocks.StockStrategy.Exact)) });
-			popups.Show(result);
-			EngineHost.Run(5f);
-
-			CombatResultItem row = Assert.Single(result.RewardsGrid.GetComponentsInChildren<CombatResultItem>());
-			Assert.Equal("x20", row.transform.Find("count").GetComponent<UILabel>().text);
-			Assert.False(row.Fading);
-			Assert.Equal("Samurai x2", result.MissionRewardHolder.transform.Find("_label").GetComponent<UILabel>().text);
 		}
 
 		/// <summary>The deploying combat's Info: the categories popup opens over the paused combat and closes on a

@@ -207,8 +207,9 @@ namespace AssemblyCSharp.Tests.Meta
 		/// <summary>
 		/// The mission of that flag on the map fought by taps, the squad and the hero deployed: each
 		/// turn a ready one of the player's strikes the first enemy; the result's button ends it.
+		/// Returns the counts of the result's reward rows.
 		/// </summary>
-		private void FightTheMission(string flag)
+		private string[] FightTheMission(string flag)
 		{
 			EngineHost.Tap(GameObject.Find("Map/MapManager/" + flag));
 			EngineHost.Run(5f);
@@ -226,9 +227,12 @@ namespace AssemblyCSharp.Tests.Meta
 				EngineHost.Tap(popups.Current.transform.Find("btConfirmation/btnAccept").gameObject);
 			}
 			Combat.SquadCombatTests.FightByTaps(combat);
-			Assert.True(((CombatResultPopup)popups.Current).Won);
+			CombatResultPopup result = (CombatResultPopup)popups.Current;
+			Assert.True(result.Won);
+			string[] rows = result.RewardsGrid.GetComponentsInChildren<CombatResultItem>().Select(row => row.transform.Find("count").GetComponent<UILabel>().text).ToArray();
 			EngineHost.Tap(GameObject.Find("btnSingleContinue"));
 			EngineHost.Run(30f);
+			return rows;
 		}
 
 		/// <summary>
@@ -236,7 +240,7 @@ namespace AssemblyCSharp.Tests.Meta
 		/// castle's XP takes him to level 2, whose popup he finds on the map. His hero, a kill short
 		/// of level 6 (a saved game's), reaches it in the camp and fights the castle at that level, his
 		/// stats past the table's last level (5) going on by its loop. The
-		/// camp's bandit leaves a chest, whose rice the player gets.
+		/// camp's bandit leaves a chest, whose rice the player gets, a row of the camp's result.
 		/// </summary>
 		[Fact]
 		public void ThePlayerWinningTheCampAndItsCastleSeesTheLevelUpPopupOnTheMap()
@@ -252,8 +256,9 @@ namespace AssemblyCSharp.Tests.Meta
 			statsService.UpdateStats(stats);
 			IStockService stock = Context.Instance.GetObject<IStockService>("stockService");
 			int rice = stock.GetQuantity(5101);
-			FightTheMission("territory1001/mission10001");
+			string chest = Assert.Single(FightTheMission("territory1001/mission10001"));
 			Assert.InRange(stock.GetQuantity(5101), rice + 10, rice + 20);
+			Assert.Equal("x" + (stock.GetQuantity(5101) - rice), chest);
 			Assert.Null(popups.Current);
 			Assert.Equal(6, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCurrentLevel());
 			FightTheMission("territory1002/mission10003");
