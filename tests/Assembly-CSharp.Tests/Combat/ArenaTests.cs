@@ -1,9 +1,7 @@
 using System.Linq;
-using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
 using Calnorex.Game.Facades.Arena;
-using Calnorex.Game.Models.Arena;
 using Calnorex.Game.Models.Armies;
 using UnityEngine;
 using Xunit;
@@ -48,14 +46,12 @@ namespace AssemblyCSharp.Tests.Combat
 			{
 				Tap("UI Root/MainMenu/btnPlay", 30f);
 				Tap("ItemsRoot/Arena/Arena(Clone)/MainCollider", 5f);
-				// The change answers another of the server's opponents.
-				ArenaLauncherPopup launcher = GameObject.Find("ArenaLauncherPopup(Clone)").GetComponent<ArenaLauncherPopup>();
-				FieldInfo selected = typeof(ArenaLauncherPopup).GetField("selectedOpponent", BindingFlags.NonPublic | BindingFlags.Instance);
+				// The change answers the next of the server's opponents.
 				Tap("btnAttack", 5f);
-				string first = ((ArenaPlayer)selected.GetValue(launcher)).Nickname;
+				UILabel opponent = GameObject.Find("opponentName").GetComponent<UILabel>();
+				Assert.Equal("Ronin", opponent.text);
 				Tap("btnChangeOpponent", 5f);
-				Assert.NotEqual(first, ((ArenaPlayer)selected.GetValue(launcher)).Nickname);
-				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("opponentName").GetComponent<UILabel>().text);
+				Assert.Equal("Kaede", opponent.text);
 				Assert.Equal("OpponentUnitItem00", GameObject.Find("OpponentUnitsGrid").transform.GetChild(0).name);
 				Tap("btnFight2", 5f);
 				// Fewer units than an attack wants: the game asks first.
@@ -63,7 +59,7 @@ namespace AssemblyCSharp.Tests.Combat
 				Tap("btnAccept", 30f);
 				CombatManager combat = Context.Instance.GetObject<CombatManager>("combatManager");
 				Assert.True(combat.MultiplayerCombat);
-				Assert.Equal(((ArenaPlayer)selected.GetValue(launcher)).Nickname, GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
+				Assert.Equal("Kaede", GameObject.Find("MPOpponentInfo").transform.Find("name").GetComponent<UILabel>().text);
 				// No amulet in stock: its button shows its price.
 				Assert.Equal("2", GameObject.Find("amuletCost").GetComponent<UILabel>().text);
 				Tap("ProtectionAmuletBtn", 1f);
