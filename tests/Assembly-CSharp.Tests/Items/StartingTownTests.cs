@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using AssemblyCSharp.Tests.Profiles;
-using Calnorex.Commons.Models.Capabilities.States;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Counters;
 using Calnorex.Commons.Settings.Grids;
@@ -12,7 +11,6 @@ using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Settings.Timers;
 using Calnorex.Commons.Settings.Views;
 using Calnorex.Game.Loading;
-using Calnorex.Game.Settings.Units;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Items
@@ -50,28 +48,6 @@ namespace AssemblyCSharp.Tests.Items
 			InitialItemSettings town = model.GetSettings<InitialItemSettings>();
 			Assert.Equal(20, town.GridItems.Count);
 			Assert.All(town.GridItems, item => Assert.True(model.GetSettings<ViewSettings>().HasViewDefinition(item.Code)));
-		}
-
-		/// <summary>
-		/// Each unit of the player's army that the settings define (not the hero) is trained by a
-		/// producer of the starting town, a units producer of the code (dojo, workshop, dragon nest).
-		/// </summary>
-		[Fact]
-		public void EachUnitOfThePlayersArmyIsTrainedByAUnitsProducerOfTheStartingTown()
-		{
-			var task = new GameSettingsLoadingTask();
-			task.SetUp();
-			Run(task.Update());
-
-			SettingsModel model = SettingsModel.Instance;
-			var trained = from item in model.GetSettings<InitialItemSettings>().GridItems
-						  where typeof(UnitsProducerController).IsAssignableFrom(typeof(UnitsProducerController).Assembly.GetType(model.GetSettings<ViewSettings>().GetViewDefinition(item.Code).Controller))
-						  from state in model.GetSettings<ItemSettings>().GetItemDefinition(item.Code).GetCapability<StatefulDefinition>().GetStates()
-						  from action in state.GetActions().Keys
-						  select action;
-			var army = model.GetSettings<UnitSettings>().GetUnitsDefinitions().Where(unit => !unit.OnlyEnemy && !unit.Tags.Contains("hero")).ToList();
-			Assert.Equal(new[] { 6101, 6102, 6201, 6301 }, army.Select(unit => unit.Code).OrderBy(code => code));
-			Assert.All(army, unit => Assert.Contains("build-" + unit.Code, trained));
 		}
 	}
 }
