@@ -118,7 +118,9 @@ public class DragonNestController : UnitsProducerController
     {
         // One egg: the first frame of Producing asks again for the one the card's apply laid.
         if (viewController.GetAnchor(EGG_ANCHOR).childCount == 0)
+        {
             SpawnDragonEgg(!fromInit, itemCode);
+        }
     }
 
     protected override void ShowUnitsInProductionComplete(int itemCode, bool fromInit)
