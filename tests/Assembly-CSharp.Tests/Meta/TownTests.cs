@@ -170,7 +170,7 @@ namespace AssemblyCSharp.Tests.Meta
 			hero.ApplyPressed();
 			EngineHost.Run(2f);
 			OpenFromTheSidebar("Achievements");
-			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First(view => view.transform.parent.name == "holder");
+			AchievementItemView first = popups.Current.GetComponentsInChildren<AchievementItemView>().First();
 			Assert.Equal("Well equipped", first.transform.Find("title").GetComponent<UILabel>().text);
 			Assert.Equal("100%", first.transform.Find("progressBar/_amount").GetComponent<UILabel>().text);
 			Assert.True(popups.Current.transform.Find("Tab0").GetComponent<UIToggle>().value);
