@@ -65,10 +65,11 @@ namespace Calnorex.Commons.Services.Stats
 				LeveledStat leveled = stat as LeveledStat;
 				if (leveled != null) {
 					int level = leveled.GetLevel ().Num;
-					for (int num = leveled.GetLevelByValue (leveled.Initial).Num + 1; num <= level; num++) {
+					int initial = leveled.GetLevelByValue (leveled.Initial).Num;
+					for (int num = initial + 1; num <= level; num++) {
 						rewards.Add (leveled.LeveledStatDefinition.GetLevelByNum (num).Reward);
 					}
-					if (level > leveled.GetLevelByValue (leveled.Initial).Num) {
+					if (level > initial) {
 						events.Add (new LevelUpEventArgs (unit, level));
 					}
 				}
