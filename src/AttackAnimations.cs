@@ -86,13 +86,16 @@ public class AttackAnimations
             var hit = result.Hits[i];
 
             // A new animation is picked for each defender and the attacker names are overwritten
-            // each time, so the last defender decides the attacker animation.
+            // each time, so the last defender with a matching animation decides the attacker animation.
             var randomAnim = GetRandomCombatAnimation(selectedAttackCategory, defender.Squad.SquadUnit.LevelStatsDefinition.DefenseCategories);
-            attackerAnimationStart = randomAnim.AnimationStart;
-            attackerAnimationEnd = randomAnim.AnimationName;
+            if (randomAnim != null)
+            {
+                attackerAnimationStart = randomAnim.AnimationStart;
+                attackerAnimationEnd = randomAnim.AnimationName;
+            }
 
             defendersViews.Add(defender.viewController);
-            defendersAnimations.Add(!hit.AlreadyDefended ? (!hit.Lethal ? randomAnim.DefenderAnimation : randomAnim.LethalDefenderAnimation) : null);
+            defendersAnimations.Add(!hit.AlreadyDefended && randomAnim != null ? (!hit.Lethal ? randomAnim.DefenderAnimation : randomAnim.LethalDefenderAnimation) : null);
             // Falls back to DamageType.None when there are no statuses or no damage types.
             if (hit.AttackStatuses != null && hit.AttackStatuses.Count > 0 &&
                 hit.AttackStatuses[0].Definition.DamageTypes.Count > 0)
