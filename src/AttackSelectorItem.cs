@@ -157,11 +157,15 @@ public class AttackSelectorItem : UpdateableActor
 	{
 		base.Updating();
 
-		// Re-applied every update so the button stays disabled while points fall short; it is
-		// never re-enabled here.
+		// Re-applied every update so the button stays disabled while points fall short; it
+		// returns to normal once the cost is covered.
 		if (!Ready)
 		{
 			Button.SetState(UIButton.State.Disabled, true);
+		}
+		else if (Button.state == UIButton.State.Disabled)
+		{
+			Button.SetState(UIButton.State.Normal, true);
 		}
 	}
 }

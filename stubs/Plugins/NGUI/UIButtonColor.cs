@@ -26,6 +26,14 @@ public class UIButtonColor : MonoBehaviour
 	protected State mState = State.Normal;
 
 	/// <summary>
+	/// The button's current state.
+	/// </summary>
+	public State state
+	{
+		get { return mState; }
+	}
+
+	/// <summary>
 	/// The colour of the normal state; at first the target widget's own colour.
 	/// </summary>
 	public Color defaultColor
