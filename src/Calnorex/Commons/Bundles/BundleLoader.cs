@@ -140,6 +140,7 @@ namespace Calnorex.Commons.Bundles
         public IEnumerator Download()
         {
             Debug.LogFormat("Download bundle version {1} from: {0} ", Url, Version);
+            Error = null;
             using (loader = WWW.LoadFromCacheOrDownload(Url, Version))
             {
                 // The size is fetched only once; a 0 result, from failure or an empty body, is
