@@ -61,6 +61,11 @@ namespace Calnorex.Commons.FSM
 		/// If true, the state will change in the same update cycle.
 		/// </summary>
 		private bool atOnce;
+
+		/// <summary>
+		/// Keys handed out for each pair of states.
+		/// </summary>
+		private readonly Dictionary<long, int> transitionKeys = new Dictionary<long, int>();
 		#endregion
 
 		#region properties
@@ -115,9 +120,15 @@ namespace Calnorex.Commons.FSM
 		/// <param name="stateTo">State to.</param>
 		private int TransitionHash(int stateFrom,int stateTo)
 		{
-			// The key is only unique while ids stay in 0..99; for example 1->205 and 3->5 both
-			// give 305, and the second AddTransition would throw as a duplicate.
-			return (stateFrom*100+stateTo);
+			// Each distinct pair of states gets its own key the first time it is seen.
+			long pair = ((long)stateFrom << 32) | (uint)stateTo;
+			int key;
+			if (!transitionKeys.TryGetValue(pair, out key))
+			{
+				key = transitionKeys.Count;
+				transitionKeys[pair] = key;
+			}
+			return key;
 		}
 
 		/// <summary>
