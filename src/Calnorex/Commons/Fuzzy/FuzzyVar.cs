@@ -201,15 +201,15 @@ namespace Calnorex.Commons.Fuzzy
 		{
 			// Example: range 0..60 with 30 samples gives a step of 2; samples run from 2 up to 60,
 			// so MinRange itself is never sampled.
-			float stepSize = (MaxRange - MinRange) / numSamples;
+			double stepSize = ((double)MaxRange - MinRange) / numSamples;
 			float totalArea = 0;
-			float sumOfMoments = 0;
+			double sumOfMoments = 0;
 
 			for (int samp = 1; samp <= numSamples; ++samp)
 			{
 				foreach (var set in memberSets.Values)
 				{
-					float contribution = set.CalculateDOM(MinRange + samp * stepSize);
+					float contribution = set.CalculateDOM((float)(MinRange + samp * stepSize));
 					float height = set.DOM;
 					// Each set's shape is cut at its current DOM, and the pieces of all sets at
 					// one sample are added up.
@@ -224,7 +224,7 @@ namespace Calnorex.Commons.Fuzzy
 			{
 				return 0;
 			}
-			return sumOfMoments / totalArea;
+			return (float)(sumOfMoments / totalArea);
 		} 
 
 		public void Dump()
