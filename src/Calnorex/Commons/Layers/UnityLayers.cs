@@ -12,7 +12,7 @@ namespace Calnorex.Commons.Layers
 		public const string VIEW = "View";
 		public const string CHAR_PORTRAIT = "CharPortrait";
 		public const string TRANSPARENT_FX = "TransparentFX";
-		public const string IGNORE_RAYCAST = "IgnoreRaycast";
+		public const string IGNORE_RAYCAST = "Ignore Raycast";
 		public const string WATER = "Water";
 		public const string ESTE_LAYER = "EsteLayer";
 		public const string BACK = "Back";
