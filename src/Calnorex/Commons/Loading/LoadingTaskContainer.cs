@@ -306,7 +306,7 @@ namespace Calnorex.Commons.Loading
 		
 		public void Stop() {
 			log.Info("Stop loading tasks");
-			coroutineRunner.StopCoroutine("RunTask");
+			coroutineRunner.StopAllCoroutines();
 			foreach (string taskId in RunningTasks) {
 				ILoadingTask task;
 				if (tasks.TryGetValue(taskId, out task)) 
