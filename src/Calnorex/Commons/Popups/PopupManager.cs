@@ -323,6 +323,24 @@ namespace Calnorex.Commons.Popups{
 			CloseAllPopups(NotVisiblePanel);
 			CloseAllPopups(ErrorPanel);
 			
+			foreach (var popup in popups)
+			{
+				LayerManager.LayerSlot slot;
+				bool hasSlot = slots.TryGetValue(popup, out slot);
+				if (hasSlot)
+				{
+					popup.OnClosedEvent.RemoveHandler (HandleOnClosed);
+					popup.OnLoadedEvent.RemoveHandler (HandleOnLoaded);
+					slots.Remove(popup);
+				}
+
+				popup.Abort();
+				GameObject.Destroy (popup.gameObject);
+
+				if (hasSlot)
+					LayerManager.PopSlot(GetPopupLayerPanel(popup), slot);
+			}
+
 			popups.Clear();
 
 			if (Current != null)
