@@ -7,7 +7,7 @@ namespace Calnorex.Commons.Settings.Parsers.Dtos.Locks
     /// </summary>
     public class GoalUnlockConditionDto : IUnlockConditionDto
     {
-        [XmlAttribute(AttributeName = "code", Type = typeof(long))]
+        [XmlAttribute(AttributeName = "code", Type = typeof(int))]
         public int Code { get; set; }
         
         [XmlAttribute(AttributeName = "state", Type = typeof(string))]
