@@ -17,6 +17,7 @@ namespace Calnorex.Commons.Tasks.Cam
 		private bool previousKeysEnabled;
 		private bool previousInteractionsEnabled;
 		private bool previousKinematicState;
+		private bool interactionsDisabled;
 
 		private CameraController cameraController;
 
@@ -27,13 +28,16 @@ namespace Calnorex.Commons.Tasks.Cam
 		public override void Cancel()
 		{
 			// The flags restored here are only set once Update has run with a camera, so
-			// cancelling earlier restores default values.
+			// interactions are only restored after they were disabled.
 			base.Cancel();
 			if (null != cameraController)
 			{
 				cameraController.IsKinematic = previousKinematicState;
 			}
-			RestoreInteractions();
+			if (interactionsDisabled)
+			{
+				RestoreInteractions();
+			}
 		}
 
 		public override IEnumerator Update ()
@@ -99,10 +103,12 @@ namespace Calnorex.Commons.Tasks.Cam
 			// The stored value is whether interactions were enabled, the opposite of IsDisabled.
 			previousInteractionsEnabled = !interactions.IsDisabled;
 			interactions.DisableAllInteraction();
+			interactionsDisabled = true;
 		}
 
 		private void RestoreInteractions()
 		{
+			interactionsDisabled = false;
 			KeyController keyController = Context.Instance.GetObject<KeyController>("keyController");
 			keyController.SetKeysEnabled(previousKeysEnabled);
 
