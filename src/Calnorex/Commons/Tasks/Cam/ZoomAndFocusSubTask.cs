@@ -27,9 +27,10 @@ namespace Calnorex.Commons.Tasks.Cam
 		public override void Cancel ()
 		{
 			base.Cancel ();
-			// Uses the controller read in Update, so this throws if canceled before Update has
+			// Uses the controller read in Update; nothing to restore if canceled before Update has
 			// run.
-			this.cameraController.IsKinematic = previousKinematicState;
+			if (this.cameraController != null)
+				this.cameraController.IsKinematic = previousKinematicState;
 		}
 		
 		public override IEnumerator Update(){
