@@ -25,7 +25,8 @@ namespace Calnorex.Commons.Tasks.Cam
 		public override void Cancel ()
 		{
 			base.Cancel ();
-			this.cameraController.IsKinematic = previousKinematicState;
+			if (this.cameraController != null)
+				this.cameraController.IsKinematic = previousKinematicState;
 		}
 		
 		public override IEnumerator Update(){
