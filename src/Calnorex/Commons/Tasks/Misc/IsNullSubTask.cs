@@ -24,8 +24,8 @@ namespace Calnorex.Commons.Tasks.Misc
 		public override IEnumerator Update()
 		{
 			object target = this.TryGetParameterValue<object>("target", null);
-			// The second test only runs when target is null, so it cannot make hasValue true.
-			bool hasValue = (target != null) || (target  as UnityEngine.Object != null);
+			// Unity objects use Unity's own null test, so destroyed objects count as null.
+			bool hasValue = (target is UnityEngine.Object) ? (target  as UnityEngine.Object != null) : (target != null);
 			SetParameterValue("result", (! hasValue));
 			yield return null;
 		}
