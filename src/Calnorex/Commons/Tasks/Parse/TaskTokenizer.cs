@@ -97,6 +97,10 @@ namespace Calnorex.Commons.Tasks.Parse
 
         public void Append(string buffer, string fileName)
         {
+            if (buffer.Length == 0)
+            {
+                return;
+            }
             Buffers.Push(new TaskBuffer(buffer, fileName));
             Buffer = Buffers.Peek();
         }
@@ -196,10 +200,11 @@ namespace Calnorex.Commons.Tasks.Parse
         /// </summary>
         private TaskToken GetIdentifier()
         {
-            int begin = this.Buffer.cursor;
+            TaskBuffer current = this.Buffer;
+            int begin = current.cursor;
             this.NextChar();
             char c;
-            while (true)
+            while (this.Buffer == current)
             {
                 c = this.GetChar();
                 if (this.IsAlpha(c) || Char.IsDigit(c) || c == '.' || c == '_' || c == '-')
@@ -211,9 +216,9 @@ namespace Calnorex.Commons.Tasks.Parse
                     break;
                 }
             }
-            int count = this.Buffer.cursor - begin;
-            this.Buffer.colNumber += count;
-            return new TaskToken(TaskTokenType.Identifier, this.Buffer.Buffer.Substring(begin, count));
+            int count = current.cursor - begin;
+            current.colNumber += count;
+            return new TaskToken(TaskTokenType.Identifier, current.Buffer.Substring(begin, count));
         }
 
         /// <summary>
@@ -222,11 +227,12 @@ namespace Calnorex.Commons.Tasks.Parse
         /// </summary>
         private TaskToken GetNumber()
         {
-            int begin = this.Buffer.cursor;
+            TaskBuffer current = this.Buffer;
+            int begin = current.cursor;
             bool floatType = false;
             this.NextChar();
             char c;
-            while (true)
+            while (this.Buffer == current)
             {
                 c = this.GetChar();
                 if (Char.IsDigit(c))
@@ -244,9 +250,9 @@ namespace Calnorex.Commons.Tasks.Parse
                 }
             }
 
-            int count = this.Buffer.cursor - begin;
-            this.Buffer.colNumber += count;
-            return new TaskToken(TaskTokenType.Number, this.Buffer.Buffer.Substring(begin, count));
+            int count = current.cursor - begin;
+            current.colNumber += count;
+            return new TaskToken(TaskTokenType.Number, current.Buffer.Substring(begin, count));
         }
 
         /// <summary>
