@@ -115,6 +115,7 @@ namespace Calnorex.Commons.Tasks.Tween
 				} else if (HasParameterValue("easingX") && HasParameterValue("easingY")) {
 					fnx = (EaseFunction) GetParameterValue("easingX");
 					fny = (EaseFunction) GetParameterValue("easingY");
+					fnz = EaseNone;
 				} else {
 					fnx = EaseNone;
 					fny = EaseNone;
