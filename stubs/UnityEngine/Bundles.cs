@@ -85,6 +85,10 @@ namespace UnityEngine {
 			return Resources.Load(ResourcePath(name), type);
 		}
 
+		public bool Contains(string name) {
+			return LoadAsset(name, typeof(Object)) != null;
+		}
+
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object {
 			AssetBundleRequest request = new AssetBundleRequest(LoadAsset(name, typeof(T)));
 			request.Complete();

@@ -130,7 +130,10 @@ namespace Calnorex.Commons.Unity
 			foreach(var bundle in bundles)
 			{
 				Debug.LogFormat("Loading assync bundle: {0}",  path);
-				var assetBundleRequest = bundle.Value.LoadAssetAsync<Object>("Assets/BundleAssets/" + bundle.Value.name + "/" + path);
+				string assetPath = "Assets/BundleAssets/" + bundle.Value.name + "/" + path;
+				if(!bundle.Value.Contains(assetPath))
+					continue;
+				var assetBundleRequest = bundle.Value.LoadAssetAsync<Object>(assetPath);
 
 
 				if(assetBundleRequest != null)
