@@ -13,9 +13,9 @@ namespace Calnorex.Commons.Unity
 		{
 			var assetBundleRequest = LoadFromBundleAsync<T>(path);
 
-			// The bundle request is used only when its asset is already available; otherwise the
-			// load falls back to Resources.
-			if (assetBundleRequest is AssetBundleRequest && ((AssetBundleRequest) assetBundleRequest).asset != null)
+			// The bundle request is used while it is pending or when its finished load produced an
+			// asset; otherwise the load falls back to Resources.
+			if (assetBundleRequest is AssetBundleRequest && (!assetBundleRequest.isDone || ((AssetBundleRequest) assetBundleRequest).asset != null))
 				return assetBundleRequest;
             assetBundleRequest = null;
 			return LoadFromResourcesAsync<T>(path);
