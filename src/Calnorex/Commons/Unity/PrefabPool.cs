@@ -80,7 +80,8 @@ namespace Calnorex.Commons.Unity
 
             if (this.prefabsPool.ContainsKey(path) && this.prefabsPool[path] != null && this.prefabsPool[path].Count > 0)
 			{
-				instance = this.prefabsPool[path][0].gameObject;
+				PooleablePrefab pooled = this.prefabsPool[path][0];
+				instance = pooled != null ? pooled.gameObject : null;
 				// A destroyed Unity object compares equal to null; the stale entry is still
 				// removed below and a fresh instance is created instead.
 				if (instance == null)
@@ -139,9 +140,9 @@ namespace Calnorex.Commons.Unity
 		private GameObject CreatePrefabInstance(string path, bool poolInstance)
 		{
 			GameObject instance;
-            // An idle instance is cloned when one exists, avoiding another load through the asset
-            // manager.
-            if (this.prefabsPool.ContainsKey(path) && this.prefabsPool[path] != null && this.prefabsPool[path].Count > 0)
+            // An idle instance that is still alive is cloned when one exists, avoiding another load
+            // through the asset manager.
+            if (this.prefabsPool.ContainsKey(path) && this.prefabsPool[path] != null && this.prefabsPool[path].Count > 0 && this.prefabsPool[path][0] != null)
 			{
 				instance = GameObject.Instantiate(this.prefabsPool[path][0].gameObject);
 			}
