@@ -90,7 +90,7 @@ namespace Calnorex.Commons.Utils.View {
                 UIStretch st = sprite.gameObject.GetComponent<UIStretch>();
 
                 if (st != null) {
-                    UISpriteData data = sprite.atlas.GetSprite(spriteName);
+                    UISpriteData data = sprite.atlas != null ? sprite.atlas.GetSprite(spriteName) : null;
 
                     if (data == null) {
                         Debug.LogWarningFormat("Sprite Data '{0}' not found.", spriteName);
