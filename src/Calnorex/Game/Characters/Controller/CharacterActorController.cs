@@ -53,6 +53,11 @@ namespace Calnorex.Game.Characters.Controller
         /// </summary>
         private MultiDictionary<int, TaskRefDefinition> taskList;
 
+        /// <summary>
+        /// Configured targets of transitions currently overridden by ForcedTransitionTo.
+        /// </summary>
+        private Dictionary<TransitionStateProcessor, int> originalTargets = new Dictionary<TransitionStateProcessor, int>();
+
         
 
         private TaskConfiguredManager taskManager;
@@ -507,11 +512,29 @@ namespace Calnorex.Game.Characters.Controller
 
                 {
 
-                    // The forced target is written into the shared transition objects and stays
-                    // there even after ForcedTransitionTo is reset.
+                    // The forced target is written into the shared transition objects; the
+                    // configured target is restored once ForcedTransitionTo is reset.
                     if (ForcedTransitionTo > -1)
 
+                    {
+
+                        if (!originalTargets.ContainsKey(item))
+
+                            originalTargets[item] = item.To;
+
                         item.To = ForcedTransitionTo;
+
+                    }
+
+                    else if (originalTargets.ContainsKey(item))
+
+                    {
+
+                        item.To = originalTargets[item];
+
+                        originalTargets.Remove(item);
+
+                    }
 
 
 
