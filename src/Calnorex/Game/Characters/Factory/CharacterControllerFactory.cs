@@ -150,8 +150,8 @@ namespace Calnorex.Game.Characters.Factory
 
                 _view.transform.localPosition = Vector3.zero;
 
-                // Sets all four components to zero; Quaternion.identity is (0,0,0,1).
-                _view.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                // Resets to Quaternion.identity, which is (0,0,0,1).
+                _view.transform.localRotation = Quaternion.identity;
 
             }
 
