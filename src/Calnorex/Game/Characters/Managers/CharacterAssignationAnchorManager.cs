@@ -183,7 +183,7 @@ namespace Calnorex.Game.Characters.Managers
 
             _keys.MoveNext();
 
-            return (Transform)_keys.Current;
+            return anchorsByBuildingId[(int)_keys.Current][0];
 
         }
 
