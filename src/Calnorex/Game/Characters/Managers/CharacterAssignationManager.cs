@@ -438,20 +438,16 @@ namespace Calnorex.Game.Characters.Managers
         private void OnItemRemoved(object sender, RemovePlacedItemEventArgs e)
         {
             int id = e.Item.Id;
-            foreach (string tag in this.assignationByTag.Keys)
+            // The handler is removed and the assignation checked once, whatever tag holds it.
+            this.UnlistenStateChage(id);
+            if (this.assigantionByItem.ContainsKey(id))
             {
-                // The first pass that unsubscribes returns true. Later tags find the id already
-                // gone, so the unassign and message happen at most once.
-                if (this.UnlistenStateChage(id))
-                {
-                    if (this.IsAssigned(tag, id))
-                    {
-                        this.Unassign(id);
-                        this.Messenger.DispatchMessage(new Message(MessageType.ChangedCharacterAssignation, this, id));
-                    }
-                }
-                // Get(tag) is assumed to return a list for every tag in assignationByTag. Such a
-                // tag always has had candidates added to it.
+                this.Unassign(id);
+                this.Messenger.DispatchMessage(new Message(MessageType.ChangedCharacterAssignation, this, id));
+            }
+            foreach (string tag in this.sourceItemList.Keys)
+            {
+                // Get(tag) returns a list for every tag in sourceItemList.
                 if (this.sourceItemList.Get(tag).Contains(id))
                 {
                     this.sourceItemList.Get(tag).Remove(id);
