@@ -12,7 +12,7 @@ namespace Calnorex.Game.Characters.Managers
 {
     /// <summary>
     /// Hands characters the soldier produced by a building. The building is the one a character
-    /// holds in DojoManager, so each building keeps at most one pending soldier.
+    /// holds in DojoManager, so each building keeps one pending soldier per unit it produced.
     /// </summary>
     public class CharacterAssignationUnitManager : AbstractCharacterAssignationManager<int>
     {
@@ -21,7 +21,7 @@ namespace Calnorex.Game.Characters.Managers
         private HashSet<string> viewNameList;
         public CharacterAssignationDojoManager DojoManager { private get; set; }
 
-        private readonly Dictionary<int, int> soldiersByBuildingId;
+        private readonly MultiDictionary<int, int> soldiersByBuildingId;
         private readonly Dictionary<CharacterActorController, int> buildingControlIdByCharacter;
         /// <summary>
         /// Names of characters already unassigned. They are shown only in the error message when an
@@ -49,7 +49,7 @@ namespace Calnorex.Game.Characters.Managers
 
         public CharacterAssignationUnitManager()
         {
-            this.soldiersByBuildingId = new Dictionary<int, int>();
+            this.soldiersByBuildingId = new MultiDictionary<int, int>();
             this.buildingControlIdByCharacter = new Dictionary<CharacterActorController, int>();
             this.controlUnssigned = new List<string>();
         }
@@ -82,10 +82,10 @@ namespace Calnorex.Game.Characters.Managers
                             this.soldiersByBuildingId.Count);
             int buildingId;
             // The character must already hold a building in DojoManager. If it does not,
-            // buildingId stays as returned and the indexer below throws KeyNotFoundException.
+            // buildingId stays as returned and the lookup below throws.
             this.DojoManager.GetAssignation(character, out buildingId);
-            int soldierId = this.soldiersByBuildingId[buildingId];
-            this.soldiersByBuildingId.Remove(buildingId);
+            int soldierId = this.soldiersByBuildingId[buildingId][0];
+            this.soldiersByBuildingId.RemoveAt(buildingId, 0);
             this.buildingControlIdByCharacter.Add(character, buildingId);
             // assignations comes from the base class and is keyed by the character's instance id.
             this.assignations.Add(character.GetInstanceID(), soldierId);
@@ -156,8 +156,8 @@ namespace Calnorex.Game.Characters.Managers
             {
                 for (int index = 0; index < (int) quantity; index++)
                 {
-                    // Add throws on a repeated key, so a quantity above 1 fails on the second pass
-                    // after one soldier has been registered.
+                    // Each pass adds one pending soldier, so a quantity above 1 gives the building
+                    // one soldier for each character that DojoManager sends to it.
                     this.soldiersByBuildingId.Add(building.Id, (int) code);
                     this.Messenger.DispatchMessage(new Message(MessageType.ChangedCharacterAssignation, this, code));
                 }
