@@ -9,6 +9,7 @@ namespace Calnorex.Game.Combat
         public Animator Animator;
         private bool interactionEnabled;
         private Action onAnimationEnd;
+        private Coroutine animationEndRoutine;
         public override bool RequiresContext
         {
             get
@@ -47,7 +48,11 @@ namespace Calnorex.Game.Combat
         public void PlayAnimation(string animationName, Action onAnimationEnd)
         {
             this.onAnimationEnd = onAnimationEnd;
-            StartCoroutine(TestAnimationEnd(animationName));
+            if (animationEndRoutine != null)
+            {
+                StopCoroutine(animationEndRoutine);
+            }
+            animationEndRoutine = StartCoroutine(TestAnimationEnd(animationName));
             PlayAnimation(animationName);
         }
         public void PlayAnimation(string animationName)
