@@ -36,6 +36,7 @@ namespace Calnorex.Game.Condition
 		public override void Initiate ()
 		{
 			base.Initiate ();
+			counterCode = Properties["counterCode"].GetValue<int>();
 			BasicEventManager.AddHandler<IncreaseCounterEventArgs>(OnIncreaseCounter);
 			BasicEventManager.AddHandler<DecreaseCounterEventArgs>(OnDecreaseCounter);
 		}
