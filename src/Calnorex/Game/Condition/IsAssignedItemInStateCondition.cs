@@ -57,6 +57,7 @@ namespace Calnorex.Game.Condition{
 				string manager = Properties["manager"].GetValue<string>();
                 this.characterAssignationManager = Context.Instance.GetObject<IAssignationManager<int>>(manager);
             }
+            this.itemId = 0;
             this.SetupItem(false);
             this.SetState();
         }
