@@ -1,7 +1,7 @@
 using System;
 using Calnorex.Commons.Injection;
 using Calnorex.Commons.Events;
-using Calnorex.Commons.Events.States;
+using Calnorex.Commons.Events.Counters;
 using Calnorex.Game.Characters.Managers;
 using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Facades.Units;
@@ -17,7 +17,6 @@ namespace Calnorex.Game.Condition{
         public UnitFacade UnitFacade { get; private set; }
 
         private int level;
-        private int id;
         private int code;
 
 		public override void Initiate (){
@@ -27,7 +26,7 @@ namespace Calnorex.Game.Condition{
 
 		public override void Finalise (){
 			base.Finalise ();
-			EventManager.RemoveHandler<ChangeStateEventArgs>(HandleStateChanged, id);
+			EventManager.RemoveHandler<IncreaseCounterEventArgs>(HandleCounterIncreased);
 		}
 
 		public override bool Accomplished() {
@@ -48,9 +47,11 @@ namespace Calnorex.Game.Condition{
             }
             // Baseline level; Accomplished compares every later read against it.
             level = this.UnitFacade.GetUnitLevel(code);
+            // A unit levels up when its leveler counter rises; Accomplished reads the new level.
+            EventManager.AddHandler<IncreaseCounterEventArgs>(HandleCounterIncreased);
         }
 
-		private void HandleStateChanged(object sender, ChangeStateEventArgs e){
+		private void HandleCounterIncreased(object sender, IncreaseCounterEventArgs e){
 			Change();
 		}
 
