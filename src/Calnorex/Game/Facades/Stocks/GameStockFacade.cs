@@ -274,8 +274,8 @@ namespace Calnorex.Game.Facades.Stocks
             MissingCost mCost;
             float decimalCant = 0f;
 
-            // Only logs when no package exists; the fallback below then indexes an empty list and
-            // throws if anything is still missing.
+            // Only logs when no package exists; the fallback below is then skipped and the result
+            // stays empty.
             if (quantityList.Count == 0)
             {
                 Debug.LogError("No packages availables");
@@ -291,7 +291,7 @@ namespace Calnorex.Game.Facades.Stocks
                     result.Add(mCost);
                 }
             }
-            if (quantity != 0)
+            if (quantity != 0 && quantityList.Count > 0)
             {
                 // The list is sorted in descending order, so the last entry is the smallest
                 // package.
