@@ -415,6 +415,7 @@ namespace Calnorex.Game.Facades.Units
 				{
 					var storageResult = result as InsufficientStorageResult;
 					CommandFacade.NotifyFullStorage(storageResult.Storage);
+					if (callback != null) { callback(result.Success); }
 				}
 				else
 				{
