@@ -241,10 +241,14 @@ namespace Calnorex.Game.Facades.Warehouses
         }
                 
         /// <summary>
-        /// Unlike the public lookups, this does not check Lock for null.
+        /// Like the public lookups, a null Lock means no placed-item condition.
         /// </summary>
         private bool HasPlacedItemUnlockCondition(BuyMethod buyMethod)
         {
+            if (buyMethod.Lock == null)
+            {
+                return false;
+            }
             PlacedItemUnlockCondition placedCondition =
                 buyMethod.Lock.GetUnlockCondition<PlacedItemUnlockCondition>();
             return (placedCondition != null);
@@ -435,8 +439,12 @@ namespace Calnorex.Game.Facades.Warehouses
                             continue;
                         }
                         
-                        // costResult is null when no cost passed the filter above, and its members
-                        // are read here without a check.
+                        // costResult is null when no cost passed the filter above; an empty cost is
+                        // shown then.
+                        if (costResult == null)
+                        {
+                            costResult = new ItemCostResult((IStatUnit)null, 0, 0, null);
+                        }
                         WarehouseItem whItem = new WarehouseItem(itemDef.Code, viewDef.Name, iconPath, 
                             costResult.StatCost, costResult.StockItemCost, costResult.Quantity, costResult.IconName, 
                             LockLevel, isLocked, currentQuantity, maxQuantity, deltaQuantity, markAsNew);
