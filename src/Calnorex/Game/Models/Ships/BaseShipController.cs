@@ -187,7 +187,7 @@ namespace Calnorex.Game.Models.Ships
 
 		private void ActivateAnchors()
 		{
-			this.shipFacade.UpgradeShipView(this.ViewController, this.shipFacade.GetUserShipCode());
+			this.shipFacade.UpgradeShipView(this.ViewController, IsUser ? this.shipFacade.GetUserShipCode() : Definition.Code);
 		}
 		
 		private void CreatePhysics () 
@@ -665,6 +665,12 @@ namespace Calnorex.Game.Models.Ships
 			{
 				Destroy(this.healthBalloon.gameObject);
 				this.healthBalloon = null;
+			}
+			
+			if (this.radar != null)
+			{
+				Destroy(this.radar);
+				this.radar = null;
 			}
 			
 			base.Removing ();
