@@ -48,9 +48,9 @@ namespace Calnorex.Game.Models.Ships.Definitions
         public float TryGetFloat(string name, float defaultValue)
         {
             string field = TryGetString(name, null);
-            // float.Parse follows the current culture, so the decimal separator in the config must
-            // match it.
-            return field == null ? defaultValue : float.Parse(field);
+            // float.Parse uses the invariant culture, so the decimal separator in the config must
+            // be a dot.
+            return field == null ? defaultValue : float.Parse(field, System.Globalization.CultureInfo.InvariantCulture);
         }
 
 
