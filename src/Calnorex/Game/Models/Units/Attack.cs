@@ -139,8 +139,8 @@ namespace Calnorex.Game.Models.Units {
 				
 				if (Definition.HasDamage) {
 					if (Definition.IsBuff) {
-						// Buff amounts are drawn with max and min passed in that order.
-						hit.Damage = this.CombatRandom.Between(Definition.MaxDamage.Value, Definition.MinDamage.Value);
+						// Buff amounts are drawn with min and max passed in that order.
+						hit.Damage = this.CombatRandom.Between(Definition.MinDamage.Value, Definition.MaxDamage.Value);
 					} else if (hit.Succeded) {
 						if (target.IsImmune(Definition.DamageTypes)) {
 							hit.Immune = true;
