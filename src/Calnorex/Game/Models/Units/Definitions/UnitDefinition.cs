@@ -82,7 +82,7 @@ namespace Calnorex.Game.Models.Units.Definitions
         /// </summary>
         private string GetWorldId()
         {
-            foreach (var worldId in Tags)
+            foreach (var worldId in Tags ?? new HashSet<string>())
             {
                 if (worldId.ToLower().Contains("world"))
                 {
