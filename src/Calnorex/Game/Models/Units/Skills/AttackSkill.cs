@@ -19,6 +19,11 @@ namespace Calnorex.Game.Models.Units.Skills
         {
             // May be null when no attack passes its cooldown and chance test.
             var selectedAttack = SelectAttack();
+            if (selectedAttack == null)
+            {
+                SkillAttackResult = null;
+                return null;
+            }
 
             var targetSquads = GetTargetSquads(triggerData, selectedAttack);
 
