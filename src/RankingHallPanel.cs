@@ -90,9 +90,9 @@ public class RankingHallPanel : PopupPanel
 
         
         var replaceObj = new Dictionary<string, object>();
-        // The ranking key is the tournament ID with a fixed season digit 1 added after it.
-        // Example: tournament 42 gives "421".
-        string tournamentIdSeason = string.Format("{0}{1}", this.previousTournamentId.Value, 1);
+        // The ranking key is the tournament ID and a fixed season 1 joined by an underscore, as
+        // RankingManager keys it. Example: tournament 42 gives "42_1".
+        string tournamentIdSeason = string.Format("{0}_{1}", this.previousTournamentId.Value, 1);
         // The dictionary indexer throws if the key is missing; the null check cannot catch that.
         RankingUser myRanking = this.previousTournamentId == null ? null : this.rankingManager.Rankings[tournamentIdSeason].User;
         replaceObj["position"] = myRanking == null ? string.Empty : myRanking.Position.ToString();
@@ -108,7 +108,7 @@ public class RankingHallPanel : PopupPanel
         Debug.Log("Create hall items view");
         if (tournamentId.HasValue && rankingId.HasValue)
         {
-            string tournamentIdSeason = string.Format("{0}{1}", tournamentId.Value, 1);
+            string tournamentIdSeason = string.Format("{0}_{1}", tournamentId.Value, 1);
             var slotsCount = 0;
             foreach (var user in this.rankingManager.Rankings[tournamentIdSeason].TopUsers)
             {

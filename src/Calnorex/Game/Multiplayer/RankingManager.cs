@@ -44,8 +44,8 @@ namespace Calnorex.Game.Multiplayer
         public Ranking CurrentRanking { get; protected set; }
 
         /// <summary>
-        /// Keyed by tournament id followed by season offset, e.g. tournament 12, season 3 gives
-        /// "123".
+        /// Keyed by tournament id and season offset joined by an underscore, e.g. tournament 12,
+        /// season 3 gives "12_3".
         /// </summary>
         public Dictionary<string, Ranking> Rankings { get; protected set; }
 
@@ -162,9 +162,9 @@ namespace Calnorex.Game.Multiplayer
         public IEnumerator LoadRankingData(int tournamentId, int previousSeasons)
         {
             this.HasError = false;
-            // Key is made without a separator, so tournament 1 season 23 and tournament 12 season
-            // 3 both give "123".
-            string tournamentIdSeason = string.Format("{0}{1}", tournamentId, previousSeasons);
+            // Key uses a separator, so tournament 1 season 23 ("1_23") and tournament 12 season
+            // 3 ("12_3") stay distinct.
+            string tournamentIdSeason = string.Format("{0}_{1}", tournamentId, previousSeasons);
 
             if (SwitchService.IsEnabled("game.fakeRankingData"))
             {
