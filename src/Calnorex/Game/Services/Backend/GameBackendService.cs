@@ -200,9 +200,8 @@ namespace Calnorex.Game.Services.Backend
                                 // definition and value both use the current value.
                                 StatUnit maxUnit = StatUnit.GetByName(statJson.Obj.GetString("unit") + "_max");
                                 IStat maxStat = new SimpleStat(new SimpleStatDefinition(maxUnit, value), value);
-                                // The reference time is read from the stat value itself, not from
-                                // a named field.
-                                DateTime refTime = DateTimeHelper.GetDateTime(statJson.Integer);
+                                // The reference time is read from the entry's "lastUpdate" field.
+                                DateTime refTime = DateTimeHelper.GetDateTime(statJson.Obj.GetLong("lastUpdate"));
                                 userStats.AddStat(new TimeBasedStat((TimeBasedStatDefinition)definition, value, maxStat, refTime));
                             }
                         }
