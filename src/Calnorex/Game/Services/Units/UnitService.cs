@@ -403,17 +403,16 @@ namespace Calnorex.Game.Services.Units {
             attackMin += combatStatsDefinition.GetAttackMinDamage();
             attackMax += combatStatsDefinition.GetAttackMaxDamage();
             attackCrit += combatStatsDefinition.GetAttackCriticalChance();
-            // Inside the equipment loop these iterate the unit's attacks and skills again, not the
-            // equipment's, so each piece re-counts the unit's skills; the average stays the same,
-            // only the count grows.
-            foreach (AttackDefinition attackDefinition in unitStatsDefinition.Attacks) {
+            // Inside the equipment loop these iterate the equipment's attacks and skills, so each
+            // piece adds its own skills to the sum and the count.
+            foreach (AttackDefinition attackDefinition in combatStatsDefinition.Attacks) {
                int? value = GetSkillValue(attackDefinition);
                if (value.HasValue) {
                   skillSum += value.Value;
                   skillCount++;
                }
             }
-            foreach (SkillDefinition skillDefinition in unitStatsDefinition.Skills) {
+            foreach (SkillDefinition skillDefinition in combatStatsDefinition.Skills) {
                int? value = GetSkillValue(skillDefinition.MainAttack);
                if (value.HasValue) {
                   skillSum += value.Value;
