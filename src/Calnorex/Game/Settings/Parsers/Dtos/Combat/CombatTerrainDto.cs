@@ -84,10 +84,9 @@ namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
         public string HitSound { get; set; }
  
         /// <summary>
-        /// The element is declared with Type CombatTerrainsDto while the field is
-        /// CombatTerrainWavesDto. Both types must be kept in view when changing this mapping.
+        /// The element is declared with Type CombatTerrainWavesDto, the type of the field.
         /// </summary>
-        [XmlElement(ElementName = "waves", Type = typeof(CombatTerrainsDto))]
+        [XmlElement(ElementName = "waves", Type = typeof(CombatTerrainWavesDto))]
         public CombatTerrainWavesDto Waves;
     }
 }
