@@ -7,7 +7,7 @@ namespace Calnorex.Game.Settings.Parsers.Dtos.Combat
 	/// </summary>
 	public class WeatherViewDefinitionDto
 	{
-		[XmlArrayItem(ElementName="stats", Namespace="http://www.calnorex.com/schema/game/combat")]
+		[XmlElement(ElementName="stats", Namespace="http://www.calnorex.com/schema/game/combat")]
 		public CombatStatsViewDto Stats;
 
 		public WeatherViewDefinitionDto()
