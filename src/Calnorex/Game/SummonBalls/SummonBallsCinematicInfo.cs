@@ -9,13 +9,14 @@ namespace Calnorex.Game.SummonBalls
     {
         public IList<int> rewards { get; private set; }
         /// <summary>
-        /// This property is never set, so it stays null even though the base gets the path.
+        /// This property is set from the constructor, and the base also gets the path.
         /// </summary>
         public string prefabPath { get; private set; }
         public SummonBallInfo SummonBallInfo { get; private set; }
 
         public SummonBallsCinematicInfo(string prefabPath, SummonBallInfo summonBallInfo, IList<int> rewards):base(prefabPath) 
         {
+            this.prefabPath = prefabPath;
             this.SummonBallInfo = summonBallInfo;
             this.rewards = rewards;
         }
