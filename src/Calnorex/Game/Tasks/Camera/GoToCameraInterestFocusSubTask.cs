@@ -20,7 +20,10 @@ namespace Calnorex.Game.Tasks.Camera
         {
             base.Cancel();
             // If Cancel comes before Update has run, cameraController is still null.
-            cameraController.IsKinematic = previousKinematicState;
+            if (cameraController != null)
+            {
+                cameraController.IsKinematic = previousKinematicState;
+            }
         }
 
         public override IEnumerator Update()
