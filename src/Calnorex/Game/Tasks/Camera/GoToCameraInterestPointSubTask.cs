@@ -20,20 +20,25 @@ namespace Calnorex.Game.Tasks.Camera
         public override void Cancel()
         {
             base.Cancel();
-            cameraController.IsKinematic = previousKinematicState;
+            if (cameraController != null)
+            {
+                cameraController.IsKinematic = previousKinematicState;
+            }
         }
 
         public override IEnumerator Update()
         {
             // Waits a frame each time until a 3D controller is available.
+            ICameraController3D controller;
             do
             {
-                cameraController = CameraControllerProxy.Instance.GetController() as ICameraController3D;
+                controller = CameraControllerProxy.Instance.GetController() as ICameraController3D;
                 yield return null;
-            } while(cameraController == null);
+            } while(controller == null);
 
-            // The previous state is saved only after the controller is found; before that, Cancel
-            // restores false.
+            // The controller is kept only once its state is saved, so a Cancel before that
+            // restores nothing.
+            cameraController = controller;
             previousKinematicState = cameraController.IsKinematic;
             cameraController.IsKinematic = true;
 
