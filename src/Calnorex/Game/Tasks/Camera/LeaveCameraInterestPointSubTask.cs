@@ -19,18 +19,24 @@ namespace Calnorex.Game.Tasks.Camera
         public override void Cancel()
         {
             base.Cancel();
-            cameraController.IsKinematic = previousKinematicState;
+            if (cameraController != null)
+            {
+                cameraController.IsKinematic = previousKinematicState;
+            }
         }
 
         public override System.Collections.IEnumerator Update()
         {
+            ICameraController3D controller;
             do
             {
-                cameraController = CameraControllerProxy.Instance.GetController() as ICameraController3D;
+                controller = CameraControllerProxy.Instance.GetController() as ICameraController3D;
                 yield return null;
-            } while (cameraController == null);
+            } while (controller == null);
 
-            // The kinematic flag is saved only after the controller is found.
+            // The controller is kept only once its kinematic flag is saved, so a Cancel before
+            // that restores nothing.
+            cameraController = controller;
             previousKinematicState = cameraController.IsKinematic;
             cameraController.IsKinematic = true;
 
