@@ -52,7 +52,9 @@ namespace Calnorex.Game.Tasks.Combat
                         squad.SetWalkInInitialPos(fromPosition);
                     }
                 }
-                var walking = squad.WalkIn(fromPosition);
+                // Without a walk-in WalkIn gets no start, so the squad does not walk but its arrival
+                // is still reported.
+                var walking = squad.WalkIn(mustWalkIn ? fromPosition : null);
                 // The walk enumerator is pumped one step per frame so this task finishes only when
                 // the walk does.
                 while (walking.MoveNext())
