@@ -47,6 +47,7 @@ namespace Calnorex.Game.Tasks.Misc
 
 		private string tag;
 		private string state;
+		private TilePosition position;
 
 		public override IEnumerator Update()
 		{
@@ -54,7 +55,14 @@ namespace Calnorex.Game.Tasks.Misc
 
 			var item = GetItem();
 
-			var position = DeterminePosition(item);
+			// Waits frame by frame until the item's controller exists.
+			position = null;
+			while (ItemControllersMap.Instance.GetItemController(item.Id) == null)
+			{
+				yield return null;
+			}
+
+			position = DeterminePosition(item);
 
 			SetParameterValue("tile", position);
 
@@ -63,7 +71,8 @@ namespace Calnorex.Game.Tasks.Misc
 
 		public override bool AtOnce()
 		{
-			return true;
+			// Counts as instant only once a position was found, so the wait above spans frames.
+			return position != null;
 		}
 
 		private Item GetItem()
