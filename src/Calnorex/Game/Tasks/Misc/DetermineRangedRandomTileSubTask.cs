@@ -56,12 +56,12 @@ namespace Calnorex.Game.Tasks.Misc
 			}
 			else
 			{
-				var surface = new Rect(origin.x / 2, origin.y / 2, range, range);
+				var surface = new Rect(origin.x - range / 2, origin.y - range / 2, range, range);
 
 				ProcessSurface(ref surface);
 
-				// Draws until a walkable tile comes up. The loop never yields, so it all runs
-				// within one frame.
+				// Draws until a walkable tile comes up. The loop yields after each miss, so it
+				// spreads over frames.
 				while (!walkable)
 				{
 					// Next excludes its upper bound: with xMin 5 and range 10, x falls in 5..14.
@@ -69,6 +69,11 @@ namespace Calnorex.Game.Tasks.Misc
 					y = random.Next((int)surface.yMin, (int)surface.yMax);
 
 					walkable = map.IsWalkable(x, y);
+
+					if (!walkable)
+					{
+						yield return null;
+					}
 				}
 
 				SetParameterValue("tile", new TilePosition(x, y));
@@ -79,7 +84,7 @@ namespace Calnorex.Game.Tasks.Misc
 		{
 			TilePosition origin;
 
-			// originTile wins. Otherwise originPosition x and y are truncated, and with neither
+			// originTile wins. Otherwise originPosition x and z are truncated, and with neither
 			// set the origin is (0,0).
 			if (originTile != null)
 			{
@@ -87,7 +92,7 @@ namespace Calnorex.Game.Tasks.Misc
 			}
 			else
 			{
-				origin = new TilePosition((int) originPosition.x, (int) originPosition.y);
+				origin = new TilePosition((int) originPosition.x, (int) originPosition.z);
 			}
 
 			return origin;
@@ -97,7 +102,7 @@ namespace Calnorex.Game.Tasks.Misc
 		{
 			if (surface.xMin < 0)
 			{
-				surface.x = -surface.x; 
+				surface.x = 0;
 			}
 			else if (surface.xMax > map.Width)
 			{
@@ -106,7 +111,7 @@ namespace Calnorex.Game.Tasks.Misc
 
 			if (surface.yMin < 0)
 			{
-				surface.y = -surface.y;
+				surface.y = 0;
 			}
 			else if (surface.yMax > map.Length)
 			{
