@@ -39,8 +39,6 @@ namespace Calnorex.Game.Tasks.Misc
 
 		public override void Start (Action<ITask> OnSuccess, Action<ITask> OnCanceled, Action<ITask> OnSkipped, Action<ITask> OnError)
 		{
-			base.Start (OnSuccess, OnCanceled, OnSkipped, OnError);
-
 			// from arrives in camera space and is converted to NGUI 2D coordinates.
 			from = CameraControllerProxy.Instance.CameraToNGUI2D(from);
 
