@@ -29,7 +29,7 @@ namespace Calnorex.Game.Tasks.Triggers
       this.prefabName = GetParameterValue<string>("prefabName");
       this.position = TryGetParameterValue("position", Vector3.zero);
       this.viewController = GetParameterValue<ActorViewController>("actorViewController");
-      object root = TryGetParameterValue<Transform>("root", null);
+      object root = TryGetParameterValue<object>("root", null);
       var anchorView = TryGetParameterValue<string>("anchorView", null);
       string anchorPosition = TryGetParameterValue<string>("anchorPosition", null);
 
