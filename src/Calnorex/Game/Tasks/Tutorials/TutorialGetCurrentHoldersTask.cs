@@ -23,14 +23,14 @@ namespace Calnorex.Game.Tasks.Tutorials
             WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
 
             Transform layer3D = null;
-            // front3DPanel is checked here for "holder3D" only.
+            // front3DPanel is checked here for "holder" and "holder3D".
             if (switcher.CurrentLayerManager.front3DPanel != null)
             {
                 layer3D = switcher.CurrentLayerManager.front3DPanel.transform;
             }
 
-            // "holder" reads front3DPanel with no null check.
-            SetParameterValue<Transform>("holder", switcher.CurrentLayerManager.front3DPanel.transform);
+            // "holder" uses the checked front3DPanel value.
+            SetParameterValue<Transform>("holder", layer3D);
             TrySetParameterValue<Transform>("holder3D", layer3D);
             yield return null;
         }
