@@ -41,7 +41,7 @@ namespace Calnorex.Game.Tasks.Units
 
                 if (view.Animator != null)
                 {
-                    // Saves the Animator speed so that Cancel and Pause can put it back.
+                    // Saves the Animator speed so that Cancel can put it back.
                     originalSpeed = view.Animator.speed;
                 }
 
@@ -89,7 +89,7 @@ namespace Calnorex.Game.Tasks.Units
         {
             if (view.Animator != null)
             {
-                view.Animator.speed = originalSpeed;
+                view.Animator.speed = 0f;
             }
 
             base.Pause();
@@ -99,7 +99,7 @@ namespace Calnorex.Game.Tasks.Units
         {
             if (view.Animator != null)
             {
-                // Resume puts back the requested speed, while Pause put back the original speed.
+                // Resume puts back the requested speed after Pause stopped the Animator.
                 view.Animator.speed = speed;
             }
 
