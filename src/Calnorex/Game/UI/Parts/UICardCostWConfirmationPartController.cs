@@ -81,7 +81,10 @@ namespace Calnorex.Game.UI.Parts
         private void StateShowingConfirmation()
         {
             if (buttonPressed)      //  If user clicked the Deploy button
+            {
                 Apply();            //  Lets go
+                ChangeToIdle();
+            }
             buttonPressed = false;
         }
 
