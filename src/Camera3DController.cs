@@ -317,6 +317,8 @@ public abstract class Camera3DController : UpdateableActor, ICameraController, I
 					delta.x = delta.y = 0;
 				}
 			}
+		} else {
+			delta.x = delta.y = 0;
 		}
 		//set new position
 		MoveTo (this.positionRatios + this.delta);	
