@@ -19,6 +19,7 @@ public class Card : Actor {
 	private Dictionary<UIWidget, Color> cachedBorders;
 	private GameObject currentFace;
 	private bool flipping;
+	private Transform mirroredParent;
 
 	/// <summary>
 	/// Includes inactive children so faces hidden at Init still get their colours recorded.
@@ -99,6 +100,12 @@ public class Card : Actor {
 			if (flipping) {
 				flipping = false;
 				StopAllCoroutines();
+				if (mirroredParent != null) {
+					Vector3 mirroredScale = mirroredParent.localScale;
+					mirroredScale.x = -mirroredScale.x;
+					mirroredParent.localScale = mirroredScale;
+					mirroredParent = null;
+				}
 			}
 			StartCoroutine(FlipCardCoroutine(face));
 
@@ -132,6 +139,7 @@ public class Card : Actor {
 		Vector3 localScale = face.transform.parent.localScale;
 		localScale.x = -localScale.x;
 		face.transform.parent.localScale = localScale;
+		mirroredParent = face.transform.parent;
 
 		for (float time = 0; time < flipTime; time += Time.deltaTime) {
 			float t = time / flipTime;
@@ -141,6 +149,7 @@ public class Card : Actor {
 		}
 		localScale.x = -localScale.x;
 		face.transform.parent.localScale = localScale;
+		mirroredParent = null;
 		transform.localRotation = Quaternion.identity;
 		flipping = false;
 	}
