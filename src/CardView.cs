@@ -299,10 +299,10 @@ public class CardView : UpdateableActor
         // apply to all buttons
         foreach (UIButton button in gameObject.GetComponentsInChildren<UIButton>())
         {
-            button.enabled = true;
+            button.enabled = focusState != false;
             if (button.GetComponent<Collider>() != null)
             {
-                button.GetComponent<Collider>().enabled = true;
+                button.GetComponent<Collider>().enabled = focusState != false;
             }
         }
 
