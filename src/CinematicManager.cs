@@ -79,7 +79,8 @@ public class CinematicManager : Actor
 		yield return null;
 		GameObject cinematicGO = null;
 
-		cinematicGO = Instantiate(AssetsManager.LoadPrefab<GameObject>(info.PrefabPath));
+		GameObject cinematicPrefab = AssetsManager.LoadPrefab<GameObject>(info.PrefabPath);
+		cinematicGO = cinematicPrefab != null ? Instantiate(cinematicPrefab) : null;
 
 		// On a failed load the loader still removes itself, so Completed stays false and Loading
 		// stays true.
