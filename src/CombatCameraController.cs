@@ -8,6 +8,7 @@ public class CombatCameraController : UpdateableActor, ICameraController, IShake
 	public Camera GameCamera;
 	private CombatManager combatManager;
 	private Coroutine woobleCorroutine;
+	private Vector3 wobbleStartPos;
 	public float WobbleSpeed = 0.25f;
 	public float WobbleSize = 0.5f;
 	public float ShakeDuration = 0.4f;
@@ -123,6 +124,7 @@ public class CombatCameraController : UpdateableActor, ICameraController, IShake
 			else
 			{
 				StopCoroutine(woobleCorroutine);
+				GameCamera.transform.localPosition = wobbleStartPos;
 				
 				woobleCorroutine = null;
 			}
@@ -135,6 +137,7 @@ public class CombatCameraController : UpdateableActor, ICameraController, IShake
 		// Sways sideways around the position captured at start; the sine keeps the offset within
 		// plus or minus WobbleSize.
 		Vector3 startingPos = GameCamera.transform.localPosition;
+		wobbleStartPos = startingPos;
 		float wobble = 0;
 
 		while (true)
