@@ -57,13 +57,23 @@ public class CombatHUDButton : Actor
 	{
 		if (initialized)
 		{
-			// The button is enabled first so the sprites are back on unlocked art before they are
+			// The sprites are put back on unlocked art first, even while inactive, before they are
 			// recached. Otherwise the cache would pick up the locked name and add the suffix a
 			// second time.
 			bool wasEnabled = enabled;
-			SetEnabled(true);
+			ApplySprites(true);
 			CacheSprites();
+			ApplySprites(wasEnabled);
 			SetEnabled(wasEnabled);
+		}
+	}
+
+	private void ApplySprites(bool unlocked)
+	{
+		icon.ChangeSprite(null, iconSprite + (!unlocked ? "Locked" : string.Empty), true);
+		if (back != null)
+		{
+			back.ChangeSprite(null, !unlocked ? "btnDeployLocked" : backSprite, true);
 		}
 	}
 
