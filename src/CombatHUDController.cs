@@ -555,12 +555,14 @@ public class CombatHUDController : UpdateableActor, IHUDController
 	private void OnConfirmHealHero()
 	{
 		heroHealingAccelerated = true;
+		healHeroConfirmation = null;
 		itemFacade.TryInteract(heroPedestal.Id, "accelerate");
 		combatManager.Paused = pausedBeforePopup;
 	}
 
 	private void OnCancelHealHero()
 	{
+		healHeroConfirmation = null;
 		combatManager.Paused = pausedBeforePopup;
 	}
 
@@ -1489,6 +1491,10 @@ public class CombatHUDController : UpdateableActor, IHUDController
 		if(keyController != null)
 		{
 			keyController.OnEscapePressed.RemoveHandler(EscapePressed);
+		}
+		if(eventManager != null && heroPedestal != null)
+		{
+			eventManager.RemoveHandler<ChangeStateEventArgs>(HandleHeroStateChanged, heroPedestal.Id);
 		}
 		if (eventManager != null)
 		{
