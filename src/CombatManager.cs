@@ -1201,7 +1201,7 @@ public class CombatManager : Actor
                         Calnorex.Game.Models.Units.Unit otherLinkedUnit = GetUnit(linkCode, unit.Team);
                         // The linked unit is looked up in the same team. GetUnit returns null when
                         // none is found.
-                        if (otherLinkedUnit.squad.UnitController.viewController is LinkedActorViewController)
+                        if (otherLinkedUnit != null && otherLinkedUnit.squad.UnitController.viewController is LinkedActorViewController)
                         {
                             ((LinkedActorViewController)unit.squad.UnitController.viewController).AddLinkedActorView((LinkedActorViewController)otherLinkedUnit.squad.UnitController.viewController);
                         }
