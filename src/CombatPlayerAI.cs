@@ -93,7 +93,7 @@ public class CombatPlayerAI : Actor
             CombatSquad attacker = null;
 
             // When no idea, use as fallback basicAI. This mean, if I can't think pro, I take a random attack and go!
-            if (basicAIRandomChance >= 100 && basicAIRandomChance > 0 && CombatRandom.Between(1, 100) <= basicAIRandomChance)
+            if (basicAIRandomChance > 0 && CombatRandom.Between(1, 100) <= basicAIRandomChance)
             {
                 attacker = SelectAttackingSquad(availableAttackers);
                 Log("1.- RANDOM BASIC SelectAttackingSquad");
