@@ -263,7 +263,7 @@ public class CombatSkillsManager : Actor
         // three frames.
         while (unitsAnimating.Count > 0)
         {
-            if (!unitsAnimating[0].Dead && !unitsAnimating[0].squad.Animating())
+            if (unitsAnimating[0].Dead || !unitsAnimating[0].squad.Animating())
             {
                 unitsAnimating.RemoveAt(0);
             }
