@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Calnorex.Commons.Geometry;
 using Calnorex.Commons.Injection;
@@ -267,11 +268,16 @@ public class CombatTerrainManager : Actor
         // looks up that wave.
         this.currentRoomIndex = waveIndex;
         
-        // Without a matching room, CurrentRoom keeps its previous value; on the very first call it
-        // would still be null when dereferenced below.
+        // Without a matching room, CurrentRoom keeps its previous value; a first wave without a
+        // room takes the room of the first wave that has one.
         if (this.currentRoomIndex.HasValue && rooms != null && rooms.ContainsKey(this.currentRoomIndex.Value))
         {
             this.CurrentRoom = rooms[this.currentRoomIndex.Value];
+            this.CurrentRoom.SetVisible(true);
+        }
+        else if (this.CurrentRoom == null && rooms != null && rooms.Count > 0)
+        {
+            this.CurrentRoom = rooms[rooms.Keys.Min()];
             this.CurrentRoom.SetVisible(true);
         }
 
