@@ -264,7 +264,14 @@ public class CombatUnitController : AvatarController
     protected virtual void StateWalking()
     {
         if (!IsWalking())
+        {
             walkStatus = null;
+            if (walkTask != null)
+            {
+                walkStatus = taskManager.Execute(walkTask, "Combat");
+                walkTask = null;
+            }
+        }
 
         // A queued attack starts without cancelling the walk, so both tasks can run at once.
         if (attackTask != null)
