@@ -20,6 +20,7 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
     private List<PartHitAnimationInfo> partsKilled;
     private List<PartHitAnimationInfo> partsHit;
     private List<ITask> hitTasks;
+    private Coroutine hitTasksRoutine;
     
     #region UnitController Overrides
     
@@ -168,7 +169,11 @@ public class CombatYammaFinalFormPartController : CombatInfantryUnitController
             hitTasks.Add(CreateTask(partsHit[0].Part, partsHit[0].AttackType));
         }
 
-        StartCoroutine(ExecuteHitTasks());
+        if (hitTasksRoutine != null)
+        {
+            StopCoroutine(hitTasksRoutine);
+        }
+        hitTasksRoutine = StartCoroutine(ExecuteHitTasks());
 
         // Cleared straight after starting so the next Updating does not replay the same hits.
         partsKilled.Clear();
