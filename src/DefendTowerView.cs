@@ -157,6 +157,7 @@ public class DefendTowerView : GameCardView
     /// </summary>
     private void CreateUnitsView(EnemyArmy enemyArmy)
     {
+        RemoveUnitsViews();
         unitsViews=new Dictionary<int, ViewPortrait>();
         int idx=1;
         var wave=enemyArmy.Waves[0];
@@ -168,9 +169,27 @@ public class DefendTowerView : GameCardView
             idx++;
         }
 
-        // Shows currentUnitIdx as it stands, which is not reset here, so a refresh keeps the page
-        // being viewed.
+        // Shows currentUnitIdx kept within the new unit count and not otherwise reset, so a refresh
+        // keeps the page being viewed.
+        currentUnitIdx = Mathf.Max(1, Mathf.Min(currentUnitIdx, unitsCount));
         ShowUnitView(currentUnitIdx);
+    }
+
+    private void RemoveUnitsViews()
+    {
+        if (unitsViews == null)
+        {
+            return;
+        }
+        foreach (var unitView in unitsViews.Values)
+        {
+            if (unitView != null)
+            {
+                unitView.Remove(true);
+            }
+        }
+        unitsViews.Clear();
+        currentPortrait = null;
     }
 
     
@@ -400,6 +419,7 @@ public class DefendTowerView : GameCardView
             this.charPortrait.Remove(true);
             this.charPortrait = null;
         }
+        RemoveUnitsViews();
         StopAllCoroutines();
     }
 
