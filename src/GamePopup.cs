@@ -92,17 +92,13 @@ public class GamePopup : Popup
     {
         // The filter is removed both on close and on removal; popups kept alive on close keep
         // their filter.
-        TryRemoveInteractionFilter();
+        if (!DontDestroyOnClose)
+            TryRemoveInteractionFilter();
         base.TransitionClosingToClosed();
     }
 
     private void TryRemoveInteractionFilter()
     {
-        if (DontDestroyOnClose)
-        {
-            return;
-        }
-
         var filter = gameObject.GetComponentInChildren<UIInteractionFilter>();
         if (filter != null)
         {
