@@ -391,6 +391,7 @@ public class TownHUDController : Actor, IHUDController, IMetersController, ISwit
 			bottomRightTween.Toggle();
 			bottomLeftTween.Toggle();
 			LeftCenterTween.Toggle();
+			RightCenterTween.Toggle();
 		}
 	}
 
