@@ -305,6 +305,8 @@ public partial class InteractionManager : UpdateableActor, IInteractionManager
 					currSwipeObject.StartSwipe();
 				}
 			}
+			
+			previousSwipedItem = currSwipeObject;
 		}
 		
 		// tick in current object
