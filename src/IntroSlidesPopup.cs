@@ -231,6 +231,10 @@ public class IntroSlidesPopup : Popup
     {
         // A late sound from an earlier slide can replace this one, because the two-second delay
         // runs for each slide independently.
+        if (sound != null)
+        {
+            sound.Stop();
+        }
         sound = null;
         // Have some delay to start sound related with fade time
         yield return new WaitForSeconds(2f);
