@@ -726,9 +726,9 @@ public class ItemController<T> : ActorController, IItemController where T : Game
                     if (!addTransitions.Contains(transition.ToState.Id))
                     {
                         addTransitions.Add(transition.ToState.Id);
-                        // The transition method name uses the full state names, suffix included,
+                        // The transition method name uses the state names without any dash suffix,
                         // e.g. "ProducingToReady".
-                        var transitionMethod = ReflectionHelper.FindPrivateEmptyMethod(this, transition.FromState.Name + "To" + transition.ToState.Name);
+                        var transitionMethod = ReflectionHelper.FindPrivateEmptyMethod(this, transition.FromState.Name.Split('-')[0] + "To" + transition.ToState.Name.Split('-')[0]);
                         if (transitionMethod != null)
                         {
                             StateMethod fsmTransitionMethod = (StateMethod)Delegate.CreateDelegate(typeof(StateMethod), this, transitionMethod);
