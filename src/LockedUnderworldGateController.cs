@@ -128,8 +128,8 @@ public class LockedUnderworldGateController : BuildingController
 			
 			basicTooltip.ShowIcon(false);
 				
-			StartCoroutine(EvalFingerInput());
-			StartCoroutine(WaitToCloseTooltip());
+			StartCoroutine("EvalFingerInput");
+			StartCoroutine("WaitToCloseTooltip");
 		}
 	}
 
@@ -250,8 +250,9 @@ public class LockedUnderworldGateController : BuildingController
 	{
 		CancelTooltipTask();
 		
-		// Also stops WaitExplosion and WaitAndTransform if they are running on this component.
-		StopAllCoroutines();
+		// Stops only the tooltip coroutines; WaitExplosion and WaitAndTransform keep running.
+		StopCoroutine("EvalFingerInput");
+		StopCoroutine("WaitToCloseTooltip");
 		
 		RestoreZoom();
 	}
