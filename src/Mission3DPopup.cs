@@ -133,9 +133,9 @@ public class Mission3DPopup : MissionPopup
 		{
 			base.StartCoroutine("ReplayPortraitAnimation");
 			this.animating = true;
-			this.charPortrait.Enabled = true;
-			this.charPortrait.Show();
 		}
+		this.charPortrait.Enabled = true;
+		this.charPortrait.Show();
 	}
 	
 	private SingleViewPortrait CreateViewPortrait(string prefabPath, string animatorPath, UITexture renderTarget, string placeholder, bool levelUp)
