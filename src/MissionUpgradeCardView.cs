@@ -170,6 +170,15 @@ public class MissionUpgradeCardView : GameCardView
         charTexture = UnityUtils.GetComponentByName<UITexture>(this.FrontFace, "window/charTexture");
         // A new portrait is made on every refresh; the boss for castle missions attaches to this
         // portrait's holder.
+        if (this.bossGO != null)
+        {
+            GameObject.Destroy(this.bossGO);
+            this.bossGO = null;
+        }
+        if (this.charPortrait != null)
+        {
+            this.charPortrait.Remove(true);
+        }
         charPortrait = this.CreateViewPortrait(prefabPath, animatorPath, charTexture);
         animation = "CardIntro";
         UISprite missionSprite = UnityUtils.GetComponentByName<UISprite>(FrontFace, "window/plot");
@@ -281,6 +290,7 @@ public class MissionUpgradeCardView : GameCardView
 
         if (this.charPortrait != null)
         {
+            this.charPortrait.Remove(true);
             this.charPortrait = null;
         }
         if (this.charTexture != null)
