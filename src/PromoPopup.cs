@@ -28,6 +28,7 @@ public class PromoPopup : GamePopup
     private GameObject loadingGO;
     private GameObject btnBuyGO;
     private bool SetupError;
+    private bool shown;
 
     public PromoPopup()
     {
@@ -133,21 +134,24 @@ public class PromoPopup : GamePopup
                 }
                 else
                 {
-                    // The error flag set here is only checked in AfterShow, so a failure after
-                    // showing leaves the loading view open until the timer closes it.
+                    // The error flag set here is checked in AfterShow; a failure after showing
+                    // closes the popup here.
                     SetupError = true;
+                    if (shown) Close();
                     yield break;
                 }
             }
             else
             {                        
                 SetupError = true;
+                if (shown) Close();
                 yield break;     
             }                              
         }
         else
         {
             SetupError = true;
+            if (shown) Close();
             yield break;
         }  
 
@@ -156,6 +160,7 @@ public class PromoPopup : GamePopup
     protected override void AfterShow()
     {
         base.AfterShow();
+        shown = true;
         // Closes a popup whose setup already failed.
         if(SetupError)
         {
