@@ -72,6 +72,7 @@ public class QTEMultipleCircles : QTEMultiTap
     {
         base.Restart();
         currentTaps = 1;
+        accuracySum = 0f;
         foreach (QTECircleView circle in circles)
         {
             circle.Restart();
