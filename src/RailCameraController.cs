@@ -125,10 +125,12 @@ public class RailCameraController : UpdateableActor {
 
     /// <summary>
     /// Only the y edge is interpolated, from the point one step further along x. When that point is
-    /// missing, the result is Vector3.zero.
+    /// missing, start itself is used.
     /// </summary>
     private Vector3 GetCameraPosition(RailCameraWaypoint start, Vector3 ratios, Vector3 dist) {
         RailCameraWaypoint move = GetWaypoint(start.coorX + 1, start.coorY, start.coorZ);
+        if (move == null)
+            move = start;
         Vector3 ypos = GetEdgePos(move, TotalY, 0, 1, 0, ratios.y, dist.y);
         return ypos;
     }
