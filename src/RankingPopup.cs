@@ -71,9 +71,10 @@ public class RankingPopup : MultipanelPopup
 			RefreshLocalization();
 		}
 		
-		// On the error path MultiPanel is never created here, so this line relies on a MultiPanel
-		// already being present.
-		this.MultiPanel.SelectTab(this.firstPanel);
+		// On the error path MultiPanel is never created here, so a tab is only selected when a
+		// MultiPanel is present.
+		if (this.MultiPanel != null)
+			this.MultiPanel.SelectTab(this.firstPanel);
     }
 
 	/// <summary>
