@@ -90,9 +90,9 @@ public class RankingRewardPanel : PopupPanel
 			if (itemsCount > MAX_ITEMS)
 				break;
 
-			// A row is emitted for the previous tier only when the current entry has at least one
+			// A row is emitted for the previous tier only when that tier has at least one
 			// item. Even when it is skipped, the current entry still becomes the previous one.
-			if (lastPositionLimit != 0 && rankingReward.Value.GetEnumerator().MoveNext())
+			if (lastPositionLimit != 0 && previousRankingReward.Value.GetEnumerator().MoveNext())
 			{
 				var item = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.RewardsItem as UnityEngine.Object);
 				var view = item.GetComponent<RankingRewardSlotView>();

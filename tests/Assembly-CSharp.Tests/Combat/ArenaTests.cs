@@ -118,11 +118,12 @@ namespace AssemblyCSharp.Tests.Combat
 				Assert.Null(GameObject.Find("ArenaRankingPopup(Clone)"));
 				Assert.NotNull(GameObject.Find("ArenaLauncherPopup(Clone)"));
 
-				// The rewards' info opens it on the rewards' tab (a row for the first place's), whose hall of fame tab
-				// holds the server's two; the categories' info on the categories' tab (bronze, silver, gold).
+				// The rewards' info opens it on the rewards' tab (a row for the first place's, one for the second and
+				// third places'), whose hall of fame tab holds the server's two; the categories' info on the categories'
+				// tab (bronze, silver, gold).
 				Tap("btnRewardsInfo", 10f);
 				ranking = GameObject.Find("ArenaRankingPopup(Clone)").transform;
-				Assert.Equal(1, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
+				Assert.Equal(2, ranking.Find("Container/PanelTab1/rewards/Container/holder/grid").childCount);
 				EngineHost.Tap(ranking.Find("Container/Tab2").gameObject);
 				EngineHost.Run(3f);
 				// The tabs are one group: the rewards' goes off as the hall of fame's goes on.
