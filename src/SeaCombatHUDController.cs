@@ -41,7 +41,7 @@ public class SeaCombatHUDController : UpdateableActor, IHUDController {
 	private bool Paused;
 	/// <summary>
 	/// Deploy panels start out counted as hidden, so the first ShowDeployingHUD plays them in; the
-	/// fighting panel starts counted as shown.
+	/// fighting panel is counted as hidden once the tweens are created and start hiding it.
 	/// </summary>
 	private bool deployHidden = true;
 	
@@ -172,6 +172,7 @@ public class SeaCombatHUDController : UpdateableActor, IHUDController {
 			bottomCenterTween = TweenPosition.Begin(bottomCenterAnchor, TWEEN_DURATION, HIDE_DISTANCE * Vector3.down + bottomCenterAnchor.transform.localPosition);
 			bottomRightTween = TweenPosition.Begin(bottomRightAnchor, TWEEN_DURATION, HIDE_DISTANCE * Vector3.right + bottomRightAnchor.transform.localPosition);
 			bottomLeftFightingTween = TweenPosition.Begin(bottomLeftFightingAnchor, TWEEN_DURATION, HIDE_DISTANCE * Vector3.left + bottomLeftFightingAnchor.transform.localPosition);
+			fightingHidden = true;
 		
 			tweensCreated = true;
 		}
