@@ -147,6 +147,7 @@ public class SeaCombatManager : UpdateableActor
         // Reset both flags so FinishMission can report once for this combat.
         this.isCombating = false ;
         MissionAlreadyFinished = false;
+        userArmy = null;
         ships = new List<BaseShipController>();
         StartCoroutine(StartingCombat());
     }
@@ -441,6 +442,10 @@ public class SeaCombatManager : UpdateableActor
     protected override void Removing()
     {
         base.Removing();
+        if (applicationManager != null)
+        {
+            applicationManager.applicationResumed -= this.OnApplicationResumed;
+        }
         CleanUp();
     }
 
@@ -605,7 +610,7 @@ public class SeaCombatManager : UpdateableActor
             () =>
             {
                 ResumeGame();
-                FinishMission(false);
+                if (userArmy != null) FinishMission(false);
                 ReturnToMap();
             },
             () => { ResumeGame(); });
