@@ -90,8 +90,8 @@ public class SidebarCollect : Popup
 
         widget.rightAnchor.relative                                 = 1f;
         widget.leftAnchor.relative                                  = 1f;
-        widget.topAnchor.relative                                   = 0f;
-        widget.bottomAnchor.relative                                = 1f;
+        widget.topAnchor.relative                                   = 1f;
+        widget.bottomAnchor.relative                                = 0f;
 
         // With both horizontal anchors relative to the right edge (1f), the widget spans from 732
         // units left of the right edge up to the edge itself.
