@@ -138,10 +138,10 @@ public class SidebarPopup : GamePopup
         widget.rightAnchor.absolute                                 = 158;
         widget.leftAnchor.relative                                  = 0f;
         widget.leftAnchor.absolute                                  = -158;
-        widget.topAnchor.relative                                   = 0f;
-        widget.topAnchor.absolute                                   = 65;
-        widget.bottomAnchor.relative                                = 1f;
-        widget.bottomAnchor.absolute                                = -65;
+        widget.topAnchor.relative                                   = 1f;
+        widget.topAnchor.absolute                                   = -65;
+        widget.bottomAnchor.relative                                = 0f;
+        widget.bottomAnchor.absolute                                = 65;
 
         widget.ResetAnchors();
         widget.UpdateAnchors();
