@@ -56,7 +56,7 @@ public class SummonBallCardController : Actor
     }
 
     /// <summary>
-    /// The level argument is not used here; stars are only built by CreateLevelStars.
+    /// The level argument is passed to CreateLevelStars, which builds the stars.
     /// </summary>
     public void SetData(int unitCode, int cardIdx, int level)
     {
@@ -70,6 +70,7 @@ public class SummonBallCardController : Actor
         // Rarity is read once here and later picks the flip effect prefab, so SetData must run
         // before the card can be flipped.
         rarity = itemFacade.GetRarityCategory(unitCode);
+        CreateLevelStars(level, rarity);
     }
 
     /// <summary>

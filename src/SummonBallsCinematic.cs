@@ -139,7 +139,7 @@ public class SummonBallsCinematic : BaseCinematic
         SummonBallCardController cardController = card.GetComponent<SummonBallCardController>();
         cardController.OnPress = OnCardPress;
 
-        // The view level is passed to the card, which does not use it in SetData.
+        // The view level is passed to the card, which shows one star per level.
         var level = UnitFacade.GetUnitViewLevel(unitCode);
         cardController.SetData(unitCode, idx, level);
         cardsControllers.Add(cardController);
