@@ -351,7 +351,8 @@ public class TownInteractionStrategy : InteractionStrategy
 
     public void FocusAndShowContext()
     {
-        // Camera physics stays off until OnContextMenuClosed sets IsKinematic back to false.
+        // Camera physics stays off until OnContextMenuClosed, or ShowContextMenu when it shows no
+        // menu, sets IsKinematic back to false.
         CameraControllerProxy.Instance.IsKinematic = true;
 
         Focus(
@@ -608,6 +609,7 @@ public class TownInteractionStrategy : InteractionStrategy
 		{
 			contextMenu.Remove();
 			contextMenu = null;
+			CameraControllerProxy.Instance.IsKinematic = false;
 			RestoreZoomFocusTask();
 			return;
 		}
