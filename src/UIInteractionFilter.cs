@@ -129,7 +129,7 @@ public class UIInteractionFilter : Actor {
         private Collider colliderBack;
 
         /// <summary>
-        /// Starts false whatever the colliders' state. It only tracks the last value set here.
+        /// Starts from the colliders' state. After that it tracks the last value set here.
         /// </summary>
         private bool enabled;
 
@@ -137,6 +137,7 @@ public class UIInteractionFilter : Actor {
             this.interactiveObj = interactiveObj;
             this.colliderFore = interactiveObj.foregroundWidget == null ? null : interactiveObj.foregroundWidget.gameObject.GetComponent<Collider> ();
             this.colliderBack = interactiveObj.backgroundWidget == null ? null : interactiveObj.backgroundWidget.gameObject.GetComponent<Collider> ();
+            this.enabled = (colliderFore != null && colliderFore.enabled) || (colliderBack != null && colliderBack.enabled);
         }
 
         public override bool Enabled {
@@ -203,6 +204,11 @@ public class UIInteractionFilter : Actor {
     private Dictionary<string, bool> lastValues = new Dictionary<string, bool> ();
 
     private bool isDisabled;
+
+    /// <summary>
+    /// The tap report made for each object, so a search repeated over it adds no second one.
+    /// </summary>
+    private Dictionary<GameObject, EventDelegate.Callback> tapCallbacks = new Dictionary<GameObject, EventDelegate.Callback> ();
 
     public string InteractionIdOrig { get; private set; }
 
@@ -484,8 +490,13 @@ public class UIInteractionFilter : Actor {
     /// args.
     /// </summary>
     private EventDelegate.Callback HandleButtonTap(GameObject obj) {
-        return delegate {
-            EventManager.Dispatch(obj, new TapButtonEventArgs(obj.name));
-        };
+        EventDelegate.Callback callback;
+        if(!tapCallbacks.TryGetValue(obj, out callback)) {
+            callback = delegate {
+                EventManager.Dispatch(obj, new TapButtonEventArgs(obj.name));
+            };
+            tapCallbacks.Add(obj, callback);
+        }
+        return callback;
     }
 }
