@@ -54,6 +54,8 @@ public class UnitPresentationCardView : GameCardView
 		charTexture = FrontFace.GetComponentByName<UITexture>("charTexture");
 		// Show, ActorView, PlayPortraitAnimation and Removing all use the portrait made here, so
 		// Refresh must run before them.
+		if (charPortrait != null)
+			charPortrait.Remove(true);
 		charPortrait = CreateViewPortrait(card.PortraitPrefab, card.PortraitAnimator, charTexture);
 	}
 
