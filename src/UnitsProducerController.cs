@@ -271,12 +271,13 @@ public class UnitsProducerController : BuildingController
 
     protected virtual int GetProductionRewardCount(int unitItemCode)
     {
-		// Assumes the press reward for this unit is a StockTradeValue; any other type gives null
-		// and then a null dereference.
+		// The press reward for this unit may be a StockTradeValue or a DepotTradeValue.
 		string resolvedState = ItemStates.GetState("Ready", unitItemCode.ToString());
 		var buildingDefinition = Facade.GetItemDefinitionById(this.Id);
-		var tradeValue = Facade.GetRewardByCode(buildingDefinition, resolvedState, "press", unitItemCode) as StockTradeValue;
-        return tradeValue.Quantity;
+		var tradeValue = Facade.GetRewardByCode(buildingDefinition, resolvedState, "press", unitItemCode);
+        if (tradeValue is DepotTradeValue)
+            return (tradeValue as DepotTradeValue).Quantity;
+        return (tradeValue as StockTradeValue).Quantity;
     }
 
     protected virtual Dictionary<string, object> GetProductionRewardReplaceObj()
