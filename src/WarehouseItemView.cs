@@ -38,7 +38,7 @@ public class WarehouseItemView : UpdateableActor
     private bool glow;
     private bool dirty;
     /// <summary>
-    /// Taken from the hierarchy in Fill; Updating uses it and assumes Fill has already run.
+    /// Taken from the hierarchy in Init, so that every cell, a locked one too, has it.
     /// </summary>
     private GameObject ArrowGO;
 
@@ -58,6 +58,7 @@ public class WarehouseItemView : UpdateableActor
     protected override void Init()
     {
         base.Init();
+        ArrowGO = UnityUtils.GetGameObjectByName(gameObject, "arrow");
     }
 
     protected virtual void Fill()
@@ -71,8 +72,6 @@ public class WarehouseItemView : UpdateableActor
             texture.material = new Material(texture.material);
             // Negative bias picks sharper mip levels for the small icon.
             texture.mainTexture.mipMapBias = -.5f;
-
-             ArrowGO = UnityUtils.GetGameObjectByName(gameObject, "arrow");
 
             UnityUtils.GetComponentByName<UISprite>(this.gameObject, "btnBuy/cost/costIcon").spriteName = this.Item.CostIconName;
 
