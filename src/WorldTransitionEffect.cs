@@ -152,14 +152,14 @@ public class WorldTransitionEffect : UpdateableActor {
     }
 
     /// <summary>
-    /// Keeps IsAnimating true while layer 0 stays in the named state. Showing and Closing poll it.
+    /// Keeps IsAnimating true until layer 0 has entered the named state and left it. Showing and Closing poll it.
     /// </summary>
     IEnumerator TestAnimationEnd(string animationName) {
         IsAnimating = true;
 
         AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
 
-        if (info.IsName(animationName)) {
+        if (!info.IsName(animationName)) {
             info = animator.GetCurrentAnimatorStateInfo(0);
 
             while (!info.IsName(animationName)) {
