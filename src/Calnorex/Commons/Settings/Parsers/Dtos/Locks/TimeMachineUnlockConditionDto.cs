@@ -7,10 +7,7 @@ namespace Calnorex.Commons.Settings.Parsers.Dtos.Locks
 	/// </summary>
 	public class TimeMachineUnlockConditionDto : IUnlockConditionDto
 	{
-        /// <summary>
-        /// The attribute is declared as long while the property holds an int.
-        /// </summary>
-        [XmlAttribute(AttributeName = "code", Type = typeof(long))]
+        [XmlAttribute(AttributeName = "code", Type = typeof(int))]
         public int Code { get; set; }
 
         [XmlAttribute(AttributeName = "isAwake", Type = typeof(bool))]
