@@ -362,7 +362,7 @@ namespace Calnorex.Game.Facades.Stocks
                     result.Add(mCost);
                 }
             }
-            if (missingQuantity != 0)
+            if (missingQuantity != 0 && quantityList.Count > 0)
             {
                 mCost = GetPakageItem(rewardList[quantityList[quantityList.Count - 1]], 1);
                 result.Add(mCost);
