@@ -119,6 +119,10 @@ namespace Calnorex.Game.Facades.Spells
                 {
                     var insufficientStorageResult = ((InsufficientStorageResult)risult);
                     CommandFacade.NotifyFullStorage(insufficientStorageResult.Storage);
+                    if (callback != null)
+                    {
+                        callback(risult.Success);
+                    }
                 }
                 else if (callback != null)
                 {
