@@ -2,7 +2,8 @@
 // state the code sets and let it run its course in game time; nothing is drawn. The clips are missing art, so the
 // animation events a state's clip raises are named in its prefab file (a line `child/path.events = State:
 // Function(text), Function(text); State: ...`); the Animator raises them in order, spread evenly over the state's
-// length, after each frame's Update.
+// length, after each frame's Update. The controller's transitions are named there too (a line `child/path.transitions =
+// parameter value: State; ...`): setting that integer parameter to that value plays that state.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace UnityEngine {
 	/// raises them (not a Unity member).</summary>
 	public class RuntimeAnimatorController : Object {
 		internal string events;
+		internal string transitions;
 	}
 
 	public struct AnimatorStateInfo {
@@ -43,6 +45,10 @@ namespace UnityEngine {
 		[SerializeField]
 		internal string events;
 
+		/// <summary>The controller's transitions on its integer parameters, as a prefab file names them: <c>parameter value: State; ...</c>.</summary>
+		[SerializeField]
+		internal string transitions;
+
 		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 		string state;
 		float stateStart;
@@ -54,11 +60,14 @@ namespace UnityEngine {
 		/// <summary>The controller holds the events of its clips: set on another Animator, it brings them along (a controller
 		/// loaded as art has none, and leaves the animator's own).</summary>
 		public RuntimeAnimatorController runtimeAnimatorController {
-			get { return controller ?? (controller = new RuntimeAnimatorController { events = events }); }
+			get { return controller ?? (controller = new RuntimeAnimatorController { events = events, transitions = transitions }); }
 			set {
 				controller = value;
 				if (value != null && value.events != null) {
 					events = value.events;
+				}
+				if (value != null && value.transitions != null) {
+					transitions = value.transitions;
 				}
 			}
 		}
@@ -135,8 +144,16 @@ namespace UnityEngine {
 			return Mathf.Clamp((int)((Time.time - stateStart) * speed / StateLength * (count + 1)), 0, count);
 		}
 
+		/// <summary>Sets the parameter; a transition that the controller takes on that value plays its state.</summary>
 		public void SetInteger(string name, int value) {
 			integers[name] = value;
+			foreach (string transition in (transitions ?? string.Empty).Split(';')) {
+				int colon = transition.IndexOf(':');
+				if (colon > 0 && transition.Substring(0, colon).Trim() == name + " " + value) {
+					Play(transition.Substring(colon + 1).Trim());
+					return;
+				}
+			}
 		}
 
 		public int GetInteger(string name) {
