@@ -49,6 +49,7 @@ public class QTEGrowingCircles : QTEMultiTap
         base.Restart();
 
         currentTaps = 1;
+        accuracySum = 0;
     }
 
     protected override void Tapped()
