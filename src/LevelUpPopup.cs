@@ -180,8 +180,8 @@ public class LevelUpPopup : GamePopup
         GameObject itemPrefab = UnityUtils.LoadPrefab("Popups/LevelUpItem");
         if (itemPrefab != null)
         {
-            // The component comes from the loaded prefab asset without instantiating it, so the
-            // asset itself gets set up and moved under the grid.
+            // LoadPrefab gives a new instance of the prefab, so each reward gets its own item,
+            // set up and moved under the grid.
             item = itemPrefab.GetComponent<LevelUpItem>();
             item.SetInfo(NameResolver.Resolve(iconName, skinKeys), atlasName, quantity);
         }

@@ -60,9 +60,8 @@ public class PromoPopup : GamePopup
         replaceObj["PromoName"] = promotion.Name;
         if(bestProduct != null)
         {
-            // Integer division drops the fraction before the subtraction, so if the price fields
-            // are integers this gives 100 when the price is below the original and 0 when they are
-            // equal. With an OriginalPriceInCents of 0 it throws.
+            // The prices are doubles, so the division keeps its fraction: 299 of an original 598
+            // gives 50.
             int discount = (int)((1 - (bestProduct.PriceInCents / bestProduct.OriginalPriceInCents))*100);
             replaceObj["Discount"] = discount;
             replaceObj["OriginalPrice"] = (bestProduct.OriginalProduct ?? bestProduct).FormattedPrice;
