@@ -6,6 +6,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Models.Stats;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
+using Calnorex.Commons.World;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Maps;
 using Calnorex.Game.Facades.Ships;
@@ -171,6 +172,27 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal(10, rows.childCount);
 			Assert.Equal(0f, rows.GetChild(0).Find("bar/bar").GetComponent<UISprite>().fillAmount);
 			Assert.Equal("Camps 0/2", rows.GetChild(9).Find("name").GetComponent<UILabel>().text + " " + rows.GetChild(9).Find("count").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
+		public void TheWorldTransitionCoversTheSwitchUntilItsInEndsAndGoesAfterItsOut()
+		{
+			WorldSwitcher switcher = Context.Instance.GetObject<WorldSwitcher>("worldSwitcher");
+			EngineHost.Tap(GameObject.Find("btnMap"));
+			EngineHost.Run(0.5f);
+			// Its "in" still plays: the town is not switched off under it yet.
+			Assert.NotNull(GameObject.Find("CharsTransition(Clone)"));
+			Assert.False(switcher.TransitionIn);
+			for (int frames = 0; switcher.Status != WorldSwitcherStatus.IN_WORLD && frames < 3000; frames++)
+			{
+				EngineHost.Frame();
+			}
+			Assert.Equal("Map", World);
+			// In the map, its "out" plays before it goes.
+			EngineHost.Run(0.5f);
+			Assert.NotNull(GameObject.Find("CharsTransition(Clone)"));
+			EngineHost.Run(2f);
+			Assert.Null(GameObject.Find("CharsTransition(Clone)"));
 		}
 
 		[Fact]
