@@ -53,8 +53,8 @@ public class ColiseumController : BuildingController
 			
 			basicTooltip.ShowIcon(false);
 				
-			StartCoroutine(EvalFingerInput());
-			StartCoroutine(WaitToCloseTooltip());
+			StartCoroutine("EvalFingerInput");
+			StartCoroutine("WaitToCloseTooltip");
 		}
 		
 	}
@@ -112,8 +112,9 @@ public class ColiseumController : BuildingController
 		CancelTooltipTask();
 		
 		// Stops whichever of the two closing coroutines did not fire, so EndTooltip runs once per
-		// tooltip.
-		StopAllCoroutines();
+		// tooltip; WaitAndTransform keeps running.
+		StopCoroutine("EvalFingerInput");
+		StopCoroutine("WaitToCloseTooltip");
 		
 		RestoreZoom();
 	}
