@@ -68,6 +68,27 @@ namespace AssemblyCSharp.Tests.Meta
 		}
 
 		/// <summary>
+		/// The town's sidebar stands on the screen's left edge over its height, 65 short of the top
+		/// and of the bottom; the collect sidebar on its right edge over the whole height.
+		/// </summary>
+		[Fact]
+		public void TheTownsSidebarsStandUprightOverTheScreensHeight()
+		{
+			StartTown();
+			var hud = (TownHUDController)Context.Instance.GetObject<WorldSwitcher>("worldSwitcher").CurrentHud;
+			hud.ShowSidebarPopup();
+			EngineHost.Run(2f);
+			Assert.Equal(720 - 2 * 65, popups.Current.transform.Find("Anchor").GetComponent<UIWidget>().height);
+			((SidebarPopup)popups.Current).ClickClose();
+			EngineHost.Run(2f);
+
+			hud.ShowCollectSidebarPopup();
+			EngineHost.Run(2f);
+			Assert.IsType<SidebarCollect>(popups.Current);
+			Assert.Equal(720, popups.Current.transform.Find("Anchor").GetComponent<UIWidget>().height);
+		}
+
+		/// <summary>
 		/// The sidebar's daily reward shows each day's reward; today's, the first day's, is
 		/// collected there.
 		/// </summary>
