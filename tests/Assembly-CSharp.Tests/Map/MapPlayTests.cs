@@ -384,6 +384,26 @@ namespace AssemblyCSharp.Tests.Map
 		}
 
 		[Fact]
+		public void ASeaFightLeftDuringItsCameraIntroEndsNoMission()
+		{
+			// The back button tapped as the camera still sails to the ships, before the fight starts.
+			TapFlag("seaRoute201/mission20001");
+			EngineHost.Tap(GameObject.Find("UI Root/popups3DPanel/slot0/Mission2DPopup(Clone)/FrontFace/btn"));
+			float end = Time.time + 60f;
+			while ((World != "SeaCombat" || UnityEngine.Object.FindObjectOfType<SeaCombatManager>().userShip == null) && Time.time < end)
+			{
+				EngineHost.Run(0.1f);
+			}
+			Tap("UI Root/hudPanel/SeaCombatHUD(Clone)/bottomLeftAnchor/btnBack", 0.5f);
+			Tap("btnAccept", 20f);
+
+			// The fight was never started: back on the map, no finish is sent for it and no error told.
+			Assert.Equal("Map", World);
+			Assert.Equal("Enemy", Context.Instance.GetObject<MapFacade>("mapFacade").GetMissionState(MapTest.ShipMission));
+			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
+		}
+
+		[Fact]
 		public void TheShipIsEquippedAtTheDockForCoins()
 		{
 			Tap("ItemsRoot/Dock/Dock(Clone)/MainCollider");
