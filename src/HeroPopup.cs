@@ -157,7 +157,7 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 	{
 		get
 		{
-			return bmh;
+			return replaceObjs;
 		}
 	}
 

@@ -54,7 +54,7 @@ public class Popup : UpdateableActor
 
 	protected GameObject blockerHolder;
 
-	protected Dictionary<string, object> bmh = new Dictionary<string, object>();
+	protected Dictionary<string, object> replaceObjs = new Dictionary<string, object>();
 	
 	private string localizationKey;
 	
@@ -212,11 +212,11 @@ public class Popup : UpdateableActor
 	/// that same instance.
 	/// </summary>
 	public void SetReplaceObj(Dictionary<string, object> replaceObj){
-		bmh = replaceObj;
+		replaceObjs = replaceObj;
 	}
 
 	public void SetReplaceValue(string key, object replaceValue){
-		bmh [key] = replaceValue;
+		replaceObjs [key] = replaceValue;
 	}
 	
 	/// <summary>
@@ -224,7 +224,7 @@ public class Popup : UpdateableActor
 	/// </summary>
 	public void SetReplaceValues(Dictionary<string, object> values){
 		foreach (var item in values) {
-			bmh[item.Key] = item.Value;	
+			replaceObjs[item.Key] = item.Value;	
 		}
 	}
 	
@@ -233,7 +233,7 @@ public class Popup : UpdateableActor
 	}
 	
 	protected void RefreshLocalization(){
-		RefreshLocalization (bmh);
+		RefreshLocalization (replaceObjs);
 	}
 
 	protected void RefreshLocalization(Dictionary<string, object> replaceObjt){

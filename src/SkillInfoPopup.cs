@@ -27,7 +27,7 @@ public class SkillInfoPopup : GamePopup {
 				CombatUtils.UpdateSkillIcon(SkillIcon, ElementIcon, attack);
 				SetReplaceValue("sourceName", sourceView.Name);
 				SetReplaceValue("skillName", attack.View.Special);
-				bmh.Add("skillType", "ActiveSkill");
+				replaceObjs.Add("skillType", "ActiveSkill");
 				this.RefreshLocalization();
 		}
 

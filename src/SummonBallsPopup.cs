@@ -37,7 +37,7 @@ public class SummonBallsPopup : GamePopup, IHUDCurrencyDisplayer {
 
 		public Dictionary<string, object> ReplaceObjs {
 				get {
-						return bmh;
+						return replaceObjs;
 				}
 		}
 
@@ -53,8 +53,8 @@ public class SummonBallsPopup : GamePopup, IHUDCurrencyDisplayer {
 				base.Updating();
 				if (this.ballsInfo != null) {
 						if (this.timer > 0) {
-								bmh["remainingTime"] = DateTimeHelper.Format(this.timer, i18n);
-								localeFiller.Refresh(bmh);
+								replaceObjs["remainingTime"] = DateTimeHelper.Format(this.timer, i18n);
+								localeFiller.Refresh(replaceObjs);
 								this.timer -= UnityEngine.Time.deltaTime;
 						} else {
 								this.Close();
