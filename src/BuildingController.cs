@@ -47,7 +47,7 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
     protected TaskStatus readyIcon;
     protected bool transforming;
     private TaskStatus selectedParticleStatus;
-    protected TaskManager bnd;
+    protected TaskManager taskManager;
 
     private static Dictionary<string, string> particlesMap = null;
     TaskStatus status;
@@ -223,7 +223,7 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
             // Passes back the materials saved by the highlight task in status so the original look
             // can be restored.
             parameters.AddParameter(status.Parameters.GetParameter("materials"));
-            bnd.Execute(new Unhighlight(parameters), worldSwitcher.CurrentWorldId);
+            taskManager.Execute(new Unhighlight(parameters), worldSwitcher.CurrentWorldId);
         }
     }
 
@@ -247,7 +247,7 @@ public class BuildingController : FortressItemController, IScreenTargetable, IWo
     {
         base.Init();
 
-        bnd = Context.Instance.GetObject<TaskManager>("taskManager");
+        taskManager = Context.Instance.GetObject<TaskManager>("taskManager");
 
         // A positive transformedCode means the building was just transformed, so the upgraded
         // animation plays when it appears.

@@ -250,7 +250,7 @@ public class ChestController : BuildingController
             
            string nameKey = GetSpriteIconName();
             
-            redyIconStatus = bnd.Execute(new GameLevitateIconTask(nameKey, string.Empty, viewController.GetAnchor("product"), 0, (IInteractive)InteractionStrategy), worldSwitcher.CurrentWorldId);
+            redyIconStatus = taskManager.Execute(new GameLevitateIconTask(nameKey, string.Empty, viewController.GetAnchor("product"), 0, (IInteractive)InteractionStrategy), worldSwitcher.CurrentWorldId);
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ public class ColiseumController : BuildingController
 		{
 			ITask t = GetInfoTask();
 			
-			tooltipTask = bnd.Execute(t, string.Empty);
+			tooltipTask = taskManager.Execute(t, string.Empty);
 			
 			// Relies on GameMapTooltipTask being a LevitateIconTask; the cast throws otherwise.
 			LevitateIconTask tooltip = (LevitateIconTask) t;

@@ -120,7 +120,7 @@ public class LockedUnderworldGateController : BuildingController
 		{
 			ITask t = GetInfoTask();
 			
-			tooltipTask = bnd.Execute(t, string.Empty);
+			tooltipTask = taskManager.Execute(t, string.Empty);
 			
 			LevitateIconTask tooltip = (LevitateIconTask) t;
 			
