@@ -15,7 +15,7 @@ namespace Calnorex.Game.Tasks.Characters
 	/// </summary>
 	public class TransitingTilePathSubTask : AbstractSubTask
 	{
-		protected List<TilePosition> bfg;
+		protected List<TilePosition> tilePath;
 
 		protected Transform target;
 
@@ -31,7 +31,7 @@ namespace Calnorex.Game.Tasks.Characters
 		public override IEnumerator Update()
 		{
 			Setup();
-			foreach (var tilePosition in bfg)
+			foreach (var tilePosition in tilePath)
 			{
 				var updater = ProcessStep(tilePosition);
 				while(updater.MoveNext())
@@ -55,7 +55,7 @@ namespace Calnorex.Game.Tasks.Characters
 			movementTask = new MoveToPositionSubTask();
 			if (HasParameters)
 			{
-				bfg = GetParameterValue<List<TilePosition>>("path");
+				tilePath = GetParameterValue<List<TilePosition>>("path");
 				target = GetParameterValue<Transform>("target");
 				speed = GetParameterValue<float>("speed");
 			}
