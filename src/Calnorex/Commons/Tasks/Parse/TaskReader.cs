@@ -375,11 +375,11 @@ namespace Calnorex.Commons.Tasks.Parse
             }
             while (tokenizer.LastToken.Type != TaskTokenType.CloseBrace);
 
-            SubTaskGroupDefinition grh = new SubTaskGroupDefinition(GetGroupType(typeName), children);
-            grh.ConditionalParamName = condParamName;
-            grh.ConditionalNegated = negated;
+            SubTaskGroupDefinition group = new SubTaskGroupDefinition(GetGroupType(typeName), children);
+            group.ConditionalParamName = condParamName;
+            group.ConditionalNegated = negated;
 
-            return grh;
+            return group;
         }
 
         /// <summary>
