@@ -63,7 +63,6 @@ using Calnorex.Game.Settings.Combat;
 using Calnorex.Game.Settings.Units;
 using Calnorex.Game.Tutorial.Combat;
 using Calnorex.Game.UI.Parts.Cards;
-using Bag_1 = Calnorex.Commons.Utils.Collections.Bag<int>;
 
 
 public class CombatManager : Actor
@@ -121,8 +120,8 @@ public class CombatManager : Actor
     //Counters
     private int roundsCounter = 0;
 
-    private Bag_1 availableArmy;
-    private Bag_1 availableSpells;
+    private Bag<int> availableArmy;
+    private Bag<int> availableSpells;
 
     //State
     private CombatState state;
@@ -143,7 +142,7 @@ public class CombatManager : Actor
     private Spell castingSpell = null;
 
     private bool usedProtectionAmulet = false;
-    private Bag_1 usedSpells;
+    private Bag<int> usedSpells;
 
     private List<int> collectedRewardsIds;
     private List<int> collectedShogunXPIds;
@@ -828,7 +827,7 @@ public class CombatManager : Actor
         turnsCounter = 0;
 
         usedProtectionAmulet = false;
-        usedSpells = new Bag_1();
+        usedSpells = new Bag<int>();
 
         collectedRewardsIds = new List<int>();
         collectedShogunXPIds = new List<int>();
