@@ -36,90 +36,90 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Locks
 			}
 			if (dto.GoalUnlockConditions != null)
 			{
-				GoalUnlockConditionMapper conditionMapper2 = MapperFactory.Get<GoalUnlockConditionMapper>();
-				foreach (GoalUnlockConditionDto unlockCondition2 in dto.GoalUnlockConditions)
+				GoalUnlockConditionMapper conditionMapper = MapperFactory.Get<GoalUnlockConditionMapper>();
+				foreach (GoalUnlockConditionDto unlockCondition in dto.GoalUnlockConditions)
 				{
-					yield return conditionMapper2.Map(unlockCondition2);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.StatsUnlockConditions != null)
 			{
-				UserStatsUnlockConditionMapper conditionMapper3 = MapperFactory.Get<UserStatsUnlockConditionMapper>();
-				foreach (UserStatsUnlockConditionDto unlockCondition3 in dto.StatsUnlockConditions)
+				UserStatsUnlockConditionMapper conditionMapper = MapperFactory.Get<UserStatsUnlockConditionMapper>();
+				foreach (UserStatsUnlockConditionDto unlockCondition in dto.StatsUnlockConditions)
 				{
-					yield return conditionMapper3.Map(unlockCondition3);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.DateUnlockConditions != null)
 			{
-				DateUnlockConditionMapper conditionMapper4 = MapperFactory.Get<DateUnlockConditionMapper>();
-				foreach (DateUnlockConditionDto unlockCondition4 in dto.DateUnlockConditions)
+				DateUnlockConditionMapper conditionMapper = MapperFactory.Get<DateUnlockConditionMapper>();
+				foreach (DateUnlockConditionDto unlockCondition in dto.DateUnlockConditions)
 				{
-					yield return conditionMapper4.Map(unlockCondition4);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.PlacedItemUnlockConditions != null)
 			{
-				PlacedItemUnlockConditionMapper conditionMapper5 = MapperFactory.Get<PlacedItemUnlockConditionMapper>();
-				foreach (PlacedItemUnlockConditionDto unlockCondition5 in dto.PlacedItemUnlockConditions)
+				PlacedItemUnlockConditionMapper conditionMapper = MapperFactory.Get<PlacedItemUnlockConditionMapper>();
+				foreach (PlacedItemUnlockConditionDto unlockCondition in dto.PlacedItemUnlockConditions)
 				{
-					yield return conditionMapper5.Map(unlockCondition5);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.RackedItemUnlockConditions != null)
 			{
-				RackedItemUnlockConditionMapper conditionMapper6 = MapperFactory.Get<RackedItemUnlockConditionMapper>();
-				foreach (RackedItemUnlockConditionDto unlockCondition6 in dto.RackedItemUnlockConditions)
+				RackedItemUnlockConditionMapper conditionMapper = MapperFactory.Get<RackedItemUnlockConditionMapper>();
+				foreach (RackedItemUnlockConditionDto unlockCondition in dto.RackedItemUnlockConditions)
 				{
-					yield return conditionMapper6.Map(unlockCondition6);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.StockedItemUnlockConditions != null)
 			{
-				StockedItemUnlockConditionMapper conditionMapper7 = MapperFactory.Get<StockedItemUnlockConditionMapper>();
-				foreach (StockedItemUnlockConditionDto unlockCondition7 in dto.StockedItemUnlockConditions)
+				StockedItemUnlockConditionMapper conditionMapper = MapperFactory.Get<StockedItemUnlockConditionMapper>();
+				foreach (StockedItemUnlockConditionDto unlockCondition in dto.StockedItemUnlockConditions)
 				{
-					yield return conditionMapper7.Map(unlockCondition7);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.StockCapacityUnlockConditions != null)
 			{
-				StockCapacityUnlockConditionMapper conditionMapper8 = MapperFactory.Get<StockCapacityUnlockConditionMapper>();
-				foreach (StockCapacityUnlockConditionDto unlockCondition8 in dto.StockCapacityUnlockConditions)
+				StockCapacityUnlockConditionMapper conditionMapper = MapperFactory.Get<StockCapacityUnlockConditionMapper>();
+				foreach (StockCapacityUnlockConditionDto unlockCondition in dto.StockCapacityUnlockConditions)
 				{
-					yield return conditionMapper8.Map(unlockCondition8);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.CounterUnlockConditions != null)
 			{
-				CounterUnlockConditionMapper conditionMapper9 = MapperFactory.Get<CounterUnlockConditionMapper>();
-				foreach (CounterUnlockConditionDto unlockCondition9 in dto.CounterUnlockConditions)
+				CounterUnlockConditionMapper conditionMapper = MapperFactory.Get<CounterUnlockConditionMapper>();
+				foreach (CounterUnlockConditionDto unlockCondition in dto.CounterUnlockConditions)
 				{
-					yield return conditionMapper9.Map(unlockCondition9);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.StateUnlockConditions != null)
 			{
-				StateUnlockConditionMapper conditionMapper10 = MapperFactory.Get<StateUnlockConditionMapper>();
-				foreach (StateUnlockConditionDto unlockCondition10 in dto.StateUnlockConditions)
+				StateUnlockConditionMapper conditionMapper = MapperFactory.Get<StateUnlockConditionMapper>();
+				foreach (StateUnlockConditionDto unlockCondition in dto.StateUnlockConditions)
 				{
-					yield return conditionMapper10.Map(unlockCondition10);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.StateCounterUnlockConditions != null)
 			{
-				StateCounterUnlockConditionMapper conditionMapper11 = MapperFactory.Get<StateCounterUnlockConditionMapper>();
-				foreach (StateCounterUnlockConditionDto unlockCondition11 in dto.StateCounterUnlockConditions)
+				StateCounterUnlockConditionMapper conditionMapper = MapperFactory.Get<StateCounterUnlockConditionMapper>();
+				foreach (StateCounterUnlockConditionDto unlockCondition in dto.StateCounterUnlockConditions)
 				{
-					yield return conditionMapper11.Map(unlockCondition11);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.TimeMachineUnlockConditions != null)
 			{
-				TimeMachineUnlockConditionMapper conditionMapper12 = MapperFactory.Get<TimeMachineUnlockConditionMapper>();
-				foreach (TimeMachineUnlockConditionDto unlockCondition12 in dto.TimeMachineUnlockConditions)
+				TimeMachineUnlockConditionMapper conditionMapper = MapperFactory.Get<TimeMachineUnlockConditionMapper>();
+				foreach (TimeMachineUnlockConditionDto unlockCondition in dto.TimeMachineUnlockConditions)
 				{
-					yield return conditionMapper12.Map(unlockCondition12);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			// Nested records go through their own mapper. Any recursion into further
@@ -127,68 +127,68 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Locks
 			// enumeration.
 			if (dto.NestedUnlockConditions != null)
 			{
-				NestedUnlockConditionMapper conditionMapper13 = MapperFactory.Get<NestedUnlockConditionMapper>();
-				foreach (NestedUnlockConditionDto unlockCondition13 in dto.NestedUnlockConditions)
+				NestedUnlockConditionMapper conditionMapper = MapperFactory.Get<NestedUnlockConditionMapper>();
+				foreach (NestedUnlockConditionDto unlockCondition in dto.NestedUnlockConditions)
 				{
-					yield return conditionMapper13.Map(unlockCondition13);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.DepotCapacityUnlockConditions != null)
 			{
-				DepotCapacityUnlockConditionMapper conditionMapper14 = MapperFactory.Get<DepotCapacityUnlockConditionMapper>();
-				foreach (DepotCapacityUnlockConditionDto unlockCondition14 in dto.DepotCapacityUnlockConditions)
+				DepotCapacityUnlockConditionMapper conditionMapper = MapperFactory.Get<DepotCapacityUnlockConditionMapper>();
+				foreach (DepotCapacityUnlockConditionDto unlockCondition in dto.DepotCapacityUnlockConditions)
 				{
-					yield return conditionMapper14.Map(unlockCondition14);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.EnvironmentUnlockConditions != null)
 			{
-				EnvironmentUnlockConditionMapper conditionMapper15 = MapperFactory.Get<EnvironmentUnlockConditionMapper>();
-				foreach (EnvironmentUnlockConditionDto unlockCondition15 in dto.EnvironmentUnlockConditions)
+				EnvironmentUnlockConditionMapper conditionMapper = MapperFactory.Get<EnvironmentUnlockConditionMapper>();
+				foreach (EnvironmentUnlockConditionDto unlockCondition in dto.EnvironmentUnlockConditions)
 				{
-					yield return conditionMapper15.Map(unlockCondition15);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			// Each kind is mapped independently. Combining the yielded conditions is left to
 			// whatever consumes this sequence.
 			if (dto.EarlyUnlockConditions != null)
 			{
-				EarlyUnlockConditionMapper conditionMapper16 = MapperFactory.Get<EarlyUnlockConditionMapper>();
-				foreach (EarlyUnlockConditionDto unlockCondition16 in dto.EarlyUnlockConditions)
+				EarlyUnlockConditionMapper conditionMapper = MapperFactory.Get<EarlyUnlockConditionMapper>();
+				foreach (EarlyUnlockConditionDto unlockCondition in dto.EarlyUnlockConditions)
 				{
-					yield return conditionMapper16.Map(unlockCondition16);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.SwitchUnlockConditions != null)
 			{
-				SwitchUnlockConditionMapper conditionMapper17 = MapperFactory.Get<SwitchUnlockConditionMapper>();
-				foreach (SwitchUnlockConditionDto unlockCondition17 in dto.SwitchUnlockConditions)
+				SwitchUnlockConditionMapper conditionMapper = MapperFactory.Get<SwitchUnlockConditionMapper>();
+				foreach (SwitchUnlockConditionDto unlockCondition in dto.SwitchUnlockConditions)
 				{
-					yield return conditionMapper17.Map(unlockCondition17);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.FunctionUnlockConditions != null)
 			{
-				FunctionUnlockConditionMapper conditionMapper18 = MapperFactory.Get<FunctionUnlockConditionMapper>();
-				foreach (FunctionUnlockConditionDto unlockCondition18 in dto.FunctionUnlockConditions)
+				FunctionUnlockConditionMapper conditionMapper = MapperFactory.Get<FunctionUnlockConditionMapper>();
+				foreach (FunctionUnlockConditionDto unlockCondition in dto.FunctionUnlockConditions)
 				{
-					yield return conditionMapper18.Map(unlockCondition18);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.UserControlGroupUnlockConditions != null)
 			{
-				UserControlGroupUnlockConditionMapper conditionMapper19 = MapperFactory.Get<UserControlGroupUnlockConditionMapper>();
-				foreach (UserControlGroupUnlockConditionDto unlockCondition19 in dto.UserControlGroupUnlockConditions)
+				UserControlGroupUnlockConditionMapper conditionMapper = MapperFactory.Get<UserControlGroupUnlockConditionMapper>();
+				foreach (UserControlGroupUnlockConditionDto unlockCondition in dto.UserControlGroupUnlockConditions)
 				{
-					yield return conditionMapper19.Map(unlockCondition19);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.OwnedUnlockConditions != null)
 			{
-				OwnedUnlockConditionMapper conditionMapper20 = MapperFactory.Get<OwnedUnlockConditionMapper>();
-				foreach (OwnedUnlockConditionDto unlockCondition20 in dto.OwnedUnlockConditions)
+				OwnedUnlockConditionMapper conditionMapper = MapperFactory.Get<OwnedUnlockConditionMapper>();
+				foreach (OwnedUnlockConditionDto unlockCondition in dto.OwnedUnlockConditions)
 				{
-					yield return conditionMapper20.Map(unlockCondition20);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			// From here on, the blocks handle game-specific kinds such as world, event, popup and
@@ -204,58 +204,58 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Locks
 			}
 			if (dto.BasicEventUnlockConditions != null)
 			{
-				BasicEventUnlockConditionMapper mapper2 = MapperFactory.Get<BasicEventUnlockConditionMapper>();
-				foreach (BasicEventUnlockConditionDto condition2 in dto.BasicEventUnlockConditions)
+				BasicEventUnlockConditionMapper mapper = MapperFactory.Get<BasicEventUnlockConditionMapper>();
+				foreach (BasicEventUnlockConditionDto condition in dto.BasicEventUnlockConditions)
 				{
-					yield return mapper2.Map(condition2);
+					yield return mapper.Map(condition);
 				}
 			}
 			if (dto.NoPopupsUnlockConditions != null)
 			{
-				NoPopupsUnlockConditionMapper mapper3 = MapperFactory.Get<NoPopupsUnlockConditionMapper>();
-				foreach (NoPopupsUnlockConditionDto condition3 in dto.NoPopupsUnlockConditions)
+				NoPopupsUnlockConditionMapper mapper = MapperFactory.Get<NoPopupsUnlockConditionMapper>();
+				foreach (NoPopupsUnlockConditionDto condition in dto.NoPopupsUnlockConditions)
 				{
-					yield return mapper3.Map(condition3);
+					yield return mapper.Map(condition);
 				}
 			}
 			if (dto.EmptyDefenseUnlockConditions != null)
 			{
-				EmptyDefenseUnlockConditionMapper mapper4 = MapperFactory.Get<EmptyDefenseUnlockConditionMapper>();
-				foreach (EmptyDefenseUnlockConditionDto condition4 in dto.EmptyDefenseUnlockConditions)
+				EmptyDefenseUnlockConditionMapper mapper = MapperFactory.Get<EmptyDefenseUnlockConditionMapper>();
+				foreach (EmptyDefenseUnlockConditionDto condition in dto.EmptyDefenseUnlockConditions)
 				{
-					yield return mapper4.Map(condition4);
+					yield return mapper.Map(condition);
 				}
 			}
 			if (dto.DuplicateDefenseUnlockConditions != null)
 			{
-				DuplicateDefenseUnlockConditionMapper mapper5 = MapperFactory.Get<DuplicateDefenseUnlockConditionMapper>();
-				foreach (DuplicateDefenseUnlockConditionDto condition5 in dto.DuplicateDefenseUnlockConditions)
+				DuplicateDefenseUnlockConditionMapper mapper = MapperFactory.Get<DuplicateDefenseUnlockConditionMapper>();
+				foreach (DuplicateDefenseUnlockConditionDto condition in dto.DuplicateDefenseUnlockConditions)
 				{
-					yield return mapper5.Map(condition5);
+					yield return mapper.Map(condition);
 				}
 			}
 			if (dto.LocalDateUnlockConditions != null)
 			{
-				LocalDateUnlockConditionMapper conditionMapper21 = MapperFactory.Get<LocalDateUnlockConditionMapper>();
-				foreach (LocalDateUnlockConditionDto unlockCondition21 in dto.LocalDateUnlockConditions)
+				LocalDateUnlockConditionMapper conditionMapper = MapperFactory.Get<LocalDateUnlockConditionMapper>();
+				foreach (LocalDateUnlockConditionDto unlockCondition in dto.LocalDateUnlockConditions)
 				{
-					yield return conditionMapper21.Map(unlockCondition21);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.FlagUnlockConditions != null)
 			{
-				FlagUnlockConditionMapper conditionMapper22 = MapperFactory.Get<FlagUnlockConditionMapper>();
-				foreach (FlagUnlockConditionDto unlockCondition22 in dto.FlagUnlockConditions)
+				FlagUnlockConditionMapper conditionMapper = MapperFactory.Get<FlagUnlockConditionMapper>();
+				foreach (FlagUnlockConditionDto unlockCondition in dto.FlagUnlockConditions)
 				{
-					yield return conditionMapper22.Map(unlockCondition22);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.LocalDateUnlockConditions != null)
 			{
-				LocalDateUnlockConditionMapper conditionMapper23 = MapperFactory.Get<LocalDateUnlockConditionMapper>();
-				foreach (LocalDateUnlockConditionDto unlockCondition23 in dto.LocalDateUnlockConditions)
+				LocalDateUnlockConditionMapper conditionMapper = MapperFactory.Get<LocalDateUnlockConditionMapper>();
+				foreach (LocalDateUnlockConditionDto unlockCondition in dto.LocalDateUnlockConditions)
 				{
-					yield return conditionMapper23.Map(unlockCondition23);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			// Device and user-preference conditions are mapped here in the same way as the others.
@@ -263,18 +263,18 @@ namespace Calnorex.Game.Settings.Parsers.Mappers.Locks
 			// during mapping.
 			if (dto.DeviceUnlockConditions != null)
 			{
-				DeviceUnlockConditionMapper conditionMapper24 = MapperFactory.Get<DeviceUnlockConditionMapper>();
-				foreach (DeviceUnlockConditionDto unlockCondition24 in dto.DeviceUnlockConditions)
+				DeviceUnlockConditionMapper conditionMapper = MapperFactory.Get<DeviceUnlockConditionMapper>();
+				foreach (DeviceUnlockConditionDto unlockCondition in dto.DeviceUnlockConditions)
 				{
-					yield return conditionMapper24.Map(unlockCondition24);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 			if (dto.UserPrefsUnlockConditions != null)
 			{
-				UserPrefsUnlockConditionMapper conditionMapper25 = MapperFactory.Get<UserPrefsUnlockConditionMapper>();
-				foreach (UserPrefsUnlockConditionDto unlockCondition25 in dto.UserPrefsUnlockConditions)
+				UserPrefsUnlockConditionMapper conditionMapper = MapperFactory.Get<UserPrefsUnlockConditionMapper>();
+				foreach (UserPrefsUnlockConditionDto unlockCondition in dto.UserPrefsUnlockConditions)
 				{
-					yield return conditionMapper25.Map(unlockCondition25);
+					yield return conditionMapper.Map(unlockCondition);
 				}
 			}
 		}
