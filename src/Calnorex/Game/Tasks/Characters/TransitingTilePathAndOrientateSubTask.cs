@@ -31,25 +31,25 @@ namespace Calnorex.Game.Tasks.Characters
 			DevelopGrid.AddPath(path);
 			foreach (var tilePosition in path)
 			{
-				IEnumerator updater1;
-				IEnumerator updater2;
-				ProcessStep(tilePosition, out updater1, out updater2);
-				bool result = true;
-				bool result2 = true;
+				IEnumerator turningUpdater;
+				IEnumerator movingUpdater;
+				ProcessStep(tilePosition, out turningUpdater, out movingUpdater);
+				bool turning = true;
+				bool moving = true;
 				bool totalResult = true;
 				// Both enumerators step each frame until both finish; one that finished is not
 				// stepped again.
 				do
 				{
-					if (result)
+					if (turning)
 					{
-						result = updater1.MoveNext();
+						turning = turningUpdater.MoveNext();
 					}
-					if (result2)
+					if (moving)
 					{
-						result2 = updater2.MoveNext();
+						moving = movingUpdater.MoveNext();
 					}
-					totalResult = result || result2;
+					totalResult = turning || moving;
 					if (totalResult)
 					{
 						yield return null;
@@ -59,7 +59,7 @@ namespace Calnorex.Game.Tasks.Characters
 			}
 		}
 
-		private void ProcessStep(Vector3 to, out IEnumerator updater, out IEnumerator updater2)
+		private void ProcessStep(Vector3 to, out IEnumerator turningUpdater, out IEnumerator movingUpdater)
 		{
 			if (conserveHeight)
 			{
@@ -68,9 +68,9 @@ namespace Calnorex.Game.Tasks.Characters
 			}
 			// Turning reuses the movement speed; speedRotation is read but not passed here.
 			orientationTask.Setup(to, target, speed);
-			updater = orientationTask.Update();
+			turningUpdater = orientationTask.Update();
 			movementTask.Setup(target, to, speed);
-			updater2 = movementTask.Update();
+			movingUpdater = movementTask.Update();
 		}
 
 		protected override void Setup()
