@@ -68,19 +68,19 @@ public class SummonBallsPopup : GamePopup, IHUDCurrencyDisplayer {
 		/// order.
 		/// </summary>
 		public void SetupData(IEnumerable<SummonBallInfo> balls, float remainingTime) {
-				List<SummonBallInfo> balls1 = new List<SummonBallInfo>();
-				List<SummonBallInfo> balls2 = new List<SummonBallInfo>();
+				List<SummonBallInfo> unlockedBalls = new List<SummonBallInfo>();
+				List<SummonBallInfo> lockedBalls = new List<SummonBallInfo>();
 				foreach (SummonBallInfo ball in balls) {
 						if (ball.Locked) {
-								balls2.Add(ball);
+								lockedBalls.Add(ball);
 						} else {
-								balls1.Add(ball);
+								unlockedBalls.Add(ball);
 						}
 				}
-				foreach (SummonBallInfo ball in balls1) {
+				foreach (SummonBallInfo ball in unlockedBalls) {
 						CreateSummonBallSlot(ball);
 				}
-				foreach (SummonBallInfo ball in balls2) {
+				foreach (SummonBallInfo ball in lockedBalls) {
 						CreateSummonBallSlot(ball);
 				}
 				SlotsGrid.repositionNow = true;
