@@ -366,10 +366,10 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 		Dictionary<EquipmentType, Equipment> userEquippedItemsDict = GetUserEquippedItemsDict();
 		// The indexer throws unless the slot already holds an item; that old item's card is
 		// refreshed so it stops showing as equipped.
-		Equipment equipment2 = userEquippedItemsDict[equipment.Definition.EquipmentType];
+		Equipment previousEquipment = userEquippedItemsDict[equipment.Definition.EquipmentType];
 		userEquippedItemsDict[equipment.Definition.EquipmentType] = equipment;
 		SetUserEquippedItems(userEquippedItemsDict);
-		HeroPopupItem itemByDef = GetItemByDef(equipment2.Definition);
+		HeroPopupItem itemByDef = GetItemByDef(previousEquipment.Definition);
 		if (itemByDef != null)
 		{
 			itemByDef.RefreshState(true);
@@ -737,8 +737,8 @@ public class HeroPopup : FortressPopup, IHUDCurrencyDisplayer, IHeroPopup
 	public void ScreenshotPressed()
 	{
 		ShogunLevelUpCinematicInfo info = new ShogunLevelUpCinematicInfo(heroFacade.GetCurrentLevel());
-		CinematicItemInfo info2 = new CinematicItemInfo(info, available: true);
-		StartCoroutine(ShowCinematic(info2));
+		CinematicItemInfo cinematicInfo = new CinematicItemInfo(info, available: true);
+		StartCoroutine(ShowCinematic(cinematicInfo));
 	}
 
 	/// <summary>
