@@ -209,7 +209,7 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
         {
           // Decimal division keeps cents exact, for example 199 becomes 1.99 with no
           // floating-point rounding.
-          decimal num1 = (decimal) productEntity.PriceInCents / new decimal(100);
+          decimal price = (decimal) productEntity.PriceInCents / new decimal(100);
           if (!purchase)
           {
             string itemType = productEntity.Type;
@@ -218,7 +218,7 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
             // Only "order" is excluded here, so any "product" or "success" data entry is still
             // mapped into the attributes.
             Dictionary<string, object> customAttributes = this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_ORDER);
-            Answers.LogAddToCart(new Nullable<decimal>(num1), currency, productEntity.ToString(), itemType, itemId, customAttributes);
+            Answers.LogAddToCart(new Nullable<decimal>(price), currency, productEntity.ToString(), itemType, itemId, customAttributes);
           }
           else
           {
@@ -227,7 +227,7 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
             string currency = productEntity.Currency;
             string itemId = productEntity.Id;
             Dictionary<string, object> customAttributes = this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_ORDER, AnswersTrackingAdapter.DATA_SUCCESS);
-            Answers.LogPurchase(new Nullable<decimal>(num1), currency, success, productEntity.ToString(), itemType, itemId, customAttributes);
+            Answers.LogPurchase(new Nullable<decimal>(price), currency, success, productEntity.ToString(), itemType, itemId, customAttributes);
           }
         }
       }
