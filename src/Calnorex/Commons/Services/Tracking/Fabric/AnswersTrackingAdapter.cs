@@ -130,14 +130,14 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
       string method = this.Map(action.Category, values);
       // Success is wrapped in a non-null Nullable, so Answers always receives a value, never null.
       // The "success" key is excluded below because it travels as its own argument.
-      Nullable<bool> success = new Nullable<bool>(this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true));
+      Nullable<bool> success = this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true);
       Answers.LogSignUp(method, success, this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_SUCCESS));
     }
 
     protected void SendLogin(ActionDefinition action, IDictionary<string, object> values)
     {
       string method = this.Map(action.Category, values);
-      Nullable<bool> success = new Nullable<bool>(this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true));
+      Nullable<bool> success = this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true);
       Answers.LogLogin(method, success, this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_SUCCESS));
     }
 
@@ -177,8 +177,8 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
         // Value is mapped twice: as a double for the score, and as a long for the "value"
         // attribute in GetCustomAttributes.
         double score = this.Map<double>(action.Value, values);
-        Nullable<bool> success = new Nullable<bool>(this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true));
-        Answers.LogLevelEnd(levelName, new Nullable<double>(score), success, this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_SUCCESS));
+        Nullable<bool> success = this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true);
+        Answers.LogLevelEnd(levelName, score, success, this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_SUCCESS));
       }
     }
 
@@ -187,7 +187,7 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
       // A null values dictionary only logs a warning, so nothing is sent.
       if (values == null)
       {
-        this.log.Warn((object) "Cannot track transaction. Missing values");
+        this.log.Warn("Cannot track transaction. Missing values");
       }
       else
       {
@@ -203,7 +203,7 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
           productEntity = this.ExtractData<IBillingProduct>(action, AnswersTrackingAdapter.DATA_PRODUCT, values);
         if (productEntity == null)
         {
-          this.log.Warn((object) "Cannot track transaction. Missing order or product");
+          this.log.Warn("Cannot track transaction. Missing order or product");
         }
         else
         {
@@ -218,16 +218,16 @@ namespace Calnorex.Commons.Services.Tracking.Fabric
             // Only "order" is excluded here, so any "product" or "success" data entry is still
             // mapped into the attributes.
             Dictionary<string, object> customAttributes = this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_ORDER);
-            Answers.LogAddToCart(new Nullable<decimal>(price), currency, productEntity.ToString(), itemType, itemId, customAttributes);
+            Answers.LogAddToCart(price, currency, productEntity.ToString(), itemType, itemId, customAttributes);
           }
           else
           {
-            Nullable<bool> success = new Nullable<bool>(this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true));
+            Nullable<bool> success = this.ExtractData<bool>(action, AnswersTrackingAdapter.DATA_SUCCESS, values, true);
             string itemType = productEntity.Type;
             string currency = productEntity.Currency;
             string itemId = productEntity.Id;
             Dictionary<string, object> customAttributes = this.GetCustomAttributes(action, values, AnswersTrackingAdapter.DATA_ORDER, AnswersTrackingAdapter.DATA_SUCCESS);
-            Answers.LogPurchase(new Nullable<decimal>(price), currency, success, productEntity.ToString(), itemType, itemId, customAttributes);
+            Answers.LogPurchase(price, currency, success, productEntity.ToString(), itemType, itemId, customAttributes);
           }
         }
       }
