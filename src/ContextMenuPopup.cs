@@ -285,7 +285,7 @@ public class ContextMenuPopup : GamePopup
             float elapsed = progressElapsedTime + timePassed;
 
             // A total of 0 gives an infinite or NaN fill here.
-            barFill.fillAmount = (float)elapsed / progressTotalTime;
+            barFill.fillAmount = elapsed / progressTotalTime;
 
             int remainingTime = progressTotalTime - (int)elapsed;
 

@@ -116,7 +116,7 @@ public class TownWorld : AbstractWorld
 
     protected void ExecuteFocusTask()
     {
-        TaskManager focusManager = (TaskManager)Context.Instance.GetObject<TaskManager>("taskManager");
+        TaskManager focusManager = Context.Instance.GetObject<TaskManager>("taskManager");
         focusManager.Execute(new Calnorex.Commons.Tasks.Cam.ZoomAndFocus(FocusPoint, 29f, .01f, .01f));
     }
 
