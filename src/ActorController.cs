@@ -145,7 +145,7 @@ public class ActorController : UpdateableActor, IActorController
     public void ReplaceView(string path)
     {
         ActorViewController current = viewController;
-        GameObject instance = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>(path));
+        GameObject instance = Instantiate(AssetsManager.LoadPrefab<GameObject>(path));
         ActorViewController replacement = instance.GetComponent<ActorViewController>();
         if (replacement == null)
         {

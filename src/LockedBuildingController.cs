@@ -73,7 +73,7 @@ public class LockedBuildingController : BuildingController
 
     protected void CreateReadyToUpgradeSign()
     {
-        readyToUpgradeSign = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Buildings/ConstructionSign"));
+        readyToUpgradeSign = Instantiate(AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Buildings/ConstructionSign"));
         readyToUpgradeSign.transform.parent = viewController.GetAnchor(SIGN_ANCHOR);
         readyToUpgradeSign.transform.localPosition = Vector3.zero;
         // Parenting can change the scale kept in the asset.

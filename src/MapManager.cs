@@ -209,7 +209,7 @@ public class MapManager : Actor
 
 	private T CreateTerritory<T>(string prefabPath, string name, int code, IEnumerable<MissionDefinition> missions) where T : TerritoryController
 	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(prefabPath));
+		GameObject go = UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(prefabPath));
 		go.name = name;
 		UnityUtils.AttachToParent(go.transform, transform);
 		T controller = go.GetComponent<T>() ?? go.AddComponent<T>();
@@ -221,7 +221,7 @@ public class MapManager : Actor
 
 	private void CreateMission(MissionDefinition mission, MissionViewDefinition view, TerritoryController territory)
 	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Map/Mission"));
+		GameObject go = UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Map/Mission"));
 		go.name = "mission" + mission.Code;
 		UnityUtils.AttachToParent(go.transform, territory.transform);
 		go.transform.position = new Vector3(view.X, view.Y, 0f);

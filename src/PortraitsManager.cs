@@ -72,7 +72,7 @@ public class PortraitsManager
     protected PortraitsContainer CreateStage(string stageName)
     {
         GameObject prefab = Resources.Load<GameObject>("Portraits/" + stageName);
-        GameObject stage = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject(stageName);
+        GameObject stage = prefab != null ? Object.Instantiate(prefab) : new GameObject(stageName);
         stage.transform.position = STAGES_ORIGIN + STAGES_SPACING * portraits.Count;
         PortraitsContainer container = stage.GetComponent<PortraitsContainer>();
         if (container == null)

@@ -17,7 +17,7 @@ public class TrackBarView : MonoBehaviour
 	{
 		for (int i = marks.Count; i < count; i++)
 		{
-			var go = (GameObject)Instantiate(markPrefab);
+			var go = Instantiate(markPrefab);
 			go.transform.AttachToParent(transform);
 			int index = i;
 			EventDelegate.Add(go.GetComponent<UIButton>().onClick, () => SelectMark(index));

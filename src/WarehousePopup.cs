@@ -36,7 +36,7 @@ public class WarehousePopup : GamePopup
         NGUIUtils.ClearGrid(ItemsGrid);
         foreach (WarehouseItem item in WarehouseFacade.GetWarehouseItems(WarehouseFacade.CATEGORY_BUILDING))
         {
-            var cell = (GameObject)Instantiate(AssetsManager.LoadPrefab<GameObject>(item.Locked ? LOCKED_ITEM_PREFAB : ITEM_PREFAB));
+            var cell = Instantiate(AssetsManager.LoadPrefab<GameObject>(item.Locked ? LOCKED_ITEM_PREFAB : ITEM_PREFAB));
             cell.name = item.Name;
             cell.transform.AttachToParent(ItemsGrid.transform);
             WarehouseItemView view = cell.GetComponent<WarehouseItemView>();

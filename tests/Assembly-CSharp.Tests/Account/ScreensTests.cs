@@ -51,7 +51,7 @@ namespace AssemblyCSharp.Tests.Account
 
 		private static T Open<T>(string prefab) where T : Component
 		{
-			GameObject popup = (GameObject)Object.Instantiate(Resources.Load<GameObject>(prefab));
+			GameObject popup = Object.Instantiate(Resources.Load<GameObject>(prefab));
 			EngineHost.Frame();
 			return popup.GetComponent<T>();
 		}

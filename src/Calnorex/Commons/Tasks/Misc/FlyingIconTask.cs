@@ -39,7 +39,7 @@ namespace Calnorex.Commons.Tasks.Misc
 
 		public override IEnumerator Update()
 		{
-			icon = (GameObject)UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(PrefabPath));
+			icon = UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(PrefabPath));
 			LayerManager layerManager = CameraControllerProxy.Instance.GetLayerManager();
 			if (layerManager != null)
 			{

@@ -44,7 +44,7 @@ namespace Calnorex.Commons.Tasks.Misc
 		{
 			base.Start(OnSuccess, OnCanceled, OnSkipped, OnError);
 
-			Icon = (GameObject)UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(PrefabPath));
+			Icon = UnityEngine.Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(PrefabPath));
 			Icon.name = Icon.name.Replace("(Clone)", string.Empty);
 			Icon.transform.parent = anchor;
 			Icon.transform.localPosition = offset;

@@ -27,7 +27,7 @@ namespace Calnorex.Game.View.Cards
 
             var holder = new GameObject(cardPrefab);
             holder.AddComponent<UIPanel>();
-            var card = (GameObject)Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(cardPrefab));
+            var card = Object.Instantiate(AssetsManager.LoadPrefab<GameObject>(cardPrefab));
             card.transform.AttachToParent(holder.transform);
             T newView = card.GetComponent<T>();
             prefabs[newView] = cardPrefab;
