@@ -53,6 +53,7 @@ using Calnorex.Game.Models.Cards;
 using Calnorex.Game.Models.Combat;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Models.Combat.Events;
+using Calnorex.Game.Models.Counters;
 using Calnorex.Game.Models.Maps.Definitions;
 using Calnorex.Game.Models.Units;
 using Calnorex.Game.Models.Units.Definitions;
@@ -1979,7 +1980,7 @@ public class CombatManager : Actor
                 CounterFacade counterFacade = Context.Instance.GetObject<CounterFacade>("counterFacade");
                 // Adds one to the stored counter value to get the owned count shown in the
                 // cinematic.
-                int ownedTerritories = counterFacade.GetValue(5012) + 1;
+                int ownedTerritories = counterFacade.GetValue(CounterCodes.OwnedTerritories) + 1;
                 int totalTerritories = mapFacade.GetMainMapTotalTerritories();
                 string cinematicName = producerCombat ? "ConquerProducer" : (castleCombat ? "ConquerCastle" : (!userOwnsCastleTower ? "ConquerTower" : "DefendTower"));
 

@@ -4,6 +4,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Utils.Unity;
 using System;
 using Calnorex.Game.Facades.Maps;
+using Calnorex.Game.Models.Counters;
 using Calnorex.Commons.Events;
 using System.Collections.Generic;
 using Calnorex.Commons.Events.Stocks;
@@ -60,7 +61,7 @@ public class MapHudController : TownHUDController
         {
             // Counter 5012 is read as the current tile count in the "Current of Total" territory
             // tip.
-            int currentAmountTile = counterFacade.GetValue(5012);
+            int currentAmountTile = counterFacade.GetValue(CounterCodes.OwnedTerritories);
 
             int totalAmountTile = MapFacade.GetMainMapTotalTerritories();
 

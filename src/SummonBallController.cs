@@ -8,6 +8,7 @@ using Calnorex.Commons.Facades.Counters;
 using Calnorex.Commons.Interaction;
 using Calnorex.Commons.Popups;
 using Calnorex.Game.Facades.SummonBalls;
+using Calnorex.Game.Models.Counters;
 using Calnorex.Game.Popups;
 using Calnorex.Game.SummonBalls;
 
@@ -68,7 +69,7 @@ public class SummonBallController : BaseController
             lockedFeaturesPopup.Features = "SummonBalls";
 
             // Counter 5012 is shown as the current count against the required territories.
-            int territoriesQuantity = CounterFacade.GetValue(5012);
+            int territoriesQuantity = CounterFacade.GetValue(CounterCodes.OwnedTerritories);
             lockedFeaturesPopup.SetReplaceValue("Total", SummonBallFacade.GetUnlockRequiredTerritories());
             lockedFeaturesPopup.SetReplaceValue("Current", territoriesQuantity); 
             

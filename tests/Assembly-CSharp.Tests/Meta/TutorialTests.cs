@@ -10,6 +10,7 @@ using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Utils.Unity;
 using Calnorex.Game.Events;
 using Calnorex.Game.Events.Misc;
+using Calnorex.Game.Models.Counters;
 using UnityEngine;
 using Xunit;
 
@@ -122,7 +123,7 @@ namespace AssemblyCSharp.Tests.Meta
 			TutorialService service = context.GetObject<TutorialService>("tutorialService");
 			Assert.DoesNotContain(service.GetAvailableTutorials(new InitialItemsReadyEventArgs()), tutorial => tutorial.Name == "ArenaReady");
 			// The map's two territories open the town's features, the player back in the town.
-			context.GetObject<CounterFacade>("counterFacade").SetCounter(5012, 2);
+			context.GetObject<CounterFacade>("counterFacade").SetCounter(CounterCodes.OwnedTerritories, 2);
 			Assert.Equal(new[] { "ArenaReady", "ShowSummonBallTown", "ShowDungeonsTown", "ShowForgeTown" },
 				service.GetAvailableTutorials(new InitialItemsReadyEventArgs()).Where(tutorial => tutorial.Name.StartsWith("Show") || tutorial.Name == "ArenaReady").Select(tutorial => tutorial.Name));
 		}

@@ -4,6 +4,7 @@ using Calnorex.Commons.Functions.Evaluators;
 using Calnorex.Commons.Models.Capabilities.States;
 using Calnorex.Commons.Services.Counters;
 using Calnorex.Commons.Services.Items;
+using Calnorex.Game.Models.Counters;
 
 namespace Calnorex.Game.Functions.Evaluators
 {
@@ -22,7 +23,7 @@ namespace Calnorex.Game.Functions.Evaluators
             // Matches by prefix only, so any suffix after the prefix also reads this counter.
             if (variable.StartsWith(Prefix))
             {                
-                return CounterService.GetValue(5012);
+                return CounterService.GetValue(CounterCodes.OwnedTerritories);
             }
 
             return null;
