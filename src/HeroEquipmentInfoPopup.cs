@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Locale;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Unity;
 using Calnorex.Commons.UI.Parts;
@@ -182,7 +183,7 @@ public class HeroEquipmentInfoPopup : GamePopup
             // after LocaleFiller has filled it.
             if (ItemInfo.Definition.EquipmentType != EquipmentType.Weapon && !string.IsNullOrEmpty(SkillDescription.text))
             {
-                SkillDescription.text = I18n.GetText("{#UI.SkillInfo.PassiveSkill}", 256) + SkillDescription.text;
+                SkillDescription.text = I18n.GetText("{#UI.SkillInfo.PassiveSkill}", I18n.DEFAULT_LIMIT) + SkillDescription.text;
             }
         }
 

@@ -76,7 +76,7 @@ public class LocaleFiller : Actor
 		{
 			label = labels[i].label;
 			// Text is requested with a limit of 256.
-			text = I18n.GetText(labels[i].localeKey, replaceObjs, 256);
+			text = I18n.GetText(labels[i].localeKey, replaceObjs, Calnorex.Commons.Locale.I18n.DEFAULT_LIMIT);
 			label.text = text;
 
 			if (setFont)

@@ -131,7 +131,7 @@ public class MainMenuController : Actor
 
         // Runs in OnAwake so the loading title is localized before Init and any loading overlay
         // can show it.
-        UnityUtils.GetComponentByName<UILabel>(this.gameObject, "loadingBar/!title").text = i18n.GetText("Text.Misc.Loading", 256);
+        UnityUtils.GetComponentByName<UILabel>(this.gameObject, "loadingBar/!title").text = i18n.GetText("Text.Misc.Loading", I18n.DEFAULT_LIMIT);
     }
 
     public bool IsVisible()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Calnorex.Commons.Locale;
 using Calnorex.Commons.Utils;
 using Calnorex.Game.Locale;
 using Xunit;
@@ -21,11 +22,11 @@ namespace AssemblyCSharp.Tests.Profiles
 		{
 			GameI18n i18n = Started();
 			Assert.Equal("en", i18n.Language);
-			Assert.Equal("Loading...", i18n.GetText("Text.Misc.Loading", 256));
+			Assert.Equal("Loading...", i18n.GetText("Text.Misc.Loading", I18n.DEFAULT_LIMIT));
 
 			i18n.Language = "es";
 
-			Assert.Equal("Cargando...", i18n.GetText("Text.Misc.Loading", 256));
+			Assert.Equal("Cargando...", i18n.GetText("Text.Misc.Loading", I18n.DEFAULT_LIMIT));
 			Assert.Equal("es", Started().Language);
 			Assert.All(GameI18n.LANGS, lang => Assert.True(GameI18n.IsValidLang(lang)));
 			// Each language has a text for every key, so none shows its key.
