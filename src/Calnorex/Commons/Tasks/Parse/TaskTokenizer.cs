@@ -426,7 +426,7 @@ namespace Calnorex.Commons.Tasks.Parse
                 }
                 else if (c == '\t')
                 {
-                    this.Buffer.colNumber += 4;
+                    this.Buffer.colNumber += TabSize;
                 }
                 else 
                 if (c == '\0' || c == '<')
@@ -461,7 +461,7 @@ namespace Calnorex.Commons.Tasks.Parse
                 else
                 if (ch == '\t')
                 {
-                    this.Buffer.colNumber += 4;
+                    this.Buffer.colNumber += TabSize;
                 }
                 else
                 if (ch == ' ' || ch == '\r')
