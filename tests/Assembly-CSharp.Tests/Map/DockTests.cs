@@ -38,7 +38,7 @@ namespace AssemblyCSharp.Tests.Map
 		{
 			ShipFacade facade = context.GetObject<ShipFacade>("shipFacade");
 			Assert.Equal(BattleShip, facade.GetUserShipCode());
-			Assert.Equal(new[] { 7101, 7102 }, facade.GetAllEquipmentItems());
+			Assert.Equal(new[] { Cannons, 7102 }, facade.GetAllEquipmentItems());
 			Assert.Equal(50, facade.GetEquipmentItemCost(Cannons).quantity);
 
 			bool? bought = null;
