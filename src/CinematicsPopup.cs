@@ -16,6 +16,7 @@ using Calnorex.Game.Combat.Cinematics;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Spells;
+using Calnorex.Game.Facades.Stocks;
 using Calnorex.Game.Facades.Units;
 using Calnorex.Game.Models.Arena.Definitions;
 using Calnorex.Game.Models.Cinematics;
@@ -143,7 +144,7 @@ public class CinematicsPopup : GamePopup
 		itemsInfo.Add(
 			new CinematicItemInfo(
 				new DungeonCompleteRewardInfo(
-					itemFacade.GetItemInfoFromTradeValue(new StockTradeValue(5105, 10, StockStrategy.Exact)),
+					itemFacade.GetItemInfoFromTradeValue(new StockTradeValue(GameStockFacade.MagatamaCode, 10, StockStrategy.Exact)),
 					bossRoom
 				),
 				true

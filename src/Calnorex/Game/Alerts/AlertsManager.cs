@@ -116,7 +116,7 @@ namespace Calnorex.Game.Alerts
 								value.Code);
 							return;
 						}
-						else if (value.Code == 5105) // magatamas
+						else if (value.Code == GameStockFacade.MagatamaCode) // magatamas
 						{
 							ShowOutOfMagatamasPopup(evt.CommandDelegate);
 							return;
