@@ -79,7 +79,7 @@ namespace AssemblyCSharp.Tests.Economy
 			Assert.Equal(1f, food.Find("fillBar/bar").GetComponent<UISprite>().fillAmount);
 			EngineHost.Tap(food.Find("btnCollect").gameObject);
 			EngineHost.Run(3f);
-			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(5101));
+			Assert.Equal(60, Context.Instance.GetObject<GameStockFacade>("stockFacade").GetQuantity(GameStockFacade.FoodCode));
 		}
 
 		[Fact]
@@ -88,7 +88,7 @@ namespace AssemblyCSharp.Tests.Economy
 			PlayToTheTown();
 
 			// The stock alert's price of 60 missing rice: a pack of 50 and one more, 2 gems each.
-			ItemInfo price = Context.Instance.GetObject<GameStockFacade>("stockFacade").GetCost(5101, 60);
+			ItemInfo price = Context.Instance.GetObject<GameStockFacade>("stockFacade").GetCost(GameStockFacade.FoodCode, 60);
 			Assert.Equal("credits", price.name);
 			Assert.Equal(4, price.quantity);
 		}
@@ -169,7 +169,7 @@ namespace AssemblyCSharp.Tests.Economy
 		{
 			PlayToTheTown();
 			// The rice spent on earlier trainings: 2 of the 5 that a samurai costs are left.
-			Context.Instance.GetObject<IStockService>("stockService").RemoveItems(5101, 48);
+			Context.Instance.GetObject<IStockService>("stockService").RemoveItems(GameStockFacade.FoodCode, 48);
 			Tap("ItemsRoot/Dojo/Dojo(Clone)/MainCollider");
 			Tap("btnApply");
 			StockAlertPopup alert = GameObject.Find("StockAlert(Clone)").GetComponent<StockAlertPopup>();

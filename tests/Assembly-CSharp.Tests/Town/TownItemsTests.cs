@@ -7,6 +7,7 @@ using Calnorex.Commons.Injection;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Facades.Stocks;
 using UnityEngine;
 using Xunit;
 using static AssemblyCSharp.Tests.Combat.SquadCombatTests;
@@ -67,7 +68,7 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider"));
 			EngineHost.Run(2f);
 
-			Assert.Equal(60, items.GetItemStockQuantityByCode(5101));
+			Assert.Equal(60, items.GetItemStockQuantityByCode(GameStockFacade.FoodCode));
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(1));
 		}
 
@@ -78,14 +79,14 @@ namespace AssemblyCSharp.Tests.Town
 			var items = Context.Instance.GetObject<GameItemFacade>("itemFacade");
 			var full = new List<string>();
 			Context.Instance.GetObject<BasicEventManager>("basicEventManager").AddHandler<FullStorageEventArgs>((sender, evt) => full.Add(evt.Storage));
-			Context.Instance.GetObject<IStockService>("stockService").StockItems(5101, 50);
+			Context.Instance.GetObject<IStockService>("stockService").StockItems(GameStockFacade.FoodCode, 50);
 			EngineHost.Run(300f);
 
 			EngineHost.Tap(GameObject.Find("ItemsRoot/RiceField/RiceField(Clone)/MainCollider"));
 			EngineHost.Run(5f);
 
 			Assert.Equal("Ready", items.GetCurrentBaseStateName(1));
-			Assert.Equal(100, items.GetItemStockQuantityByCode(5101));
+			Assert.Equal(100, items.GetItemStockQuantityByCode(GameStockFacade.FoodCode));
 			Assert.Equal(new[] { "Granary" }, full);
 		}
 
@@ -168,7 +169,7 @@ namespace AssemblyCSharp.Tests.Town
 			EngineHost.Tap(GameObject.Find("btnApply"));
 			EngineHost.Run(5f);
 			Assert.Equal("Producing", items.GetCurrentBaseStateName(3));
-			Assert.Equal(45, items.GetItemStockQuantityByCode(5101));
+			Assert.Equal(45, items.GetItemStockQuantityByCode(GameStockFacade.FoodCode));
 			EngineHost.Run(40f);
 			Assert.Equal("Ready", items.GetCurrentBaseStateName(3));
 
