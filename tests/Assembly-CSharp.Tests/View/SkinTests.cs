@@ -2,7 +2,7 @@ using Calnorex.Game.View.Skin;
 using UnityEngine;
 using Xunit;
 
-namespace AssemblyCSharp.Tests.Cleanup
+namespace AssemblyCSharp.Tests.View
 {
 	/// <summary>
 	/// A popup skinned for a team, as CombatResultPopup does: the sprite resolvers on it and under it take
