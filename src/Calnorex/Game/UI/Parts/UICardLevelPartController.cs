@@ -38,7 +38,7 @@ namespace Calnorex.Game.UI.Parts
             // With MaxLevel -1 the stars are ViewLevel slots, all lit. For example, Max 5 and
             // Level 3 give five stars with three lit.
             int levelsValue = model.MaxLevel >= 0 ? model.MaxLevel : model.ViewLevel;
-            int maxiusLevelus = model.MaxLevel >= 0 ? model.Level : model.ViewLevel;
+            int litStars = model.MaxLevel >= 0 ? model.Level : model.ViewLevel;
 
             for (int i = 0; i < levelsValue; i++)
             {
@@ -50,7 +50,7 @@ namespace Calnorex.Game.UI.Parts
                 // "{Id}Star" sprite for each rarity.
                 star.spriteName = model.RarityCategory.Id + "Star";
 
-                star.gameObject.SetActive(i < maxiusLevelus);
+                star.gameObject.SetActive(i < litStars);
             }
             holder.repositionNow = true;
         }
