@@ -124,9 +124,7 @@ public class UnitCardStockableDecorator
 		var key = ItemStates.GetState("Ready", unitItemCode.ToString());
 		var building = itemFacade.GetItemDefinitionById(buildingId);
 		// Looks up what the building grants on the press action when this unit is ready.
-		var reward = itemFacade.GetRewardByCode(building, key, "press", unitItemCode);
-		if (reward is DepotTradeValue)
-			return (reward as DepotTradeValue).Quantity;
-		return (reward as StockTradeValue).Quantity;
+		var reward = itemFacade.GetRewardByCode(building, key, "press", unitItemCode) as QuantityTradeValue;
+		return reward.Quantity;
 	}
 }

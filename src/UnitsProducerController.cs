@@ -274,10 +274,8 @@ public class UnitsProducerController : BuildingController
 		// The press reward for this unit may be a StockTradeValue or a DepotTradeValue.
 		string resolvedState = ItemStates.GetState("Ready", unitItemCode.ToString());
 		var buildingDefinition = Facade.GetItemDefinitionById(this.Id);
-		var tradeValue = Facade.GetRewardByCode(buildingDefinition, resolvedState, "press", unitItemCode);
-        if (tradeValue is DepotTradeValue)
-            return (tradeValue as DepotTradeValue).Quantity;
-        return (tradeValue as StockTradeValue).Quantity;
+		var tradeValue = Facade.GetRewardByCode(buildingDefinition, resolvedState, "press", unitItemCode) as QuantityTradeValue;
+        return tradeValue.Quantity;
     }
 
     protected virtual Dictionary<string, object> GetProductionRewardReplaceObj()
