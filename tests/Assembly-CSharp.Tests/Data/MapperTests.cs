@@ -1,4 +1,8 @@
+using System.Linq;
+using Calnorex.Commons.Models.Locks.Conditions;
+using Calnorex.Commons.Settings.Parsers.Dtos.Locks;
 using Calnorex.Commons.Settings.Parsers.Mappers;
+using Calnorex.Commons.Settings.Parsers.Mappers.Locks;
 using Calnorex.Commons.Xml.Serialization.Xsd;
 using Calnorex.Game.Models.Combat.Definitions;
 using Calnorex.Game.Settings.Parsers.Dtos.Combat;
@@ -30,6 +34,23 @@ namespace AssemblyCSharp.Tests.Data
 			Assert.Null(start.Node.Rotation);
 			Assert.Null(free.Node.Position);
 			Assert.Null(free.Node.FOV);
+		}
+
+		[Fact]
+		public void ALockReadsItsDeviceAndUserPrefsConditionsEachIntoItsOwnKind()
+		{
+			const string xml = @"<LockDto xmlns:lock=""http://www.calnorex.com/schema/game/lock"">
+  <lock:device systemMemory=""512""/>
+  <lock:userPrefs key=""tutorial"" value=""done""/>
+</LockDto>";
+			LockDto dto = GameSerializer.Deserialize<LockDto>(xml);
+
+			var conditions = MapperFactory.Get<MultipleUnlockConditionMapper>().Map(dto).ToList();
+
+			Assert.Equal(512, Assert.Single(conditions.OfType<DeviceUnlockCondition>()).SystemMemory);
+			var prefs = Assert.Single(conditions.OfType<UserPrefsUnlockCondition>());
+			Assert.Equal("tutorial", prefs.Key);
+			Assert.Equal("done", prefs.Value);
 		}
 	}
 }

@@ -84,11 +84,7 @@ namespace Calnorex.Commons.Settings.Parsers.Dtos.Locks
 		[XmlElement(ElementName = "device", Namespace = Namespaces.Lock)]
 		public List<DeviceUnlockConditionDto> DeviceUnlockConditions;
 
-		/// <summary>
-		/// Uses the same element name as the device list above, so both lists are keyed to one
-		/// element name.
-		/// </summary>
-		[XmlElement(ElementName = "device", Namespace = Namespaces.Lock)]
+		[XmlElement(ElementName = "userPrefs", Namespace = Namespaces.Lock)]
 		public List<UserPrefsUnlockConditionDto> UserPrefsUnlockConditions;
 
 		[XmlElement(ElementName = "owned", Namespace = Namespaces.Lock)]
