@@ -10,6 +10,10 @@ using Calnorex.Commons.Models.Capabilities.States;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Locks.Conditions;
+using Calnorex.Commons.PathFinding;
+using Calnorex.Commons.PathFinding.Cost.Implentation;
+using Calnorex.Commons.PathFinding.Heuristic.Implementation;
+using Calnorex.Commons.PathFinding.Map.Implementation;
 using Calnorex.Commons.Services.Grids;
 using Calnorex.Commons.Services.Items;
 using Calnorex.Commons.Services.States;
@@ -110,6 +114,18 @@ namespace AssemblyCSharp.Tests.Items
 			Assert.True(grids.CanBePlacedAt(Farm, new TilePosition(2, 0)));
 			Assert.False(grids.CanBePlacedAt(Farm, new TilePosition(19, 19)));
 			Assert.True(grids.CanMoveItemAt(TownHallId, new TilePosition(1, 1)));
+		}
+
+		[Fact]
+		public void APathsDiagonalStepsFaceBetweenTheEastOrWestAndTheSouthOfTheirAxes()
+		{
+			var map = new DefaultMap(context.GetObject<IGridService>("gridService").GetGrid(1).Dimension);
+			var pathfinder = new AStarPathfinder(new ManhattanAStarHeuristic(), map, new DefaultAStarCostCalculator(), map, null);
+
+			// East is +x and South is +y, as the straight steps face.
+			Assert.Equal(Orientation.SouthEast, pathfinder.FindPath(new TilePosition(5, 5), new TilePosition(7, 7), null)[2].orientation);
+			Assert.Equal(Orientation.SouthWest, pathfinder.FindPath(new TilePosition(7, 5), new TilePosition(5, 7), null)[2].orientation);
+			Assert.Equal(Orientation.South, pathfinder.FindPath(new TilePosition(5, 5), new TilePosition(5, 7), null)[2].orientation);
 		}
 	}
 }

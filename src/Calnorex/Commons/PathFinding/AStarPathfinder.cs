@@ -379,11 +379,10 @@ namespace Calnorex.Commons.PathFinding
                 orientation = Orientation.West;
             }
             else if ((tileDifferenceX > 0) && (tileDifferenceY > 0)) {
-                // Here +x paired with +y gives SouthWest, and -x with +y gives SouthEast.
-                orientation = Orientation.SouthWest;
+                orientation = Orientation.SouthEast;
             }
             else if ((tileDifferenceX < 0) && (tileDifferenceY > 0)) {
-                orientation = Orientation.SouthEast;
+                orientation = Orientation.SouthWest;
             }
             else if ((tileDifferenceX > 0) && (tileDifferenceY < 0)) {
                 orientation = Orientation.NorthEast;
