@@ -8,6 +8,7 @@ using Calnorex.Commons.Models.Items.Factories;
 using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.Tasks;
 using Calnorex.Commons.Tasks.Cam;
+using Calnorex.Commons.Tasks.Effects;
 using Calnorex.Commons.Tasks.Parameter;
 using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Loading;
@@ -247,6 +248,20 @@ namespace AssemblyCSharp.Tests.Town
 			Assert.True(walk.Completed);
 			Assert.Equal(target, walker.GetPosition());
 			Assert.True(Vector3.Angle(walker.transform.forward, Vector3.right) < 1f);
+		}
+
+		[Fact]
+		public void AnUnhighlightMadeForAnObjectEndsAndLeavesTheRenderersItHasNoSavedMaterialFor()
+		{
+			Factory();
+			var building = new GameObject("Building");
+			Material material = building.AddComponent<MeshRenderer>().material;
+
+			TaskStatus unhighlight = Context.Instance.GetObject<TaskManager>("taskManager").Execute(new Unhighlight(building));
+			EngineHost.Run(0.5f);
+
+			Assert.True(unhighlight.Succeeded);
+			Assert.Same(material, building.GetComponent<MeshRenderer>().material);
 		}
 	}
 }

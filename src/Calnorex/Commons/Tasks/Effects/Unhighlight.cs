@@ -21,10 +21,10 @@ namespace Calnorex.Commons.Tasks.Effects
 
 		public Unhighlight(GameObject go)
 		{
-			// Only the parameter constructor sets materials, so restoring with this constructor
-			// throws when it reaches the lookup.
+			// No materials are handed to this constructor, so the renderers are left as they are.
 			this.Require("go" + go.GetInstanceID().ToString());
 			this.go = go;
+			this.materials = new Dictionary<Renderer, Material>();
 		}
 
 		public Unhighlight(TaskParameterList parameters)
