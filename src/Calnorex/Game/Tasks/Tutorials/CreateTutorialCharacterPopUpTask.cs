@@ -49,14 +49,14 @@ namespace Calnorex.Game.Tasks.Tutorials
 				}
 				popUp.AddReplaceObjs(replaceObj);
 			}
-			// OnClosed is assigned before Show, so a close that happens during Show still ends the
-			// wait.
+			// showing is set and OnClosed assigned before Show, so a close that happens during Show
+			// still ends the wait.
+			showing = true;
 			popUp.OnClosed = End;
 			popUp.MessageIds = messages;
 			popUp.Gestures = gestures;
 			popUp.AnimTexts = animTexts;
 			popUp.Show();
-			showing = true;
 			if (waitToClose) {
 				while (showing) {
 					yield return null;
