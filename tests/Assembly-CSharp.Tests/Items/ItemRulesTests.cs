@@ -10,6 +10,7 @@ using Calnorex.Commons.Models.Capabilities.States;
 using Calnorex.Commons.Models.Grids;
 using Calnorex.Commons.Models.Items;
 using Calnorex.Commons.Models.Locks.Conditions;
+using Calnorex.Commons.Models.Views.Definitions;
 using Calnorex.Commons.PathFinding;
 using Calnorex.Commons.PathFinding.Cost.Implentation;
 using Calnorex.Commons.PathFinding.Heuristic.Implementation;
@@ -17,8 +18,14 @@ using Calnorex.Commons.PathFinding.Map.Implementation;
 using Calnorex.Commons.Services.Grids;
 using Calnorex.Commons.Services.Items;
 using Calnorex.Commons.Services.States;
+using Calnorex.Commons.Settings;
+using Calnorex.Commons.Settings.Views;
 using Calnorex.Commons.Utils;
+using Calnorex.Game.Characters.Controller;
+using Calnorex.Game.Characters.Managers;
 using Calnorex.Game.Facades.Items;
+using Calnorex.Game.Messenger;
+using UnityEngine;
 using Xunit;
 
 namespace AssemblyCSharp.Tests.Items
@@ -126,6 +133,37 @@ namespace AssemblyCSharp.Tests.Items
 			Assert.Equal(Orientation.SouthEast, pathfinder.FindPath(new TilePosition(5, 5), new TilePosition(7, 7), null)[2].orientation);
 			Assert.Equal(Orientation.SouthWest, pathfinder.FindPath(new TilePosition(7, 5), new TilePosition(5, 7), null)[2].orientation);
 			Assert.Equal(Orientation.South, pathfinder.FindPath(new TilePosition(5, 5), new TilePosition(5, 7), null)[2].orientation);
+		}
+
+		[Fact]
+		public void EachCharacterSentToABuildingGetsAnAnchorOfItsOwnAmongThoseOfTheUnitsItMade()
+		{
+			Place(FarmId, Farm, 5, 5, 1, DateTime.Now);
+			SettingsModel.Instance.AddSettings(new ViewSettings(new Dictionary<int, ViewDefinition> { { Farm, new ViewDefinition(Farm, "Dojo", null, 1, null, null, null, null, false, 1, null, null) } }, new Dictionary<string, ViewStatDefinition>()));
+			// The characters take their collaborators from the context as they are made.
+			Load("<context><object id='messengerManager' class='Calnorex.Game.Messenger.MessengerManager'/>" +
+				"<object id='taskConfiguredManager' class='Calnorex.Commons.Tasks.TaskConfiguredManager'/><object id='worldSwitcher' class='WorldSwitcher'/></context>");
+			MessengerManager messenger = context.GetObject<MessengerManager>("messengerManager");
+			GameItemFacade items = context.GetObject<GameItemFacade>("itemFacade");
+			var dojos = new CharacterAssignationDojoManager { Messenger = messenger, ItemFacade = items, ViewName = "Dojo" };
+			var anchors = new CharacterAssignationAnchorManager { Messenger = messenger, ItemFacade = items, DojoManager = dojos, ViewName = "Dojo" };
+			dojos.Init();
+			anchors.Init();
+			var dojo = new GameObject("Dojo").AddComponent<UnitsProducerController>();
+			dojo.SetId(FarmId);
+			dojo.viewController = new GameObject("View").AddComponent<ActorViewController>();
+			new GameObject("2-1").transform.parent = dojo.viewController.transform;
+			new GameObject("2-2").transform.parent = dojo.viewController.transform;
+			messenger.DispatchMessage(new Message(MessageType.ProduceUnits, dojo, new Dictionary<string, object> { { "quantity", 2 } }));
+
+			var first = new GameObject("Samurai").AddComponent<CharacterActorController>();
+			var second = new GameObject("Samurai").AddComponent<CharacterActorController>();
+			dojos.Assign(first);
+			dojos.Assign(second);
+
+			Assert.Equal("2-1", anchors.Assign(first).name);
+			Assert.Equal("2-2", anchors.Assign(second).name);
+			Assert.False(anchors.HasItemAvailable());
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace Calnorex.Game.Characters.Managers
 
         {
 
-            // True while any building has a stored anchor. Assign does not remove anchors.
+            // True while any building has a stored anchor. Assign takes the anchor it gives away.
             return (anchorsByBuildingId.Count > 0);
 
         }
@@ -207,9 +207,11 @@ namespace Calnorex.Game.Characters.Managers
 
                 {
 
-                    // Always the first anchor of the building, so characters at one building share
-                    // it.
+                    // The first free anchor of the building, taken from the stored ones, so each
+                    // character at one building gets its own.
                     container = anchorsByBuildingId[_idController][0];
+
+                    anchorsByBuildingId.RemoveAt(_idController, 0);
 
                 }
 
