@@ -97,9 +97,9 @@ public class SeaCombatWorld : AbstractWorld
 
     public override IEnumerator Disable(object param)
     {
-        hudController.DisableHud();
         if (hudController != null)
         {
+            hudController.DisableHud();
             // Empties the NotVisiblePanel along with the HUD.
             CameraControllerProxy.Instance.GetLayerManager().NotVisiblePanel.transform.DestroyChildren();
             UnityEngine.Object.Destroy(hudController.gameObject);

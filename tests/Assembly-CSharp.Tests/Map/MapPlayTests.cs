@@ -383,6 +383,23 @@ namespace AssemblyCSharp.Tests.Map
 			Assert.Equal(0, GameObject.Find("UI Root/errorPanel").transform.childCount);
 		}
 
+		/// <summary>
+		/// The sea world switched off a second time, its HUD already gone, switches off again, with no error.
+		/// </summary>
+		[Fact]
+		public void TheSeaWorldSwitchedOffTwiceSwitchesOffAgain()
+		{
+			SailToTheShipMission();
+			SeaCombatWorld world = UnityEngine.Object.FindObjectOfType<SeaCombatWorld>();
+			for (int i = 0; i < 2; i++)
+			{
+				System.Collections.IEnumerator off = world.Disable(null);
+				while (off.MoveNext()) { }
+			}
+
+			Assert.Null(world.hudController);
+		}
+
 		[Fact]
 		public void ASeaFightLeftDuringItsCameraIntroEndsNoMission()
 		{
