@@ -174,7 +174,7 @@ public class TownShogunAltarController : BuildingController
         basicEventManager = Context.Instance.GetObject<BasicEventManager>("basicEventManager");
         unitSettings = (UnitSettings)SettingsModel.Instance.GetSettings<UnitSettings>();
 
-        // Handlers are added here and never removed in this class.
+        // Handlers are added here and removed in Removing.
         basicEventManager.AddHandler<EquipHeroEventArgs>(OnHeroEquipped);
         basicEventManager.AddHandler<CustomizeHeroEventArgs>(OnHeroCustomizationChanged);
 
@@ -371,5 +371,16 @@ public class TownShogunAltarController : BuildingController
             PlayAnimation("Healing");
         else
             PlayAnimation("Idle");      
+    }
+
+    protected override void Removing()
+    {
+        // Null when the altar is removed before its Init has run.
+        if (basicEventManager != null)
+        {
+            basicEventManager.RemoveHandler<EquipHeroEventArgs>(OnHeroEquipped);
+            basicEventManager.RemoveHandler<CustomizeHeroEventArgs>(OnHeroCustomizationChanged);
+        }
+        base.Removing();
     }
 }

@@ -7,12 +7,14 @@ using Calnorex.Commons.Popups;
 using Calnorex.Commons.Services.Stats;
 using Calnorex.Commons.Services.Stocks;
 using Calnorex.Commons.World;
+using Calnorex.Game.Characters.Controller;
 using Calnorex.Game.Combat;
 using Calnorex.Game.Facades.Heroes;
 using Calnorex.Game.Facades.Items;
 using Calnorex.Game.Facades.Stocks;
 using Calnorex.Game.Facades.SummonBalls;
 using Calnorex.Game.Facades.Users;
+using Calnorex.Game.Models.Units;
 using UnityEngine;
 using Xunit;
 
@@ -321,6 +323,29 @@ namespace AssemblyCSharp.Tests.Meta
 			Assert.Same(hero, popups.Current);
 			Assert.Equal("Kenji", Context.Instance.GetObject<UserFacade>("userFacade").GetNickname());
 			Assert.Equal(HeroGender.Female, Context.Instance.GetObject<HeroFacade>("heroFacade").GetCustomizationInfo().Gender);
+		}
+
+		/// <summary>
+		/// The town left for the map and come back to has its altar anew; the hero customized then is
+		/// made again at that altar only, the altar left behind making none.
+		/// </summary>
+		[Fact]
+		public void TheHeroCustomizedAfterAVisitToTheMapIsMadeAgainAtTheAltarOnly()
+		{
+			StartTown();
+			EngineHost.Tap(GameObject.Find("btnMap"));
+			EngineHost.Run(20f);
+			EngineHost.Tap(GameObject.Find("UI Root/hudPanel/MapHUD(Clone)/bottomCenterAnchor/btnTown"));
+			EngineHost.Run(20f);
+			int heroes = Object.FindObjectsOfType<AvatarController>().Length;
+
+			HeroFacade heroFacade = Context.Instance.GetObject<HeroFacade>("heroFacade");
+			CustomizationInfo look = heroFacade.GetCustomizationInfo();
+			look.Gender = HeroGender.Female;
+			Assert.True(heroFacade.SetCustomizationInfo(look).Success);
+			EngineHost.Run(2f);
+
+			Assert.Equal(heroes, Object.FindObjectsOfType<AvatarController>().Length);
 		}
 
 		/// <summary>
