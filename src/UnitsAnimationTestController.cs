@@ -84,11 +84,12 @@ public class UnitsAnimationTestController : MonoBehaviour
 		string animatorPath = string.Empty;
 
 		// Dragon names act as format strings: "{0}" is filled with the level tag, so "Dragon{0}"
-		// at level 2 loads "DragonLvl2"; dragons have no team variant.
+		// at level 2 loads "DragonLvl2", and dropped for the animator, "DragonAnim"; dragons have
+		// no team variant.
 		if (unitName.Contains("Dragon"))
 		{
 			prefabPath = "GamePrefabs/Characters/Dragons/" + string.Format(unitName, "Lvl" + level);
-			animatorPath = "GamePrefabs/Characters/Dragons/" + unitName + "Anim";
+			animatorPath = "GamePrefabs/Characters/Dragons/" + string.Format(unitName, string.Empty) + "Anim";
 		}
 		else
 		{

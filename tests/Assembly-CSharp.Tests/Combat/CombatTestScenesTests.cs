@@ -1,5 +1,6 @@
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Unity;
 using Calnorex.Game.Combat;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -69,6 +70,21 @@ namespace AssemblyCSharp.Tests.Combat
 
 			ShownView("SamuraiLvl2-Red(Clone)");
 			Assert.False(GameObject.Find("UnitsAnimationTest").GetComponent<UnitsAnimationTestController>().card.Visible);
+		}
+
+		/// <summary>
+		/// A dragon picked on the units animation test plays on the dragon's animator.
+		/// </summary>
+		[Fact]
+		public void TheUnitsAnimationTestsDragonPlaysOnTheDragonsAnimator()
+		{
+			OpenScene("UnitsAnimationTest");
+			GameObject.Find("UnitsAnimationTest").GetComponent<UnitsAnimationTestController>().unitsNames.Add("Dragon{0}");
+
+			TapButton("Dragon");
+
+			RuntimeAnimatorController dragon = AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Characters/Dragons/DragonAnim").GetComponent<Animator>().runtimeAnimatorController;
+			Assert.Same(dragon, ShownView("DragonLvl1(Clone)").GetComponentInChildren<Animator>().runtimeAnimatorController);
 		}
 
 		[Fact]
