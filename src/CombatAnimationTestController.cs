@@ -295,7 +295,7 @@ public class CombatAnimationTestController:Actor
 		}
 		
 		if(name.Contains("Dragon")){
-			animatorPath = "GamePrefabs/Characters/Dragons/" + name + "Anim";
+			animatorPath = "GamePrefabs/Characters/Dragons/" + string.Format( name, string.Empty ) + "Anim";
 		}else{
 			animatorPath = "GamePrefabs/Characters/" + name + "/" + name + "Combat";
 		}	

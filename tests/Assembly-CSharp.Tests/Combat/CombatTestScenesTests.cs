@@ -87,6 +87,21 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.Same(dragon, ShownView("DragonLvl1(Clone)").GetComponentInChildren<Animator>().runtimeAnimatorController);
 		}
 
+		/// <summary>
+		/// A dragon picked on the combat animation test fights on the dragon's animator.
+		/// </summary>
+		[Fact]
+		public void TheCombatAnimationTestsDragonFightsOnTheDragonsAnimator()
+		{
+			OpenScene("CombatAnimationTest");
+			GameObject.Find("CombatAnimationTest").GetComponent<CombatAnimationTestController>().unitsNames.Add("Dragon{0}");
+
+			TapButton("Dragon{0}");
+
+			RuntimeAnimatorController dragon = AssetsManager.LoadPrefab<GameObject>("GamePrefabs/Characters/Dragons/DragonAnim").GetComponent<Animator>().runtimeAnimatorController;
+			Assert.Same(dragon, ShownView("DragonLvl1(Clone)").GetComponentInChildren<Animator>().runtimeAnimatorController);
+		}
+
 		[Fact]
 		public void TheTestFightModeStartsFromPlayIntoItsFightWhichFightsItselfAndQuits()
 		{
