@@ -145,13 +145,13 @@ public class GridUnitsProducerController : UnitsProducerController
 
 	/// <summary>
 	/// Looks up the reward for pressing this machine while in the "ready" state for the given unit,
-	/// and assumes that reward is a DepotTradeValue.
+	/// a stock or depot trade value.
 	/// </summary>
 	protected override int GetProductionRewardCount(int unitItemCode) 
 	{
 		string state = ItemStates.GetState(ItemStates.Ready, unitItemCode.ToString());
 		ItemDefinition machineDefinition = Facade.GetItemDefinitionById(Id);
-		DepotTradeValue rewardedUnitDepotTradeValue = Facade.GetRewardByCode(machineDefinition, state, ItemActions.Press, unitItemCode) as DepotTradeValue;
+		QuantityTradeValue rewardedUnitDepotTradeValue = Facade.GetRewardByCode(machineDefinition, state, ItemActions.Press, unitItemCode) as QuantityTradeValue;
 		return rewardedUnitDepotTradeValue.Quantity;
 	}
 
