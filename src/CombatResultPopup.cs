@@ -128,11 +128,11 @@ public class CombatResultPopup : GamePopup
     {
         if (showRewardCompleted)
         {
-            OnWatchVideo();
             if (!closing)
             {
-                // Set before Close so a repeated press cannot close twice. OnWatchVideo still runs
-                // on every press, though.
+                // Set before Close so a repeated press, or one after Continue, neither closes twice
+                // nor runs OnWatchVideo again.
+                OnWatchVideo();
                 closing = true;
                 Close();
             }

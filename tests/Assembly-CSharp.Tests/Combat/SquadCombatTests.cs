@@ -304,5 +304,23 @@ namespace AssemblyCSharp.Tests.Combat
 			Assert.Equal(3, combat.User.Units.Count);
 			Assert.Equal(coins - 10, stats.GetValue(StatUnit.Coins));
 		}
+
+		/// <summary>The result's video button pressed twice once its rewards are shown: the double-reward video is
+		/// asked for once, as the result closes.</summary>
+		[Fact]
+		public void TheResultsVideoButtonPressedTwiceAsksForTheVideoOnce()
+		{
+			CombatManager combat = PlayToTheFirstMission();
+			DeployAndStart("AddInfantryBtn");
+			FightByTaps(combat);
+			CombatResultPopup result = GameObject.Find("CombatResultPopup(Clone)").GetComponent<CombatResultPopup>();
+			int videos = 0;
+			result.OnWatchVideo = () => videos++;
+			EngineHost.Run(5f);
+
+			result.OnRewardingAds();
+			result.OnRewardingAds();
+			Assert.Equal(1, videos);
+		}
 	}
 }
