@@ -54,12 +54,6 @@ public abstract class FormPopup : GamePopup
         coroutineRunner = Context.Instance.GetObject<ICoroutineRunner>("coroutineRunner");
         uiManager = Context.Instance.GetObject<UIManager>("uiManager");
 
-        var socialUser = socialService.GetSocialUser();
-        if(socialUser != null && !string.IsNullOrEmpty(socialUser.Email))
-        {
-            mailText.text = socialUser.Email;
-        }
-
         // The tips are captured after localization fills the labels, so the tip texts are the
         // localized placeholders; sending is refused while a field still equals its tip.
         SetReplaceValue("formName", GetFormName());
@@ -67,6 +61,13 @@ public abstract class FormPopup : GamePopup
 
         mailTip = mailText.text;
         commentTip = commentText.text;
+
+        // Filled after the tips are taken, so localization neither overwrites it nor makes it the tip.
+        var socialUser = socialService.GetSocialUser();
+        if(socialUser != null && !string.IsNullOrEmpty(socialUser.Email))
+        {
+            mailText.text = socialUser.Email;
+        }
     }
 
     public void OnSend()

@@ -2,8 +2,11 @@ using System.Collections.Generic;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Daos;
 using Calnorex.Commons.Injection;
+using Calnorex.Commons.Models.Preferences;
+using Calnorex.Commons.Models.Socials;
 using Calnorex.Commons.Popups;
 using Calnorex.Commons.Profiles;
+using Calnorex.Commons.Services.Socials;
 using Calnorex.Commons.Settings;
 using Calnorex.Commons.Settings.Parsers;
 using Calnorex.Commons.Utils.Threading;
@@ -93,6 +96,42 @@ namespace AssemblyCSharp.Tests.Account
 			EngineHost.Frame();
 
 			Assert.False(mailMark.gameObject.activeSelf);
+			Assert.Equal("ann@example.com", Assert.Single(server.Tickets)["email"]);
+			HttpFactory.MockFactory = null;
+			context.GetObject<DaoSupport>("daoSupport").Close();
+		}
+
+		[Fact]
+		public void TheContactFormSendsTheSignedInUsersMailAsItFillsIt()
+		{
+			ProfileSettings.BackendBaseUrl = "sandbox://backend";
+			Server server = new Server();
+			HostHttpMockFactory mocks = new HostHttpMockFactory();
+			mocks.Add(ProfileSettings.BackendBaseUrl, server);
+			HttpFactory.MockFactory = mocks;
+			Context context = LoadWithTasks(
+				"<object id='daoSupport' class='Calnorex.Commons.Daos.DaoSupport'/>" +
+				"<object id='sessionDao' class='Calnorex.Commons.Daos.Authentication.CacheSessionDao'/>" +
+				"<object id='socialUserDao' class='Calnorex.Game.Daos.Socials.GameSQLiteSocialUserDao'/>" +
+				"<object id='credentialsDao' class='Calnorex.Commons.Daos.Socials.CacheCredentialsDao'/>" +
+				"<object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>" +
+				"<object id='supportService' class='Calnorex.Commons.Services.Support.SupportService'/>");
+			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
+			ISocialService social = context.GetObject<ISocialService>("socialService");
+			social.SaveCredentials(AppPrefs.UserId, new Credentials(SocialNetwork.Facebook, "fb1", "token"));
+			social.SaveSocialUser(new SocialUser(SocialNetwork.Facebook, "fb1", "Ann B", "ann@example.com", Gender.Female, null, null));
+
+			// The mail as filled in: refused while the comment is its tip, sent with that mail once one is typed.
+			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
+			Assert.Equal("ann@example.com", form.transform.Find("Mail").GetComponent<UILabel>().text);
+			form.OnSend();
+			Assert.True(form.transform.Find("CommentRedMark").gameObject.activeSelf);
+			form.transform.Find("Comment").GetComponent<UIInput>().value = "The farm does not produce";
+			form.OnSend();
+			EngineHost.Frame();
+			EngineHost.Frame();
+
+			Assert.False(form.transform.Find("MailRedMark").gameObject.activeSelf);
 			Assert.Equal("ann@example.com", Assert.Single(server.Tickets)["email"]);
 			HttpFactory.MockFactory = null;
 			context.GetObject<DaoSupport>("daoSupport").Close();
