@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using AssemblyCSharp.Tests.Core;
 using Calnorex.Commons.Facades.Items;
 using Calnorex.Commons.Injection;
@@ -146,6 +147,32 @@ namespace AssemblyCSharp.Tests.Economy
 			EngineHost.Tap(FirstGemsPack);
 			EngineHost.Run(3f);
 			Assert.Equal("UpgradeReady", items.GetCurrentBaseStateName(1));
+		}
+
+		/// <summary>
+		/// The gems popup opened twice with its packs at hand: once closed, nothing is left waiting to fill it.
+		/// </summary>
+		[Fact]
+		public void TheGemsPopupWithItsPacksAtHandLeavesNothingWaitingOnceClosed()
+		{
+			PlayToTheTown();
+			Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+			Tap("btnAction");
+			for (int i = 0; i < 2; i++)
+			{
+				Tap("ItemsRoot/RiceField/RiceField(Clone)/MainCollider");
+				Tap("btnAccelerate");
+				Transform popup = GameObject.Find("GetMoreDiamonds(Clone)").transform;
+				Assert.Equal(3, popup.Find("GridContainer").childCount);
+				EngineHost.Tap(popup.Find("CloseButton(Clone)").gameObject);
+				EngineHost.Run(3f);
+			}
+
+			// No coroutine of the alerts' is left running, each frame, for a popup that never waited.
+			var running = (System.Collections.IList)typeof(MonoBehaviour).Assembly.GetType("UnityEngine.Coroutines")
+				.GetField("running", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Assert.DoesNotContain(running.Cast<object>(), coroutine => typeof(Coroutine).GetField("Root", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(coroutine).GetType().Name.Contains("CheckBillingFacderesult"));
 		}
 
 		/// <summary>

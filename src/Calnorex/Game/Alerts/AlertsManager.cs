@@ -278,18 +278,21 @@ namespace Calnorex.Game.Alerts
 		}
 
 		/// <summary>
-		/// Waits until both a waiting popup and a finished result exist, then gives the products to
-		/// the popup and clears both.
+		/// While a popup waits, waits for the result, then gives the products to the popup and clears
+		/// both; with no popup waiting it ends at once.
 		/// </summary>
 		IEnumerator CheckBillingFacderesult()
 		{
-			while (Popup == null || !Result.IsDone)
+			while (Popup != null && !Result.IsDone)
 			{
 				yield return null;
 			}
-			Popup.DataProvider = (List<IBillingProduct>)Result.Data;
-			Result = null;
-			Popup = null;
+			if (Popup != null)
+			{
+				Popup.DataProvider = (List<IBillingProduct>)Result.Data;
+				Result = null;
+				Popup = null;
+			}
 		}
 
 		public void HandleBuyStats(IBillingProduct obj, AbstractPostponementCommandDelegate commandDelegate)
