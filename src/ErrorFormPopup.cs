@@ -35,9 +35,8 @@ public class ErrorFormPopup : FormPopup
     protected override void Init()
     {
         base.Init();
-        // Outside the Prod profile the comment is prefilled with the error text; since the comment
-        // tip is captured after Init, that prefilled text counts as the tip and must be edited
-        // before sending.
+        // Outside the Prod profile the comment is prefilled with the error text, after the tips are
+        // taken, so it can be sent as it is.
         if(!EnvironmentHelper.CheckProfiles(Profile.Prod.Name))
         {
             commentText.text = GetTicketError();
