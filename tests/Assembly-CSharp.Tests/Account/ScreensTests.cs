@@ -59,11 +59,10 @@ namespace AssemblyCSharp.Tests.Account
 			return popup.GetComponent<T>();
 		}
 
-		[Fact]
-		public void TheContactFormSendsATicketOnlyWithAWellFormedMail()
+		/// <summary>The contact form's services, with the support server answering from the given mock.</summary>
+		private static Context LoadTheContactForm(Server server)
 		{
 			ProfileSettings.BackendBaseUrl = "sandbox://backend";
-			Server server = new Server();
 			HostHttpMockFactory mocks = new HostHttpMockFactory();
 			mocks.Add(ProfileSettings.BackendBaseUrl, server);
 			HttpFactory.MockFactory = mocks;
@@ -75,6 +74,14 @@ namespace AssemblyCSharp.Tests.Account
 				"<object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>" +
 				"<object id='supportService' class='Calnorex.Commons.Services.Support.SupportService'/>");
 			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
+			return context;
+		}
+
+		[Fact]
+		public void TheContactFormSendsATicketOnlyWithAWellFormedMail()
+		{
+			Server server = new Server();
+			Context context = LoadTheContactForm(server);
 			ContactFormPopup form = Open<ContactFormPopup>("Popups/FormPopup");
 			Assert.Equal("Your e-mail", form.transform.Find("Mail").GetComponent<UILabel>().text);
 			Assert.Equal("Contact us", form.transform.Find("title").GetComponent<UILabel>().text);
@@ -104,19 +111,8 @@ namespace AssemblyCSharp.Tests.Account
 		[Fact]
 		public void TheContactFormSendsTheSignedInUsersMailAsItFillsIt()
 		{
-			ProfileSettings.BackendBaseUrl = "sandbox://backend";
 			Server server = new Server();
-			HostHttpMockFactory mocks = new HostHttpMockFactory();
-			mocks.Add(ProfileSettings.BackendBaseUrl, server);
-			HttpFactory.MockFactory = mocks;
-			Context context = LoadWithTasks(
-				"<object id='daoSupport' class='Calnorex.Commons.Daos.DaoSupport'/>" +
-				"<object id='sessionDao' class='Calnorex.Commons.Daos.Authentication.CacheSessionDao'/>" +
-				"<object id='socialUserDao' class='Calnorex.Game.Daos.Socials.GameSQLiteSocialUserDao'/>" +
-				"<object id='credentialsDao' class='Calnorex.Commons.Daos.Socials.CacheCredentialsDao'/>" +
-				"<object id='socialService' class='Calnorex.Commons.Services.Socials.SocialService'/>" +
-				"<object id='supportService' class='Calnorex.Commons.Services.Support.SupportService'/>");
-			context.GetObject<DaoSupport>("daoSupport").Execute("create table if not exists counter (code integer)");
+			Context context = LoadTheContactForm(server);
 			ISocialService social = context.GetObject<ISocialService>("socialService");
 			social.SaveCredentials(AppPrefs.UserId, new Credentials(SocialNetwork.Facebook, "fb1", "token"));
 			social.SaveSocialUser(new SocialUser(SocialNetwork.Facebook, "fb1", "Ann B", "ann@example.com", Gender.Female, null, null));
